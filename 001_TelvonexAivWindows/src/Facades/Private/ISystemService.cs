@@ -1,0 +1,12 @@
+using Telvonex.Aiv.Windows.ReportGenerator.PageObjects;
+
+namespace Telvonex.Aiv.Windows.Facades.Private
+{
+    /// <summary>
+    /// Source of machine information for the HTML report.
+    /// </summary>
+    public interface ISystemService
+    {
+        ISystemInformation GetSystemInformation();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Telvonex.FfmpegMediaStreaming.Private
+{
+	/// <summary>
+	/// Transport choices for the stream connection.
+	/// </summary>
+	internal enum TransportProtocol
+	{
+		Http,
+		Tcp,
+		Udp
+	}
+}

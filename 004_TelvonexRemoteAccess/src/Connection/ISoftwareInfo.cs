@@ -1,0 +1,7 @@
+namespace Telvonex.RemoteAccess.Connection
+{
+    public interface ISoftwareInfo
+    {
+        string SoftwareName { get; }
+    }
+}

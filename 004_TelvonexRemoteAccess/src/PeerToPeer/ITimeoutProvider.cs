@@ -1,0 +1,9 @@
+using System;
+
+namespace Telvonex.RemoteAccess.PeerToPeer
+{
+    internal interface ITimeoutProvider
+    {
+        TimeSpan Timeout { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telvonex.RemoteAccess.Signing
+{
+    public interface IHashCalculator
+    {
+        string ComputeHash(string data);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Telvonex.RemoteAccess.Turn
+{
+	internal class TurnMessage
+	{
+	}
+}

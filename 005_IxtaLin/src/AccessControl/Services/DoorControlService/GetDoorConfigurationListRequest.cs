@@ -1,0 +1,30 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace IxtaLin.AccessControl.Services.DoorControlService
+{
+    [MessageContract(WrapperName = "GetDoorConfigurationList", WrapperNamespace = "http://www.telvonex.com/branenor/ws/DoorControl", IsWrapped = true)]
+    [GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [DebuggerStepThrough]
+    internal class GetDoorConfigurationListRequest
+    {
+        [MessageBodyMember(Namespace = "http://www.telvonex.com/branenor/ws/DoorControl", Order = 0)]
+        public  int Limit;
+
+        [MessageBodyMember(Namespace = "http://www.telvonex.com/branenor/ws/DoorControl", Order = 1)]
+        public  string StartReference;
+
+        public  GetDoorConfigurationListRequest()
+        {
+        }
+        
+        public  GetDoorConfigurationListRequest(
+            int Limit, 
+            string StartReference)
+        {
+            this.Limit = Limit;
+            this.StartReference = StartReference;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxtaLin.Applications;
+
+    /// <summary>
+    /// Unknown is the default value.
+    /// </summary>
+    public enum ApplicationStatus
+    {
+        Unknown,
+        Running,
+        Stopped,
+        Idle
+    }

@@ -1,0 +1,12 @@
+namespace IxtaLin.DeviceFeatureControl
+{
+    /// <summary>
+    /// Kinds of user a feature is offered to.
+    /// </summary>
+    public enum UserType
+    {
+        Admin,
+        Operator,
+        Event
+    }
+}

@@ -1,0 +1,11 @@
+namespace IxtaLin.NetworkSettings.Private.ErrorCodes
+{
+    /// <summary>
+    /// WLAN test error codes; 5000 matches the IPv4 "no device" code.
+    /// </summary>
+    internal enum TestWlanStationSettingsErrorCode
+    {
+        NoDeviceFound = 5000,
+        InvalidDeviceSupplied = 5001
+    }
+}

@@ -1,0 +1,43 @@
+using Telvonex.Core.Contracts;
+
+namespace IxtaLin.Nvr.ExternalDevice
+{
+    /// <summary>
+    /// Input for creating an external device. Only the id is required.
+    /// </summary>
+    public sealed class CreateExternalDeviceRequest
+    {
+        public CreateExternalDeviceRequest(string id,
+            string serialNumber = null,
+            string description = null,
+            string address = null,
+            string userName = null,
+            string password = null,
+            RtpProtocol rtpProtocol = RtpProtocol.Rtspt,
+            CertificateValidation certificateValidation = CertificateValidation.Off,
+            int port = 0)
+        {
+            Parameter.RequiresNotNullOrWhiteSpace(id, nameof(id));
+
+            Id = id;
+            SerialNumber = serialNumber;
+            Description = description;
+            Address = address;
+            UserName = userName;
+            Password = password;
+            RtpProtocol = rtpProtocol;
+            CertificateValidation = certificateValidation;
+            Port = port;
+        }
+
+        public string Id { get; }
+        public string SerialNumber { get; }
+        public string Description { get; }
+        public string Address { get; }
+        public string UserName { get; }
+        public string Password { get; }
+        public RtpProtocol RtpProtocol { get; }
+        public CertificateValidation CertificateValidation { get; }
+        public int Port { get; }
+    }
+}

@@ -1,0 +1,97 @@
+namespace IxtaLin.OnScreenControls
+{
+    using Telvonex.Core.Logging;
+    using System;
+    using System.ComponentModel;
+    using System.Globalization;
+    using System.Net;
+
+    /// <summary>
+    /// Base for all parameter kinds: GetParameterValue gives the raw text, GetJsonParameterValue a
+    /// "key":value fragment.
+    /// </summary>
+    public abstract class ParameterBase
+    {
+        public abstract string GetParameterValue();
+
+        public abstract string GetJsonParameterValue();
+
+        public string ParameterName { get; set; }
+
+        public string NiceName { get; set; }
+
+        public string DefaultValue { get; set; }
+
+        public string JsonKey { get; set; }
+
+        public string JsonValue { get; set; }
+
+        public JsonVariableFormat JsonVariableFormat { get; set; }
+
+        /// <summary>
+        /// Renders only the value part of a fragment; FormatJsonParameterValue adds the key.
+        /// </summary>
+        protected string GetVariableJsonParameterValue()
+        {
+            switch (JsonVariableFormat)
+            {
+                case JsonVariableFormat.String:
+                    // The value is URL-decoded before quoting, e.g. "a%20b" becomes "a b"; quotes
+                    // inside are not escaped.
+                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", WebUtility.UrlDecode(GetParameterValue()));
+
+                case JsonVariableFormat.Boolean:
+                    if (bool.TryParse(GetParameterValue(), out bool boolResult))
+                    {
+                        return boolResult ? "true" : "false";
+                    }
+
+                    break;
+
+                case JsonVariableFormat.Null:
+                    // Null yields a C# null, which FormatJsonParameterValue writes as an empty
+                    // value, e.g. "key":.
+                    return null;
+
+                case JsonVariableFormat.Integer:
+                    // NumberStyles.Number allows thousands separators, so "1,000" parses to 1000.
+                    if (int.TryParse(GetParameterValue(), NumberStyles.Number, CultureInfo.InvariantCulture, out int integerResult))
+                    {
+                        return integerResult.ToString(CultureInfo.InvariantCulture);
+                    }
+
+                    break;
+
+                case JsonVariableFormat.Fraction:
+                    if (double.TryParse(GetParameterValue(), NumberStyles.Number, CultureInfo.InvariantCulture, out double floatResult))
+                    {
+                        // "F" uses two decimals, so 0.125 becomes "0.13" and 3 becomes "3.00".
+                        return floatResult.ToString("F", CultureInfo.InvariantCulture);
+                    }
+
+                    break;
+
+                case JsonVariableFormat.Exponent:
+                    if (GetParameterValue().Contains("e+", StringComparison.OrdinalIgnoreCase)
+                        || GetParameterValue().Contains("e-", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return GetParameterValue();
+                    }
+
+                    break;
+
+                case JsonVariableFormat.Unknown:
+                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", GetParameterValue());
+            }
+
+            Log.Warn("Failed to get value for json fixed parameter");
+            // Thrown for unparsable values as well as unhandled formats.
+            throw new InvalidEnumArgumentException(JsonVariableFormat.ToString());
+        }
+
+        protected string FormatJsonParameterValue(string value)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":{1}", JsonKey, value);
+        }
+    }
+}

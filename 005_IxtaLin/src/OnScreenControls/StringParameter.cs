@@ -1,0 +1,23 @@
+namespace IxtaLin.OnScreenControls
+{
+    using System.Globalization;
+
+    /// <summary>
+    /// The selected text is inserted without escaping, so quotes or backslashes in it break the
+    /// JSON.
+    /// </summary>
+    public class StringParameter : ParameterBase
+    {
+        public string SelectedValue { get; set; }
+
+        public override string GetParameterValue()
+        {
+            return SelectedValue;
+        }
+
+        public override string GetJsonParameterValue()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, GetParameterValue());
+        }
+    }
+}

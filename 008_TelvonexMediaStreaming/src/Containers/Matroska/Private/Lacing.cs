@@ -1,0 +1,9 @@
+namespace Telvonex.MediaStreaming.Containers.Matroska.Private;
+
+internal enum Lacing
+{
+    No = 0x0,
+    Xiph = 0x1,
+    Ebml = 0x11,
+    FixedSize = 0x10
+}

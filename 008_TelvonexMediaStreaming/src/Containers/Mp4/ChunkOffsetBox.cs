@@ -1,0 +1,17 @@
+namespace Telvonex.MediaStreaming.Containers.Mp4
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Only holds the version and flags; subclasses supply the offsets.
+    /// </summary>
+    internal abstract class ChunkOffsetBox : FullBox
+    {
+        protected ChunkOffsetBox(FullBoxFields fields)
+            : base(fields.Version, fields.Flags)
+        {
+        }
+
+        public abstract IEnumerable<ulong> ChunkOffsetValues { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Telvonex.MediaStreaming;
+
+public interface IEnsureIncreasingTimeFilter : IWriteFilter<MediaFrame>, IWriteFilter
+{
+    /// <summary>
+    /// Downstream filter for written frames; it may be null.
+    /// </summary>
+    IWriteFilter<MediaFrame>? Output
+    {
+        get;
+        set;
+    }
+}

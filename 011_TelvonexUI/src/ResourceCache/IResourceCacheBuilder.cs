@@ -1,0 +1,7 @@
+namespace Telvonex.UI.ResourceCache
+{
+    public interface IResourceCacheBuilder
+    {
+        void BuildCache();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Telvonex.Remoting.Client.Private.ClientSideProxy
+{
+    internal interface IClientProxyProvider
+    {
+        object Get(Type interfaceType);
+    }
+}

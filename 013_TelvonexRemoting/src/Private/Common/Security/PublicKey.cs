@@ -1,0 +1,10 @@
+namespace Telvonex.Remoting.Private.Common.Security
+{
+    /// <summary>
+    /// Represents a public key secure container.
+    /// </summary>
+    internal abstract class PublicKey
+    {
+        public abstract string ToXmlString();
+    }
+}

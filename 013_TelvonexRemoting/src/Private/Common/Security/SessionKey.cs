@@ -1,0 +1,7 @@
+namespace Telvonex.Remoting.Private.Common.Security
+{
+    /// <summary>
+    /// Represents a session key container.
+    /// </summary>
+    internal abstract class SessionKey { }
+}

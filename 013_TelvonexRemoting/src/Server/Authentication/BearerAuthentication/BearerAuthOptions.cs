@@ -1,0 +1,7 @@
+using Microsoft.AspNetCore.Authentication;
+
+namespace Telvonex.Remoting.Server.Authentication.BearerAuthentication;
+
+public class BearerAuthOptions : AuthenticationSchemeOptions
+{
+}

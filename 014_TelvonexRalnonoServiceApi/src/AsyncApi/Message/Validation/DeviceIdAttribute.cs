@@ -1,0 +1,9 @@
+namespace Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
+
+/// <summary>
+/// Indicates that the property is used to identify a device entity by ID.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property)]
+public class DeviceIdAttribute : EntityIdAttribute
+{
+}

@@ -1,0 +1,1 @@
+namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;

@@ -1,0 +1,15 @@
+using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;
+
+namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.InstanceChanged.V1.Models;
+
+/// <summary>
+/// Event sent with the instance that changed.
+/// </summary>
+[MessageId("instanceChangedEvent")]
+[MessageVersion("1.0.0")]
+[HeaderVersion("1.0.0")]
+public class InstanceChangedEventV1
+{
+    public TriggerInstanceV1? Instance { get; set; }
+}
