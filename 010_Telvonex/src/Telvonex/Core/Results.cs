@@ -1,10 +1,10 @@
 namespace Telvonex.Core
 {
     using System;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.InteropServices;
-    using System.Threading.Tasks;
-    using System.Threading;
+    using global::System.Runtime.CompilerServices;
+    using global::System.Runtime.InteropServices;
+    using global::System.Threading.Tasks;
+    using global::System.Threading;
 
     public sealed class Results<T> : IResults<T>
     {

@@ -2,8 +2,8 @@ namespace Telvonex.Core
 {
     using Telvonex.Core.Contracts;
     using System;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     public class ResultsUI<T> : IResults<T>
     {

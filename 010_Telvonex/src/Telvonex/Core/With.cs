@@ -2,7 +2,7 @@ namespace Telvonex.Core
 {
     using Telvonex.Core.Contracts;
     using System;
-    using System.Linq;
+    using global::System.Linq;
 
     /// <summary>
     /// A default instance has no value, so Or returns the fallback. A null assigned through the

@@ -61,12 +61,12 @@ public static class LogConfig
     {
         // The first delegate argument, the logger id, is ignored, and a new ConsoleLogger is built
         // on every call.
-        SetLoggerProvider(new LoggerProvider2((_, category, objectIdText) => new ConsoleLogger(thresholdLevel, category, objectIdText, isCompactMode: false, specifiedLogLevelForFile)));
+        SetLoggerProvider(new LoggerProvider2((_, category, objectIdText) => new ConsoleLogger(thresholdLevel, category, objectIdText, isCompact: false, specifiedLogLevelForFile)));
     }
 
     public static void EnableCompactConsoleLogger(LogLevel thresholdLevel = LogLevel.Debug)
     {
-        SetLoggerProvider(new LoggerProvider2((_, category, objectIdText) => new ConsoleLogger(thresholdLevel, category, objectIdText, isCompactMode: true, null)));
+        SetLoggerProvider(new LoggerProvider2((_, category, objectIdText) => new ConsoleLogger(thresholdLevel, category, objectIdText, isCompact: true, null)));
     }
 
     public static void EnableDebugStringLogger(LogLevel thresholdLevel = LogLevel.Debug)

@@ -277,7 +277,7 @@ namespace Telvonex.Core.Threading
         /// The <see cref="Task"/> which we're building a typed Task out of.
         /// </param>
         /// <returns>A <see cref="Task{TResult}"/> that mirrors the operation outcome of <paramref name="task"/></returns>
-        static public Task<object> TypedTaskFromTask(Task task)
+        static public Task<object> TypedTaskFromTask(this Task task)
         {
             var taskCompletionSource = new TaskCompletionSource<object>();
 

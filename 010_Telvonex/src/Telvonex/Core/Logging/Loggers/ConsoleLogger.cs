@@ -67,7 +67,7 @@ namespace Telvonex.Core.Logging.Loggers
                 return;
             }
 
-            var currentThread = System.Threading.Thread.CurrentThread;
+            var currentThread = global::System.Threading.Thread.CurrentThread;
             // Time comes from the local clock. An unnamed thread shows its managed id,
             // right-aligned to four characters.
             Console.WriteLine("{0:HH:mm:ss,fff}  {1,-5} [{2}] [{3,4}] {4}({5}), {6} {7} <{8}> - {9}",

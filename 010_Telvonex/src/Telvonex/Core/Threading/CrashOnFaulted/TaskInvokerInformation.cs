@@ -1,3 +1,4 @@
+using Telvonex.Core.Logging;
 using Telvonex.Core.Logging.Loggers;
 using System;
 using System.Diagnostics;
