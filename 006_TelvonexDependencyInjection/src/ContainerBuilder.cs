@@ -11,6 +11,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using Parameter = Telvonex.Core.Contracts.Parameter;
+using Container = Telvonex.DependencyInjection.Private.Container;
 
 namespace Telvonex.DependencyInjection
 {
@@ -462,8 +464,10 @@ namespace Telvonex.DependencyInjection
 
         private static bool DefaultIsSingleInstance(Type type)
         {
-            // Exact attribute type only, not inherited from base classes.
-            var foundAttribute = type.GetCustomAttributes(false).FirstOrDefault(obj => obj.GetType() == typeof(SingleInstanceAttribute));
+            // Exact attribute type only, not inherited from base classes; the attribute may also stand on an
+            // interface the class implements, as its AttributeUsage allows.
+            var foundAttribute = type.GetCustomAttributes(false).Concat(type.GetInterfaces().SelectMany(i => i.GetCustomAttributes(false)))
+                .FirstOrDefault(obj => obj.GetType() == typeof(SingleInstanceAttribute));
 
             return foundAttribute != null;
         }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Threading;
 using Telvonex.Core.Contracts;
 using Autofac.Core;
+using Parameter = Telvonex.Core.Contracts.Parameter;
 
 namespace Telvonex.DependencyInjection.Private
 {
