@@ -27,6 +27,7 @@ namespace Telvonex.BodyWorn.Swift
     {
         InProgress,
         TreeDone,
-        StoreRecording
+        StoreRecording,
+        Null
     }
 }

@@ -67,7 +67,7 @@ namespace Telvonex.BodyWorn.Swift.SwiftCACore
             return s;
         }
 
-        public static string NamedValues(Dictionary<string, object> keyValuePairs)
+        public static string NamedValues(this Dictionary<string, object> keyValuePairs)
         {
             var parameterStrings = keyValuePairs.Select(pair => Txt.I($"{pair.Key}={pair.Value}"));
             return Txt.I($"{{{string.Join(", ", parameterStrings)}}}");

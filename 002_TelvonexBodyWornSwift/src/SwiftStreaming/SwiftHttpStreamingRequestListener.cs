@@ -199,6 +199,11 @@ namespace Telvonex.BodyWorn.Swift.SwiftStreaming
                     // Expected when closing the http listener.
                     log.Info("Interrupted get context");
                 }
+                catch (ObjectDisposedException) when (ct.IsCancellationRequested)
+                {
+                    // The managed listener (not Windows) ends the pending call this way when stopped.
+                    log.Info("Interrupted get context");
+                }
             }
         }
 

@@ -25,5 +25,13 @@ namespace Telvonex.Ralnono.ServiceApi.Services.Common
 
       return attribute.Subject;
     }
+
+    /// <summary>
+    /// Joins the segments into a hierarchical NATS subject, e.g. "a.b.c".
+    /// </summary>
+    public static string BuildSubjectHierarchy(string[] segments)
+    {
+      return string.Join(".", segments);
+    }
   }
 }

@@ -28,6 +28,8 @@ using Telvonex.Ralnono.ServiceApi.NatsCommunication.Subscriptions;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Microsoft.Extensions.Logging;
 using NATS.Client;
+using IMessageHandlerService = Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Subscriptions.IMessageHandlerService;
+using NatsConnectionSubscription = Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Subscriptions.NatsConnectionSubscription;
 
 namespace Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Connection;
 
@@ -554,9 +556,9 @@ internal sealed class NatsChannelConnection : IChannelConnection, IAsyncDisposab
 
         try
         {
-            // With connectAsync false the call connects synchronously, so connection failures
+            // With reconnectOnConnect false the call connects once, synchronously, so connection failures
             // throw here and reach the retry pipeline.
-            connection = natsClientConnectionFactory.CreateConnection(options, connectAsync: false);
+            connection = natsClientConnectionFactory.CreateConnection(options, reconnectOnConnect: false);
 
             logger.LogDebug("Created connection for nats client with id '{Id}' to server '{ServerUrl}'.", applicationInstanceId, options.Url);
         }

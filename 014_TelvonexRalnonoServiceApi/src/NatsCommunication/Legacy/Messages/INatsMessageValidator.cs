@@ -2,7 +2,6 @@ using Telvonex.Ralnono.ServiceApi.AsyncApi.Channel.Address;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Converters;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message;
 using Telvonex.Ralnono.ServiceApi.NatsCommunication.Connection.Configuration;
-using Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Exceptions;
 using Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Messages.Headers;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using NATS.Client;

@@ -317,7 +317,7 @@ internal class MessageHandlerService : IMessageHandlerService
 
     private void GetValidatedHeaderValues(ApplicationInstanceId applicationInstanceId,
         ChannelAddress channelAddress, NATS.Client.Msg receivedMessage,
-        out MessageHeader.MessageId messageId, out SemVer receivedMessageVersion)
+        out AsyncApi.MessageHeader.MessageId messageId, out SemVer receivedMessageVersion)
     {
         var hasMessageIdHeader = messageHeaderFactory.TryGetValue(receivedMessage,
             MessageHeaderFactory.MessageIdHeaderKey, out var messageIdHeader);
@@ -332,7 +332,7 @@ internal class MessageHandlerService : IMessageHandlerService
                 out receivedMessageVersion))
         {
             // The null-forgiving operator relies on TryGetValue having returned true for this key.
-            messageId = new MessageHeader.MessageId(messageIdHeader!);
+            messageId = new AsyncApi.MessageHeader.MessageId(messageIdHeader!);
             return;
         }
 

@@ -6,6 +6,9 @@ public enum HeaderReplyStatusCode
     /// Values are explicit, so codes stay stable regardless of member order.
     /// </summary>
     ValidReplyPayload = 0,
+    Ok = ValidReplyPayload,
+    Success = ValidReplyPayload,
+    None = ValidReplyPayload,
     InternalError = 1100,
     InvalidReplyPayloadJson = 1210,
     ProcessingRequestError = 1220,

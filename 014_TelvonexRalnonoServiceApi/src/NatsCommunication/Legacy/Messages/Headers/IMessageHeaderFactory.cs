@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using NATS.Client;
 using JetBrains.Annotations;
-using Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Exceptions;
 
 namespace Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Messages.Headers;
 
