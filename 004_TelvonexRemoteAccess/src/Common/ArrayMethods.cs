@@ -9,7 +9,7 @@ namespace Telvonex.RemoteAccess.Common
         /// Reads two bytes starting at startIndex as a big-endian value. For example, 0x01 0x02
         /// gives 258 on any host. startIndex + 1 must be inside the array.
         /// </summary>
-        public static ushort ToUnsignedShort(byte[] value, int startIndex)
+        public static ushort ToUnsignedShort(this byte[] value, int startIndex)
         {
             if (!BitConverter.IsLittleEndian)
             {

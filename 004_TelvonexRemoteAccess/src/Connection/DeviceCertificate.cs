@@ -1,6 +1,5 @@
 using Telvonex.Core.Contracts;
 using System;
-using Telvonex.RemoteAccess.KeyDepot;
 
 namespace Telvonex.RemoteAccess.Connection
 {

@@ -1,5 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using Telvonex.RemoteAccess.KeyDepot;
 using Telvonex.Web.OAuth;
 
 namespace Telvonex.RemoteAccess.Connection

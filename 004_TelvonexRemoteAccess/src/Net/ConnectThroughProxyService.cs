@@ -42,8 +42,9 @@ namespace Telvonex.RemoteAccess.Net
                 // No proxy configured, no proxy required
                 return null;
             }
+            // .NET gives null for a destination that its proxy does not handle: reached directly.
             var uri = WebRequest.DefaultWebProxy.GetProxy(new Uri(BuildEndpointUrl(ipEndPoint)));
-            return uri.Host != ipEndPoint.Address.ToString() ? uri : null;
+            return uri != null && uri.Host != ipEndPoint.Address.ToString() ? uri : null;
         }
 
         public async Task ConnectThroughProxyAsync(IPEndPoint ipEndPoint, IStreamWrapper proxystream, CancellationToken ct)

@@ -21,7 +21,7 @@ namespace Telvonex.Web.OAuth
                     new SignatureService(new OAuthUrlService())
                 ),
                 new CredentialsService(
-                    new WebTaskClient(new HttpTaskClient(), new WebExceptionParser()),
+                    new WebTaskClient(new HttpTaskClient(), new WebExceptionParser(), new Net.DefaultWebUserAgentConfiguration()),
                     new UrlService()
                 )
             );

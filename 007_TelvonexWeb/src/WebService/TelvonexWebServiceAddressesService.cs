@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Telvonex.Web.ServicePoints;
 
 namespace Telvonex.Web.WebService {
     internal class TelvonexWebServiceAddressesService : ITelvonexWebServiceAddressesService {

@@ -7,6 +7,7 @@ namespace Telvonex.RemoteAccess.Lookup.Private
     using System.Threading.Tasks;
     using Telvonex.Core.Contracts;
     using Telvonex.Core.Logging;
+    using Telvonex.RemoteAccess.Common;
     using Telvonex.RemoteAccess.Net;
     using Telvonex.RemoteAccess.Turn;
     using Telvonex.RemoteAccess.Turn.Private;

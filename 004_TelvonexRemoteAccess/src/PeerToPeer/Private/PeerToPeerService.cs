@@ -165,7 +165,7 @@ namespace Telvonex.RemoteAccess.PeerToPeer.Private
             if (timeoutCts.IsCancellationRequested)
             {
                 Log.Info("Failed to create peer-to-peer connection, operation timed out");
-                throw new Telvonex.RemoteAccess.TimeoutException();
+                throw new Telvonex.RemoteAccess.PeerToPeer.TimeoutException();
             }
         }
 

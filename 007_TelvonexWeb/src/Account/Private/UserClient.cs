@@ -17,8 +17,8 @@ internal class UserClient : IUserClient
     /// The signature is computed for this http address, while the request goes to the https one
     /// below.
     /// </summary>
-    private const string SignatureBaseUrl = "http://www.vendor.example/core/ci/myname_xml.php";
-    private const string UserInfoUrl = "https://www.vendor.example/core/ci/myname_xml.php";
+    private static readonly string SignatureBaseUrl = WebService.TelvonexEndpoints.OnHost("http://www.vendor.example/core/ci/myname_xml.php");
+    private static readonly string UserInfoUrl = WebService.TelvonexEndpoints.OnHost("https://www.vendor.example/core/ci/myname_xml.php");
     private const string UserAgentHeader = "User-Agent";
     private const string AuthorizationRequestHeader = "Authorization";
 

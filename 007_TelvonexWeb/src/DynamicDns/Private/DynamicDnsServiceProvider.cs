@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using Telvonex.Web.BindingConfiguration;
 using Telvonex.Web.EndPointBehaviors;
 using Telvonex.Web.OAuth;

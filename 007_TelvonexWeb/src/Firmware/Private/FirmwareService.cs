@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.DependencyInjection;
 using Telvonex.Core.Logging;
-using Telvonex.Core.Utils;
 using Telvonex.Web.Net;
 using Newtonsoft.Json;
 
@@ -22,7 +21,7 @@ internal class FirmwareService : IFirmwareService {
 	/// <summary>
 	/// Downloads by id go to this fixed CDN address rather than to the configured base URL.
 	/// </summary>
-	private static readonly CompositeFormat FirmwareCdnUrlFormat = CompositeFormat.Parse("https://cdn.vendor.example/firmwares/{0}");
+	private static readonly CompositeFormat FirmwareCdnUrlFormat = CompositeFormat.Parse(WebService.TelvonexEndpoints.OnHost("https://cdn.vendor.example/firmwares/") + "{0}");
 
 	private readonly IWebUserAgentConfiguration webUserAgentConfiguration;
 	private string apiKey;

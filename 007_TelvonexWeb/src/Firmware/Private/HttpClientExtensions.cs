@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Utils;
 
 /// <summary>
 /// Streams a download to the destination stream, enforcing maxSize and reporting progress as a

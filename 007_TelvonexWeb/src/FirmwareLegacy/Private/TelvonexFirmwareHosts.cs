@@ -5,7 +5,7 @@ using System;
 [Obsolete("Use the new Firmware API instead")]
 internal class TelvonexFirmwareHosts : ITelvonexFirmwareHosts {
 	public string BoxDescCgiHostPath {
-		get { return "https://www.vendor.example/techsup/thinwizard.php"; }
+		get { return WebService.TelvonexEndpoints.OnHost("https://www.vendor.example/techsup/thinwizard.php"); }
 	}
 
 	public string BoxDescOAuthHostPath {

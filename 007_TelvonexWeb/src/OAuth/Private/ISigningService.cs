@@ -1,7 +1,7 @@
 using System;
-using Telvonex.Web.Net;
+using System.Net.Http;
 
-namespace Telvonex.Web.OAuth.Private
+namespace Telvonex.Web.OAuth
 {
     /// <summary>
     /// Builds SignatureRequest values for the three OAuth steps: temporary credentials, token

@@ -8,7 +8,7 @@ namespace Telvonex.Web.Rmr.Private
         /// This is a fixed stage endpoint. RmrService appends "/{sessionId}" to it for both session
         /// creation and updates.
         /// </summary>
-        private readonly Uri defaultStageBaseUri = new Uri("http://public.relay-stage.example/acsapi/subscriptions/acsremoteaccess");
+        private readonly Uri defaultStageBaseUri = WebService.TelvonexEndpoints.OnHost(new Uri("http://public.relay-stage.example/acsapi/subscriptions/acsremoteaccess"));
 
         public Uri GetBaseUri()
         {

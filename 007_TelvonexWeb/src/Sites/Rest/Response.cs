@@ -1,5 +1,4 @@
 using System.Net.Http;
-using Telvonex.Web.Utils;
 
 namespace Telvonex.Web.Sites.Rest
 {

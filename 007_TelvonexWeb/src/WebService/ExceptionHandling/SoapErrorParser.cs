@@ -76,7 +76,8 @@ namespace Telvonex.Web.WebService.ExceptionHandling
 
                 return new FaultException(
                     new FaultReason(firstResult.Reason),
-                    faultCode);
+                    faultCode,
+                    null);
             }
             catch (XmlException)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Telvonex.Web.Sites.Rest.Certificate;
-using Telvonex.Web.Sites.Rest.VideoSource;
 using Telvonex.Web.Sites.Rest.NonCameraDevices;
 
 namespace Telvonex.Web.Sites.Rest.RestSite

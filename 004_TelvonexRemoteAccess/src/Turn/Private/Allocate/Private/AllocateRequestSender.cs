@@ -2,8 +2,6 @@ using Telvonex.RemoteAccess.Common;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Telvonex.RemoteAccess.Turn.Common;
-using Telvonex.RemoteAccess.Turn.Common.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.Allocate.Private {
     internal class AllocateRequestSender : IAllocateRequestSender {

@@ -1,7 +1,5 @@
 using Telvonex.RemoteAccess.Common;
-using Telvonex.RemoteAccess.Turn.Connect.Private;
 using System.Collections.Generic;
-using Telvonex.RemoteAccess.Turn.Common.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.Allocate.Private
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.RemoteAccess.Common;
-using Telvonex.RemoteAccess.Turn.Common;
-using Telvonex.RemoteAccess.Turn.Common.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.Connect.Private {
     /// <summary>

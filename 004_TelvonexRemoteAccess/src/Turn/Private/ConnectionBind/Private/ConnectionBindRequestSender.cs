@@ -4,8 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.Core.Logging;
 using Telvonex.RemoteAccess.Common;
-using Telvonex.RemoteAccess.Turn.Common;
-using Telvonex.RemoteAccess.Turn.Common.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.ConnectionBind.Private {
     /// <summary>

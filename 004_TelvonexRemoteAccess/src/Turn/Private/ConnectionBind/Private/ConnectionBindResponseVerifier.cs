@@ -1,5 +1,4 @@
 using System.Globalization;
-using Telvonex.RemoteAccess.Turn.Common.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.ConnectionBind.Private {
     /// <summary>

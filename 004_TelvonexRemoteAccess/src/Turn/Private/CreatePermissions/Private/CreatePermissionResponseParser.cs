@@ -1,5 +1,4 @@
 using System.Globalization;
-using Telvonex.RemoteAccess.Turn.Connect.Private;
 
 namespace Telvonex.RemoteAccess.Turn.Private.CreatePermissions.Private {
     /// <summary>

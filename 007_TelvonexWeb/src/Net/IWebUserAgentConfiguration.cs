@@ -1,0 +1,7 @@
+namespace Telvonex.Web.Net
+{
+    public interface IWebUserAgentConfiguration
+    {
+        string GetUserAgent();
+    }
+}

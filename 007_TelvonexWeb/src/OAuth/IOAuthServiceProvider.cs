@@ -1,0 +1,7 @@
+namespace Telvonex.Web.OAuth
+{
+    public interface IOAuthServiceProvider
+    {
+        IOAuthService Provide();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telvonex.Web.OAuth.Private
+{
+    internal interface INonceGenerator
+    {
+        string GenerateNonce();
+    }
+}

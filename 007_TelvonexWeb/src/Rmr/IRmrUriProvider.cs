@@ -1,0 +1,7 @@
+namespace Telvonex.Web.Rmr
+{
+    public interface IRmrUriProvider
+    {
+        Uri GetBaseUri();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telvonex.Web.Sites.Rest.Common
+{
+    public interface IResponseParser
+    {
+        Task<Response<T>> ReadAndParseAsync<T>(HttpResponseMessage response) where T : class;
+    }
+}

@@ -1,0 +1,102 @@
+using System.Net;
+using Telvonex.RemoteAccess;
+using Telvonex.RemoteAccess.Lookup;
+using Telvonex.RemoteAccess.Turn;
+using Telvonex.RemoteAccess.Turn.Net;
+using Xunit;
+
+namespace Telvonex.Tests.RemoteAccess
+{
+    /// <summary>The TURN and STUN client against coturn (stubs/coturn/coturn.sh).</summary>
+    [Collection(RemoteAccessCollection.Name)]
+    public class TurnTests
+    {
+        [Fact]
+        public async Task AllocationGivesARelayedAddressThatCanBeRefreshed()
+        {
+            using var container = RemoteAccessHost.CreateContainer();
+            var client = container.Resolve<Func<IReusableSocketTcpClient>>()();
+            await client.ConnectAsync(RemoteAccessHost.Turn, default);
+            var turn = container.Resolve<ITurnService>();
+
+            var allocation = await turn.AllocateRequestAsync(client.GetStream(), RemoteAccessHost.TurnCredential, default);
+            await turn.RefreshAllocationAsync(client.GetStream(), allocation, RemoteAccessHost.TurnCredential, default);
+            var permission = await turn.SendCreatePermissionRequestAsync(client.GetStream(), allocation, RemoteAccessHost.TurnCredential, default);
+
+            Assert.Equal(IPAddress.Loopback, allocation.IpEndPoint.Address);
+            Assert.NotEqual(RemoteAccessHost.Turn.Port, allocation.IpEndPoint.Port);
+            Assert.NotNull(permission);
+            client.Close();
+        }
+
+        [Fact]
+        public async Task AWrongPasswordIsRefused()
+        {
+            using var container = RemoteAccessHost.CreateContainer();
+            var client = container.Resolve<Func<IReusableSocketTcpClient>>()();
+            await client.ConnectAsync(RemoteAccessHost.Turn, default);
+
+            await Assert.ThrowsAsync<RemoteAccessException>(() => container.Resolve<ITurnService>()
+                .AllocateRequestAsync(client.GetStream(), new NetworkCredential("telvonex", "wrong"), default));
+            client.Close();
+        }
+
+        [Fact]
+        public async Task StunBindingGivesTheMappedAddress()
+        {
+            using var container = RemoteAccessHost.CreateContainer();
+
+            var address = await container.Resolve<IStunLookupService>().GetMappedAddressAsync(RemoteAccessHost.Turn, default);
+
+            Assert.Equal(IPAddress.Loopback, address.MappedEndPoint.Address);
+            Assert.Equal(address.LocalIpEndPoint.Port, address.MappedEndPoint.Port);
+        }
+
+        [Fact]
+        public async Task AllocationWorksThroughAnHttpProxy()
+        {
+            // tinyproxy from Debian on 127.0.0.1:13128 (stubs/tinyproxy), allowed to CONNECT to the TURN port only.
+            var previous = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new EveryHostProxy("http://localhost:13128");
+            try
+            {
+                using var container = RemoteAccessHost.CreateContainer();
+                var client = container.Resolve<Func<IReusableSocketTcpClient>>()();
+                await client.ConnectAsync(RemoteAccessHost.Turn, default);
+
+                var allocation = await container.Resolve<ITurnService>().AllocateRequestAsync(client.GetStream(), RemoteAccessHost.TurnCredential, default);
+
+                Assert.Equal(IPAddress.Loopback, allocation.IpEndPoint.Address);
+                client.Close();
+
+                // The connection goes through the proxy: with no proxy listening it fails.
+                WebRequest.DefaultWebProxy = new EveryHostProxy("http://localhost:9");
+                await Assert.ThrowsAnyAsync<Exception>(() => container.Resolve<Func<IReusableSocketTcpClient>>()().ConnectAsync(RemoteAccessHost.Turn, default));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = previous;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A proxy setting for every destination: .NET's WebProxy never proxies a loopback address, and coturn runs on one.
+    /// The proxy is named localhost: a proxy on the target's own address reads as "no proxy" to the client.
+    /// </summary>
+    internal class EveryHostProxy(string address) : IWebProxy
+    {
+        public ICredentials Credentials { get; set; }
+
+        public Uri GetProxy(Uri destination) => new(address);
+
+        public bool IsBypassed(Uri host) => false;
+    }
+
+    /// <summary>The remote access tests change the process's default web proxy: they run one at a time.</summary>
+    [CollectionDefinition(Name)]
+    public class RemoteAccessCollection
+    {
+        public const string Name = "RemoteAccess";
+    }
+}
