@@ -336,7 +336,7 @@ namespace Telvonex.FfmpegMediaStreaming
             }
 
             IReadOnlyList<DataSpan> nalUnits =
-                NalUnitPrefixService.GetNalUnits(frame.Data, NalUnitPrefixFormat.ThreeOrFourBytes);
+                NalUnitPrefixService.GetNalUnits(frame.Data, NalUnitPrefixFormat.ThreeByteStartCode);
             TelvonexMediaType mediaType = GetH264MediaTypeOrDefault(nalUnits);
             if (mediaType == null)
             {
@@ -450,9 +450,9 @@ namespace Telvonex.FfmpegMediaStreaming
                     }
 
                     return telvonexMediaTypeService.CreateH264VideoType(
-                        NalUnitPrefixService.GetNalUnits(extraData, NalUnitPrefixFormat.FourBytes),
+                        NalUnitPrefixService.GetNalUnits(extraData, NalUnitPrefixFormat.FourByteStartCode),
                         info.FramesPerSecond,
-                        DirectShowMediaSubtype.H264AvcVideo, null);
+                        DirectShowMediaSubtype.H264, null);
                 }
 
                 default:

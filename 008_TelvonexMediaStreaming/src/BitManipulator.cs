@@ -7,6 +7,8 @@ namespace Telvonex.MediaStreaming
 {
     public static class BitManipulator
     {
+        public const int BitsInUInt32 = 32;
+
         /// <summary>
         /// Returns value in host endian format generated from 2 bytes in big endian format.
         /// </summary>

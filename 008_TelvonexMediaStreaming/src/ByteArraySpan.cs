@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Exceptions;
+using Telvonex.Core.Extensions;
 using Telvonex.Core.Text;
 using JetBrains.Annotations;
 using Telvonex.MediaStreaming.MediaExceptions;
@@ -70,7 +70,24 @@ namespace Telvonex.MediaStreaming
         private IReadOnlyList<byte> Data => data ?? EmptyData;
 
         /// <summary />
-        public Byte this[uint offset] => data[(int) (index + offset)];
+        public Byte this[uint offset]
+        {
+            get => data[(int) (index + offset)];
+            // Only a span over a writable list (a byte array) can be written to.
+            set => ((IList<byte>)data)[(int) (index + offset)] = value;
+        }
+
+        /// <summary>
+        /// Copies the given span into this one, starting at position.
+        /// </summary>
+        public void Write(ByteArraySpan span, uint position)
+        {
+            Parameter.Requires(position + span.Length <= Length);
+            for (uint i = 0; i < span.Length; i++)
+            {
+                this[position + i] = span[i];
+            }
+        }
 
         /// <summary />
         public static implicit operator ByteArraySpan(byte[] data) => new ByteArraySpan(data);

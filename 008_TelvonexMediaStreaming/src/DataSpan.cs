@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Exceptions;
+using Telvonex.Core.Extensions;
 using Telvonex.Core.Text;
 using JetBrains.Annotations;
 using Telvonex.MediaStreaming.MediaExceptions;

@@ -7,5 +7,8 @@ public enum FrameType
 {
     KeyFrame,
     PredictiveFrame,
-    FastForwardFrame
+    FastForwardFrame,
+    IntraFrame = KeyFrame,
+    PredictedFrame = PredictiveFrame,
+    FFrame = FastForwardFrame
 }

@@ -1,4 +1,3 @@
-using Telvonex.Core.Interfaces;
 
 namespace Telvonex.MediaStreaming;
 

@@ -3,17 +3,6 @@ using System;
 namespace Telvonex.MediaStreaming
 {
     /// <summary>
-    /// Possible major format(s) of a <see cref="SimpleFrame" />.
-    /// </summary>
-    /// <remarks>
-    /// Defined in AST_Domain.h by enum ApplicationSideDataSourceFormat
-    /// </remarks>
-    public enum MajorFormat
-    {
-        Video, Audio, Configuration, MediaType, StreamInfo, EndOfStream, ApplicationData, Status
-    }
-
-    /// <summary>
     /// Since C# doesn't support methods directly on enums, this class groups extension methods on <see
     /// cref="MajorFormat" />.
     /// </summary>

@@ -1,4 +1,3 @@
-using Telvonex.MediaStreaming.FourCCUtilities;
 using System.Globalization;
 
 namespace Telvonex.MediaStreaming;

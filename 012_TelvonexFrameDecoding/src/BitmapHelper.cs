@@ -109,6 +109,29 @@ public static class BitmapHelper
     }
     
     /// <summary>
+    /// The same correction for a System.Drawing bitmap (the DirectX decoders' pictures, Windows only).
+    /// </summary>
+    internal static System.Drawing.Bitmap AdjustAspectRatioWhenNeeded(System.Drawing.Bitmap bmp, AspectRatio imageAspectRatio)
+    {
+        if ((imageAspectRatio.Horizontal == 0) || (imageAspectRatio.Vertical == 0))
+        {
+            return bmp;
+        }
+
+        var currentAspectRatio = new AspectRatio((uint)bmp.Width, (uint)bmp.Height).Abbreviate();
+        if (currentAspectRatio == imageAspectRatio)
+        {
+            return bmp;
+        }
+
+        var height = (int)(bmp.Width / (float)imageAspectRatio.Horizontal * imageAspectRatio.Vertical);
+        var resized = new System.Drawing.Bitmap(bmp, bmp.Width, height);
+        bmp.Dispose();
+
+        return resized;
+    }
+
+    /// <summary>
     /// Reads only plane 0 and treats it as packed BGRA, so the frame must already be converted to
     /// that layout.
     /// </summary>

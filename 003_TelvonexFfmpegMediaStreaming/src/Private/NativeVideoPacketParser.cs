@@ -35,12 +35,12 @@ namespace Telvonex.FfmpegMediaStreaming.Private
 			var temp = new byte[packet->size];
 			System.Runtime.InteropServices.Marshal.Copy((IntPtr)packet->data, temp, 0, packet->size);
 			var dataSpan = (DataSpan)temp;
-			// H264 NAL units arrive with 32-bit big-endian length prefixes and are rewritten to
-			// 24-bit ones.
+			// H264 NAL units arrive with four-byte start codes (a 32-bit big-endian 1) and are
+			// rewritten with three-byte ones.
 			if (VideoStreamInfo.CodecId == AVCodecID.AV_CODEC_ID_H264)
 			{
-				var nalUnits = NalUnitPrefixService.GetNalUnits(dataSpan, NalUnitPrefixFormat.Length32BitBigEndian);
-				dataSpan = NalUnitPrefixService.ToPrefixedData(nalUnits, NalUnitPrefixFormat.Length24BitBigEndian);
+				var nalUnits = NalUnitPrefixService.GetNalUnits(dataSpan, NalUnitPrefixFormat.FourByteStartCode);
+				dataSpan = NalUnitPrefixService.ToPrefixedData(nalUnits, NalUnitPrefixFormat.ThreeByteStartCode);
 			}
 			
 			return new MediaFrame(MajorFormat.Video, isKeyFrame ? FrameType.IntraFrame : FrameType.PredictedFrame, false, streamStartTime + timestampAbsoluteMilliseconds, dataSpan);

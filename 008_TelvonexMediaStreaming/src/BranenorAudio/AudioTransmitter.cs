@@ -1,4 +1,3 @@
-using Telvonex.Core.Common.ValueProviders;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.DataStreaming;

@@ -18,7 +18,7 @@ namespace Telvonex.MediaStreaming.Codecs
         /// The field stores the length size minus one, so 0, 1 and 3 give 1, 2 and 4 byte lengths;
         /// 2 is not accepted.
         /// </summary>
-        public static NalUnitPrefixFormat ToNalUnitPrefixFormat(byte lengthSizeMinusOne)
+        public static NalUnitPrefixFormat ToNalUnitPrefixFormat(this byte lengthSizeMinusOne)
         {
             return lengthSizeMinusOne switch
             {

@@ -3,7 +3,6 @@ using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Serialization;
-using Telvonex.MediaStreaming.Utilities;
 
 namespace Telvonex.MediaStreaming.DirectShow
 {
@@ -87,7 +86,7 @@ namespace Telvonex.MediaStreaming.DirectShow
                 // This could be because of old, incorrect struct version where struct padding was missing.
                 // We'll ignore this case and continue.  
                 Log.Info(
-                    messageTemplate: "Expected more padding data: {0} Assuming old, incorrect version of serialization code.",
+                    "Expected more padding data: {0} Assuming old, incorrect version of serialization code.",
                     exception.Message
                 );
             }

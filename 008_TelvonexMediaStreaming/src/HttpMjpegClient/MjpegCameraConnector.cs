@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
-using Telvonex.Core.Resolving;
 using Telvonex.Core.Text;
 using Telvonex.MediaStreaming.MediaExceptions;
 using JetBrains.Annotations;

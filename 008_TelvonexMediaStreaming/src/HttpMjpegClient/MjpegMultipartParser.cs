@@ -135,8 +135,8 @@ namespace Telvonex.MediaStreaming.HttpMjpegClient
         {
             return new FilterInfo(
                 name: nameof(MjpegMultipartParser),
-                id: GetHashCode(),
-                preceding: Output.GetFilterInfo());
+                filterId: GetHashCode(),
+                next: Output.GetFilterInfo());
         }
 
         private enum StreamPart

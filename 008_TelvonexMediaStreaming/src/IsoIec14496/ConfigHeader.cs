@@ -1,4 +1,3 @@
-using Telvonex.MediaStreaming.IsoIec14496.Private;
 
 namespace Telvonex.MediaStreaming.IsoIec14496
 {

@@ -27,7 +27,7 @@ sealed class OnvifBackchannelSessionProvider : IOnvifBackchannelSessionProvider
     /// The first attempt sends the Require header; only a contact or network failure leads to one
     /// retry without it, and any other error propagates.
     /// </summary>
-    public async Task<(IBackchannelSession BackchannelSession, BackchannelNegotiation Negotiation)> InitializeAsync(CancellationToken ct)
+    public async Task<(IBackchannelSession Session, BackchannelNegotiation Negotiation)> InitializeAsync(CancellationToken ct)
     {
         try
         {

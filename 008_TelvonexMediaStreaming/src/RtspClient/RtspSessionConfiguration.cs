@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Diagnostics;
 using Telvonex.MediaStreaming.Protocols.HttpAuthentication;
 using UriComponents = System.UriComponents;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
-using Telvonex.Core.Utilities;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Protocols.Rtsp;
 using Telvonex.MediaStreaming.RtspClient.Rtcp;
@@ -228,7 +227,7 @@ namespace Telvonex.MediaStreaming.RtspClient
                 selectedChannelId = headerData[1];
 
                 // Start next stage
-                uint payloadSize = BitManipulator.BigEndianToUInt16(headerData, offsetInBytes: 2);
+                uint payloadSize = BitManipulator.BigEndianToUInt16(headerData, offset: 2);
                 receivedData = new AppendableDataBlock(payloadSize);
                 isWaitingFor = StreamPart.RtpData;
             }
@@ -249,7 +248,7 @@ namespace Telvonex.MediaStreaming.RtspClient
                 // This also mean we will get multiple of those since the client has to send new ones regularly.
 
                 // Start next stage: discard the data.
-                uint payloadSize = BitManipulator.BigEndianToUInt16(headerData, offsetInBytes: 2) * 4;
+                uint payloadSize = BitManipulator.BigEndianToUInt16(headerData, offset: 2) * 4u;
                 receivedData = new AppendableDataBlock(payloadSize);
                 isWaitingFor = StreamPart.EchoedRtcpData;
                 Log.Debug("Ignoring invalid RTCP packet starting with: 0x" + HexConverter.ToHexString(headerData) +

@@ -5,7 +5,7 @@ namespace Telvonex.MediaStreaming.Serialization
     /// </summary>
     public static class BigEndianDeserializer
     {
-        public static byte DeserializeByte(ByteSequenceReader source)
+        public static byte DeserializeByte(this ByteSequenceReader source)
         {
             // Checking the full size first means a short buffer throws before any byte is
             // consumed, so the position is unchanged on failure.
@@ -13,13 +13,13 @@ namespace Telvonex.MediaStreaming.Serialization
             return source.Read();
         }
 
-        public static sbyte DeserializeSByte(ByteSequenceReader source)
+        public static sbyte DeserializeSByte(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.SByteSize);
             return (sbyte) source.Read();
         }
 
-        public static ushort DeserializeUInt16(ByteSequenceReader source)
+        public static ushort DeserializeUInt16(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.UInt16Size);
             // C# evaluates operands left to right, so the first Read is the high byte. Bytes 0x12,
@@ -27,25 +27,25 @@ namespace Telvonex.MediaStreaming.Serialization
             return (ushort) ((source.Read() << 8) | source.Read());
         }
 
-        public static short DeserializeInt16(ByteSequenceReader source)
+        public static short DeserializeInt16(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.Int16Size);
             return (short) ((source.Read() << 8) | source.Read());
         }
 
-        public static uint DeserializeUInt32(ByteSequenceReader source)
+        public static uint DeserializeUInt32(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.UInt32Size);
             return (uint) source.Read() << 24 | (uint) source.Read() << 16 | (uint) source.Read() << 8 | source.Read();
         }
 
-        public static int DeserializeInt32(ByteSequenceReader source)
+        public static int DeserializeInt32(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.Int32Size);
             return source.Read() << 24 | source.Read() << 16 | source.Read() << 8 | source.Read();
         }
 
-        public static ulong DeserializeUInt64(ByteSequenceReader source)
+        public static ulong DeserializeUInt64(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.UInt64Size);
 
@@ -57,7 +57,7 @@ namespace Telvonex.MediaStreaming.Serialization
             return (ulong) (uint) high << 32 | low;
         }
 
-        public static long DeserializeInt64(ByteSequenceReader source)
+        public static long DeserializeInt64(this ByteSequenceReader source)
         {
             source.ThrowIfNotEnoughBytesAvailable(TypeByteSizes.Int64Size);
 
@@ -67,7 +67,7 @@ namespace Telvonex.MediaStreaming.Serialization
             return (long) (uint) high << 32 | low;
         }
 
-        public static unsafe float DeserializeSingle(ByteSequenceReader source)
+        public static unsafe float DeserializeSingle(this ByteSequenceReader source)
         {
             ulong rawValue = DeserializeUInt32(source);
             // Reinterprets the 32 bits as an IEEE 754 float; only the low four bytes of the ulong
@@ -75,7 +75,7 @@ namespace Telvonex.MediaStreaming.Serialization
             return *((float*) &rawValue);
         }
 		
-        public static unsafe double DeserializeDouble(ByteSequenceReader source)
+        public static unsafe double DeserializeDouble(this ByteSequenceReader source)
         {
 			ulong rawValue = DeserializeUInt64(source);
 			return *((double*) &rawValue);

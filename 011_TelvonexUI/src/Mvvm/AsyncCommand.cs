@@ -1,6 +1,7 @@
 namespace Telvonex.UI.Mvvm
 {
     using Telvonex.Core.Threading;
+    using Telvonex.Core.Threading.CrashOnFaulted;
     using System;
     using System.Threading.Tasks;
     using System.Windows.Input;

@@ -5,10 +5,10 @@ namespace Telvonex.UI.Mvvm
     /// </summary>
     public interface ICommandManagerObserver
     {
-        CommandManagerObserver RegisterHandler(Action handler);
+        ICommandManagerObserver RegisterHandler(Action handler);
         /// <summary>
         /// Returns the observer itself, so register and unregister calls can be chained.
         /// </summary>
-        CommandManagerObserver UnregisterHandler(Action handler);
+        ICommandManagerObserver UnregisterHandler(Action handler);
     }
 }

@@ -23,7 +23,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty IsSortingProperty = DependencyProperty.RegisterAttached
             (
-            nameof(IsSorting),
+            "IsSorting",
             typeof(bool),
             typeof(ListViewBehaviors),
             new PropertyMetadata(new PropertyChangedCallback(OnIsSortingPropertyChanged))
@@ -35,7 +35,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty DefaultSortPropertyNameProperty = DependencyProperty.RegisterAttached
             (
-            nameof(DefaultSortPropertyName),
+            "DefaultSortPropertyName",
             typeof(string),
             typeof(ListViewBehaviors),
             new PropertyMetadata(new PropertyChangedCallback(OnDefaultSortPropertyNameChanged))
@@ -47,7 +47,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty LastSortColumnProperty = DependencyProperty.RegisterAttached
             (
-            nameof(LastSortColumn),
+            "LastSortColumn",
             typeof(GridViewColumnHeader),
             typeof(ListViewBehaviors)
             );
@@ -58,7 +58,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty LastSortDirectionProperty = DependencyProperty.RegisterAttached
             (
-            nameof(LastSortDirection),
+            "LastSortDirection",
             typeof(ListSortDirection),
             typeof(ListViewBehaviors),
             new PropertyMetadata(ListSortDirection.Ascending)
@@ -66,7 +66,7 @@ namespace Telvonex.UI.Mvvm
 
         public static readonly DependencyProperty IsColumnSortingDisabledProperty = DependencyProperty.RegisterAttached
             (
-            nameof(IsColumnSortingDisabled),
+            "IsColumnSortingDisabled",
             typeof(bool),
             typeof(ListViewBehaviors)
             );
@@ -77,14 +77,14 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty SortPropertyNameProperty = DependencyProperty.RegisterAttached
             (
-            nameof(SortPropertyName),
+            "SortPropertyName",
             typeof(string),
             typeof(ListViewBehaviors)
             );
 
         public static readonly DependencyProperty FilterOnStringProperty = DependencyProperty.RegisterAttached
             (
-            nameof(FilterOnString), 
+            "FilterOnString", 
             typeof(string), 
             typeof(ListViewBehaviors), 
             new PropertyMetadata(new PropertyChangedCallback(OnFilterOnStringPropertyChanged))
@@ -92,7 +92,7 @@ namespace Telvonex.UI.Mvvm
 
         public static readonly DependencyProperty FilterOnPredicateProperty = DependencyProperty.RegisterAttached
             (
-            nameof(FilterOnPredicate), 
+            "FilterOnPredicate", 
             typeof(Predicate<object>), 
             typeof(ListViewBehaviors), 
             new PropertyMetadata(new PropertyChangedCallback(OnFilterOnPredicatePropertyChanged))
@@ -104,14 +104,14 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty FilterChangingProperty = DependencyProperty.RegisterAttached
             (
-            nameof(FilterChanging), 
+            "FilterChanging", 
             typeof(ICommand), 
             typeof(ListViewBehaviors)
             );
 
         public static readonly DependencyProperty DefaultColumnHeaderTemplateProperty = DependencyProperty.RegisterAttached
             (
-            nameof(DefaultColumnHeaderTemplate),
+            "DefaultColumnHeaderTemplate",
             typeof(DataTemplate),
             typeof(ListViewBehaviors),
             new PropertyMetadata(new PropertyChangedCallback(OnDefaultColumnHeaderTemplateChanged))
@@ -119,7 +119,7 @@ namespace Telvonex.UI.Mvvm
 
         public static readonly DependencyProperty IgnoreDefaultColumnHeaderTemplateProperty = DependencyProperty.RegisterAttached
                 (
-                nameof(IgnoreDefaultColumnHeaderTemplate),
+                "IgnoreDefaultColumnHeaderTemplate",
                 typeof(bool),
                 typeof(ListViewBehaviors)
                 );
@@ -129,7 +129,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty IsColumnVisibleProperty = DependencyProperty.RegisterAttached
             (
-            nameof(IsColumnVisible),
+            "IsColumnVisible",
             typeof(bool),
             typeof(ListViewBehaviors),
             new UIPropertyMetadata(true, new PropertyChangedCallback(OnIsColumnVisiblePropertyChanged))

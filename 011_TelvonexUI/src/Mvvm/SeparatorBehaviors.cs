@@ -17,7 +17,7 @@ namespace Telvonex.UI.Mvvm
         /// </summary>
         public static readonly DependencyProperty IsSiblingAttentiveProperty = DependencyProperty.RegisterAttached
                     (
-                        name: nameof(IsSiblingAttentive),
+                        name: "IsSiblingAttentive",
                         propertyType: typeof(bool),
                         ownerType: typeof(SeparatorBehaviors),
                         defaultMetadata: new PropertyMetadata(OnIsSiblingAttentiveChanged)

@@ -147,7 +147,7 @@ namespace Telvonex.UI.Mvvm
             //register property validation rules
             validator.Value.RegisterValidators(
                         propertyName: GetPropertyName(propertyExpression),
-                        property: propertyExpression.Compile(),
+                        propertyValue: propertyExpression.Compile(),
                         canValidate: canValidate,
                         validationRules: validationRules
                     );

@@ -19,5 +19,7 @@ public enum UIElementAction
     Invoked,
     TriedInvoking,
     Unchecked,
-    Checked
+    Checked,
+    Handled,
+    NotHandled
 }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Telvonex.Core.Logging;
 using Telvonex.UI.Telemetry.Private;
-using Telvonex.UI.Utility;
 
 namespace Telvonex.UI.Telemetry;
 
@@ -26,26 +25,26 @@ public static class UserInteractionTelemetry
     /// EnableTelemetry is set separately; both may trigger registration.
     /// </summary>
     public static readonly DependencyProperty TelemetryNameProperty
-        = DependencyProperty.RegisterAttached(nameof(TelemetryName), typeof(string), typeof(UserInteractionTelemetry),
+        = DependencyProperty.RegisterAttached("TelemetryName", typeof(string), typeof(UserInteractionTelemetry),
             new UIPropertyMetadata(string.Empty, HandleComponent));
 
     public static readonly DependencyProperty TelemetryParentProperty
-        = DependencyProperty.RegisterAttached(nameof(TelemetryParent), typeof(DependencyObject), typeof(UserInteractionTelemetry),
+        = DependencyProperty.RegisterAttached("TelemetryParent", typeof(DependencyObject), typeof(UserInteractionTelemetry),
             new UIPropertyMetadata(null));
 
     public static readonly DependencyProperty TelemetryValueProperty
-        = DependencyProperty.RegisterAttached(nameof(TelemetryValue), typeof(string), typeof(UserInteractionTelemetry),
+        = DependencyProperty.RegisterAttached("TelemetryValue", typeof(string), typeof(UserInteractionTelemetry),
             new UIPropertyMetadata(null));
 
     public static readonly DependencyProperty TelemetryParentBlockerProperty
-        = DependencyProperty.RegisterAttached(nameof(TelemetryParentBlocker), typeof(bool), typeof(UserInteractionTelemetry),
+        = DependencyProperty.RegisterAttached("TelemetryParentBlocker", typeof(bool), typeof(UserInteractionTelemetry),
             new UIPropertyMetadata(false));
 
     public static readonly DependencyProperty IgnoreMultipleConcurrentSelects =
         DependencyProperty.RegisterAttached(nameof(IgnoreMultipleConcurrentSelects), typeof(bool), typeof(UserInteractionTelemetry), new UIPropertyMetadata(false));
     
     public static readonly DependencyProperty CommandProperty
-        = DependencyProperty.RegisterAttached(nameof(Command), typeof(System.Windows.Input.ICommand),
+        = DependencyProperty.RegisterAttached("Command", typeof(System.Windows.Input.ICommand),
         typeof(UserInteractionTelemetry), new UIPropertyMetadata(null, new PropertyChangedCallback(CommandPropertyChangedCallback)));
     #endregion
 

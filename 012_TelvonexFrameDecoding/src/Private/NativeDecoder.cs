@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using Telvonex.Core;
-using Telvonex.Core.Collections;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
 using Telvonex.Core.Text;

@@ -31,8 +31,10 @@ namespace Telvonex.Tests.SystemReport
         {
             var reportPath = Path.Combine(folder, "report.zip");
             var progress = new List<int>();
+            var results = new Results<int>(progress.Add);
 
-            await container.Resolve<ISystemReportService>().GenerateReportAsync(reportPath, "General", null, new Results<int>(progress.Add), CancellationToken.None);
+            await container.Resolve<ISystemReportService>().GenerateReportAsync(reportPath, "General", null, results, CancellationToken.None);
+            await results.WhenPostedAsync();
 
             using var zip = ZipFile.OpenRead(reportPath);
             var entries = zip.Entries.Select(e => e.FullName.Replace('\\', '/')).ToList();

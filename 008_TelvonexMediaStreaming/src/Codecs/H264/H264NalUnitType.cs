@@ -16,5 +16,9 @@ public enum H264NalUnitType
     /// StapA and FuA are RTP packetization types, outside Table 7-1.
     /// </summary>
     StapA = 24,
-    FuA = 28
+    FuA = 28,
+
+    // Names other callers use for the same types.
+    SEQUENCE_PARAMETER_SET = SequenceParameterSet,
+    PICTURE_PARAMETER_SET = PictureParameterSet
 }

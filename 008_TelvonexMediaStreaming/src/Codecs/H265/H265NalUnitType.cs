@@ -18,5 +18,16 @@ public enum H265NalUnitType
     /// <summary>
     /// Fu (49) is an RTP fragmentation unit type, outside Table 7-1 proper.
     /// </summary>
-    Fu = 49
+    Fu = 49,
+
+    // Names other callers use for the same types.
+    CodedSliceSegmentTrailingPictureNonTargetSubLayerNonReferenceSegment = CodedSliceNonStsaTrailingPicture0,
+    CodedSliceSegmentTrailingPictureTargetSubLayerReferenceSegment = CodedSliceNonStsaTrailingPicture1,
+    IdrWithRadlPicture = CodedSliceIdrPicture19,
+    IdrWithoutLeadingPicture = CodedSliceIdrPicture20,
+    VPS = VideoParameterSet,
+    SPS = SequenceParameterSet,
+    PPS = PictureParameterSet,
+    SupplementalEnhancementInformationPrefix = PrefixSupplementalEnhancementInformation,
+    SupplementalEnhancementInformationSuffix = SuffixSupplementalEnhancementInformation
 }

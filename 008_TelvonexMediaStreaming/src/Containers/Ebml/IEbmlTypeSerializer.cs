@@ -1,4 +1,3 @@
-using Telvonex.MediaStreaming.Containers.Ebml.Serialization;
 
 using System;
 

@@ -1,5 +1,4 @@
 using Telvonex.Core.Contracts;
-using Telvonex.MediaStreaming.Containers.Mp4.Private;
 using Telvonex.MediaStreaming.Serialization;
 
 namespace Telvonex.MediaStreaming.Containers.Mp4

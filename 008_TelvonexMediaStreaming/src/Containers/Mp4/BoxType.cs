@@ -27,6 +27,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         SampleDescriptionType = 0x73747364, // 'stsd'
         AvcSampleType = 0x61766331, // 'avc1'
         AvcDecoderConfigurationType = 0x61766343, // 'avcC'
+        Av1SampleType = 0x61763031, // 'av01'
+        Av1DecoderConfigurationType = 0x61763143, // 'av1C'
         HevcDecoderConfigurationType = 0x68766343, // 'hvcC'
         HevcSampleType = 0x68766331, // 'hvc1'
         Hev1SampleType = 0x68657631, // 'hev1'

@@ -12,6 +12,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         FourChannels,
         FiveChannels,
         SixChannels,
-        EightChannels
+        EightChannels,
+        DefinedInAot = DefinedInAotSpecificConfig
     }
 }

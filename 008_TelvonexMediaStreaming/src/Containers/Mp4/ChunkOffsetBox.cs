@@ -12,6 +12,11 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         {
         }
 
+        /// <summary>
+        /// The 4-byte entry count that precedes the offsets.
+        /// </summary>
+        protected const ulong SizeOfEntryCount = sizeof(uint);
+
         public abstract IEnumerable<ulong> ChunkOffsetValues { get; }
     }
 }

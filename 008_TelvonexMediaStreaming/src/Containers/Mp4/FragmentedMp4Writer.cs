@@ -1,7 +1,6 @@
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.Codecs;
 using Telvonex.MediaStreaming.MediaExceptions;
-using Telvonex.MediaStreaming.Containers.Mp4.Private;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 namespace Telvonex.MediaStreaming.Containers.Mp4
 {
+    using Telvonex.MediaStreaming.Codecs.H265;
     using Telvonex.MediaStreaming.Serialization;
 
     internal class HevcConfigurationBox : BaseBox

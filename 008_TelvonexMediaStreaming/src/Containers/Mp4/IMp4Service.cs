@@ -1,4 +1,3 @@
-using Telvonex.MediaStreaming.Containers.Mp4.Private;
 
 namespace Telvonex.MediaStreaming.Containers.Mp4;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
-using Telvonex.MediaStreaming.Containers.Mp4.Private;
 using Telvonex.MediaStreaming.MediaExceptions;
 
 

@@ -1,6 +1,6 @@
 using Telvonex.Core.Contracts;
 
-namespace Telvonex.MediaStreaming.IsoIec14496.Private
+namespace Telvonex.MediaStreaming
 {
     /// <summary>
     /// Reads bits most-significant first from a byte array; every read throws MediaException
@@ -104,6 +104,38 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
                 return (long)magnitude;
             }
         }
+
+        public uint ReadUInt(int numberBits)
+        {
+            Parameter.Requires(numberBits <= 32, "bits: {0}", numberBits);
+            return (uint)ReadULong(numberBits);
+        }
+
+        /// <summary>
+        /// uvlc() of AV1: count zeros up to the first 1; 32 or more zeros give uint.MaxValue, else
+        /// read that many bits and add 2^zeros - 1.
+        /// </summary>
+        public uint ReadUnsignedVariableLengthCode()
+        {
+            var leadingZeros = 0;
+            while (!ReadBit())
+            {
+                leadingZeros++;
+            }
+
+            if (leadingZeros >= 32)
+            {
+                return uint.MaxValue;
+            }
+
+            return (uint)ReadULong(leadingZeros) + (uint)((1UL << leadingZeros) - 1);
+        }
+
+        public ulong ReadULong(uint numberBits) => ReadULong((int)numberBits);
+
+        public uint ReadUInt(uint numberBits) => ReadUInt((int)numberBits);
+
+        public void Step(uint numberBits) => Step((int)numberBits);
 
         public void Step(int numberBits)
         {

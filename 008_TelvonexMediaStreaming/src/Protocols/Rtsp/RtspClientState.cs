@@ -12,5 +12,6 @@ public enum RtspClientState
     Init,
     Ready,
     Playing,
-    Recording
+    Recording,
+    Initiated = Init
 }

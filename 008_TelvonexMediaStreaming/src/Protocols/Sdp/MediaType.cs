@@ -9,5 +9,6 @@ internal enum MediaType
     Video,
     Text,
     Application,
-    Message
+    Message,
+    Unknown
 }

@@ -1,7 +1,6 @@
 using System;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Protocols.Http;
-using Telvonex.MediaStreaming.Protocols.Http.Information;
 using Telvonex.MediaStreaming.Protocols.HttpAuthentication;
 
 namespace Telvonex.MediaStreaming.RtspClient.HttpConnection;

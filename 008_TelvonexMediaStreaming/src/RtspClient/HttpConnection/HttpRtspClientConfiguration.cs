@@ -1,6 +1,4 @@
 using System;
-using Telvonex.MediaStreaming.Filters.MediaFilters;
-using Telvonex.MediaStreaming.VideoHandlers.MediaFilters.Transforms;
 
 namespace Telvonex.MediaStreaming.RtspClient.HttpConnection;
 

@@ -3,9 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.Core;
 using Telvonex.MediaStreaming.DataStreaming;
-using Telvonex.MediaStreaming.Filters.MediaFilters;
 using Telvonex.MediaStreaming.RtspClient.Private;
-using Telvonex.MediaStreaming.VideoHandlers.MediaFilters.Transforms;
 
 namespace Telvonex.MediaStreaming.RtspClient.HttpConnection;
 

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.Core;
-using Telvonex.Core.Diagnostics;
 using Telvonex.MediaStreaming.DataStreaming;
-using Telvonex.MediaStreaming.Interfaces.Clients.Http;
 using Telvonex.MediaStreaming.Protocols.Http;
-using Telvonex.MediaStreaming.Protocols.Http.Information;
 
 namespace Telvonex.MediaStreaming.RtspClient.HttpConnection;
 

@@ -32,7 +32,7 @@ internal class RtspTcpTransportService : IRtspTcpTransportService
         Parameter.Requires(uri.Scheme == "rtsp");
 
         // No connection is made here; the returned delegate connects each time it is invoked.
-        async Task<IRtspTcpClientDataChannel> TransportProvider(CancellationToken token)
+        async Task<IRtspDataChannel> TransportProvider(CancellationToken token)
         {
             try
             {

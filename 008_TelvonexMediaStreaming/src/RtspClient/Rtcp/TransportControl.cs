@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.RtspClient.Rtp;
-using Telvonex.MediaStreaming.RtspClient.Sdp;
 
 namespace Telvonex.MediaStreaming.RtspClient.Rtcp;
 
@@ -118,7 +117,7 @@ internal class TransportControl : IDisposable
             if (rtpPacketsReceived == 0 || senderSourceIdentifier != rtpPacket.SourceIdentifier)
             {
                 rtpPacketsReceived = 0;
-                baseSequenceNumber = rtpPacket.SequenceNumber - 1;
+                baseSequenceNumber = (uint)(rtpPacket.SequenceNumber - 1);
                 previousHighestSequenceNumber = baseSequenceNumber;
                 senderSourceIdentifier = rtpPacket.SourceIdentifier;
 

@@ -1,7 +1,6 @@
 using Telvonex.Core.Contracts;
 using Telvonex.MediaStreaming.Protocols.Sdp;
 using Telvonex.MediaStreaming.RtspClient.Rtp.Packetization;
-using Telvonex.MediaStreaming.RtspClient.Rtp.Packetization.Onvif;
 
 namespace Telvonex.MediaStreaming.RtspClient.Rtp
 {

@@ -27,6 +27,30 @@ namespace Telvonex.MediaStreaming.RtspClient.Rtp
         }
 
         /// <summary>
+        /// The int variant for a value written in hexadecimal (isHexadecimal) or decimal.
+        /// </summary>
+        public static int? GetInlineIntegerParameter(string input, string parameterName, bool isHexadecimal, bool caseSensitive = false)
+        {
+            if (!isHexadecimal)
+            {
+                return GetInlineIntegerParameter(input, parameterName, caseSensitive);
+            }
+
+            var valueString = GetInlineParameter(input, parameterName, caseSensitive);
+            if (valueString == null)
+            {
+                return null;
+            }
+
+            if (!int.TryParse(valueString, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var value))
+            {
+                throw new GeneralMediaException($"\"{valueString}\" is not a valid value for parameter \"{parameterName}\"");
+            }
+
+            return value;
+        }
+
+        /// <summary>
         /// Same as the int variant, but negative values fail to parse and throw.
         /// </summary>
         public static uint? GetInlineUnsignedIntegerParameter(string input, string parameterName, bool caseSensitive)

@@ -5,7 +5,6 @@ using System.Globalization;
 
 using Telvonex.Core.Contracts;
 using Telvonex.MediaStreaming.Codecs;
-using Telvonex.MediaStreaming.Codecs.Vxi;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Protocols.Sdp;
 using Telvonex.MediaStreaming.RtspClient.Rtp.Packetization;
@@ -176,7 +175,7 @@ namespace Telvonex.MediaStreaming.RtspClient.Rtp
             // not set on the provider.
             var lazyTelvonexMediaTypeProvider = new LazyTelvonexMediaTypeProvider(FourCC.Mjpg,
                 resolution => telvonexMediaTypeService.CreateMjpegVideoType(resolution,
-                    defaultAspectRatio: null, frameRate));
+                    pixelAspectRatio: null, frameRate));
 
             // With a frame size from the SDP, the type is created now. Otherwise it stays null
             // until a resolution is supplied.

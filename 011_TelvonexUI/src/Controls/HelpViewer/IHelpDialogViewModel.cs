@@ -20,7 +20,7 @@ namespace Telvonex.UI.Controls.HelpViewer
         /// <summary>
         /// Gets a command that searches for the currently entered search text.
         /// </summary>
-        RelayCommandAsync SearchCommand { get; }
+        AsyncCommand SearchCommand { get; }
 
         /// <summary>
         /// Gets a command that clears the current search text.

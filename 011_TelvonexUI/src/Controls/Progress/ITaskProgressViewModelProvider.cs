@@ -19,6 +19,6 @@ namespace Telvonex.UI.Controls.Progress
         /// </summary>
         /// <param name="cts">The token passed in from Calling api, to which any new view-model must be bound (if they doing provide access via wrapping)
         /// to its referenced Token or the Token of the new view-model</param>
-        TaskProgressDialogViewModel Provide(CancellationTokenSource cts);
+        ITaskProgressDialogViewModel Provide(CancellationTokenSource cts);
     }
 }

@@ -1,10 +1,8 @@
-using Telvonex.UI.Utils.Types;
 using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
 using System.Collections.Concurrent;
-using Telvonex.Galois.HypertextMarkupLanguage;
 
 namespace Telvonex.UI.Modules.Progress
 {

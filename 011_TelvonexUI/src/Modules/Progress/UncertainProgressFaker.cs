@@ -2,12 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Telvonex.Galois.HypertextMarkupLanguage;
-using Telvonex.Galois.DataStructures.Trees;
-using Telvonex.Luna.Extensions;
-using Telvonex.Luna.Common;
-using Telvonex.UI.Utils.Types;
-using Telvonex.UI.Globals;
 using Telvonex.UI.Controls.Progress;
 
 namespace Telvonex.UI.Modules.Progress

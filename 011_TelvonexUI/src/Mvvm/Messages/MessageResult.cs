@@ -8,4 +8,5 @@ internal enum MessageResult
     Confirm = 0,
     Deny,
     Cancel,
+    Yes = Confirm,
 }

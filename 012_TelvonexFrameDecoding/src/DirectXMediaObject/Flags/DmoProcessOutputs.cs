@@ -16,6 +16,7 @@ namespace Telvonex.FrameDecoding.DirectXMediaObject.Flags
         /// Do now allocate new buffers for the output stream. 
         /// If there is no free buffer, buffer is discarded
         /// </summary>
-        DiscardWhenNoBuffer = 0x1
+        DiscardWhenNoBuffer = 0x1,
+        Discard = DiscardWhenNoBuffer
     }
 }

@@ -58,7 +58,7 @@ internal class SequenceHeader
 
     public bool SeqTier0 { get; set; }
 
-    public ColorConfig ColorConfig { get; set; } = null!;
+    public ColorConfig ColorConfig { get; set; }
 
     /// <summary>
     /// Reads fields in bitstream order. Skipped fields must still be consumed, or every later field

@@ -1,5 +1,4 @@
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Utils;
 using Telvonex.MediaStreaming.Serialization;
 
 namespace Telvonex.MediaStreaming.Containers.Mp4.Private;

@@ -1,5 +1,4 @@
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Utility;
 using Telvonex.MediaStreaming.Codecs;
 using Telvonex.MediaStreaming.Codecs.Av1;
 using Telvonex.MediaStreaming.Codecs.H264;

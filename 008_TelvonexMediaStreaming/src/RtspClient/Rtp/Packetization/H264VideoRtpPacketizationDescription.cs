@@ -1,6 +1,5 @@
 using Telvonex.MediaStreaming.Protocols.Rtsp;
 using Telvonex.MediaStreaming.Protocols.Sdp;
-using Telvonex.MediaStreaming.Timestamping;
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.MediaExceptions;
 

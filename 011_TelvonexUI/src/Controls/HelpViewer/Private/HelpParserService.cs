@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Telvonex.UI.Controls.HelpViewer.ViewModels;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
 using Telvonex.Core.Threading;

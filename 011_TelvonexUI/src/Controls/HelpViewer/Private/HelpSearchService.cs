@@ -22,7 +22,7 @@ namespace Telvonex.UI.Controls.HelpViewer.Private
             Parameter.RequiresNotNull(pages);
             Parameter.RequiresNotNullOrWhiteSpace(searchText);
 
-            return TaskEx.Run(() => {
+            return TaskEx.Run<IEnumerable<SearchResult>>(() => {
                                   IList<SearchResult> results = new List<SearchResult>();
                                   foreach (IHelpPageViewModel page in pages)
                                   {

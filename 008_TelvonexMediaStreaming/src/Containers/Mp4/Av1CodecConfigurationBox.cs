@@ -2,7 +2,7 @@ using Telvonex.Core.Contracts;
 using Telvonex.MediaStreaming.Codecs.Av1;
 using Telvonex.MediaStreaming.Serialization;
 
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private.Av1;
+namespace Telvonex.MediaStreaming.Containers.Mp4;
 
 /// <summary>
 /// Wraps an AV1 codec configuration record as an MP4 child box; its size is the box header plus the

@@ -2,7 +2,7 @@ using Telvonex.Core.Contracts;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Serialization;
 
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private.Av1;
+namespace Telvonex.MediaStreaming.Containers.Mp4;
 
 /// <summary>
 /// MP4 visual sample entry for an AV1 stream; needs a codec configuration box and may carry a pixel

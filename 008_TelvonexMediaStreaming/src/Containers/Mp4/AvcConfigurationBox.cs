@@ -2,7 +2,7 @@ using Telvonex.Core.Contracts;
 using Telvonex.MediaStreaming.Codecs.H264;
 using Telvonex.MediaStreaming.Serialization;
 
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private.H264;
+namespace Telvonex.MediaStreaming.Containers.Mp4;
 
 /// <summary>
 /// Wraps an AVC decoder configuration record as an MP4 child box; its size is the box header plus

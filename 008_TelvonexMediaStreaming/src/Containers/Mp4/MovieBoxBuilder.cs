@@ -7,13 +7,10 @@ using Telvonex.MediaStreaming.Codecs;
 using Telvonex.MediaStreaming.Codecs.Aac;
 using Telvonex.MediaStreaming.Codecs.H264;
 using Telvonex.MediaStreaming.Codecs.H265;
-using Telvonex.MediaStreaming.Codecs.Jpeg;
-using Telvonex.MediaStreaming.Codecs.Mpeg4Part2Video;
-using Telvonex.MediaStreaming.Containers.Mp4.Private.Av1;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Private;
 
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private {
+namespace Telvonex.MediaStreaming.Containers.Mp4 {
 
     /// <summary>
     /// This class is responsible for serialization of an MP4 response so that a media player is capable of

@@ -1,0 +1,11 @@
+namespace Telvonex.MediaStreaming;
+
+/// <summary>
+/// The formats of an application data (metadata) stream.
+/// </summary>
+public enum ApplicationDataFormat
+{
+    None,
+    Unknown,
+    Metadata
+}

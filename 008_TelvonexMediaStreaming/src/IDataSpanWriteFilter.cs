@@ -1,0 +1,5 @@
+namespace Telvonex.MediaStreaming;
+
+public interface IDataSpanWriteFilter : IWriteFilter<DataSpan>
+{
+}

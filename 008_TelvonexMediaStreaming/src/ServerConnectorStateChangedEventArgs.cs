@@ -1,0 +1,11 @@
+namespace Telvonex.MediaStreaming;
+
+public class ServerConnectorStateChangedEventArgs : EventArgs
+{
+    public ServerConnectorStateChangedEventArgs(ServerConnectorState state)
+    {
+        State = state;
+    }
+
+    public ServerConnectorState State { get; }
+}
