@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Net.Configuration;
 using System.Reflection;
 using Telvonex.Core.Logging;
 
@@ -26,7 +25,8 @@ namespace IxtaLin
         private static void SetAllowUnsafeHeaderParsing20()
         {
             //Get the assembly that contains the internal class
-            Assembly aNetAssembly = Assembly.GetAssembly(typeof(SettingsSection));
+            // .NET Framework's System.Net.Configuration is looked up by name: it is absent on .NET (Core), where this logs and returns.
+            Assembly aNetAssembly = Type.GetType("System.Net.Configuration.SettingsSection, System")?.Assembly;
             if (aNetAssembly == null)
             {
                 Log.Error("Could not get assembly for SettingsSection - could not enable unsafe headers");

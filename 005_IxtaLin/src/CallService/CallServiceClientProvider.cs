@@ -43,7 +43,7 @@ namespace IxtaLin.CallService
         {
             return new Func<Encoding, ICgiClient>(
                 (Encoding enc) => new Cgi.Private.CgiClient(
-                    new Func<Encoding, ICgiUrlBuilder>(
+                    new Func<Encoding, Cgi.Private.ICgiUrlBuilder>(
                         _ => new Cgi.Private.CgiUrlBuilder(encoding)),
                     new BranenorHttpClientExceptionHelper(
                         new WebExceptionHelper(

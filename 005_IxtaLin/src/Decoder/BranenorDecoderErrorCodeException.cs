@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using IxtaLin.Connection;
 
 namespace IxtaLin.Decoder
 {

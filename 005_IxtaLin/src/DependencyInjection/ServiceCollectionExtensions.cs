@@ -35,6 +35,7 @@ namespace IxtaLin.DependencyInjection
             // Create an HttpClient instance to pass around to services using the services.AddHttpClient()
             // Explicitly attach a custom message handler
             services.AddHttpClient(ServiceCollectionHelper.GetHttpClientName())
+                .ConfigurePrimaryHttpMessageHandler(sp => BranenorDelegatingHandler.CreatePrimaryHandler(sp.GetRequiredService<Func<HttpClientHandler>>()()))
                 .AddHttpMessageHandler<BranenorDelegatingHandler>();
 
             return services;

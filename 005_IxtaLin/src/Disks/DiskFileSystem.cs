@@ -43,6 +43,9 @@ namespace IxtaLin.Disks
         /// The partition is formatted with XFS file system.
         /// </summary>
         [StringValue("xfs")]
-        Xfs = 5
+        Xfs = 5,
+
+        [StringValue("")]
+        None = 6
     }
 }

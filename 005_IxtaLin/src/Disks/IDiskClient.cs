@@ -1,9 +1,4 @@
-using IxtaLin.DeviceService.Model;
-using IxtaLin.DeviceService.Model.Http;
 using IxtaLin.Http;
-using IxtaLin.Http.CgiRequests;
-using IxtaLin.Http.Interface;
-using IxtaLin.Logging;
 using System;
 using System.Collections.Generic;
 using System.Threading;

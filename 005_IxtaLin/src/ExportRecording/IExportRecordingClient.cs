@@ -1,4 +1,3 @@
-using IxtaLin.DeviceService.Model;
 using IxtaLin.Http;
 using System.IO;
 using System.Threading;

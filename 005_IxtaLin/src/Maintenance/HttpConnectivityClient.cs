@@ -41,7 +41,7 @@ namespace IxtaLin.Maintenance
         /// </summary>
         public async Task<HttpConnectivity> GetBasicDeviceInformationConnectivityAsync(BranenorDevice device, CancellationToken ct, TimeSpan? timeout = null)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             bool isAdminAuthorized = false;
             bool isAuthorized = false;

@@ -28,6 +28,9 @@ namespace IxtaLin.RaidManagement
 		/// There is something wrong with one of the devices (can be missing or broken)
 		/// </summary>
 		ComponentDeviceError             = 1202,
+		RaidIsNotRunning                 = 1203,
+		RaidIsRunning                    = 1204,
+		RaidIsSyncing                    = 1205,
 		/// <summary>
 		/// Malformed Request.
 		/// </summary>

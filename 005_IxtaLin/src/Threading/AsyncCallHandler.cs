@@ -96,7 +96,7 @@ namespace IxtaLin.Threading
             {
                 // The client is created on the background task, so a slow or blocking service
                 // provider does not hold the caller's thread.
-                return await Core.Threading.LongRunningTask.Run(() =>
+                return await Telvonex.Core.Threading.LongRunningTask.Run(() =>
                                                                 {
                                                                     var serviceClient = serviceProvider(device);
 
@@ -137,7 +137,7 @@ namespace IxtaLin.Threading
             {
                 // Every non-fatal exception is rethrown in translated form; the token is passed so
                 // a cancellation-caused fault can be reported as such.
-                throw BranenorWebServiceExceptionHandler.InterpretAndModifyException(exception, ct);
+                throw BranenorWebServiceExceptionHandler.InterpretAndModifyException(exception, device as BranenorDevice, ct);
             }
         }
 

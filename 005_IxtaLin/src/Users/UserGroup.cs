@@ -14,6 +14,10 @@ namespace IxtaLin.Users
 	public enum UserGroup
 	{
 		/// <summary>
+		/// A group the device named and this library does not know; below every known group.
+		/// </summary>
+		Unknown=-1,
+		/// <summary>
 		/// Compared by value, so Administrator &gt; Operator &gt; Viewer.
 		/// </summary>
 		Viewer=0,

@@ -7,7 +7,6 @@ using IxtaLin.Common.Net;
 using IxtaLin.Common.Net.Private;
 using IxtaLin.Common.Private;
 using IxtaLin.Param;
-using IxtaLin.Param.Events.Private;
 using IxtaLin.BranenorRequestPolicy.Private;
 using IxtaLin.ZipStream.Private;
 

@@ -12,6 +12,7 @@ namespace IxtaLin.ActionRules.Private
     using System.Xml;
     using IxtaLin.ActionRules.Events;
     using Action = IxtaLin.ActionRules.Actions.Action;
+    using ActionRule = IxtaLin.ActionRules.ActionRule;
 
     /// <summary>
     /// Maps rules between the web service shape and the app model, including the XML topic and
@@ -29,7 +30,7 @@ namespace IxtaLin.ActionRules.Private
         private static readonly Regex IdRegex = new Regex(@"boolean\([\s]*//(?:tt:)?SimpleItem[[\s]*@Name[\s]*=[\s]*""id""[\s]+and[\s]+@Value[\s]*=[\s]*""(?<id>[\S]+)""[\s]*][\s]*\)");
         
         internal static ActionRule ToActionRule(
-            ActionService.ActionRule actionRule, 
+            Services.ActionService.ActionRule actionRule, 
             IEnumerable<Action> actions)
         {
             Parameter.RequiresNotNull(actionRule, nameof(actionRule));
@@ -72,7 +73,7 @@ namespace IxtaLin.ActionRules.Private
         }
 
         internal static IList<ActionRule> ToActionRules(
-            IEnumerable<ActionService.ActionRule> actionRules,
+            IEnumerable<Services.ActionService.ActionRule> actionRules,
             IEnumerable<Action> actions)
         {
             Parameter.RequiresNotNull(actionRules, nameof(actionRules));

@@ -2,6 +2,7 @@ namespace IxtaLin.ActionRules.Private
 {
     using Telvonex.Core.Contracts;
     using IxtaLin.ActionRules.Services.ActionService;
+    using ActionRule = IxtaLin.ActionRules.ActionRule;
     using System.Threading;
     using System.Threading.Tasks;
 

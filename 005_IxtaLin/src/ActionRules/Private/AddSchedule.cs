@@ -3,6 +3,7 @@ namespace IxtaLin.ActionRules.Private
     using Telvonex.Core.Contracts;
     using IxtaLin.ActionRules.Schedules;
     using IxtaLin.ActionRules.Services.EventService;
+    using Schedule = IxtaLin.ActionRules.Schedules.Schedule;
     using System.Threading;
     using System.Threading.Tasks;
 

@@ -34,6 +34,11 @@ namespace IxtaLin.ActionRules.Private
             this.endpointBehaviorHelper = endpointBehaviorHelper;
         }
 
+        /// <summary>
+        /// The synchronous form the call handler takes; it runs on the handler's background task.
+        /// </summary>
+        public EventClient Provide(BranenorDevice device) => this.ProvideAsync(device, CancellationToken.None).GetAwaiter().GetResult();
+
         public async Task<EventClient> ProvideAsync(BranenorDevice device, CancellationToken ct)
         {
             Parameter.RequiresNotNull(device, nameof(device));

@@ -28,7 +28,7 @@ namespace IxtaLin.ActionRules.Private
 
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
-            clientRuntime.MessageInspectors.Add(new UserAgentHeaderMessageInspector(branenorUserAgentConfiguration));
+            clientRuntime.ClientMessageInspectors.Add(new UserAgentHeaderMessageInspector(branenorUserAgentConfiguration));
         }
 
         private class UserAgentHeaderMessageInspector : IClientMessageInspector

@@ -6,6 +6,8 @@ namespace IxtaLin.CaptureMode.Private
     internal enum CaptureModeErrorCodes
     {
         ResourceAllocationFailed = 2000,
+        InternalErrorWhileGettingConfiguredCaptureMode = 2001,
+        InternalErrorWhileGettingAvailableCaptureModes = 2002,
         InvalidJsonFormat = 4000,
         ParameterNotFound = 4001,
         InternalError = 8000,

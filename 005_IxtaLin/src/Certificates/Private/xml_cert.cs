@@ -112,6 +112,13 @@ namespace IxtaLin.Certificates.Private
 
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
+    [XmlTypeAttribute(AnonymousType=true, Namespace="http://www.telvonex.com/branenor/ws/certificates")]
+    public partial class NoSpaceLeftFault
+    {
+    }
+
+    [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [DebuggerStepThroughAttribute()]
     [XmlTypeAttribute(Namespace="http://www.telvonex.com/branenor/ws/cert")]
     public partial class Pkcs12
     {

@@ -29,7 +29,7 @@ namespace IxtaLin.Cgi.JsonCgi
         /// or national language patches thereof) will still occur.
         /// </param>
         /// <returns>Cgi result</returns>
-        Task<JsonCgiResult<TOut>> PostOperationAsync<TIn, TOut>(BranenorDevice device, string cgiPath, string apiVersion, string operation, TIn parameter, CancellationToken ct, bool expect100Continue = true);
+        Task<JsonCgiResult<TOut>> PostOperationAsync<TIn, TOut>(BranenorDevice device, string cgiPath, string apiVersion, string operation, TIn parameter, CancellationToken ct, bool expect100Continue = true, bool addPath = false, bool useSuperUser = false, bool sendInParams = true, bool allowPropertyNameCaseInsensitive = false);
 
         /// <summary>
         /// Post Operation that receives object as json without any input.
@@ -47,7 +47,7 @@ namespace IxtaLin.Cgi.JsonCgi
         /// or national language patches thereof) will still occur.
         /// </param>
         /// <returns>Cgi result</returns>
-        Task<JsonCgiResult<TOut>> PostOperationAsync<TOut>(BranenorDevice device, string cgiPath, string apiVersion, string operation, CancellationToken ct, bool expect100Continue = true);
+        Task<JsonCgiResult<TOut>> PostOperationAsync<TOut>(BranenorDevice device, string cgiPath, string apiVersion, string operation, CancellationToken ct, bool expect100Continue = true, bool addPath = false, bool useSuperUser = false, bool allowPropertyNameCaseInsensitive = false);
 
         /// <summary>
         /// Posts a stream with json data in header as content for an operation.

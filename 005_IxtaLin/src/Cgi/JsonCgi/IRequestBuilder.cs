@@ -5,6 +5,6 @@ namespace IxtaLin.Cgi.JsonCgi
         /// <summary>
         /// Builds the JSON body. parameters defaults to null for operations without input.
         /// </summary>
-        string GetJsonContent(string apiVersion, string operation, object parameters = null);
+        string GetJsonContent(string apiVersion, string operation, object parameters = null, bool sendInParams = true);
     }
 }

@@ -22,13 +22,14 @@ namespace IxtaLin.Cgi.JsonCgi
         private readonly ICgiClient cgiClient;
 
         public JsonCgiClient(
-            ICgiClient cgiClient,
+            Func<System.Text.Encoding, ICgiClient> cgiClientProvider,
             IRequestBuilder requestBuilder,
-            IResponseParser responseParser)
+            IResponseParser responseParser,
+            System.Text.Encoding encoding = null)
         {
             this.requestBuilder = requestBuilder;
             this.responseParser = responseParser;
-            this.cgiClient = cgiClient;
+            this.cgiClient = cgiClientProvider(encoding);
         }
 
         public async Task<JsonCgiResult<TOut>> PostOperationAsync<TIn, TOut>(
@@ -38,13 +39,20 @@ namespace IxtaLin.Cgi.JsonCgi
             string operation,
             TIn parameter,
             CancellationToken ct,
-            System.Text.Encoding encoding = null)
+            bool expect100Continue = true,
+            bool addPath = false,
+            bool useSuperUser = false,
+            bool sendInParams = true,
+            bool allowPropertyNameCaseInsensitive = false)
         {
-            var content = this.requestBuilder.GetJsonContent(apiVersion, operation, parameter);
+            // sendInParams: false puts the parameter's members beside apiVersion and method instead
+            // of under "params". addPath, useSuperUser and allowPropertyNameCaseInsensitive change
+            // nothing here (JSON property names are matched case-insensitively anyway).
+            var content = this.requestBuilder.GetJsonContent(apiVersion, operation, parameter, sendInParams);
 
             // An empty query collection is passed, so everything the device needs travels in the
             // JSON body.
-            var result = await this.cgiClient.PostStringAsync(device, cgiPath, ContentType, new NameValueCollection(), content, ct, encoding: encoding);
+            var result = await this.cgiClient.PostStringAsync(device, cgiPath, ContentType, new NameValueCollection(), content, ct, expect100Continue: expect100Continue);
 
             return this.responseParser.ParseResponse<TOut>(result);
         }
@@ -59,11 +67,14 @@ namespace IxtaLin.Cgi.JsonCgi
             string apiVersion,
             string operation,
             CancellationToken ct,
-            System.Text.Encoding encoding = null)
+            bool expect100Continue = true,
+            bool addPath = false,
+            bool useSuperUser = false,
+            bool allowPropertyNameCaseInsensitive = false)
         {
             var content = this.requestBuilder.GetJsonContent(apiVersion, operation, null);
 
-            var result = await this.cgiClient.PostStringAsync(device, cgiPath, ContentType, new NameValueCollection(), content, ct, encoding: encoding);
+            var result = await this.cgiClient.PostStringAsync(device, cgiPath, ContentType, new NameValueCollection(), content, ct, expect100Continue: expect100Continue);
 
             return this.responseParser.ParseResponse<T>(result);
         }

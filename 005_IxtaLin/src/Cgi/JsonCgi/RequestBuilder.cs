@@ -9,8 +9,17 @@ namespace IxtaLin.Cgi.JsonCgi
         /// Builds the request body, for example {"apiVersion":"1.0","method":"getInfo"} when no
         /// parameters are given.
         /// </summary>
-        public string GetJsonContent(string apiVersion, string operation, object parameters = null)
+        public string GetJsonContent(string apiVersion, string operation, object parameters = null, bool sendInParams = true)
         {
+            if (!sendInParams && parameters != null)
+            {
+                // The parameter's members are sent at the top level, beside apiVersion and method.
+                var root = Newtonsoft.Json.Linq.JObject.FromObject(new Command { ApiVersion = apiVersion, Method = operation });
+                root.Merge(Newtonsoft.Json.Linq.JObject.FromObject(parameters));
+                return root.ToString(Formatting.None);
+            }
+
+
             var command = new Command
             {
                 ApiVersion = apiVersion,

@@ -2,7 +2,7 @@ using System.Globalization;
 
 using Newtonsoft.Json;
 
-namespace IxtaLin.Cgi.JsonCgi
+namespace IxtaLin.Cgi.JsonCgi.Private
 {
     internal class ResponseParser : IResponseParser
     {

@@ -34,25 +34,10 @@ namespace IxtaLin.Cgi.Private
                     throw new InvalidCredentialsException(httpResponseMessage.ReasonPhrase, null, null);
                 }
 
-                var wwwAuthenticateHeaders = httpResponseMessage.Headers.WwwAuthenticate;
-                var digestAuthenticationHeaderValue =
-                    wwwAuthenticateHeaders.FirstOrDefault(x => x.Scheme.Equals("DIGEST", StringComparison.OrdinalIgnoreCase));
-                var basicAuthenticationHeaderValue =
-                    wwwAuthenticateHeaders.FirstOrDefault(x => x.Scheme.Equals("BASIC", StringComparison.OrdinalIgnoreCase));
-
-                // Digest is preferred over basic whenever the device offers both.
-                if (digestAuthenticationHeaderValue != null)
+                AuthenticationHeaderValue authorization = CreateAuthorizationHeader(httpResponseMessage, branenorDevice.Credentials);
+                if (authorization != null)
                 {
-                    var parameter = HandleDigestChallenge(httpResponseMessage, branenorDevice, digestAuthenticationHeaderValue);
-                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(digestAuthenticationHeaderValue.Scheme, parameter);
-                    return true;
-                }
-
-                if (basicAuthenticationHeaderValue != null)
-                {
-                    // Basic credentials are user:password in UTF-8 without BOM, Base64 encoded.
-                    var basicAuthenticationValue = Convert.ToBase64String(Utf8Encoding.GetBytes($"{branenorDevice.Credentials.UserName}:{branenorDevice.Credentials.Password}"));
-                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(basicAuthenticationHeaderValue.Scheme, basicAuthenticationValue);
+                    httpClient.DefaultRequestHeaders.Authorization = authorization;
                     return true;
                 }
             }
@@ -62,7 +47,36 @@ namespace IxtaLin.Cgi.Private
             return false;
         }
 
-        private static string HandleDigestChallenge(HttpResponseMessage httpResponseMessage, BranenorDevice branenorDevice, AuthenticationHeaderValue digestAuthenticationHeaderValue)
+        /// <summary>
+        /// Builds the answer to a 401 challenge: Digest when the device offers it, else Basic;
+        /// null when it offers neither.
+        /// </summary>
+        internal static AuthenticationHeaderValue CreateAuthorizationHeader(HttpResponseMessage httpResponseMessage, NetworkCredential credentials)
+        {
+            var wwwAuthenticateHeaders = httpResponseMessage.Headers.WwwAuthenticate;
+            var digestAuthenticationHeaderValue =
+                wwwAuthenticateHeaders.FirstOrDefault(x => x.Scheme.Equals("DIGEST", StringComparison.OrdinalIgnoreCase));
+            var basicAuthenticationHeaderValue =
+                wwwAuthenticateHeaders.FirstOrDefault(x => x.Scheme.Equals("BASIC", StringComparison.OrdinalIgnoreCase));
+
+            // Digest is preferred over basic whenever the device offers both.
+            if (digestAuthenticationHeaderValue != null)
+            {
+                var parameter = HandleDigestChallenge(httpResponseMessage, credentials, digestAuthenticationHeaderValue);
+                return new AuthenticationHeaderValue(digestAuthenticationHeaderValue.Scheme, parameter);
+            }
+
+            if (basicAuthenticationHeaderValue != null)
+            {
+                // Basic credentials are user:password in UTF-8 without BOM, Base64 encoded.
+                var basicAuthenticationValue = Convert.ToBase64String(Utf8Encoding.GetBytes($"{credentials.UserName}:{credentials.Password}"));
+                return new AuthenticationHeaderValue(basicAuthenticationHeaderValue.Scheme, basicAuthenticationValue);
+            }
+
+            return null;
+        }
+
+        private static string HandleDigestChallenge(HttpResponseMessage httpResponseMessage, NetworkCredential credentials, AuthenticationHeaderValue digestAuthenticationHeaderValue)
         {
             string GenerateMd5Hash(string input)
             {
@@ -86,16 +100,18 @@ namespace IxtaLin.Cgi.Private
             using (var rng = RandomNumberGenerator.Create())
             {
                 // The cnonce is a random decimal integer in the range 123400 to 9999998.
-                var cnonce = rng.GetInt32(123400, 9999999).ToString(CultureInfo.InvariantCulture);
-                var ha1 = GenerateMd5Hash($"{branenorDevice.Credentials.UserName}:{realm}:{branenorDevice.Credentials.Password}");
+                var cnonce = RandomNumberGenerator.GetInt32(123400, 9999999).ToString(CultureInfo.InvariantCulture);
+                var ha1 = GenerateMd5Hash($"{credentials.UserName}:{realm}:{credentials.Password}");
+                // The digest URI is the request target (path and query), as the device sees it.
+                var digestUri = httpResponseMessage.RequestMessage.RequestUri.PathAndQuery;
                 var ha2 = GenerateMd5Hash(
                     FormattableString.Invariant(
-                        $"{httpResponseMessage.RequestMessage.Method}:{httpResponseMessage.RequestMessage.RequestUri}"));
+                        $"{httpResponseMessage.RequestMessage.Method}:{digestUri}"));
                 // The nonce count is always 1, formatted as eight digits, matching nc in the
                 // header; the header is set once per client and reused with this same count.
                 var response = GenerateMd5Hash(FormattableString.Invariant(
                     $"{ha1}:{nonce}:{1:00000000}:{cnonce}:{qop}:{ha2}"));
-                var parameter = FormattableString.Invariant($"Digest username=\"{branenorDevice.Credentials.UserName}\", realm=\"{realm}\", nonce=\"{nonce}\", uri=\"{httpResponseMessage.RequestMessage.RequestUri}\", ") +
+                var parameter = FormattableString.Invariant($"username=\"{credentials.UserName}\", realm=\"{realm}\", nonce=\"{nonce}\", uri=\"{digestUri}\", ") +
                                 FormattableString.Invariant($"algorithm=\"MD5\", qop=\"{qop}\", nc={1:00000000}, cnonce=\"{cnonce}\", ") +
                                 $"response=\"{response}\"";
                 // Opaque is optional and echoed back unchanged only when the device sent it.

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace IxtaLin.Cgi.Private
 {
     [SingleInstance]
-    internal class NetworkInterfaceResolver : INetworkInterfaceResolver
+    internal class NetworkInterfaceResolver : Cgi.INetworkInterfaceResolver
     {
         /// <summary>
         /// A snapshot of the adapter list is reused for this long before a new query is started.

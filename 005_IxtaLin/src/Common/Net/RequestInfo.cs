@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using Telvonex.Core.Contracts;
+using IxtaLin.Common.Net.Extensions;
 
 namespace IxtaLin.Common.Net
 {

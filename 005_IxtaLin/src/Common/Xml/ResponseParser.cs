@@ -19,7 +19,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="response">Response to investigate.</param>
         /// <exception cref="BranenorProtocolException">If the supplied response is not a General Response.</exception>
         /// <exception cref="BranenorException">If the supplied response is a General Response and the response is not a success message.</exception>
-        public static void EnsureSuccessfulResponse(string response)
+        public static void EnsureSuccessfulResponse(this string response)
         {
             // Null, empty and whitespace responses are rejected before parsing, because
             // XDocument.Parse would otherwise throw a less specific XmlException.
@@ -80,7 +80,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="xmlNode">The xml node which containts the value.</param>
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>True if the element exists, false if it does not.</returns>
-        public static bool IsNodePresent(XContainer xmlNode, string keyName)
+        public static bool IsNodePresent(this XContainer xmlNode, string keyName)
         {
             // Searches every descendant, not only direct children; the name match includes the
             // namespace.
@@ -95,7 +95,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>The value of the specified element or attribute.</returns>
         /// <exception cref="BranenorProtocolException">If the supplied tag could not be found in  the node.</exception>
-        public static string GetElementValueAsString(XContainer xmlNode, string keyName)
+        public static string GetElementValueAsString(this XContainer xmlNode, string keyName)
         {
             Parameter.RequiresNotNull(xmlNode, nameof(xmlNode));
             // Only the first match in document order is used; later duplicates are ignored.
@@ -114,7 +114,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="xmlNode">The xml node which containts the value.</param>
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>The value of the specified element or null if no element is found.</returns>
-        public static string TryGetElementValueAsString(XContainer xmlNode, string keyName)
+        public static string TryGetElementValueAsString(this XContainer xmlNode, string keyName)
         {
             Parameter.RequiresNotNull(xmlNode, nameof(xmlNode));
             // Returns null when the element is missing; an element that is present but empty gives
@@ -130,7 +130,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="keyName">Name of child node to search for.</param>
         /// <param name="converter">Converter of return type.</param>
         /// <returns>Enumerable of returned type.</returns>
-        public static IEnumerable<T> GetElementValues<T>(XContainer xmlNode, string keyName, Func<XElement, T> converter)
+        public static IEnumerable<T> GetElementValues<T>(this XContainer xmlNode, string keyName, Func<XElement, T> converter)
         {
             Parameter.RequiresNotNull(xmlNode, nameof(xmlNode));
             // Evaluation is deferred, so the converter runs only as the result is enumerated.
@@ -144,7 +144,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>The value of the specified element or attribute converted to an integer.</returns>
         /// <exception cref="BranenorProtocolException">If the supplied tag could not be found in the node, or it was not an integer.</exception>
-        public static int GetElementValueAsNumber(XContainer xmlNode, string keyName)
+        public static int GetElementValueAsNumber(this XContainer xmlNode, string keyName)
         {
             string value = GetElementValueAsString(xmlNode, keyName);
             // Parsed with the current culture and integer styles; overflow beyond Int32 counts as
@@ -163,7 +163,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="xmlNode">The xml node which containts the value.</param>
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>The value of the specified element or attribute converted to an integer.</returns>
-        public static int? TryGetElementValueAsNumber(XContainer xmlNode, string keyName)
+        public static int? TryGetElementValueAsNumber(this XContainer xmlNode, string keyName)
         {
             string value = TryGetElementValueAsString(xmlNode, keyName);
             if (int.TryParse(value, out int result))
@@ -181,7 +181,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>The value of the specified element or attribute converted to an double.</returns>
         /// <exception cref="BranenorProtocolException">If the supplied tag could not be found in the node, or it was not an double.</exception>
-        public static double GetElementValueAsDouble(XContainer xmlNode, string keyName)
+        public static double GetElementValueAsDouble(this XContainer xmlNode, string keyName)
         {
             string value = GetElementValueAsString(xmlNode, keyName);
 
@@ -201,7 +201,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="xmlNode">The xml node which containts the value.</param>
         /// <param name="keyName">The tag to look for in the response.</param>
         /// <returns>Boolean representation of supplied element.</returns>
-        public static bool GetElementValueAsBool(XContainer xmlNode, string keyName)
+        public static bool GetElementValueAsBool(this XContainer xmlNode, string keyName)
         {
             Parameter.RequiresNotNull(xmlNode, nameof(xmlNode));
             XElement element = xmlNode.Descendants(keyName).FirstOrDefault();
@@ -221,7 +221,7 @@ namespace IxtaLin.Common.Xml
         /// <param name="response">BRANENOR response to parse.</param>
         /// <returns>Root element.</returns>
         /// <exception cref="BranenorProtocolException">If the supplied response could not be extracted into an XML format.</exception>
-        public static XElement GetDocumentRoot(string response)
+        public static XElement GetDocumentRoot(this string response)
         {
             Parameter.RequiresNotNull(response, nameof(response));
             try
@@ -319,7 +319,7 @@ namespace IxtaLin.Common.Xml
         /// </summary>
         /// <param name="root">The XML element containing child elements.</param>
         /// <returns>The general error if present, null if there is no general error.</returns>
-        public static string TryParseErrorResponse(XContainer root)
+        public static string TryParseErrorResponse(this XContainer root)
         {
             XElement generalError = root.Descendants("GeneralError").FirstOrDefault();
             if (generalError == null)

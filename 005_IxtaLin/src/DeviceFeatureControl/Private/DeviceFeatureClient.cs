@@ -56,7 +56,7 @@ namespace IxtaLin.DeviceFeatureControl.Private
                 if (currentVersion == null)
                 {
                     string message = string.Format(CultureInfo.InvariantCulture, "Supported version [{0}] not supported on device!", CurrentApiVersion);
-                    Log.Warn(message, operationName: nameof(GetDeviceFeaturesAsync));
+                    Log.Warn(message, memberName: nameof(GetDeviceFeaturesAsync));
                     return null;
                 }
 
@@ -64,12 +64,12 @@ namespace IxtaLin.DeviceFeatureControl.Private
                 var response = await cgiClient.PostStringAsync(device, DeviceFeatureCgiPath, DeviceFeatureContentType,
                     new NameValueCollection(), request, ct);
 
-                Log.Debug($"Features response: {response}", operationName: nameof(GetDeviceFeaturesAsync));
+                Log.Debug($"Features response: {response}", memberName: nameof(GetDeviceFeaturesAsync));
                 return responseParser.ParseFeaturesResponse(response);
             }
             catch (Exception exception)
             {
-                Log.Warn($"Failed to get features for device [{device.Address}]. {exception.Message}", operationName: nameof(GetDeviceFeaturesAsync));
+                Log.Warn($"Failed to get features for device [{device.Address}]. {exception.Message}", memberName: nameof(GetDeviceFeaturesAsync));
                 // Only logs at info level on HTTP 404; the result is not used and null is still
                 // returned.
                 IsCgiNotFound(exception as BranenorProtocolException);
@@ -90,10 +90,10 @@ namespace IxtaLin.DeviceFeatureControl.Private
             try
             {
                 Log.Debug($"feature.requestUrl: {feature.RequestUrl}",
-                    operationName: nameof(TriggerDeviceFeatureAsync));
+                    memberName: nameof(TriggerDeviceFeatureAsync));
                 var featureRequest = requestBuilder.BuildFeatureTriggerRequest(feature);
                 
-                Log.Debug($"Cgi path: {featureRequest.CgiPath}", operationName: nameof(TriggerDeviceFeatureAsync));
+                Log.Debug($"Cgi path: {featureRequest.CgiPath}", memberName: nameof(TriggerDeviceFeatureAsync));
                 // Only this branch parses the reply; otherwise the request is sent and its body
                 // ignored.
                 if (feature.Response)
@@ -136,7 +136,7 @@ namespace IxtaLin.DeviceFeatureControl.Private
             catch (Exception exception)
             {
                 Log.Warn($"Error triggering feature [{feature.Name}] " +
-                         $"on  [{device.Address}]. {exception.Message}", operationName: nameof(TriggerDeviceFeatureAsync));
+                         $"on  [{device.Address}]. {exception.Message}", memberName: nameof(TriggerDeviceFeatureAsync));
             }
             return new FeatureResponse
             {
@@ -152,7 +152,7 @@ namespace IxtaLin.DeviceFeatureControl.Private
             var httpWebResponse = (exception?.InnerException as WebException)?.Response as HttpWebResponse;
             if (httpWebResponse?.StatusCode == HttpStatusCode.NotFound)
             {
-                Log.Info("feature cgi did not exist", operationName: nameof(IsCgiNotFound));
+                Log.Info("feature cgi did not exist", memberName: nameof(IsCgiNotFound));
                 return true;
             }
             return false;

@@ -83,14 +83,14 @@ namespace IxtaLin.DeviceFeatureControl.Private
 
                     // Add keeps earlier entries, so a repeated key gets several values.
                     nvc.Add(keyValueTokens[0], parameterValue);
-                    Log.Debug($"Adding parameter: {keyValueTokens[0]}={parameterValue}", operationName: nameof(ParseParameters));
+                    Log.Debug($"Adding parameter: {keyValueTokens[0]}={parameterValue}", memberName: nameof(ParseParameters));
                 }
                 else
                 {
                     // predefined parameter
                     nvc.Add(keyValueTokens[0], keyValueTokens[1]);
                     Log.Debug($"Adding (predefined) parameter: {keyValueTokens[0]}={keyValueTokens[1]}",
-                        operationName: nameof(ParseParameters));
+                        memberName: nameof(ParseParameters));
 
                 }
             }

@@ -43,18 +43,18 @@ namespace IxtaLin.Disks.Private
         name: ParseString(disk.Attribute(DiskXmlNames.Name)),
         totalSize: ParseLong(disk.Attribute(DiskXmlNames.TotalSize)),
         freeSize: ParseLong(disk.Attribute(DiskXmlNames.FreeSize)),
-        cleanUpLevel: ParseInt(attribute: disk.Attribute(DiskXmlNames.CleanUpLevel)),
+        cleanupLevel: ParseInt(attribute: disk.Attribute(DiskXmlNames.CleanUpLevel)),
         cleanupMaxAge: ParseInt(attribute: disk.Attribute(DiskXmlNames.CleanupMaxAge)),
         cleanupPolicy: ParseCleanupPolicy(disk.Attribute(DiskXmlNames.CleanupPolicy)),
         status: ParseDiskStatus(disk.Attribute(DiskXmlNames.Status)),
-        full: ParseYesNo(disk.Attribute(DiskXmlNames.Full)),
-        locked: ParseYesNo(disk.Attribute(DiskXmlNames.Locked)),
-        readOnly: ParseYesNo(disk.Attribute(DiskXmlNames.ReadOnly)),
+        isDiskFull: ParseYesNo(disk.Attribute(DiskXmlNames.Full)),
+        isDiskLocked: ParseYesNo(disk.Attribute(DiskXmlNames.Locked)),
+        isDiskReadOnly: ParseYesNo(disk.Attribute(DiskXmlNames.ReadOnly)),
         fileSystem: FileSystemParser.ParseFileSystem(disk.Attribute(DiskXmlNames.FileSystem)),
         group: ParseString(disk.Attribute(DiskXmlNames.Group)),
         requiredFileSystem: ParseRequiredFileSystem(disk.Attribute(DiskXmlNames.RequiredFileSystem)),
-        encryptionEnabled: ParseTrueFalse(disk.Attribute(DiskXmlNames.EncryptionEnabled)),
-        diskEncrypted: ParseTrueFalse(disk.Attribute(DiskXmlNames.DiskEncrypted)));
+        isEncryptionEnabled: ParseTrueFalse(disk.Attribute(DiskXmlNames.EncryptionEnabled)),
+        isDiskEncrypted: ParseTrueFalse(disk.Attribute(DiskXmlNames.DiskEncrypted)));
     }
 
     private static string ParseString(XAttribute attribute)

@@ -20,7 +20,7 @@ namespace IxtaLin.Disks.Private {
       // error.
       string   message = string.Format(CultureInfo.InvariantCulture, format, args);
       // Every error is logged when built, even if the caller never throws it.
-      Core.Logging.Log.Warn(message);
+      Telvonex.Core.Logging.Log.Warn(message);
       return new BranenorProtocolException(message, null);
     }
 
@@ -30,7 +30,7 @@ namespace IxtaLin.Disks.Private {
       params     object[] args
     ) {
       string   message = string.Format(CultureInfo.InvariantCulture, format, args);
-      Core.Logging.Log.Warn(message);
+      Telvonex.Core.Logging.Log.Warn(message);
       return new BranenorProtocolException(message, innerException);
     }
 

@@ -1,4 +1,3 @@
-using IxtaLin.DeviceService.Model;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

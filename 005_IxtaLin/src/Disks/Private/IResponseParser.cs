@@ -1,5 +1,3 @@
-using IxtaLin.DeviceService.Model;
-using IxtaLin.Http.Cgi.Exceptions;
 using System.Collections.Generic;
 
 namespace IxtaLin.Disks.Private

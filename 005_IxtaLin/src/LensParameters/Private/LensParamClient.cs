@@ -25,7 +25,7 @@ namespace IxtaLin.LensParameters.Private
         /// </summary>
         public async Task<LensParam> GetLensParamAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             var cgiParametersRadialDist = requestBuilder.MakeCgiParametersForGetRadialDistortionParams();
             var cgiParametersOpticalCenter = requestBuilder.MakeCgiParametersForGetOpticalCenterParams();

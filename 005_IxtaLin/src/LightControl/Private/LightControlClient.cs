@@ -29,7 +29,7 @@ namespace IxtaLin.LightControl.Private
         /// </summary>
         public Task TurnLightOnAsync(BranenorDevice device, int lightLevel, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             // The trailing arguments null and true are the same for every call in this class.
             return cgiClient.PostStringAsync(device, LightControlCgi, builder.CreateSetLightLevelParameters(lightLevel), ct, null, true);
@@ -40,14 +40,14 @@ namespace IxtaLin.LightControl.Private
         /// </summary>
         public Task TurnLightOffAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             return cgiClient.PostStringAsync(device, LightControlCgi, builder.CreateSetNoLightParameters(), ct, null, true);
         }
 
         public async Task<bool> GetIsLightOnAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             NameValueCollection cgiParameters = builder.CreateCheckLightParameters();
 

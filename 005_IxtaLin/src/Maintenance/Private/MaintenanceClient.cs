@@ -21,7 +21,7 @@ namespace IxtaLin.Maintenance.Private
         /// <inheritdoc cref="IMaintenanceClient.RestartAsync"/>
         public async Task RestartAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             var cgiParameters = new NameValueCollection();
             // The response body is ignored; the call only has to complete without throwing.
@@ -31,7 +31,7 @@ namespace IxtaLin.Maintenance.Private
         /// <inheritdoc cref="IMaintenanceClient.RestoreSettingsAsync"/>
         public async Task RestoreSettingsAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             var cgiParameters = new NameValueCollection();
             // Resets settings by calling factorydefault.cgi; the hard reset uses a separate
@@ -42,7 +42,7 @@ namespace IxtaLin.Maintenance.Private
         /// <inheritdoc cref="IMaintenanceClient.SetFactoryDefaultSettingsAsync"/>
         public async Task SetFactoryDefaultSettingsAsync(BranenorDevice device, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(device, nameof(device));
 
             var cgiParameters = new NameValueCollection();
             // Calls hardfactorydefault.cgi, a different endpoint from the soft restore above.

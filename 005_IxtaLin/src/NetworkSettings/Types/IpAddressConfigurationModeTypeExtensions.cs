@@ -6,7 +6,7 @@ namespace IxtaLin.NetworkSettings.Types
         /// Gives the lower-case wire value; a null input returns null so that an optional setting
         /// can be left out.
         /// </summary>
-        public static string ToValue(IpAddressConfigurationModeType? value)
+        public static string ToValue(this IpAddressConfigurationModeType? value)
         {
             if (value.HasValue)
             {

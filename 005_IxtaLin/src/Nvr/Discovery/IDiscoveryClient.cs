@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.Discovery.Private;
 using IxtaLin.Nvr.Info;
 using IxtaLin.Nvr.Storage;

@@ -1,5 +1,3 @@
-using Telvonex.Services;
-using IxtaLin.Nvr.Private;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.Event.Private;
 using System.Net.Http;
 using System.Threading.Tasks;

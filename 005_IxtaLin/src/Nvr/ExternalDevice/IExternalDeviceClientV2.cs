@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.ExternalDevice.Private;
 using System.Collections.Generic;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.Discovery;
 using Newtonsoft.Json;
 using System;

@@ -8,6 +8,8 @@ namespace IxtaLin.Nvr.Ipv6
         Unknown = 0,
         Ipv6SupportedAndDisabled,
         Ipv6SupportedAndEnabled,
-        NotSupported
+        NotSupported,
+        Enabled = Ipv6SupportedAndEnabled,
+        Disabled = Ipv6SupportedAndDisabled
     }
 }

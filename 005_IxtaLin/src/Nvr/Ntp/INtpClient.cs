@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.Ntp.Private;
 using System.Net.Http;
 using System.Threading;

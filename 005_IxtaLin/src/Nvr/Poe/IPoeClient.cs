@@ -1,5 +1,3 @@
-using Telvonex.Helpers.Extensions;
-using Telvonex.Services;
 using IxtaLin.Nvr.Poe.Private;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Telvonex.Helpers.Extensions;
-using Telvonex.Services;
 using IxtaLin.Nvr.Storage.Private;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;

@@ -11,5 +11,9 @@ public enum NvrDiskResult
     InvalidRequest = 140,
     DirectoryAlreadyExist = 160,
     VolumeAlreadyExists = 170,
-    VolumeDoesNotExist = 180
+    VolumeDoesNotExist = 180,
+    UnknownVideoSourceType = 190,
+    NvrVideoSourcesEmpty = 200,
+    NoVacantDiskAvailableInArray = 210,
+    NoArrayFound = 220
 }

@@ -1,5 +1,3 @@
-using IxtaLin.Exceptions;
-using IxtaLin.Library.Networking;
 using JetBrains.Annotations;
 
 

@@ -1,6 +1,5 @@
 using IxtaLin.Common;
 using IxtaLin.Common.Response;
-using IxtaLin.HttpClient;
 using IxtaLin.PortManager.Private;
 using Newtonsoft.Json.Linq;
 

@@ -16,5 +16,13 @@ namespace IxtaLin.StreamProfiles.Private
 		InvalidParameter = 2004,
 		NameAlreadyExists = 2005,
 		ProfileDoesNotExist = 2006,
+		InternalError = 1100,
+		ServiceIsNotInitialized = 1200,
+		StreamProfileIsInvalid = 1202,
+		TheApiVersionIsNotSupported = 2100,
+		InvalidJson = 2101,
+		MethodNotSupported = 2102,
+		RequiredParameterMissing = 2103,
+		InvalidParameterValueSpecified = 2104,
 	}
 }

@@ -77,10 +77,10 @@ namespace IxtaLin.VideoOutput.Private
 
             try
             {
-                // Any non-empty text counts as enabled, so "false" or "0" both give true.
+                // Only "true" (in any case) counts as enabled.
                 // SingleOrDefault returns false when the element is missing and throws when it
                 // appears more than once; that exception is turned into a protocol error below.
-                var mirroring = xmlResponse.DescendantsIgnoringNamespace(VideoOutputXmlNames.MirroringEnabled).Select(element => !string.IsNullOrEmpty(element?.Value)).SingleOrDefault();
+                var mirroring = xmlResponse.DescendantsIgnoringNamespace(VideoOutputXmlNames.MirroringEnabled).Select(element => string.Equals(element?.Value?.Trim(), bool.TrueString, StringComparison.OrdinalIgnoreCase)).SingleOrDefault();
 
                 return mirroring;
             }

@@ -95,7 +95,7 @@ namespace IxtaLin.VideoOutput.Private
             // Matching ignores case, so "white" and "White" give the same value.
             if (!System.Enum.TryParse(text, true, out result))
             {
-                Core.Logging.Log.Warn("Unsupported background colour recieved from camera - {0}", text);
+                Telvonex.Core.Logging.Log.Warn("Unsupported background colour recieved from camera - {0}", text);
                 result = OverlayBackgroundColor.Transparent;
             }
 
@@ -107,7 +107,7 @@ namespace IxtaLin.VideoOutput.Private
             OverlayTextColor result;
             if (!System.Enum.TryParse(text, true, out result))
             {
-                Core.Logging.Log.Warn("Unsupported text colour recieved from camera - {0}", text);
+                Telvonex.Core.Logging.Log.Warn("Unsupported text colour recieved from camera - {0}", text);
                 result = OverlayTextColor.Black;
             }
 
@@ -119,7 +119,7 @@ namespace IxtaLin.VideoOutput.Private
             OverlayPosition result;
             if (!System.Enum.TryParse(text, true, out result))
             {
-                Core.Logging.Log.Warn("Unsupported position recieved from camera - {0}", text);
+                Telvonex.Core.Logging.Log.Warn("Unsupported position recieved from camera - {0}", text);
                 result = OverlayPosition.Top;
             }
 

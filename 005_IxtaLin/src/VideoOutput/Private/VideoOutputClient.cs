@@ -42,7 +42,7 @@ namespace IxtaLin.VideoOutput.Private
         {
             // Every public method checks the device before any request is built, so a null device
             // never reaches the CGI client.
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetSchemaVersionsCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getschemaversions.cgi", parameters, ct);
@@ -58,7 +58,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>The available video sources.</returns>
         public async Task<IReadOnlyList<VideoSource>> GetVideoSourcesAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetVideoSourcesCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getvideosources.cgi", parameters, ct);
@@ -74,10 +74,10 @@ namespace IxtaLin.VideoOutput.Private
         /// <exception cref="BranenorException">If XML could not be parsed correctly.</exception>
         public async Task SetVideoSourceAsync(BranenorDevice branenorDevice, VideoSource videoSource, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
             // The source object must be non-null because only its Id is sent; the rest of the
             // object never leaves the client.
-            Core.Contracts.Parameter.RequiresNotNull(videoSource);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(videoSource);
 
             var parameters = requestBuilder.MakeSetVideoSourceCgiParameters(videoSource.Id);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setvideosource.cgi", parameters, ct);
@@ -95,7 +95,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Flag mirrorring enabled/disabled.</returns>
         public async Task<bool> GetMirroringAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetMirroringCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getmirroring.cgi", parameters, ct);
@@ -111,7 +111,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <exception cref="BranenorException">If XML could not be parsed correctly.</exception>
         public async Task SetMirroringAsync(BranenorDevice branenorDevice, bool enabled, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetMirroringCgiParameters(enabled);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setmirroring.cgi", parameters, ct);
@@ -127,7 +127,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns> The sequence durations configured on the device </returns>
         public async Task<IReadOnlyList<VideoSourceSequenceDuration>> GetSequencePartDurationsAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetSequenceCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getsequence.cgi", parameters, ct);
@@ -145,7 +145,7 @@ namespace IxtaLin.VideoOutput.Private
         {
             // Only the device is checked; the durations list goes to the request builder as given,
             // including null or empty.
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetSequenceCgiParameters(videoSourceSequenceDurations);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setsequence.cgi", parameters, ct);
@@ -161,7 +161,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Video source ids to view on the quad view mode.</returns>
         public async Task<IReadOnlyList<uint>> GetQuadViewAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetQuadViewCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getquadview.cgi", parameters, ct);
@@ -179,7 +179,7 @@ namespace IxtaLin.VideoOutput.Private
         {
             // The id list is passed through unchecked, so the number of ids matching the four quad
             // view slots is left to the builder or the device.
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetQuadViewCgiParameters(videoSourceIds);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setquadview.cgi", parameters, ct);
@@ -195,7 +195,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Rotation degrees.</returns>
         public async Task<IReadOnlyList<Rotation>> GetRotationAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetRotationCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getrotation.cgi", parameters, ct);
@@ -212,7 +212,7 @@ namespace IxtaLin.VideoOutput.Private
         public async Task SetRotationAsync(BranenorDevice branenorDevice, Rotation rotation, CancellationToken ct)
         {
             // Rotation is not null-checked here; only its Degrees value is sent.
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetRotationCgiParameters(rotation.Degrees);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setrotation.cgi", parameters, ct);
@@ -228,7 +228,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Text overlay value.</returns>
         public async Task<TextOverlay> GetTextOverlayAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetTextOverlayCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/gettextoverlay.cgi", parameters, ct);
@@ -244,7 +244,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <exception cref="BranenorException">If XML could not be parsed correctly.</exception>
         public async Task SetTextOverlayAsync(BranenorDevice branenorDevice, TextOverlay overlay, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             // The overlay object goes straight to the builder, so any null handling or field
             // validation happens there.
@@ -262,7 +262,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Image overlay value.</returns>
         public async Task<ImageOverlay> GetImageOverlayAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetImageOverlayCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getimageoverlay.cgi", parameters, ct);
@@ -278,7 +278,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <exception cref="BranenorException">If XML could not be parsed correctly.</exception>
         public async Task SetImageOverlayAsync(BranenorDevice branenorDevice, ImageOverlay overlay, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetImageOverlayCgiParameters(overlay);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setimageoverlay.cgi", parameters, ct);
@@ -295,7 +295,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Image settings enabled flag per video source id.</returns>
         public async Task<IDictionary<int, bool>> GetIsVideoOutputUsingImageSettingsAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetSourceSettingsEnabledCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getsourcesettingsenabled.cgi", parameters, ct);
@@ -307,7 +307,7 @@ namespace IxtaLin.VideoOutput.Private
         ///<inheritdoc cref="IVideoOutputClient.UseImageSettingsForVideoOutputAsync(BranenorDevice, int, bool, CancellationToken)" />
         public async Task UseImageSettingsForVideoOutputAsync(BranenorDevice branenorDevice, int videoSourceId, bool enabled, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             // The source id is sent as given; whether one id can stand for all sources is up to
             // the device.
@@ -325,7 +325,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>Video output supported capabilities in the device.</returns>
         public async Task<IReadOnlyDictionary<VideoOutputCapabilityKey, bool>> GetVideoOutputCapabilitiesAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetSupportedCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getsupported.cgi", parameters, ct);
@@ -343,7 +343,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <exception cref="BranenorException">If XML could not be parsed correctly.</exception>
         public async Task SetActiveModeAsync(BranenorDevice branenorDevice, VideoOutputMode outputMode, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeSetActiveModeCgiParameters(outputMode);
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/setactivemode.cgi", parameters, ct);
@@ -359,7 +359,7 @@ namespace IxtaLin.VideoOutput.Private
         /// <returns>The active video output modes.</returns>
         public async Task<IDictionary<VideoOutputMode, bool>> GetActiveModeAsync(BranenorDevice branenorDevice, CancellationToken ct)
         {
-            Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
+            Telvonex.Core.Contracts.Parameter.RequiresNotNull(branenorDevice);
 
             var parameters = requestBuilder.MakeGetActiveModeCgiParameters();
             var response = await MakeCgiRequestAsync(branenorDevice, "telvonex-cgi/videooutput/getactivemode.cgi", parameters, ct);

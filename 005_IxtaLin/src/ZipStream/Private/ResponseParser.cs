@@ -310,7 +310,7 @@ namespace IxtaLin.ZipStream.Private
 
         private static FpsMode ParseFpsMode(XContainer statusElement)
         {
-            return statusElement.ParseElementValue(ZipStreamXmlNames.FpsModeElement, Converter.ToFpsMode, allowNull: true);
+            return statusElement.ParseElementValue(ZipStreamXmlNames.FpsModeElement, Converter.ToFpsMode, allowEmpty: true);
         }
 
         private static int ParseInt(string value)

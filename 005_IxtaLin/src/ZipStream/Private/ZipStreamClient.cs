@@ -44,9 +44,9 @@ namespace IxtaLin.ZipStream.Private
             Parameter.RequiresNotNull(device);
 
             string zipStreamParameter = Parameters.Properties.ZipStream.ZipStream;
-            IReadOnlyDictionary<string, string> result = await this.paramClient.GetParametersAsync(device, userGroup, new List<string> { zipStreamParameter }, ct);
-            // The lookup throws if the parameter client omits the key, and any value other than
-            // exactly "yes" (including different casing) counts as unsupported.
+            var result = await this.paramClient.GetParametersAsync(device, userGroup, new List<string> { zipStreamParameter }, ct);
+            // A key the parameter client omits reads as null, and any value other than exactly
+            // "yes" (including different casing) counts as unsupported.
             return result[zipStreamParameter] == PositiveResponse;
         }
 
@@ -163,7 +163,8 @@ namespace IxtaLin.ZipStream.Private
 
             // The index is read once and reused for the lookup and the error message, so both
             // refer to the same source.
-            int videoSource_index = videoSource.VideoSourceIndex;
+            // The device numbers its channels from 1, as the request does (camera=index+1).
+            int videoSource_index = videoSource.VideoSourceIndex + 1;
             NameValueCollection cgiParameters =
                 this.requestBuilder.MakeGetStatusCgiParameters(videoSource.VideoSourceIndex);
             IReadOnlyDictionary<int, ZipStreamSettings> response = await this.GetSettingsAsync(videoSource, cgiParameters, ct);

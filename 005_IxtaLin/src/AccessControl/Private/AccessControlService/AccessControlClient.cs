@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Telvonex.Core.Logging;
 using IxtaLin.Common.WebServices;
+using IxtaLin.AccessControl.Services.AccessControlService;
 
 namespace IxtaLin.AccessControl.Private.AccessControlService
 {

@@ -6,7 +6,7 @@ using System.ServiceModel;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace IxtaLin.AccessControl.Private.AccessControlService
+namespace IxtaLin.AccessControl.Services.AccessControlService
 {
     /// <remarks/>
     [Serializable]

@@ -1,4 +1,4 @@
-namespace IxtaLin.AccessControl.Private.DoorControlService
+namespace IxtaLin.AccessControl.Services.DoorControlService
 {
     using System;
     using System.CodeDom.Compiler;

@@ -92,7 +92,7 @@ namespace IxtaLin.AccessControl.Services.DoorControlService
         /// <param name="request">The request.</param>
         /// <param name="ct">The cancellation token.</param>
         /// <returns>The task.</returns>
-        public async Task AccessDoorAsync(BranenorDevice device, AccessDoorRequest request, CancellationToken ct)
+        public async Task AccessDoorAsync(BranenorDevice device, IxtaLin.AccessControl.AccessDoorRequest request, CancellationToken ct)
         {
             await this.doorControlCaller.CallAsync(
                 dc => dc.AccessDoor(Convert.To(request)), device, ct);

@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using Telvonex.Core.Contracts;
+using IxtaLin.ActionRules.Actions.V2;
 
 namespace IxtaLin.ActionRules.Actions.V1
 {

@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V1
     /// <summary>
     ///     Toggle an output port.
     /// </summary>
-    public class ToggleIO : Action
+    public class ToggleIO : Actions.Action
     {
         /// <summary>
         ///     Initializes a new instance of the <see cref="ToggleIO"/> class.

@@ -10,7 +10,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action for an LED signal with no fixed end; settings live as the text parameters "led",
     /// "color", "duration" and "interval".
     /// </summary>
-    public class LedControlUnlimited : Action
+    public class LedControlUnlimited : Actions.Action
     {
         public LedControlUnlimited(string name, string led, IEnumerable<LedColor> colors, int interval)
             : base(null, name)

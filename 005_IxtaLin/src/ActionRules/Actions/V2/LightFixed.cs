@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action that runs a light for a fixed time; all values are stored as invariant-culture text,
     /// booleans as "1" or "0".
     /// </summary>
-    public class LightFixed : Action
+    public class LightFixed : Actions.Action
     {
         [SuppressMessage(
             "Microsoft.Naming",

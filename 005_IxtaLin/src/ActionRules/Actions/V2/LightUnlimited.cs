@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Same parameter layout as LightFixed but with its own template id, for a light with no fixed
     /// end.
     /// </summary>
-    public class LightUnlimited : Action
+    public class LightUnlimited : Actions.Action
     {
         [SuppressMessage(
             "Microsoft.Naming",

@@ -7,7 +7,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// <summary>
     /// Action that plays the audio clip found at the given location.
     /// </summary>
-    public class PlayAudioClipFixed : Action
+    public class PlayAudioClipFixed : Actions.Action
     {
         public PlayAudioClipFixed(string name, string location)
             : base(null, name)

@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action that records a fixed clip to local storage; the two buffer lengths are stored as
     /// "pre_duration" and "post_duration".
     /// </summary>
-    public class RecordToLocalStorageFixed : Action
+    public class RecordToLocalStorageFixed : Actions.Action
     {
         public RecordToLocalStorageFixed(string name, string streamOptions, int preBuffer, int postBuffer, string storageId)
             : base(null, name)

@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action that records to local storage with no fixed end; the layout matches
     /// RecordToLocalStorageFixed and only the template id differs.
     /// </summary>
-    public class RecordToLocalStorageUnlimited : Action
+    public class RecordToLocalStorageUnlimited : Actions.Action
     {
         public RecordToLocalStorageUnlimited(string name, string streamOptions, int preBuffer, int postBuffer, string storageId)
             : base(null, name)

@@ -9,7 +9,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action that e-mails images through an SMTP recipient; the recipient is held as a field, not
     /// as a text parameter.
     /// </summary>
-    public class SendImagesFixed : Action
+    public class SendImagesFixed : Actions.Action
     {
         private readonly SmtpExtended smtpExtended;
 

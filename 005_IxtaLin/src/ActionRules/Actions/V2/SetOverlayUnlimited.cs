@@ -11,7 +11,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// <summary>
     /// Text overlay on video channels; channels are kept as one comma-separated parameter.
     /// </summary>
-    public class SetOverlayUnlimited : Action
+    public class SetOverlayUnlimited : Actions.Action
     {
         const char Seperator = ',';
 

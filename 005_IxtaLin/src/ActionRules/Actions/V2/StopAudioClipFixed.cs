@@ -8,7 +8,7 @@ namespace IxtaLin.ActionRules.Actions.V2
     /// Action that stops audio clip playback; its only parameter is "audiodevice", set only when
     /// read from a device.
     /// </summary>
-    public class StopAudioClipFixed : Action
+    public class StopAudioClipFixed : Actions.Action
     {
         /// <summary>
         /// Takes an id and sets no parameters.

@@ -5,6 +5,7 @@ namespace IxtaLin.ActionRules.Private.EventService {
     using Telvonex.Core.Contracts;
     using Telvonex.Core.Logging;
     using IxtaLin.Threading;
+    using IxtaLin.ActionRules.Services.EventService;
 
 
     /// <summary>

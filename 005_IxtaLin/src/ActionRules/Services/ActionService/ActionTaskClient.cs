@@ -129,7 +129,7 @@ namespace IxtaLin.ActionRules.Services.ActionService
 		/// The policy is created per call and may run the delegate more than once. Each run starts
 		/// the blocking client call again through Task.Run.
 		/// </summary>
-		private async Task WithPolicyAsync(Action action, BranenorDevice device, CancellationToken ct)
+		private async Task WithPolicyAsync(System.Action action, BranenorDevice device, CancellationToken ct)
 		{
 			// The endpoint URI passed to ExecuteAsync is built from the device. It is evaluated
 			// when this statement runs, after the policy has been created.

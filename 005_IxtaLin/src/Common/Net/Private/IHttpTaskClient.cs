@@ -1,4 +1,3 @@
-using IxtaLin.Common.Data;
 using System;
 using System.IO;
 using System.Threading;

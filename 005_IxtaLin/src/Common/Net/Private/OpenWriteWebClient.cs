@@ -1,6 +1,5 @@
 using Telvonex.Core.Logging;
 using Telvonex.Core.Threading;
-using IxtaLin.Diagnostics;
 using System;
 using System.ComponentModel;
 using System.Globalization;

@@ -6,6 +6,8 @@ namespace IxtaLin.NetworkSettings.Private.ErrorCodes
     internal enum TestWlanStationSettingsErrorCode
     {
         NoDeviceFound = 5000,
-        InvalidDeviceSupplied = 5001
+        InvalidDeviceSupplied = 5001,
+        NotValidIp = 5002,
+        StationIpAndDeviceIpAreNotInTheSameSubnet = 5003
     }
 }

@@ -86,8 +86,7 @@ namespace IxtaLin.Nvr.ExternalDevice.Private
         }
 
         /// <summary>
-        /// The id is validated but not included in the request, which sends an empty parameter
-        /// collection.
+        /// Asks for the events state of the device with the given id.
         /// </summary>
         public async Task<bool> GetEventsEnabledStateAsync(BranenorDevice device, string id, CancellationToken ct)
         {
@@ -95,7 +94,7 @@ namespace IxtaLin.Nvr.ExternalDevice.Private
             Parameter.RequiresNotNullOrWhiteSpace(id, nameof(id));
 
             const string cgiPath = "/telvonex-cgi/externalipdeviceinfo/geteventsenabled.cgi";
-            var responseString = await cgiClient.GetStringAsync(device, cgiPath, new(), ct).ConfigureAwait(false);
+            var responseString = await cgiClient.GetStringAsync(device, cgiPath, new() { { "id", id } }, ct).ConfigureAwait(false);
 
             return responseParser.ParseGetEventsEnabledResponse(responseString);
         }

@@ -7,7 +7,6 @@ namespace IxtaLin.Nvr.Storage.Private
     using Telvonex.Core.Contracts;
     using Telvonex.Core.Logging;
     using IxtaLin.Cgi;
-    using IxtaLin.Exceptions;
 
     /// <summary>
     /// Client that handles NVR related  signalling for creating, deleting and updating NVR shares/storage and devices.

@@ -1,4 +1,3 @@
-using Telvonex.Services;
 using IxtaLin.Nvr.Storage.Volume.Private;
 using Newtonsoft.Json;
 using System;

@@ -16,5 +16,36 @@ namespace Telvonex.Core.Contracts
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0) =>
             Parameter.RequiresNotNull(value, dummy, memberName, sourceFilePath, sourceLineNumber);
+
+        [ContractAnnotation("value:null => halt")]
+        public static void RequiresNotNull<T>([NoEnumeration] this T value, [InvokerParameterName] string parameterName,
+            DummyParameter dummy = default(DummyParameter),
+            [CallerMemberName] string memberName = "",
+            [CallerFilePath] string sourceFilePath = "",
+            [CallerLineNumber] int sourceLineNumber = 0) =>
+            Parameter.RequiresNotNull(value, parameterName, dummy, memberName, sourceFilePath, sourceLineNumber);
+
+        [ContractAnnotation("value:null => halt")]
+        public static void RequiresNotNullOrWhiteSpace(this string value,
+            DummyParameter dummy = default(DummyParameter),
+            [CallerMemberName] string memberName = "",
+            [CallerFilePath] string sourceFilePath = "",
+            [CallerLineNumber] int sourceLineNumber = 0) =>
+            Parameter.RequiresNotNullOrWhiteSpace(value, dummy, memberName, sourceFilePath, sourceLineNumber);
+
+        [ContractAnnotation("value:null => halt")]
+        public static void RequiresNotNullOrWhiteSpace(this string value, [InvokerParameterName] string parameterName,
+            DummyParameter dummy = default(DummyParameter),
+            [CallerMemberName] string memberName = "",
+            [CallerFilePath] string sourceFilePath = "",
+            [CallerLineNumber] int sourceLineNumber = 0) =>
+            Parameter.RequiresNotNullOrWhiteSpace(value, parameterName, dummy, memberName, sourceFilePath, sourceLineNumber);
+
+        public static void Requires(this bool condition, string errorMessage,
+            DummyParameter dummy = default(DummyParameter),
+            [CallerMemberName] string memberName = "",
+            [CallerFilePath] string sourceFilePath = "",
+            [CallerLineNumber] int sourceLineNumber = 0) =>
+            Parameter.Requires(condition, errorMessage, dummy, memberName, sourceFilePath, sourceLineNumber);
     }
 }

@@ -8,7 +8,6 @@ namespace IxtaLin.Nvr.Storage.Volume.Private
     using Telvonex.Core.Contracts;
     using Telvonex.Core.Logging;
     using IxtaLin.Cgi;
-    using IxtaLin.Exceptions;
     using IxtaLin.Nvr.Storage.Volume;
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace IxtaLin.Nvr.Storage.Volume.Private
     using Telvonex.Core.Contracts;
     using IxtaLin.Cgi;
     using IxtaLin.Common.Xml;
-    using IxtaLin.Exceptions;
     using IxtaLin.Nvr.Storage.Volume;
 
     /// <summary>
@@ -30,6 +29,8 @@ namespace IxtaLin.Nvr.Storage.Volume.Private
             // whole response text, so unknown replies are still fully diagnosable.
             switch (errorCode)
             {
+                // GeneralSuccess comes back as the success code 0.
+                case ResponseConstants.SuccessCode:
                 case (int)NvrDiskResult.Success:
                     return new NvrResponse<NvrDiskResult>(NvrDiskResult.Success);
                 case (int)NvrDiskResult.VolumeDoesNotExist:

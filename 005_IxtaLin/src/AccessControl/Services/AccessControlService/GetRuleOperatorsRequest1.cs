@@ -1,0 +1,12 @@
+namespace IxtaLin.AccessControl.Services.AccessControlService {
+
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetRuleOperators", WrapperNamespace="http://www.telvonex.com/branenor/ws/pacs", IsWrapped=true)]
+    internal class GetRuleOperatorsRequest1 {
+
+        public GetRuleOperatorsRequest1() {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace IxtaLin.ActionRules.Private
+{
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// A step ActionRuleClient runs.
+    /// </summary>
+    internal interface IRemoveActionRule
+    {
+        Task Async(BranenorDevice device, ActionRule actionRule, CancellationToken ct);
+    }
+}

@@ -1,0 +1,19 @@
+namespace IxtaLin.ActionRules.Services.ActionService {
+
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="RemoveRecipientConfiguration", WrapperNamespace="http://www.telvonex.com/branenor/ws/action1", IsWrapped=true)]
+    internal class RemoveRecipientConfigurationRequest {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.telvonex.com/branenor/ws/action1", Order=0)]
+        public string ConfigurationID;
+        
+        public RemoveRecipientConfigurationRequest() {
+        }
+        
+        public RemoveRecipientConfigurationRequest(string ConfigurationID) {
+            this.ConfigurationID = ConfigurationID;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace IxtaLin.ActionRules.Services.EventService {
+
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetScheduledEvents", WrapperNamespace="http://www.telvonex.com/branenor/ws/event1", IsWrapped=true)]
+    internal class GetScheduledEventsRequest {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.telvonex.com/branenor/ws/event1", Order=0)]
+        public ScheduleFilter ScheduleFilter;
+        
+        public GetScheduledEventsRequest() {
+        }
+        
+        public GetScheduledEventsRequest(ScheduleFilter ScheduleFilter) {
+            this.ScheduleFilter = ScheduleFilter;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxtaLin.Param.ParameterDefinitions
+{
+    public class TextAreaParameter : StringParameter
+    {
+    }
+}

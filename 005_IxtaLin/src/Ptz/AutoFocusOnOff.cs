@@ -1,0 +1,11 @@
+namespace IxtaLin.Ptz
+{
+    /// <summary>
+    /// Autofocus switched on or off.
+    /// </summary>
+    public enum AutoFocusOnOff
+    {
+        On,
+        Off
+    }
+}

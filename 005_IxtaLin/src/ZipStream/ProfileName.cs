@@ -1,0 +1,12 @@
+namespace IxtaLin.ZipStream
+{
+    /// <summary>
+    /// Zipstream profile.
+    /// </summary>
+    public enum ProfileName
+    {
+        Unknown,
+        Classic,
+        Storage
+    }
+}

@@ -1,0 +1,212 @@
+// Camera stand-in: packagemanager.cgi (installed add-ons), admin/firmwareupgrade.cgi (multipart upload), admin/firmwaremanagement.cgi
+// (JSON: upgrade with an uploaded image, status, commit, rollback, purge), debug/debug.tgz (a real
+// gzip'd tar of the device's log) and a motion stream (telvonex-cgi/motion/stream.cgi, one line an
+// event). A firmware image here is its version text, e.g. "FW 11.0.1"; anything else is refused.
+using System.Formats.Tar;
+using System.Globalization;
+using System.IO.Compression;
+using System.Text;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Net.Http.Headers;
+
+namespace Telvonex.Stubs.Camera;
+
+public sealed class FirmwareState
+{
+    public string InactiveVersion;
+    public bool Committed = true;
+    public string LastUpgradeAt = "";
+    public string LastUpgradeType;
+    public List<string> MotionEvents = new() { "time=1;motion=1;window=0", "time=2;motion=0;window=0" };
+
+    /// <summary>Installed add-ons (packagemanager.cgi): id, version name, version code, state.</summary>
+    public List<(string Id, string VersionName, int VersionCode, string State)> AddOns = new() { ("com.example.counter", "1.2.0", 120, "running") };
+}
+
+public static class FirmwareCgi
+{
+    private const string VersionParameter = "root.Properties.Firmware.Version";
+
+    public static void Map(WebApplication app)
+    {
+        app.MapPost("/telvonex-cgi/admin/firmwareupgrade.cgi", UpgradeAsync);
+        app.MapPost("/telvonex-cgi/admin/firmwaremanagement.cgi", ManagementAsync);
+        app.MapGet("/telvonex-cgi/debug/debug.tgz", DebugArchiveAsync);
+        app.MapPost("/telvonex-cgi/packagemanager.cgi", PackageManagerAsync);
+        app.MapGet("/telvonex-cgi/motion/stream.cgi", (HttpContext context, CameraState state) =>
+            context.TextAsync(string.Join("\n", state.Feature<FirmwareState>().MotionEvents) + "\n"));
+    }
+
+    private static string ImageVersion(byte[] image)
+    {
+        string text = Encoding.UTF8.GetString(image).Trim();
+        return text.StartsWith("FW ", StringComparison.Ordinal) ? text.Substring(3) : null;
+    }
+
+    private static async Task<(JsonObject Json, byte[] File)> ReadMultipartAsync(HttpContext context)
+    {
+        var boundary = HeaderUtilities.RemoveQuotes(MediaTypeHeaderValue.Parse(context.Request.ContentType).Boundary).Value;
+        var reader = new MultipartReader(boundary, context.Request.Body);
+        JsonObject json = null;
+        byte[] file = null;
+        for (var section = await reader.ReadNextSectionAsync(); section != null; section = await reader.ReadNextSectionAsync())
+        {
+            using var buffer = new MemoryStream();
+            await section.Body.CopyToAsync(buffer);
+            if (section.ContentType?.StartsWith("application/json", StringComparison.Ordinal) == true)
+            {
+                json = JsonNode.Parse(buffer.ToArray()) as JsonObject;
+            }
+            else
+            {
+                file = buffer.ToArray();
+            }
+        }
+
+        return (json, file);
+    }
+
+    private static async Task UpgradeAsync(HttpContext context, CameraState state)
+    {
+        var (_, file) = await ReadMultipartAsync(context);
+        string version = file == null ? null : ImageVersion(file);
+        if (version == null)
+        {
+            await context.TextAsync("Error: invalid firmware image");
+            return;
+        }
+
+        var firmware = state.Feature<FirmwareState>();
+        firmware.InactiveVersion = state.Parameters.Get(VersionParameter);
+        firmware.LastUpgradeType = context.Request.Query["type"];
+        state.Parameters.Set(VersionParameter, version);
+        await context.TextAsync("OK\r\nERASING OLD FILE SYSTEM\r\nUpgrade started.\r\n");
+    }
+
+    private static async Task ManagementAsync(HttpContext context, CameraState state)
+    {
+        var firmware = state.Feature<FirmwareState>();
+        bool multipart = context.Request.ContentType?.StartsWith("multipart/", StringComparison.Ordinal) == true;
+        JsonCgiRequest request;
+        byte[] image = null;
+        if (multipart)
+        {
+            var (json, file) = await ReadMultipartAsync(context);
+            json ??= new JsonObject();
+            request = new JsonCgiRequest { ApiVersion = (string)json["apiVersion"], Method = (string)json["method"], Params = json["params"] as JsonObject ?? new JsonObject(), Root = json };
+            image = file;
+        }
+        else
+        {
+            request = await JsonCgiRequest.ReadAsync(context);
+        }
+
+        string active = state.Parameters.Get(VersionParameter);
+        switch (request.Method)
+        {
+            case "upgrade":
+                string version = image == null ? null : ImageVersion(image);
+                if (version == null)
+                {
+                    await request.ErrorAsync(context, 415, "Invalid image");
+                }
+                else if (!firmware.Committed)
+                {
+                    await request.ErrorAsync(context, 412, "Uncommitted firmware");
+                }
+                else
+                {
+                    firmware.InactiveVersion = active;
+                    firmware.Committed = (string)request.Params["autoCommit"] != "never";
+                    firmware.LastUpgradeAt = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
+                    state.Parameters.Set(VersionParameter, version);
+                    await request.DataAsync(context, new JsonObject { ["firmwareVersion"] = version });
+                }
+
+                break;
+            case "status":
+                await request.DataAsync(context, new JsonObject
+                {
+                    ["activeFirmwareVersion"] = active,
+                    ["activeFirmwarePart"] = "A",
+                    ["inactiveFirmwareVersion"] = firmware.InactiveVersion,
+                    ["isCommitted"] = firmware.Committed,
+                    ["lastUpgradeAt"] = firmware.LastUpgradeAt,
+                });
+                break;
+            case "commit":
+                firmware.Committed = true;
+                await request.DataAsync(context, new JsonObject { ["firmwareVersion"] = active });
+                break;
+            case "rollback":
+                if (firmware.InactiveVersion == null)
+                {
+                    await request.ErrorAsync(context, 400, "No firmware to roll back to");
+                    break;
+                }
+
+                state.Parameters.Set(VersionParameter, firmware.InactiveVersion);
+                firmware.InactiveVersion = active;
+                firmware.Committed = true;
+                await request.DataAsync(context, new JsonObject());
+                break;
+            case "purge":
+                if (!firmware.Committed)
+                {
+                    await request.ErrorAsync(context, 412, "Uncommitted firmware");
+                    break;
+                }
+
+                firmware.InactiveVersion = null;
+                await request.DataAsync(context, new JsonObject());
+                break;
+            default:
+                await request.ErrorAsync(context, 405, "Method not supported");
+                break;
+        }
+    }
+
+    private static async Task PackageManagerAsync(HttpContext context, CameraState state)
+    {
+        var request = await JsonCgiRequest.ReadAsync(context);
+        switch (request.Method)
+        {
+            case "getSupportedVersions":
+                await request.DataAsync(context, new JsonObject { ["apiVersions"] = new JsonArray("1.0") });
+                break;
+            case "getInfo":
+                await request.DataAsync(context, new JsonObject
+                {
+                    ["items"] = new JsonArray(state.Feature<FirmwareState>().AddOns.Select(a => (JsonNode)new JsonObject
+                    {
+                        ["id"] = a.Id, ["versionName"] = a.VersionName, ["versionCode"] = a.VersionCode,
+                        ["licenseName"] = "none", ["signedStatus"] = "signed", ["state"] = a.State,
+                    }).ToArray()),
+                });
+                break;
+            default:
+                await request.ErrorAsync(context, 4000, "Method does not exist");
+                break;
+        }
+    }
+
+    private static async Task DebugArchiveAsync(HttpContext context, CameraState state)
+    {
+        using var archive = new MemoryStream();
+        using (var gzip = new GZipStream(archive, CompressionLevel.Fastest, leaveOpen: true))
+        using (var tar = new TarWriter(gzip))
+        {
+            var entry = new PaxTarEntry(TarEntryType.RegularFile, "debug/messages.log")
+            {
+                DataStream = new MemoryStream(Encoding.UTF8.GetBytes("firmware " + state.Parameters.Get(VersionParameter) + "\nrestarts " + state.Feature<AdminState>().Restarts + "\n")),
+            };
+            tar.WriteEntry(entry);
+        }
+
+        context.Response.ContentType = "application/x-gzip";
+        await context.Response.Body.WriteAsync(archive.ToArray());
+    }
+}

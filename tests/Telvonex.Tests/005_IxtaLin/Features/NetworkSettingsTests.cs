@@ -1,0 +1,38 @@
+using global::IxtaLin;
+using global::IxtaLin.NetworkSettings;
+using global::IxtaLin.NetworkSettings.Parameters;
+using Xunit;
+
+namespace Telvonex.Tests.IxtaLin.Features
+{
+    public class NetworkSettingsTests
+    {
+        [Fact]
+        public async Task Sets_host_name_resolver_and_proxy_and_reads_them_back()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            var client = NetworkSettingsClientProvider.Provide();
+            var device = camera.Device();
+
+            await client.SetHostNameConfigurationAsync(device, new SetHostNameConfigurationParameters(false, "lobby-cam"), CancellationToken.None);
+            await client.SetResolverConfigurationAsync(device, new SetResolverConfigurationParameters(false, new List<string> { "10.0.0.53" }), CancellationToken.None);
+            await client.SetGlobalProxyAsync(device, new SetGlobalProxyParameters("http://proxy:3128", "", "localhost"), CancellationToken.None);
+            var info = await client.GetNetworkInfoAsync(device, CancellationToken.None);
+
+            Assert.Equal("lobby-cam", info.System.Hostname.Hostname);
+            Assert.Equal(new[] { "10.0.0.53" }, info.System.Resolver.NameServers);
+            Assert.Equal("http://proxy:3128", info.System.GlobalProxies.HttpProxy);
+        }
+
+        [Fact]
+        public async Task A_refused_host_name_reports_the_sub_code_description()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+
+            var error = await Assert.ThrowsAsync<BranenorProtocolException>(() =>
+                NetworkSettingsClientProvider.Provide().SetHostNameConfigurationAsync(camera.Device(), new SetHostNameConfigurationParameters(false, "two words"), CancellationToken.None));
+
+            Assert.Contains("Sub-Code: 100 (Parameter staticHostname error.)", error.Message);
+        }
+    }
+}

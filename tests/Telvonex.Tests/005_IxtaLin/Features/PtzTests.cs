@@ -1,0 +1,37 @@
+using global::IxtaLin;
+using global::IxtaLin.Ptz;
+using Telvonex.Stubs.Camera;
+using Xunit;
+
+namespace Telvonex.Tests.IxtaLin.Features
+{
+    public class PtzTests
+    {
+        [Fact]
+        public async Task Moves_zooms_stores_and_recalls_a_preset()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IPtzClient>();
+            var source = camera.VideoSource();
+
+            var capabilities = await client.GetPtzCapabilitiesAsync(source, CancellationToken.None);
+            await client.ZoomAsync(source, 500, CancellationToken.None);
+            await client.AddPresetAsync(source, "Door", CancellationToken.None);
+            var presets = await client.GetPresetsAsync(source, CancellationToken.None);
+            await client.MoveAsync(source, PtzDirection.UpLeft, CancellationToken.None);
+            await client.ZoomAsync(source, -300, CancellationToken.None);
+            await client.AutofocusAsync(source, AutoFocusOnOff.Off, CancellationToken.None);
+            var moved = await client.GetPtzPositionAsync(source, CancellationToken.None);
+            await client.GotoPresetAsync(source, presets.Single(p => p.Value == "Door").Key, CancellationToken.None);
+            var recalled = await client.GetPtzPositionAsync(source, CancellationToken.None);
+            await client.RemovePresetAsync(source, "Door", CancellationToken.None);
+
+            Assert.True(capabilities.IsPtzSupported && capabilities.IsZoomSupported && capabilities.IsFocusSupported);
+            Assert.Equal((201, false), (moved.Zoom, moved.Autofocus));
+            Assert.Equal(501, recalled.Zoom);
+            Assert.Equal(new[] { "Home" }, await client.GetPresetNamesAsync(source, CancellationToken.None));
+            Assert.Equal((0, 0), (camera.Server.State.Feature<PtzCgi.State>().Pan, camera.Server.State.Feature<PtzCgi.State>().Tilt));
+        }
+    }
+}
