@@ -118,6 +118,22 @@ public class MethodCall
         return new MethodCall(CallId, MethodInfo!, parameters);
     }
 
+    /// <summary>
+    /// The declared parameter names, in order.
+    /// </summary>
+    public IList<string> ParametersNames()
+    {
+        return MethodInfo.GetParameters().Select(p => p.Name!).ToList();
+    }
+
+    /// <summary>
+    /// The same call under a sub-context id of this call's id.
+    /// </summary>
+    public MethodCall WithSubCallId()
+    {
+        return new MethodCall(new CallId(CallId), MethodInfo, Parameters);
+    }
+
     private static bool IsIResultsType(Type paramType)
     {
         var genericType = paramType.GetGenericArguments().FirstOrDefault();

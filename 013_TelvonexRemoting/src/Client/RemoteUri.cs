@@ -17,6 +17,20 @@ public class RemoteUri : Uri
 
     public static readonly string UriSchemeId = "id";
 
+    /// <summary>
+    /// Services of this process, called in process (the older engine's local client).
+    /// </summary>
+    public static readonly string UriSchemeLocal = "local";
+
+    public static readonly RemoteUri Local = new(new Uri(UriSchemeLocal + "://localhost/"));
+
+    /// <summary>
+    /// An address with no server, used to derive service names.
+    /// </summary>
+    public RemoteUri() : this(new Uri(UriSchemeLocal + "://localhost/"))
+    {
+    }
+
     public RemoteUri(Uri uri) : this(uri, null)
     {
     }
@@ -43,6 +57,43 @@ public class RemoteUri : Uri
 
     public RemoteUri(Id id, NetworkCredential? credential = null) : this(ToUri(id), credential)
     {
+    }
+
+    public RemoteUri(DnsEndPoint endPoint, NetworkCredential? credential) : this(ToUri(endPoint), credential)
+    {
+    }
+
+    /// <summary>
+    /// The targets of a call to this address: the address itself.
+    /// </summary>
+    [JsonIgnore]
+    public IReadOnlyList<RemoteUri> Uris => new[] { this };
+
+    /// <summary>
+    /// This address with the service's name as the last path segment, e.g. http://h:80/ and IFoo give
+    /// http://h:80/IFoo.
+    /// </summary>
+    public RemoteUri WithServiceName(Type serviceType)
+    {
+        var builder = new UriBuilder(this);
+        builder.Path = builder.Path.TrimEnd('/') + "/" + serviceType.Name;
+        return new RemoteUri(builder.Uri, Credential, CustomCertificateValidator);
+    }
+
+    /// <summary>
+    /// The last path segment.
+    /// </summary>
+    public string ServiceName()
+    {
+        return Segments[^1].TrimEnd('/');
+    }
+
+    /// <summary>
+    /// The server part (scheme, host and port) without the service path.
+    /// </summary>
+    public RemoteUri ServerUri()
+    {
+        return new RemoteUri(new Uri(GetLeftPart(UriPartial.Authority) + "/"), Credential, CustomCertificateValidator);
     }
 
     [JsonIgnore]

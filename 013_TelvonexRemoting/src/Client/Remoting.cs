@@ -1,8 +1,5 @@
 using Telvonex.Core;
-using Telvonex.Core.Caching;
 using Telvonex.Core.DependencyInjection;
-using Telvonex.Core.Manifest;
-using Telvonex.Core.Serialization;
 using Telvonex.Remoting.Client.Private.ClientSideProxy;
 using Telvonex.Remoting.Client.Private.Http;
 using Telvonex.Remoting.Common;

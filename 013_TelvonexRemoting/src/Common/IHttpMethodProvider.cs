@@ -3,7 +3,7 @@ using System.Net.Http;
 
 namespace Telvonex.Remoting.Common
 {
-	internal interface IHttpMethodProvider
+	public interface IHttpMethodProvider
 	{
 		IEnumerable<HttpMethod> HttpMethods { get; }
 	}

@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using System.Text.Json;
-using Telvonex.Remoting.Common.Caching;
 using Telvonex.Remoting.Common.Serialization;
 
 namespace Telvonex.Remoting.Client.Private;

@@ -1,4 +1,3 @@
-using Telvonex.Remoting.Private.Common.Net;
 
 namespace Telvonex.Remoting.Common.Net
 {

@@ -10,7 +10,7 @@ using System.Security.Principal;
 using System.ServiceModel.Security;
 using System.Threading;
 using System.Threading.Tasks;
-using Telvonex.Remoting.Private.Common;
+using Telvonex.Remoting.Connection.Common;
 using Telvonex.Core.Logging;
 
 namespace Telvonex.Remoting.Common.Net
@@ -296,6 +296,11 @@ namespace Telvonex.Remoting.Common.Net
 		internal static TcpStream CreateClientStream(ICertificateNameValidator clientCertificateNameValidator, TcpClient tcpClient, Stream stream, string remoteHost)
 		{
 			return new TcpStream(clientCertificateNameValidator, tcpClient, stream, true, remoteHost);
+		}
+
+		internal static TcpStream CreateClientStream(TcpClient tcpClient, Stream stream)
+		{
+			return new TcpStream(null, tcpClient, stream, true, string.Empty);
 		}
 
 		internal static TcpStream CreateServerStream(TcpClient tcpClient, Stream stream)

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Telvonex.Core;
 using Telvonex.Core.Contracts;
 using Telvonex.Core.DependencyInjection;
-using Telvonex.Core.Diagnostics;
 using Telvonex.Remoting.Common;
 using Telvonex.Remoting.Plugins;
 using Telvonex.Remoting.Connection.ClientSide.Routing;

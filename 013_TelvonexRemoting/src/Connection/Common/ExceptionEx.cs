@@ -5,7 +5,7 @@ namespace Telvonex.Remoting.Connection.Common
 {
     internal static class ExceptionEx
     {
-        public static void PreserveStackTrace(Exception exception)
+        public static void PreserveStackTrace(this Exception exception)
         {
             // Calls a non-public framework method by reflection so the current stack trace
             // survives a later rethrow. Throws NullReferenceException if the runtime does not have

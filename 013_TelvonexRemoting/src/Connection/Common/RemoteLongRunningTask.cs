@@ -11,16 +11,16 @@ namespace Telvonex.Remoting.Connection.Common
         /// One process-wide throttler shared by both overloads: at most 20 of these tasks run at
         /// once, and the rest wait.
         /// </summary>
-        private static readonly TaskThrottler RemoteTaskThrottler = new TaskThrottler(maxConcurrency: 20);
+        private static readonly TaskThrottler RemoteTaskThrottler = new TaskThrottler(maxConcurrencyLevel: 20);
 
 		public static Task RunAsync(Action action, CancellationToken ct)
 		{
-			return RemoteTaskThrottler.Run(() => LongRunningTask.Run(action, ct), TaskPriority.High);
+			return RemoteTaskThrottler.Run(() => LongRunningTask.Run(action, ct));
 		}
 
 		public static Task<T> RunAsync<T>(Func<T> function, CancellationToken ct)
 		{
-		    return RemoteTaskThrottler.Run(() => LongRunningTask.Run(function, ct), TaskPriority.High);
+		    return RemoteTaskThrottler.Run(() => LongRunningTask.Run(function, ct));
 		}
 	}
 }

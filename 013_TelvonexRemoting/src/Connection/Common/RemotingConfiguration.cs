@@ -6,7 +6,7 @@ using Telvonex.Core.Contracts;
 namespace Telvonex.Remoting.Connection.Common
 {
     [SingleInstance]
-    internal class RemotingConfiguration : IRemotingConfiguration
+    internal class RemotingConfiguration : IRemotingConfiguration, ILocalId
     {
         private readonly Lazy<Id> peerId;
         private Id idValue;

@@ -7,7 +7,7 @@ namespace Telvonex.Remoting.Connection.Common
         /// <summary>
         /// Created once, when the class is first used.
         /// </summary>
-        private static readonly ILog TraceLog = Log.Create("Telvonex.Remoting");
+        private static readonly ILog TraceLog = Telvonex.Core.Logging.Log.Create("Telvonex.Remoting");
 		public static ILog Log => TraceLog;
 	}
 }

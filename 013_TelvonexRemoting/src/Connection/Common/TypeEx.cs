@@ -34,7 +34,7 @@ namespace Telvonex.Remoting.Connection.Common
 			return AssemblyName(obj.GetType());
 		}
 
-		public static bool IsSameGenericType(Type type, Type genericType)
+		public static bool IsSameGenericType(this Type type, Type genericType)
 		{
 			return type.IsGenericType && type.GetGenericTypeDefinition().IsEquivalentTo(genericType);
 		}
@@ -51,7 +51,7 @@ namespace Telvonex.Remoting.Connection.Common
 			return TryGetGenericArgument(type);
 		}
 
-		public static Maybe<Type> TryGetInnerType(Type type)
+		public static Maybe<Type> TryGetInnerType(this Type type)
 		{
 			// A null result converts to an empty Maybe.
 			return TryGetGenericArgument(type);
@@ -128,7 +128,7 @@ namespace Telvonex.Remoting.Connection.Common
 
 		public static bool HasServiceBehaviorAttribute(Type type)
 		{
-			return type.GetCustomAttributes(true).OfType<ServiceBehaviorAttribute>().Any();
+			return type.GetCustomAttributes(true).Any(a => a.GetType().Name == "ServiceBehaviorAttribute");
 		}
 
 		public static Type GetServiceContractInterface(Type type)

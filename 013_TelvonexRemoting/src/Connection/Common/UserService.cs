@@ -45,7 +45,6 @@ namespace Telvonex.Remoting.Connection.Common
             return GetIdentity(domainName, userName, password);
         }
 
-        [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
         public WindowsIdentity GetIdentity(string domainName, string userName, string password)
         {
             try

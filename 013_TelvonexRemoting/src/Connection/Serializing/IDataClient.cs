@@ -14,7 +14,7 @@ namespace Telvonex.Remoting.Connection.Serializing
 		/// <summary>
 		/// Posting is offered next to sending as a separate way to deliver.
 		/// </summary>
-		Task PostAsync(Data data, RemoteUri remoteUri, CancellationToken ct);
+		Task PostAsync(Data data, RemoteUri remoteUri, CancellationToken ct = default);
 		/// <summary>
 		/// Sends an exception to the remote side in place of data.
 		/// </summary>

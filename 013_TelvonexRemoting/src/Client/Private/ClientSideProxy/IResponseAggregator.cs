@@ -1,5 +1,4 @@
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Extensions;
 using Telvonex.Remoting.Private.Common;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,17 +1,12 @@
 using Telvonex.Remoting.Common;
-using Telvonex.Remoting.Common.Http;
 using Telvonex.Remoting.Common.Serialization;
-using Telvonex.Remoting.Common.Communication;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using Telvonex.Core.Contracts;
-using Telvonex.Core.Extensions;
-using Telvonex.Remoting.Client.Private.Logging;
 using Telvonex.Remoting.Client.Private.ClientSideProxy;
 using System.Threading;
 using System.Threading.Tasks;
 using System.ServiceModel;
-using Telvonex.Remoting.Private.Common.Serialization;
 using Telvonex.Remoting.Private.Common;
 
 namespace Telvonex.Remoting.Client.Private.Http

@@ -19,7 +19,6 @@ using Telvonex.Remoting.Client.Private.Http;
 using Telvonex.Remoting.Client.Private.Routing;
 using Telvonex.Remoting.Common.Serialization;
 using Telvonex.Remoting.Private.Common;
-using Telvonex.Remoting.Private.Common.TransportContracts;
 using Telvonex.Remoting.Server.Plugins;
 using Microsoft.AspNetCore.Http.Extensions;
 

@@ -1,6 +1,5 @@
 using Telvonex.Core.Logging;
 using Telvonex.Remoting.Client.Private.ClientSideProxy;
-using Telvonex.Remoting.Common.Caching;
 using Telvonex.Remoting.Common.Serialization;
 using Telvonex.Remoting.Private.Common;
 using Telvonex.Remoting.Server.Plugins;

@@ -3,7 +3,6 @@ using Telvonex.Remoting.Common.Serialization;
 using System.Text.Json.Nodes;
 using Telvonex.Core.Contracts;
 using System.ServiceModel;
-using Telvonex.Core.Extensions;
 using Telvonex.Remoting.Private.Common;
 using System;
 

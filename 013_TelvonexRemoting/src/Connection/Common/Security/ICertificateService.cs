@@ -24,6 +24,6 @@ namespace Telvonex.Remoting.Connection.Common.Security
         /// succeeded.
         /// </summary>
         bool BindCertificate(int port, string certThumbprint);
-        (string, DateTime?) GetRemotingCertificateNameAndValidFromDate();
+        (string name, DateTime? validFrom) GetRemotingCertificateNameAndValidFromDate();
     }
 }

@@ -70,7 +70,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
         {
             byte[] encryptedPacket = EncryptPacket(packet);
 
-            using (await writeLock.LockAsync())
+            using (await writeLock.LockAsync(CancellationToken.None))
             {
                 // Checked after the lock is acquired, since ct may be cancelled while waiting for
                 // it.

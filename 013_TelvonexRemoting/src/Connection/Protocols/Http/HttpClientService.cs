@@ -13,6 +13,7 @@ using System.ServiceModel.Security;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using PublicKey = Telvonex.Remoting.Connection.Common.Security.PublicKey;
 
 namespace Telvonex.Remoting.Connection.Protocols.Http
 {

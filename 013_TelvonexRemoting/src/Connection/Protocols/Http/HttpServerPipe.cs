@@ -241,7 +241,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 
 		private Task WriteLockAsync(Func<Task> function)
 		{
-			return writeLock.Run(function, TaskPriority.Normal);
+			return writeLock.Run(function);
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 	/// One receiver serves every channel, so both pipe tables are shared across requests and
 	/// guarded by syncRoot.
 	/// </summary>
-	[SingleInstance(typeof(IWebRequestReceiver))]
+	[SingleInstance]
 	internal class WebRequestReceiver: IWebRequestReceiver
 	{
 		private readonly IPipeReceiver pipeReceiver;

@@ -9,7 +9,7 @@ namespace Telvonex.Remoting.Connection.Serializing.Dtos
     /// </summary>
     internal class TaskDto
     {
-        public TaskDto(string id, bool isPending, object result, bool isCanceled, Exception exception)
+        public TaskDto(string id, bool isPending = false, object result = null, bool isCanceled = false, Exception exception = null)
         {
             Id = id;
             IsPending = isPending;

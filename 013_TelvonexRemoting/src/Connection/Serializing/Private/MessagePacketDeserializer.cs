@@ -7,7 +7,6 @@ using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
-using System.Web.Http.Controllers;
 using Telvonex.Core.Logging;
 using Telvonex.Remoting.Common;
 using Telvonex.Remoting.Connection.Common;
@@ -278,7 +277,7 @@ namespace Telvonex.Remoting.Connection.Serializing.Private
             if (attributes.Length < 1)
                 return methods;
 
-            foreach (var attribute in attributes.OfType<IActionHttpMethodProvider>())
+            foreach (var attribute in attributes.OfType<IHttpMethodProvider>())
             {
                 methods.AddRange(attribute.HttpMethods.Select(a => a.Method));
             }

@@ -6,7 +6,7 @@ using System.Security.Principal;
 using System.Text;
 using Telvonex.Core.Logging;
 
-namespace Telvonex.Remoting.Private.Common.Security
+namespace Telvonex.Remoting.Connection.Common.Security
 {
     internal class DefaultRemotingIdentityProvider : IRemotingIdentityProvider
     {

@@ -1,4 +1,4 @@
-namespace Telvonex.Remoting.Private.Common.Security
+namespace Telvonex.Remoting.Connection.Common.Security
 {
     /// <summary>
     /// Represents a private key container.

@@ -139,7 +139,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                     try
                     {
                         httpHeaderReceiver.ReceiveHeaders(httpContext.Request.Headers);
-                        var identity = TryGetIdentity(httpContext, serviceOptions);
+                        var identity = await TryGetIdentity(httpContext, serviceOptions);
                         // Headers and identity are handled before the body is read, so a
                         // credential failure answers 401 without reading the body.
                         var requestData = ReadRequestData(httpContext);
@@ -178,12 +178,12 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
             }
         }
 
-        private IIdentity TryGetIdentity(HttpListenerContext httpContext, ServiceOptions serviceOptions)
+        private Task<IIdentity> TryGetIdentity(HttpListenerContext httpContext, ServiceOptions serviceOptions)
         {
             // A per-service identity provider replaces the default one.
             if (serviceOptions.IdentityProvider == null)
             {
-                return defaultIdentityProvider.TryGetIdentity(httpContext);
+                return Task.FromResult(defaultIdentityProvider.TryGetIdentity(httpContext));
             }
             else
             {

@@ -1,7 +1,5 @@
 namespace Telvonex.Remoting.Connection.Common.Net.Http
 {
-    using Telvonex.Luna.Common;
-    using Telvonex.Luna.Extensions;
     using Telvonex.Remoting.Common;
     using Telvonex.Remoting.Common.Net;
     using System;

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using Telvonex.Core.Exceptions;
 using Telvonex.Core.Logging;
 using Telvonex.Remoting.Common.Net;
 

@@ -49,8 +49,7 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
         public X509Certificate2 GetPublicCertificate(X509Certificate2 certificate)
         {
             var certificateData = certificate.Export(X509ContentType.Cert);
-            var publicCertificate = new X509Certificate2();
-            publicCertificate.Import(certificateData);
+            var publicCertificate = new X509Certificate2(certificateData);
             return publicCertificate;
         }
 

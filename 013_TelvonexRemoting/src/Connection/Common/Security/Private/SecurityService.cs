@@ -60,10 +60,8 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
         /// <returns></returns>
         public X509Certificate2 DeserializePublicCertificate(string serializedCertificate)
         {
-            var certificate = new X509Certificate2();
-
             var certificateData = Convert.FromBase64String(serializedCertificate);
-            certificate.Import(certificateData);
+            var certificate = new X509Certificate2(certificateData);
 
             return certificate;
         }

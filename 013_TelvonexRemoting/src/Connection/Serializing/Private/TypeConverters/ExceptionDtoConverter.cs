@@ -59,7 +59,7 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters
         private static Exception ToException(ExceptionDto exceptionDto)
         {
             // This gives null for a short mobile name or for a type that cannot be loaded. It then
-            // falls back to a FaultException<ServerException>.
+            // falls back to a FaultException<Exception>.
             var exceptionType = Type.GetType(exceptionDto.Type);
             var message = exceptionDto.Message;
             var stackTrace = exceptionDto.StackTrace;
@@ -69,8 +69,8 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters
             if (exception == null)
             {
                 Log.Warn("Exception type thrown on server not available on client side: " + exceptionType);
-                var serverException = new ServerException(exceptionType + " : " + message);
-                exception = new FaultException<ServerException>(serverException, serverException.Message);
+                var serverException = new Exception(exceptionType + " : " + message);
+                exception = new FaultException<Exception>(serverException, serverException.Message);
             }
             SetRemoteStackTrace(exception, stackTrace);
             return exception;

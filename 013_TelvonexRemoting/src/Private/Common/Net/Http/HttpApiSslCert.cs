@@ -1,4 +1,4 @@
-namespace Telvonex.Remoting.Private.Common.Net.Http
+namespace Telvonex.Remoting.Connection.Common.Net.Http
 {
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System.Security.Cryptography;
 
-namespace Telvonex.Remoting.Private.Common.Security.Private
+namespace Telvonex.Remoting.Connection.Common.Security.Private
 {
     /// <summary>
     /// RSA Service implementation for encryption.

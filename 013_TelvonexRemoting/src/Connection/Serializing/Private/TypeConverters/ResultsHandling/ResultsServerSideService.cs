@@ -56,6 +56,8 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters.Result
                 this.remoteEndpoint = new RemoteUri(remoteId, null);
             }
 
+            public long TaskChainLength { get; private set; }
+
             public void Post(T result)
             {
                 lock (this.syncRoot)
