@@ -106,8 +106,10 @@ public static class ApplicationsCgi
 
     private static async Task<IResult> ConfigurationAsync(HttpContext context, CameraState state)
     {
-        string name = context.Request.Query["name"].FirstOrDefault() ?? string.Empty;
-        string action = context.Request.Query["action"].FirstOrDefault();
+        // A POST carries "action=modify&name=..." on its first body line and the configuration after it.
+        var arguments = await CgiRequest.ReadArgumentsAsync(context);
+        string name = arguments.Get("name") ?? string.Empty;
+        string action = arguments.Get("action");
         var apps = state.Feature<State>();
         XElement reply;
         if (action == "list")
@@ -118,6 +120,7 @@ public static class ApplicationsCgi
         if (action == "modify")
         {
             string body = await CgiRequest.ReadBodyAsync(context);
+            body = body.Contains('\n') ? body.Substring(body.IndexOf('\n') + 1) : string.Empty;
             lock (apps)
             {
                 if (!apps.Running.ContainsKey(name))

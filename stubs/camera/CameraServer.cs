@@ -55,6 +55,7 @@ public sealed class CameraServer : IAsyncDisposable
         StorageCgi.Map(app);
         NetworkSettingsCgi.Map(app);
         DecoderCgi.Map(app);
+        DecoderV1Cgi.Map(app);
         ZipStreamCgi.Map(app);
         PingTestCgi.Map(app);
         LensParamsCgi.Map(app);
@@ -64,6 +65,8 @@ public sealed class CameraServer : IAsyncDisposable
         RaidCgi.Map(app);
         PtzCgi.Map(app);
         NvrCgi.Map(app);
+        NvrSystemCgi.Map(app);
+        NvrDevicesCgi.Map(app);
         RecordingGroupCgi.Map(app);
         NetworkShareCgi.Map(app);
         MediaPushCgi.Map(app);

@@ -1,5 +1,5 @@
 // Camera stand-in: telvonex-cgi/network_settings.cgi (JSON: getNetworkInfo, setHostnameConfiguration,
-// setResolverConfiguration, setGlobalProxyConfiguration). The host name is the parameter
+// setIPv4AddressConfiguration (eth0 only), setResolverConfiguration, setGlobalProxyConfiguration). The host name is the parameter
 // Network.HostName; a static host name with white space is refused with 4004 and sub-code 100.
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
@@ -80,6 +80,17 @@ public static class NetworkSettingsCgi
                 if (staticHostname != null)
                 {
                     parameters.Set("root.Network.HostName", staticHostname);
+                }
+
+                return request.Data(new JsonObject());
+            case "setIPv4AddressConfiguration":
+                // The stand-in has one wired interface, eth0; another name gives 5000 (no such device).
+                if ((string)p["deviceName"] != "eth0") return request.Error(5000, "No device found for the given device name");
+                if ((string)p["configurationMode"] == "dhcp") parameters.Set("root.Network.BootProto", "dhcp");
+                if ((string)p["configurationMode"] == "static" && p["staticAddressConfigurations"] is JsonArray { Count: > 0 } addresses)
+                {
+                    parameters.Set("root.Network.BootProto", "none");
+                    parameters.Set("root.Network.eth0.IPAddress", (string)addresses[0]["address"]);
                 }
 
                 return request.Data(new JsonObject());

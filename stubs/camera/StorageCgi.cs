@@ -1,5 +1,6 @@
 // Camera stand-in: the device's local storage: telvonex-cgi/record/{list,stop,remove}.cgi and
-// telvonex-cgi/disks/{list,mount,format,job}.cgi, over an in-memory disk and its recordings.
+// telvonex-cgi/disks/{list,mount,format,job}.cgi and disks/properties/*.cgi (encryption, clean-up
+// age), over an in-memory disk and its recordings.
 // Jobs (mount, unmount, format) finish at once: the first progress poll reports 100.
 using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -18,8 +19,9 @@ public static class StorageCgi
 
     public sealed class Disk
     {
-        public string Id, Name, FileSystem = "ext4", Status = "OK";
+        public string Id, Name, FileSystem = "ext4", Status = "OK", Passphrase;
         public bool Mounted = true;
+        public int CleanupMaxAge = 7;
     }
 
     public sealed class State
@@ -43,6 +45,9 @@ public static class StorageCgi
         app.MapGet("/telvonex-cgi/disks/mount.cgi", (HttpContext c, CameraState s) => StartJob(c, s, c.Request.Query["action"]));
         app.MapGet("/telvonex-cgi/disks/format.cgi", (HttpContext c, CameraState s) => StartJob(c, s, "format"));
         app.MapGet("/telvonex-cgi/disks/job.cgi", Job);
+        app.MapGet("/telvonex-cgi/disks/properties/{call}.cgi", Properties);
+        app.MapGet("/telvonex-cgi/disks/getcapabilities.cgi", Capabilities);
+        app.MapGet("/telvonex-cgi/disks/gethealth.cgi", Health);
     }
 
     private static string Time(DateTime? time) => time?.ToString("yyyy-MM-ddTHH:mm:ssZ") ?? string.Empty;
@@ -122,10 +127,10 @@ public static class StorageCgi
         {
             return Xml(new XElement("root", new XElement("disks", storage.Disks.Select(d => new XElement("disk",
                 new XAttribute("diskid", d.Id), new XAttribute("name", d.Name), new XAttribute("totalsize", 31166976), new XAttribute("freesize", 28000000),
-                new XAttribute("cleanuplevel", 90), new XAttribute("cleanupmaxage", 7), new XAttribute("cleanuppolicy", "fifo"),
+                new XAttribute("cleanuplevel", 90), new XAttribute("cleanupmaxage", d.CleanupMaxAge), new XAttribute("cleanuppolicy", "fifo"),
                 new XAttribute("status", d.Mounted ? d.Status : "disconnected"), new XAttribute("full", "no"), new XAttribute("locked", "no"),
                 new XAttribute("readonly", "no"), new XAttribute("filesystem", d.FileSystem), new XAttribute("group", "S0"),
-                new XAttribute("requiredfilesystem", "none"), new XAttribute("encryptionenabled", "false"), new XAttribute("diskencrypted", "false"))))));
+                new XAttribute("requiredfilesystem", "none"), new XAttribute("encryptionenabled", (d.Passphrase != null).ToString().ToLowerInvariant()), new XAttribute("diskencrypted", (d.Passphrase != null).ToString().ToLowerInvariant()))))));
         }
     }
 
@@ -170,6 +175,68 @@ public static class StorageCgi
             var progress = new XElement(job);
             progress.Add(new XAttribute("progress", 100));
             return Xml(new XElement("root", progress));
+        }
+    }
+
+    private static readonly XNamespace PropertiesNs = "http://www.telvonex.com/branenor/http_cgi/disk/properties1";
+
+    /// <summary>disks/properties: encryption (140 already enabled, 110 invalid passphrase, 130 passphrase does not match) and the clean-up age; 50 unknown disk.</summary>
+    private static IResult Properties(string call, HttpContext context, CameraState state)
+    {
+        var storage = state.Feature<State>();
+        var q = context.Request.Query;
+        IResult Reply(int code) => Results.Text(new XElement(PropertiesNs + "DiskPropertiesResponse", code == 0
+            ? new XElement(PropertiesNs + "GeneralSuccess")
+            : new XElement(PropertiesNs + "GeneralError", new XElement("ErrorCode", code), new XElement("ErrorDescription", "Error " + code))).ToString(), "text/xml");
+        lock (storage)
+        {
+            var disk = storage.Disks.FirstOrDefault(d => d.Id == q["diskid"]);
+            if (disk == null) return Reply(50);
+            switch (call)
+            {
+                case "enablediskencryption":
+                    if (disk.Passphrase != null) return Reply(140);
+                    if (string.IsNullOrEmpty(q["passphrase"])) return Reply(110);
+                    disk.Passphrase = q["passphrase"];
+                    return Reply(0);
+                case "disablediskencryption":
+                    disk.Passphrase = null;
+                    return Reply(0);
+                case "changediskpassphrase":
+                    if (disk.Passphrase != q["oldpassphrase"]) return Reply(130);
+                    if (string.IsNullOrEmpty(q["newpassphrase"])) return Reply(120);
+                    disk.Passphrase = q["newpassphrase"];
+                    return Reply(0);
+                case "setcleanupmaxage":
+                    if (!int.TryParse(q["maxage"], out int maxAge) || maxAge < 0) return Reply(20);
+                    disk.CleanupMaxAge = maxAge;
+                    return Reply(0);
+                default:
+                    return Reply(20);
+            }
+        }
+    }
+
+    /// <summary>disks/getcapabilities: the file systems a disk can be formatted with, encryption supported.</summary>
+    private static IResult Capabilities(HttpContext context, CameraState state)
+    {
+        var storage = state.Feature<State>();
+        lock (storage)
+        {
+            return Xml(new XElement("root", new XElement("disks", storage.Disks.Where(d => context.Request.Query["diskid"] == d.Id).Select(d => new XElement("disk",
+                new XAttribute("diskid", d.Id), new XAttribute("requiredfssupported", "true"), new XAttribute("encryptionsupported", "true"),
+                new XElement("filesystems", new[] { "ext4", "vfat" }.Select(f => new XElement("filesystem", new XAttribute("name", f), new XAttribute("requiredfssupported", "true")))))))));
+        }
+    }
+
+    /// <summary>disks/gethealth: wear (per cent used), temperature and overall health of each disk.</summary>
+    private static IResult Health(CameraState state)
+    {
+        var storage = state.Feature<State>();
+        lock (storage)
+        {
+            return Xml(new XElement("HealthStatusResponse", new XElement("HealthStatusSuccess", storage.Disks.Select(d => new XElement("HealthStatus",
+                new XAttribute("diskid", d.Id), new XAttribute("wear", 3), new XAttribute("temperature", 41), new XAttribute("overallhealth", 97))))));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Text;
 using global::IxtaLin;
 using global::IxtaLin.ApiDiscovery;
+using global::IxtaLin.ApiVersion;
 using global::IxtaLin.Applications;
 using global::IxtaLin.BasicDeviceInformation;
 using global::IxtaLin.DependencyInjection;
@@ -69,6 +70,25 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
+        public async Task Configures_an_installed_application_and_the_licence_key_is_refused()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            var client = new ApplicationClientProvider().Provide();
+            var device = camera.Device();
+            await client.UploadApplicationAsync(device, () => new MemoryStream(Encoding.UTF8.GetBytes("counter\n")), CancellationToken.None);
+
+            var set = await client.SetApplicationConfigurationAsync(device, "counter", System.Xml.Linq.XDocument.Parse("<config><line y=\"10\"/></config>"), CancellationToken.None);
+            var read = await client.GetApplicationConfigurationAsync(device, "counter", CancellationToken.None);
+            var unknown = await client.SetApplicationConfigurationAsync(device, "other", System.Xml.Linq.XDocument.Parse("<config/>"), CancellationToken.None);
+            var licence = await client.UploadAndInstallLicenseKeyAsync(device, new MemoryStream(Encoding.UTF8.GetBytes("KEY")), "counter", CancellationToken.None);
+
+            Assert.True(set.IsSuccess);
+            Assert.Equal("10", read.Root.Element("line").Attribute("y").Value);
+            Assert.False(unknown.IsSuccess);
+            Assert.Equal(LicenseKeyUploadResult.InvalidLicenseKey, licence);
+        }
+
+        [Fact]
         public async Task Reads_the_basic_device_information()
         {
             await using var camera = await CameraFixture.StartAsync();
@@ -93,6 +113,20 @@ namespace Telvonex.Tests.IxtaLin
 
             Assert.Contains(apis, api => api.Id == ApiIdentifiers.ParamCgi);
             Assert.Equal("1.1", basic.Version);
+        }
+
+        [Fact]
+        public async Task Picks_the_latest_supported_minor_version_of_the_requested_major()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = BuildContainer();
+            var client = container.Resolve<IApiVersionClient>();
+
+            var latest = await client.GetLatestSupportedApiVersionAsync(camera.Device(), new Version(1, 0), "telvonex-cgi/basicdeviceinfo.cgi", CancellationToken.None);
+            var none = await client.GetLatestSupportedApiVersionAsync(camera.Device(), new Version(2, 0), "telvonex-cgi/basicdeviceinfo.cgi", CancellationToken.None);
+
+            Assert.Equal(new Version(1, 1), latest);
+            Assert.Null(none);
         }
     }
 }

@@ -43,3 +43,31 @@ namespace Telvonex.Tests.IxtaLin.Features
         }
     }
 }
+
+namespace Telvonex.Tests.IxtaLin.Features
+{
+    using global::IxtaLin.Decoder.PropertiesV1;
+
+    public class DecoderV1Tests
+    {
+        [Fact]
+        public async Task Sets_a_view_configuration_and_reports_each_segment_error()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IDecoderClientV1>();
+            var panes = new List<PaneModel> { new(1, 0, 1, 0, 1) };
+            var streams = new List<StreamModel> { new(1, new Uri("rtsp://127.0.0.1/stream"), "h264", "aac", "root", "pass") };
+
+            var capabilities = await client.GetCapabilitiesAsync(camera.Device(), CancellationToken.None);
+            var set = await client.SetViewConfigurationAsync(camera.Device(), new SetViewModel(panes, streams, new List<ViewModel> { new(1, 10, new List<SegmentModel> { new(1, 1) }) }), CancellationToken.None);
+            var error = await Assert.ThrowsAsync<BranenorDecoderErrorsExceptionV1>(() =>
+                client.SetViewConfigurationAsync(camera.Device(), new SetViewModel(panes, streams, new List<ViewModel> { new(2, 10, new List<SegmentModel> { new(7, 1) }) }), CancellationToken.None));
+
+            Assert.Equal(16, capabilities.MaxStreams);
+            Assert.Equal(1, set.ConfigurationId);
+            var only = Assert.Single(error.Errors);
+            Assert.Equal((DecoderErrorCodeV1.IllegalStreamId, 7, 2), (only.ErrorCode, only.StreamId, only.ViewId));
+        }
+    }
+}

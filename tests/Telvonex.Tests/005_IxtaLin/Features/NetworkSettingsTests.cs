@@ -34,5 +34,20 @@ namespace Telvonex.Tests.IxtaLin.Features
 
             Assert.Contains("Sub-Code: 100 (Parameter staticHostname error.)", error.Message);
         }
+
+        [Fact]
+        public async Task Sets_a_static_ipv4_address_and_refuses_an_unknown_interface()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            var client = NetworkSettingsClientProvider.Provide();
+
+            await client.SetIPv4AddressConfigurationAsync(camera.Device(), new SetIPv4AddressConfigurationParameters("eth0", global::IxtaLin.NetworkSettings.Types.IpAddressConfigurationModeType.Static, "192.0.2.1",
+                new List<global::IxtaLin.NetworkSettings.Responses.StaticAddressConfigurationDto> { new("192.0.2.20", 24, "192.0.2.255") }), CancellationToken.None);
+            var unknown = await Assert.ThrowsAsync<BranenorProtocolException>(() =>
+                client.SetIPv4AddressConfigurationAsync(camera.Device(), new SetIPv4AddressConfigurationParameters("wlan0", global::IxtaLin.NetworkSettings.Types.IpAddressConfigurationModeType.Dhcp), CancellationToken.None));
+
+            Assert.Equal("192.0.2.20", camera.Server.State.Parameters.Get("Network.eth0.IPAddress"));
+            Assert.Contains("errorCode: 5000", unknown.Message);
+        }
     }
 }

@@ -55,12 +55,14 @@ namespace Telvonex.Tests.IxtaLin.Features
             var stopped = await client.ListRecordingAsync(device, active.RecordingId, CancellationToken.None);
             await client.DeleteLocalStorageRecordingAsync(device, active.RecordingId, CancellationToken.None);
             var left = await client.ListLocalStorageRecordingsAsync(device, CancellationToken.None);
+            var disk = (await client.ListLocalStorageDisksAsync(device, CancellationToken.None)).Single();
 
             Assert.Equal((RecordingStatus.Recording, RecordingType.Continuous), (active.Status, active.RecordingType));
             Assert.Equal(new[] { "motion-1" }, eventIds);
             Assert.Equal(RecordingStatus.Completed, stopped.Status);
             Assert.NotNull(stopped.StopTime);
             Assert.Equal("20261130_080000_C3D4_ACCC8E000001", Assert.Single(left).BranenorRecordingId);
+            Assert.Equal(("SD_DISK", LocalDiskConnectionStatus.Ok, "S0"), (disk.Id, disk.Status, disk.Group));
             await Assert.ThrowsAsync<BranenorProtocolException>(() => client.StopLocalStorageRecordingAsync(device, "no-such-recording", CancellationToken.None));
         }
 
@@ -85,6 +87,41 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.Equal(new[] { 100 }, progress);
             Assert.Equal(DiskFileSystem.Vfat, formatted.FileSystem);
             await Assert.ThrowsAsync<BranenorException>(() => client.MountDiskAsync(device, "NO_DISK", CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task Encrypts_a_disk_changes_its_passphrase_and_sets_the_clean_up_age()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IDiskClient>();
+            var device = camera.Device();
+
+            await client.EnableEncryptionAsync(device, "SD_DISK", "first", CancellationToken.None);
+            var again = await Assert.ThrowsAsync<BranenorDiskErrorCodeException>(() => client.EnableEncryptionAsync(device, "SD_DISK", "second", CancellationToken.None));
+            var wrongOld = await Assert.ThrowsAsync<BranenorDiskErrorCodeException>(() => client.ChangeEncryptionPassphraseAsync(device, "SD_DISK", "wrong", "second", CancellationToken.None));
+            await client.ChangeEncryptionPassphraseAsync(device, "SD_DISK", "first", "second", CancellationToken.None);
+            await client.UpdateCleanupMaxAgeAsync(device, "SD_DISK", 30, CancellationToken.None);
+            var disk = (await client.ListDisksAsync(device, CancellationToken.None)).Single();
+
+            Assert.Equal(DiskErrorCode.EncryptionAlreadyEnabled, again.ErrorCode);
+            Assert.Equal(DiskErrorCode.PassphraseDoesNotMatch, wrongOld.ErrorCode);
+            Assert.Equal((true, 30), (disk.IsEncryptionEnabled, disk.CleanupMaxAge));
+        }
+
+        [Fact]
+        public async Task Reads_a_disk_capabilities_and_health()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IDiskClient>();
+
+            var capabilities = await client.GetCapabilitiesAsync(camera.Device(), "SD_DISK", CancellationToken.None);
+            var health = (await client.GetDiskHealthAsync(camera.Device(), CancellationToken.None)).Single();
+
+            Assert.True(capabilities.IsEncryptionSupported);
+            Assert.Equal(new[] { DiskFileSystem.Ext4, DiskFileSystem.Vfat }, capabilities.FileSystemCapabilities.Select(f => f.FileSystem));
+            Assert.Equal(("SD_DISK", 3, 41, 97), (health.DiskId, health.Wear, health.Temperature, health.OverallHealth));
         }
     }
 }
