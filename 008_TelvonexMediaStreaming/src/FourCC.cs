@@ -11,6 +11,7 @@ public enum FourCC
     Hevc = 0x43564548,
     Hvc1 = 0x31435648,
     Mjpg = 0x47504A4D,
+    MJpeg = Mjpg,
     Dx50 = 0x30355844,
     AV01 = 0x31305641
 }

@@ -22,7 +22,7 @@ namespace Telvonex.MediaStreaming
     ///     Number of audio, metadata and VCA frames may vary. Memory buffer is configurable as
     ///     well.
     /// </remarks>
-    public class MediaFrameSplitter :
+    public class MediaFrameSplitter : ISplitterOutputFrameProvider,
         IMediaFrameSplitter
     {
         internal const int DefaultNumberOfFramesLimit = 1000;
@@ -413,7 +413,7 @@ namespace Telvonex.MediaStreaming
         {
             IReadOnlyList<TelvonexMediaType> telvonexMediaTypes = this.telvonexMediaTypeService.GetMediaTypes(mediaTypeFrame);
 
-            MediaTypeInfo videoType = this.telvonexMediaTypeService.TryGetVideoType(telvonexMediaTypes);
+            TelvonexMediaType videoType = this.telvonexMediaTypeService.TryGetVideoType(telvonexMediaTypes);
 
             return videoType != null;
         }

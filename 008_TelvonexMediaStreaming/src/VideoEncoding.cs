@@ -11,5 +11,16 @@ public enum VideoEncoding
     Mpeg4,
     H264,
     H265,
-    Av1
+    Av1,
+
+    // Names other callers use for the same encodings.
+    Jpeg = Mjpeg,
+    AlcMjpeg = Mjpeg,
+    Mpeg4Part2 = Mpeg4,
+    AvcC = H264,
+    Avc1 = H264,
+    Hevc = H265,
+    HvcC = H265,
+    Hvc1 = H265,
+    Hev1 = H265
 }

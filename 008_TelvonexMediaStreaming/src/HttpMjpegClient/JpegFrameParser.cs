@@ -147,14 +147,14 @@ public class JpegFrameParser : IJpegImageDataWriteFilter
     }
 
     public FilterInfo GetFilterInfo() => new FilterInfo(
-        filterType: "JpegFrameParser",
-        objectHash: GetHashCode(),
+        name: "JpegFrameParser",
+        filterId: GetHashCode(),
         properties: new Dictionary<string, string>
         {
             { nameof(timestampGapTolerance), $"{timestampGapTolerance}" },
             { nameof(clockDriftTolerance), $"{clockDriftTolerance}" },
         },
-        upstreams: [ Output.GetFilterInfo() ]
+        next: [ Output.GetFilterInfo() ]
     );
 
     private void CheckImageDimensions(TelvonexJpegImage telvonexJpegImage)

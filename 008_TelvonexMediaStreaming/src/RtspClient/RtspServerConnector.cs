@@ -14,7 +14,7 @@ namespace Telvonex.MediaStreaming.RtspClient
     /// Ending the stream asks the session to TEARDOWN first, then closes the connection, so the
     /// next read ends the thread; Stopped is reported once the connection is gone.
     /// </summary>
-    internal class RtspServerConnector : IRtspServerConnector
+    internal class RtspServerConnector : IRtspServerConnector, IDisposable
     {
         private const byte InterleavedMarker = (byte)'$';
 
@@ -155,6 +155,15 @@ namespace Telvonex.MediaStreaming.RtspClient
         }
 
         public FilterInfo GetFilterInfo() => new FilterInfo(nameof(RtspServerConnector), GetHashCode());
+
+        /// <summary>
+        /// Closes the connection without asking the session to end it first.
+        /// </summary>
+        public void Dispose()
+        {
+            Close();
+            writeLock.Dispose();
+        }
 
         private async Task WriteAsync(byte[] data, bool isRtcp, CancellationToken ct)
         {

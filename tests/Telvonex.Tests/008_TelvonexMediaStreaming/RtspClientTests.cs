@@ -9,13 +9,15 @@ namespace Telvonex.Tests.MediaStreaming;
 
 public class RtspClientTests
 {
-    [Fact]
-    public async Task Frames_arrive_over_rtsp_tcp_with_digest_authentication()
+    [Theory]
+    [InlineData("digest")]
+    [InlineData("basic")]
+    public async Task Frames_arrive_over_rtsp_tcp_after_the_servers_challenge(string authentication)
     {
-        using var server = new RtspServerFixture("digest", "operator", "secret");
+        using var server = new RtspServerFixture(authentication, "operator", "secret");
         var collector = new FrameCollector(videoFramesWanted: 15);
 
-        await StreamUntilAsync(collector, server.Url, new NetworkCredential("operator", "secret"));
+        await StreamUntilAsync(collector, server.Url, new NetworkCredential("operator", "secret"), allowBasic: authentication == "basic");
 
         AssertH264Stream(collector.Frames);
     }
@@ -38,9 +40,18 @@ public class RtspClientTests
         AssertH264Stream(collector.Frames);
     }
 
-    internal static async Task StreamUntilAsync(FrameCollector collector, Uri url, NetworkCredential credentials)
+    [Fact]
+    public async Task A_wrong_password_fails_the_stream()
     {
-        var sessionConfiguration = new RtspSessionConfiguration(url, new ResourceHost(url.Scheme, url.Host, url.Port), credentials, allowBasicAuthentication: false);
+        using var server = new RtspServerFixture("digest", "operator", "secret");
+
+        await Assert.ThrowsAnyAsync<MediaException>(() =>
+            StreamUntilAsync(new FrameCollector(videoFramesWanted: 1), server.Url, new NetworkCredential("operator", "wrong")));
+    }
+
+    internal static async Task StreamUntilAsync(FrameCollector collector, Uri url, NetworkCredential credentials, bool allowBasic = false)
+    {
+        var sessionConfiguration = new RtspSessionConfiguration(url, new ResourceHost(url.Scheme, url.Host, url.Port), credentials, allowBasicAuthentication: allowBasic);
         var transportConfiguration = new RtspTransportConfiguration(url, TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(30));
         var rtpSessionConfiguration = new RtpSessionConfiguration(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1), 100, useCarelessMode: false);
         using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));

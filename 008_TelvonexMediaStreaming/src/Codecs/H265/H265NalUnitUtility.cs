@@ -55,7 +55,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265
         /// Matches on the header type only, keeping input order; an empty input gives an empty
         /// list.
         /// </summary>
-        public static IReadOnlyList<DataSpan> GetNalUnitsByType(IEnumerable<DataSpan> nalUnits, H265NalUnitType h265NalUnitType) =>
+        public static IReadOnlyList<DataSpan> GetNalUnitsByType(this IEnumerable<DataSpan> nalUnits, H265NalUnitType h265NalUnitType) =>
             nalUnits.Where(span => GetNalUnitType(span) == h265NalUnitType).ToArray();
 
         /// <summary>

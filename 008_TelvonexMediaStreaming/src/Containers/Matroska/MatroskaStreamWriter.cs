@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Telvonex.Core.Contracts;
 using Telvonex.Core.Logging;
 using Telvonex.MediaStreaming.Codecs;
 using Telvonex.MediaStreaming.Codecs.Aac;
@@ -842,7 +843,7 @@ public class MatroskaStreamWriter : IWriteFilter<MediaFrame>
             AudioTrackNumber,
             TrackType.Audio,
             this.GetTrackUid(),
-            frameDuration: null,
+            defaultFrameDuration: null,
             GetAudioCodecId(this.audioInformation.AudioEncoding),
             GetAudioCodecPrivateData(this.audioInformation),
             audio);
@@ -959,8 +960,12 @@ public class MatroskaStreamWriter : IWriteFilter<MediaFrame>
             (int)this.videoInformation.Resolution.Height,
             1,
             24,
-            (uint)Codecs.FourCc.FourCcCode.MJPG,
-            this.videoInformation.Resolution.Width * this.videoInformation.Resolution.Height * 3);
+            (uint)FourCC.Mjpg,
+            this.videoInformation.Resolution.Width * this.videoInformation.Resolution.Height * 3,
+            0,
+            0,
+            0,
+            0);
     }
 
     private ulong GetTrackUid()

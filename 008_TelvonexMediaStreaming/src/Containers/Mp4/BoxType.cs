@@ -27,6 +27,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         SampleDescriptionType = 0x73747364, // 'stsd'
         AvcSampleType = 0x61766331, // 'avc1'
         AvcDecoderConfigurationType = 0x61766343, // 'avcC'
+        SegmentType = 0x73747970, // 'styp'
         Av1SampleType = 0x61763031, // 'av01'
         Av1DecoderConfigurationType = 0x61763143, // 'av1C'
         HevcDecoderConfigurationType = 0x68766343, // 'hvcC'

@@ -10,7 +10,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4 {
             SampleOffset = sampleOffset;
         }
 
-        public uint SampleCount { get; }
+        public uint SampleCount { get; set; }
         public uint SampleOffset { get; }
     }
 

@@ -159,7 +159,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                                       { nameof(isLiveStream), $"{isLiveStream}" },
                                       { nameof(minimumNumberFramesPerFragment), $"{minimumNumberFramesPerFragment}" }
                                   },
-                                  inputs: new FilterInfo[] { Output.GetFilterInfo()});
+                                  next: new FilterInfo[] { Output.GetFilterInfo()});
         }
 
         private void WriteAvailableFrames()
@@ -201,7 +201,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                                                     videoTrackId: VideoTrackId,
                                                     videoTimeScale: VideoTimeScale,
                                                     defaultSampleDuration: DefaultVideoSampleDuration,
-                                                    targetNalUnitPrefixFormat: NalUnitPrefixFormat.FourByteLengthField,
+                                                    nalUnitPrefixFormat: NalUnitPrefixFormat.FourByteLengthField,
                                                     audioInfo,
                                                     audioTrackId: AudioTrackId);
             WriteBox(ftypBox);
@@ -292,7 +292,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             // declares.
             var sampleData = VideoSampleDataUtility.GetVideoSampleData(mediaFrame,
                                                                         videoEncoding,
-                                                                        inputNalUnitPrefixFormat: sourceNalUnitPrefixFormat,
+                                                                        sourceNalUnitPrefixFormat: sourceNalUnitPrefixFormat,
                                                                         targetNalUnitPrefixFormat: OutputNalUnitPrefixFormat);
             var trackFragmentBoxProvider = GetLiveVideoTrackFragmentBoxProvider(mediaFrame, sampleData);
 
@@ -301,13 +301,13 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
         private TrackFragmentBoxProvider GetLiveVideoTrackFragmentBoxProvider(MediaFrame mediaFrame, DataSpan sampleData)
             => new TrackFragmentBoxProvider(trackId: VideoTrackId,
-                                            firstSampleTime: videoTimestampProvider.GetTimeFromStart(mediaFrame),
-                                            frameCount: 1,
+                                            timeFromStart: videoTimestampProvider.GetTimeFromStart(mediaFrame),
+                                            mediaFramesCount: 1,
                                             frameDurations: new[] { DefaultVideoSampleDuration },
-                                            frameSizes: new[] { sampleData.Length },
-                                            entryFlags: GetSampleFlags(mediaFrame),
+                                            sampleSizes: new[] { sampleData.Length },
+                                            firstSampleFlags: GetSampleFlags(mediaFrame),
                                             null,
-                                            compositionTimeOffsets: null);
+                                            sampleCompositionTimeOffsets: null);
 
         private void WriteAudioFrame(MediaFrame mediaFrame, DateTime dts)
         {
@@ -338,13 +338,13 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
         private TrackFragmentBoxProvider GetLiveAudioTrackFragmentBoxProvider(MediaFrame mediaFrame)
             => new TrackFragmentBoxProvider(trackId: AudioTrackId,
-                                            firstSampleTime: audioTimestampProvider.GetTimeFromStart(mediaFrame),
-                                            frameCount: 1,
+                                            timeFromStart: audioTimestampProvider.GetTimeFromStart(mediaFrame),
+                                            mediaFramesCount: 1,
                                             frameDurations: new[] { DefaultAudioSampleDuration },
-                                            frameSizes: new[] { mediaFrame.Data.Length },
-                                            entryFlags: GetSampleFlags(mediaFrame),
+                                            sampleSizes: new[] { mediaFrame.Data.Length },
+                                            firstSampleFlags: GetSampleFlags(mediaFrame),
                                             null,
-                                            compositionTimeOffsets: null);
+                                            sampleCompositionTimeOffsets: null);
 
         private void WriteLiveFragment(TrackFragmentBoxProvider trackFragmentBoxProvider, DataSpan sampleData)
         {
@@ -420,35 +420,35 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             {
                 return VideoSampleDataUtility.GetVideoSampleData(frameAndDts.mediaFrame,
                                                                     videoEncoding,
-                                                                    inputNalUnitPrefixFormat: sourceNalUnitPrefixFormat,
+                                                                    sourceNalUnitPrefixFormat: sourceNalUnitPrefixFormat,
                                                                     targetNalUnitPrefixFormat: OutputNalUnitPrefixFormat);
             }).ToArray();
             // Composition offset is presentation time minus decode time in 90 kHz ticks, for
             // example a frame shown 40 ms after it is decoded gives an offset of 3600.
-            var ctsOffsets = videoFrameAndDtsItems.Select(frameAndDts => Mp4Service.ScaleTime(frameAndDts.mediaFrame.StartTime - frameAndDts.dts, VideoTimeScale)).ToList();
+            var ctsOffsets = videoFrameAndDtsItems.Select(frameAndDts => (uint)Mp4Service.ScaleTime(frameAndDts.mediaFrame.StartTime - frameAndDts.dts, VideoTimeScale)).ToList();
 
             MediaDataBox mediaDataBox;
             var videoTrackFragmentBoxProvider = new TrackFragmentBoxProvider(trackId: VideoTrackId,
-                                                                             firstSampleTime: videoTimestampProvider.GetTimeFromStart(videoFrameAndDtsItems.First().mediaFrame),
-                                                                             frameCount: (uint)videoFrameAndDtsItems.Count(),
+                                                                             timeFromStart: videoTimestampProvider.GetTimeFromStart(videoFrameAndDtsItems.First().mediaFrame),
+                                                                             mediaFramesCount: (uint)videoFrameAndDtsItems.Count(),
                                                                              frameDurations: videoTimestampProvider.GetFrameDurations(videoFrameAndDtsItems.Select(frameAndDts => frameAndDts.dts).ToList(), nextVideoFrameStartTime),
-                                                                             frameSizes: videoSampleDatas.Select(data => (uint)data.Length).ToArray(),
-                                                                             entryFlags: null,
+                                                                             sampleSizes: videoSampleDatas.Select(data => (uint)data.Length).ToArray(),
+                                                                             firstSampleFlags: null,
                                                                              videoFrameAndDtsItems.Select(frameAndDts => GetSampleFlags(frameAndDts.mediaFrame)).ToList(),
-                                                                             compositionTimeOffsets: ctsOffsets);
+                                                                             sampleCompositionTimeOffsets: ctsOffsets);
             TrackFragmentBoxProvider audioTrackFragmentBoxProvider = null;
             if (audioFrames is not null && audioFrames.Any())
             {
                 var audioSampleDatas = audioFrames.Select(frame => frame.Data).ToArray();
                 mediaDataBox = new MediaDataBox(videoSampleDatas.Concat(audioSampleDatas).ToArray());
                 audioTrackFragmentBoxProvider = new TrackFragmentBoxProvider(trackId: AudioTrackId,
-                                                                             firstSampleTime: audioTimestampProvider.GetTimeFromStart(audioFrames.First()),
-                                                                             frameCount: (uint)audioFrames.Count(),
+                                                                             timeFromStart: audioTimestampProvider.GetTimeFromStart(audioFrames.First()),
+                                                                             mediaFramesCount: (uint)audioFrames.Count(),
                                                                              frameDurations: audioTimestampProvider.GetFrameDurations(audioFrames.Select(frame => frame.StartTime).ToList(), nextAudioFrameStartTime),
-                                                                             frameSizes: audioSampleDatas.Select(data => (uint)data.Length).ToArray(),
-                                                                             entryFlags: null,
+                                                                             sampleSizes: audioSampleDatas.Select(data => (uint)data.Length).ToArray(),
+                                                                             firstSampleFlags: null,
                                                                              null,
-                                                                             compositionTimeOffsets: null);
+                                                                             sampleCompositionTimeOffsets: null);
             }
             else
             {

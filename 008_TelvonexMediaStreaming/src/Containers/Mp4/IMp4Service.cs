@@ -28,6 +28,13 @@ internal interface IMp4Service
     /// </summary>
     BaseBox CreateFileTypeBox();
 
+    DataSpan GetVideoSampleData(
+        MediaFrame mediaFrame,
+        VideoEncoding videoEncoding,
+        NalUnitPrefixFormat sourceNalUnitPrefixFormat,
+        NalUnitPrefixFormat targetNalUnitPrefixFormat
+    );
+
     SampleEntry GetVideoSampleEntry(VideoInformation videoInformation, NalUnitPrefixFormat nalUnitPrefixFormat);
 
     SampleEntry GetAudioSampleEntry(AudioInformation audioInformation, uint trackId);

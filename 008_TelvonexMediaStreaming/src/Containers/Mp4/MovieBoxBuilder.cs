@@ -358,7 +358,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4 {
         /// </summary>
         private static long GetFrameCompositionOffset(MdatEntryInformation frame, uint timeScale)
         {
-            return Mp4Service.ScaleTime(frame.CompositionTime - frame.DecodeTime, timeScale);
+            return (long)Mp4Service.ScaleTime(frame.CompositionTime - frame.DecodeTime, timeScale);
         }
 
         private static void ThrowIfInvalidVideoEncoding(VideoEncoding encoding)

@@ -102,7 +102,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
 			IReadOnlyList<DataSpan> parameterSets = avcDecoderConfigurationRecord.SequenceParameterSets.Concat(avcDecoderConfigurationRecord.PictureParameterSets).ToList();
 
-			return telvonexMediaTypeService.CreateH264VideoType(parameterSets, directShowMediaSubtype: DirectShowMediaSubtype.H264);
+			return telvonexMediaTypeService.CreateH264VideoType(parameterSets, mediaSubtype: DirectShowMediaSubtype.H264);
 		}
 
 		private TelvonexMediaType GetAudioMediaType()
@@ -112,7 +112,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
 			return telvonexMediaTypeService.CreateAacAudioType(
 				ChannelConfigurationHelper.GetNumberOfChannels(audioDecoderSpecificInfo.ChannelConfiguration),
-				(int) sampleEntry.SampleRate >> 16,
+				(uint)((int) sampleEntry.SampleRate >> 16),
 				SamplingFrequencyIndexHelper.ToInt(audioDecoderSpecificInfo.SamplingFrequencyIndex));
 		}
 

@@ -24,7 +24,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var movieHeader = new MovieHeaderBox(
                 creationTime: 0,
                 modificationTime: 0,
-                timeScale: timeScale,
+                timescale: timeScale,
                 duration: duration,
                 nextTrackId: 2);
 
@@ -45,7 +45,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var movieHeader = new MovieHeaderBox(
                 creationTime: 0,
                 modificationTime: 0,
-                timeScale: videoTimeScale,
+                timescale: videoTimeScale,
                 duration: 0,
                 nextTrackId: 2);
 
@@ -81,8 +81,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         {
             return new FileTypeBox(
                 Brand.IsoBaseMediaFileV1,
-                majorBrandVersion: 1,
-                brands: new[] { Brand.IsoBaseMediaFileV1, Brand.IsoBaseMediaFileV5, DashBrand });
+                minorVersion: 1,
+                compatibleBrands: new[] { Brand.IsoBaseMediaFileV1, Brand.IsoBaseMediaFileV5, DashBrand });
         }
 
         /// <summary>
@@ -139,14 +139,14 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var samplingFrequencyIndex = GetSamplingFrequencyIndex(audioInformation);
             var decoderSpecificInfo = new Mp4AudioDecoderSpecificInfo(samplingFrequencyIndex, channelConfig);
             var decoderConfigDescriptor = new DecoderConfigDescriptor(
-                objectType: ObjectTypeIndication.Mp4Audio,
+                objectTypeIndication: ObjectTypeIndication.Mp4Audio,
                 streamType: StreamType.AudioStream,
-                bufferSizeDb: BufferSizeDb,
+                bufferSize: BufferSizeDb,
                 decoderSpecificInfo: decoderSpecificInfo);
 
             // The ES id is the track id cut to 16 bits, so track ids above 65535 lose their high
             // bits here.
-            var esdsBox = new ElementaryStreamDescriptorBox(new ESDescriptor(esId: (ushort)trackId, decConfigDescr: decoderConfigDescriptor));
+            var esdsBox = new ElementaryStreamDescriptorBox(new ESDescriptor(esID: (ushort)trackId, decoderConfigDescriptor: decoderConfigDescriptor));
 
             // The audio sample rate is stored as a 16.16 fixed-point value. For example, 48000
             // becomes 48000 << 16 = 3145728000.
@@ -165,14 +165,14 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var durationTimeUnits = (uint)ScaleTime(duration, timeScale);
             var trackheader = new TrackHeaderBox(
                 flags: (uint)(TrackHeaderBox.TrackFlags.TrackEnabled | TrackHeaderBox.TrackFlags.TrackInMovie | TrackHeaderBox.TrackFlags.TrackInPreview),
-                creationTimeInDays: 0,
-                lastModificationTimeInDays: 0,
-                id: trackId,
+                creationTime: 0,
+                modificationTime: 0,
+                trackId: trackId,
                 duration: durationTimeUnits,
-                volumeFixedPoint88: 0,
-                transformMatrixThreeBitValues: null,
-                trackWidthFixedPoint216: GetFixedPoint16Dot16(videoInformation.Resolution.Width),
-                trackHeightFixedPoint216: GetFixedPoint16Dot16(videoInformation.Resolution.Height));
+                volume: 0,
+                transformationMatrix: null,
+                width: GetFixedPoint16Dot16(videoInformation.Resolution.Width),
+                height: GetFixedPoint16Dot16(videoInformation.Resolution.Height));
 
             return GetMediaTrackBox(sampleTableBox, timeScale, duration, HandlerType.Video, VideoHandlerName, new VideoMediaHeaderBox(), trackheader);
         }
@@ -182,14 +182,14 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var durationTimeUnits = (uint)ScaleTime(duration, timeScale);
             var trackheader = new TrackHeaderBox(
                 flags: (uint)(TrackHeaderBox.TrackFlags.TrackEnabled | TrackHeaderBox.TrackFlags.TrackInMovie | TrackHeaderBox.TrackFlags.TrackInPreview),
-                creationTimeInDays: 0,
-                lastModificationTimeInDays: 0,
-                id: trackId,
+                creationTime: 0,
+                modificationTime: 0,
+                trackId: trackId,
                 duration: durationTimeUnits,
-                volumeFixedPoint88: 1 << 8, // Max.
-                transformMatrixThreeBitValues: null,
-                trackWidthFixedPoint216: 0,
-                trackHeightFixedPoint216: 0);
+                volume: 1 << 8, // Max.
+                transformationMatrix: null,
+                width: 0,
+                height: 0);
 
             return GetMediaTrackBox(sampleTableBox, timeScale, duration, HandlerType.Sound, AudioHandlerName, new SoundMediaHeaderBox(), trackheader);
         }
@@ -266,7 +266,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             TrackHeaderBox trackheader)
         {
             var dinf = new DataInformationBox(
-                dataReference: new DataReferenceBox(new[]
+                dataReferenceBox: new DataReferenceBox(new[]
                 {
                     new DataEntryUrlBox(flags: 1, location: null)
                 }));
@@ -290,9 +290,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         private static Mp4VisualSampleEntry GetMjpegMp4VisualSampleEntry(VideoInformation videoInformation)
         {
             var decoderConfigDescriptor = new DecoderConfigDescriptor(
-                objectType: ObjectTypeIndication.JpegVideo,
+                objectTypeIndication: ObjectTypeIndication.JpegVideo,
                 streamType: StreamType.VisualStream,
-                bufferSizeDb: 0,
+                bufferSize: 0,
                 decoderSpecificInfo: null);
 
             return GetMp4VisualSampleEntry(videoInformation, decoderConfigDescriptor);
@@ -301,9 +301,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         private static Mp4VisualSampleEntry GetMpeg4Part2Mp4VisualSampleEntry(VideoInformation videoInformation)
         {
             var decoderConfigDescriptor = new DecoderConfigDescriptor(
-                objectType: ObjectTypeIndication.Mp4Video,
+                objectTypeIndication: ObjectTypeIndication.Mp4Video,
                 streamType: StreamType.VisualStream,
-                bufferSizeDb: 0,
+                bufferSize: 0,
                 decoderSpecificInfo: new Mp4VisualDecoderSpecificInfo(((Mpeg4ConfigurationData)videoInformation.ConfigurationData).Data));
 
             return GetMp4VisualSampleEntry(videoInformation, decoderConfigDescriptor);
@@ -418,7 +418,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                     // All prefix formats are split the same way. Only video NAL units are kept,
                     // because parameter sets are already in the sample entry's configuration
                     // record.
-                    nalUnits = NalUnitPrefixService.GetNalUnits(frameData, frameNalUnitPrefixFormat).Where(H265NalUnitUtility.IsH265VideoNalUnit).ToArray();
+                    nalUnits = NalUnitPrefixService.GetNalUnits(frameData, frameNalUnitPrefixFormat).Where(H265NalUnitUtility.IsH265VideoOrSeiNalUnit).ToArray();
                     break;
 
                 default:
@@ -446,7 +446,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                 case NalUnitPrefixFormat.FourByteStartCode:
                     // Splits the frame by its prefix format and drops every NAL unit that is not
                     // video.
-                    nalUnits = NalUnitPrefixService.GetNalUnits(frameData, nalUnitPrefixFormat).Where(H264NalUnitUtility.IsH264VideoNalUnit).ToArray();
+                    nalUnits = NalUnitPrefixService.GetNalUnits(frameData, nalUnitPrefixFormat).Where(nalUnit => IsH264VideoNalUnit(nalUnit[0])).ToArray();
                     break;
 
                 default:
@@ -497,7 +497,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         {
             // Reads the five-bit NAL unit type from the header byte. Only coded slices, IDR or
             // non-IDR, count as video.
-            var nalUnitType = (H264NalUnitType)BitManipulator.GetBits(nalUnitHeader, startBit: 3, length: 5);
+            var nalUnitType = (H264NalUnitType)BitManipulator.GetBits(nalUnitHeader, startIndex: 3, length: 5);
             switch (nalUnitType)
             {
                 case H264NalUnitType.CodedSliceNonIdrPicture:

@@ -533,7 +533,6 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             {
                 // Only these encodings can be packaged. Any other value, including None, is
                 // rejected.
-                case VideoEncoding.AlcMjpeg:
                 case VideoEncoding.H264:
                 case VideoEncoding.Jpeg:
                 case VideoEncoding.Hevc:

@@ -175,7 +175,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 				// ones throw later, for each sample that needs one.
 				for (var counter = 0; counter < entry.SampleCount && sampleTickDurations.Count < sampleCount; ++counter)
 				{
-					sampleTickDurations.Add(entry.SampleOffset);
+					sampleTickDurations.Add((uint)entry.SampleOffset);
 				}
 			}
 

@@ -77,7 +77,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4 {
             }
             foreach (var entry in entries) {
                 for (var i = 0UL; i < entry.SampleCount; i++) {
-                    result.Add(entry.SampleOffset);
+                    result.Add((uint)entry.SampleOffset);
                 }
             }
 

@@ -41,6 +41,18 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             }
         }
 
+        /// <summary>
+        /// Closes the current chunk, so the next sample opens a new one.
+        /// </summary>
+        public void BreakChunk()
+        {
+            if (this.currentChunk != null)
+            {
+                this.chunkInformation.Add(this.currentChunk);
+                this.currentChunk = null;
+            }
+        }
+
         public ChunkBoxes GetAudioSampleChunkBoxes()
         {
             return this.GetSampleChunkBoxes(MajorFormat.Audio);

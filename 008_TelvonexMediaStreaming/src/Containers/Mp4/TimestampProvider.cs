@@ -47,24 +47,30 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         /// nextFrameTime or, without it, the default duration.
         /// </summary>
         public IReadOnlyList<uint> GetFrameDurations(IReadOnlyList<MediaFrame> mediaFrames, DateTime? nextFrameTime)
+            => GetFrameDurations(mediaFrames.Select(frame => frame.StartTime).ToList(), nextFrameTime);
+
+        /// <summary>
+        /// The same from the frames' start times.
+        /// </summary>
+        public IReadOnlyList<uint> GetFrameDurations(IReadOnlyList<DateTime> frameStartTimes, DateTime? nextFrameTime)
         {
             Asserter.Requires(this.timeOfFirstFrame.HasValue);
             var firstFrameTime = this.timeOfFirstFrame.Value;
-            var durations = new uint[mediaFrames.Count];
+            var durations = new uint[frameStartTimes.Count];
 
             // An empty frame list would index -1 below and throw.
-            for (var i = 0; i < mediaFrames.Count - 1; i++)
+            for (var i = 0; i < frameStartTimes.Count - 1; i++)
             {
-                durations[i] = this.CalculateFrameDuration(mediaFrames[i + 1].StartTime, firstFrameTime);
+                durations[i] = this.CalculateFrameDuration(frameStartTimes[i + 1], firstFrameTime);
             }
 
             if (nextFrameTime.HasValue)
             {
-                durations[mediaFrames.Count - 1] = this.CalculateFrameDuration(nextFrameTime.Value, firstFrameTime);
+                durations[frameStartTimes.Count - 1] = this.CalculateFrameDuration(nextFrameTime.Value, firstFrameTime);
             }
             else
             {
-                durations[mediaFrames.Count - 1] = this.defaultSampleDuration;
+                durations[frameStartTimes.Count - 1] = this.defaultSampleDuration;
             }
 
             return durations;

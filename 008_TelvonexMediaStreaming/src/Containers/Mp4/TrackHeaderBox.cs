@@ -32,6 +32,17 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
         private const int MatrixLength = 9;
 
+        /// <summary>
+        /// The track header flags (ISO/IEC 14496-12 8.3.2).
+        /// </summary>
+        [Flags]
+        public enum TrackFlags : uint
+        {
+            TrackEnabled = 0x1,
+            TrackInMovie = 0x2,
+            TrackInPreview = 0x4
+        }
+
         public TrackHeaderBox(uint flags, uint creationTime, uint modificationTime, uint trackId, uint duration, ushort volume, int[] transformationMatrix, uint width, uint height)
             : this(new FullBoxFields((byte)0, flags), creationTime, modificationTime, trackId, duration, volume, transformationMatrix, width, height)
         {

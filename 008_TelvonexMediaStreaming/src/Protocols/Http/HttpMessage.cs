@@ -7,7 +7,7 @@ public abstract class HttpMessage
 {
     public const string ContentLengthHeaderName = "Content-Length";
 
-    protected HttpMessage(IEnumerable<KeyValuePair<string, string>> headers, byte[]? body, HttpVersion version)
+    protected HttpMessage(IEnumerable<KeyValuePair<string, string>> headers, IEnumerable<byte>? body, HttpVersion version)
     {
         Headers = new HttpHeaders(headers ?? Array.Empty<KeyValuePair<string, string>>());
         Body = body;
@@ -16,7 +16,7 @@ public abstract class HttpMessage
 
     public HttpHeaders Headers { get; }
 
-    public byte[]? Body { get; }
+    public IEnumerable<byte>? Body { get; }
 
     public HttpVersion Version { get; }
 

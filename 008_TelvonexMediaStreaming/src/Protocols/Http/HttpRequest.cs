@@ -8,7 +8,7 @@ namespace Telvonex.MediaStreaming.Protocols.Http;
 /// </summary>
 public class HttpRequest : HttpMessage
 {
-    public HttpRequest(HttpMethod method, Uri uri, IEnumerable<KeyValuePair<string, string>> headers, byte[]? body, HttpVersion version)
+    public HttpRequest(HttpMethod method, Uri uri, IEnumerable<KeyValuePair<string, string>> headers, IEnumerable<byte>? body, HttpVersion version)
         : base(headers, body, version)
     {
         Method = method;

@@ -25,5 +25,5 @@ public class HttpResponse : HttpMessage
         }
     }
 
-    public byte[]? Content => Body;
+    public byte[]? Content => Body?.ToArray();
 }

@@ -12,7 +12,7 @@ internal static class ObuUtility
     /// Splits data into OBUs laid out as one header byte, a LEB128 payload length, then the
     /// payload. Empty data gives an empty list.
     /// </summary>
-    public static IReadOnlyList<ObuElement> GetObuElements(DataSpan data)
+    public static IReadOnlyList<ObuElement> GetObuElements(this DataSpan data)
     {
         var result = new List<ObuElement>();
         var dataSpanReader = new ByteSequenceReader(data.ToByteArray());
@@ -45,5 +45,5 @@ internal static class ObuUtility
     public static Av1ConfigurationData SerializeAv1ConfigurationData(SequenceHeader sequenceHeader) =>
         sequenceHeader.SerializeCodecPrivate();
 
-    public static DataSpan SerializeObuElement(ObuElement obuElement) => obuElement.Serialize();
+    public static DataSpan SerializeObuElement(this ObuElement obuElement) => obuElement.Serialize();
 }

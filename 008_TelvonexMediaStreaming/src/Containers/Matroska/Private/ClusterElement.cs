@@ -27,7 +27,7 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private
         /// Writes a fixed-size Cluster header, so a real size can later overwrite the header
         /// written with zero.
         /// </summary>
-        public static DataSpan GetSerializeElementHeader(ulong contentSize)
+        public static DataSpan GetSerializeElementHeader(ulong contentSize = 0)
         {
             return EbmlElementSerializer.SerializeFixedSizeElementHeader(EbmlElementId.Cluster, contentSize);
         }

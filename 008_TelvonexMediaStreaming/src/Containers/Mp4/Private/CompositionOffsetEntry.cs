@@ -1,4 +1,4 @@
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private;
+namespace Telvonex.MediaStreaming.Containers.Mp4;
 
 /// <summary>
 /// Contains composition time sample offset data for a block of samples.

@@ -3,7 +3,7 @@ using Telvonex.MediaStreaming.MediaExceptions;
 using Telvonex.MediaStreaming.Serialization;
 using System.Collections.ObjectModel;
 
-namespace Telvonex.MediaStreaming.Containers.Mp4.Private;
+namespace Telvonex.MediaStreaming.Containers.Mp4;
 
 /// <summary>
 /// Box containing composition time sample offset data.
@@ -19,7 +19,7 @@ internal class CompositionTimeToSampleBox : FullBox
     /// New boxes are always written as version 1, whose offsets are signed.
     /// </summary>
     public CompositionTimeToSampleBox(IReadOnlyList<CompositionOffsetEntry> compositionOffsetEntries)
-        : this(new FullBoxFields(Version1), compositionOffsetEntries)
+        : this(new FullBoxFields(Version1, 0), compositionOffsetEntries)
     {
     }
 

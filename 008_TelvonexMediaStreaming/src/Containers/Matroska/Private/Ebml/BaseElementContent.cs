@@ -53,11 +53,6 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
             EbmlElementIdDeserializationResult elementIdResult = EbmlTypeDeserializer.DeserializeElementId(dataProvider);
             uint elementIdByteCount = elementIdResult.BytesRead;
 
-            // Void is returned with no size field read and a data size of 0. Callers therefore
-            // skip only the ID bytes.
-            if (elementIdResult.Id == EbmlElementId.Void)
-                return new BaseElementContent(elementIdResult.Id, 0, elementIdByteCount);
-
             EbmlUInt64DeserializationResult elementSizeResult = EbmlTypeDeserializer.DeserializeVariableSizeUnsignedInteger(dataProvider);
             uint elementSizeByteCount = elementSizeResult.BytesRead;
 

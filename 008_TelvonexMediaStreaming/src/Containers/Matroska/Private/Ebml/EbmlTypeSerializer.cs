@@ -74,7 +74,7 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
             var buffer = new byte[sizeof (ulong) ];
             // The value is written to the last bytes of the buffer, so the chosen width is taken
             // from the end.
-            BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(buffer));
+            BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(buffer));
 
             // Find the smallest width whose data pattern can hold the value
             for (var actualWidth = 1; actualWidth <= buffer.Length; actualWidth++)
@@ -117,7 +117,7 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
             
             // Serialize the value without length operator (we arrange them manually instead)
             var buffer = new byte[sizeof (ulong)];
-            BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(buffer));
+            BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(buffer));
 
             // First byte is replaced by the length descriptor
             buffer[0] = 0b0000_0001;
@@ -142,8 +142,8 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
                 if (value <= mask)
                 {
                     var buffer = new byte[sizeof (ushort)];
-                    BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(buffer));
-                    return new DataSpan(rawData: buffer, offset: sizeof(ushort) - width, byteCount: width);
+                    BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(buffer));
+                    return new DataSpan(buffer, (uint)(sizeof(ushort) - width), (uint)width);
                 }
             }
 
@@ -159,8 +159,8 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
                 if (value <= mask)
                 {
                     var buffer = new byte[sizeof (uint)];
-                    BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(buffer));
-                    return new DataSpan(rawData: buffer, offset: sizeof(uint) - width, byteCount: width);
+                    BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(buffer));
+                    return new DataSpan(buffer, (uint)(sizeof(uint) - width), (uint)width);
                 }
             }
 
@@ -176,8 +176,8 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
                 if (value <= mask)
                 {
                     var uintBuffer = new byte[sizeof (ulong)];
-                    BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(uintBuffer));
-                    return new DataSpan(rawData: uintBuffer, offset: sizeof(ulong) - width, byteCount: width);
+                    BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(uintBuffer));
+                    return new DataSpan(uintBuffer, (uint)(sizeof(ulong) - width), (uint)width);
                 }
             }
 
@@ -199,14 +199,14 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
         public static DataSpan SerializeFloat(float value)
         {
             var result = new byte[sizeof (float)];
-            BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(result));
+            BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(result));
             return result;
         }
 
         public static DataSpan SerializeFloat(double value)
         {
             var result = new byte[sizeof (double)];
-            BigEndianSerializer.Serialize(value, caret: new ByteSequenceWriter(result));
+            BigEndianSerializer.Serialize(value, target: new ByteSequenceWriter(result));
             return result;
         }
 

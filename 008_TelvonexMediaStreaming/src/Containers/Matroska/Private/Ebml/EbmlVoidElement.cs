@@ -10,10 +10,10 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
         {
             // The first header only measures the header length without a data size; the final
             // header can be longer if the data size needs a wider field.
-            var zeroSizedHeader = EbmlElementSerializer.SerializeFixedSizeElementHeader(EbmlElementId.EbmlVoid, elementDataSize: 0);
+            var zeroSizedHeader = EbmlElementSerializer.SerializeFixedSizeElementHeader(EbmlElementId.EbmlVoid, dataSize: 0);
 
             var finalHeader = EbmlElementSerializer.SerializeFixedSizeElementHeader(EbmlElementId.EbmlVoid,
-                elementDataSize: totalElementSize - zeroSizedHeader.Length);
+                dataSize: totalElementSize - zeroSizedHeader.Length);
 
             return new DataSpan(new[]
             {

@@ -1,0 +1,90 @@
+using System.Net;
+using Telvonex.MediaStreaming;
+using Telvonex.MediaStreaming.Containers.Matroska;
+using Telvonex.MediaStreaming.Containers.Mp4;
+using Telvonex.MediaStreaming.DataStreaming;
+using Xunit;
+
+namespace Telvonex.Tests.MediaStreaming;
+
+public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
+{
+    private readonly RecordedFrames recorded;
+
+    public ContainerTests(RecordedFrames recorded)
+    {
+        this.recorded = recorded;
+    }
+
+    [Theory]
+    [InlineData("file")]
+    [InlineData("plain")]
+    [InlineData("fragmented")]
+    [InlineData("matroska")]
+    public void Frames_written_to_a_container_read_back_with_the_same_count_times_and_sync_points(string writerKind)
+    {
+        using var file = new MemoryStream();
+        var output = new StreamOutput(file);
+        IWriteFilter<MediaFrame> writer = writerKind switch
+        {
+            "file" => new Mp4FileWriter(output.SetPosition) { Output = output },
+            "plain" => new Mp4Writer(isLiveStream: false) { Output = output },
+            "matroska" => new MatroskaStreamWriter(setOutputStreamPosition: output.SetPosition) { Output = output },
+            _ => new FragmentedMp4Writer(isLiveStream: false) { Output = output }
+        };
+
+        writer.Start();
+        foreach (var frame in recorded.Frames)
+        {
+            writer.Write(frame);
+        }
+
+        writer.Write(MediaFrame.CreateEndOfStreamFrame(EndOfStreamDescription.EndOfFile));
+        writer.Stop();
+
+        var written = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToArray();
+        var read = writerKind == "matroska" ? ReadMatroskaVideoFrames(file.ToArray()) : ReadVideoFrames(file.ToArray());
+        Assert.Equal(written.Length, read.Count);
+        Assert.Equal(written.Select(f => f.IsSyncPoint), read.Select(f => f.IsSyncPoint));
+        var writtenOffsets = written.Select(f => (f.StartTime - written[0].StartTime).TotalMilliseconds);
+        var readOffsets = read.Select(f => (f.StartTime - read[0].StartTime).TotalMilliseconds);
+        Assert.All(writtenOffsets.Zip(readOffsets), pair => Assert.InRange(pair.Second, pair.First - 1, pair.First + 1));
+    }
+
+    internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>
+        ReadVideoFrames(new Mp4StreamReader2 { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mp4)) } });
+
+    private static IReadOnlyList<MediaFrame> ReadMatroskaVideoFrames(byte[] mkv) =>
+        ReadVideoFrames(new MatroskaStreamReader { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mkv)) } });
+
+    private static IReadOnlyList<MediaFrame> ReadVideoFrames(IMediaFrameReadFilter reader)
+    {
+        reader.Start();
+        var frames = new List<MediaFrame>();
+        for (var frame = reader.Read(); frame.MajorFormat != MajorFormat.EndOfStream; frame = reader.Read())
+        {
+            if (frame.MajorFormat == MajorFormat.Video)
+            {
+                frames.Add(frame);
+            }
+        }
+
+        return frames;
+    }
+
+    /// <summary>
+    /// H.264 frames received once from the RTSP stand-in, written by each test.
+    /// </summary>
+    public sealed class RecordedFrames
+    {
+        public RecordedFrames()
+        {
+            using var server = new RtspServerFixture();
+            var collector = new FrameCollector(videoFramesWanted: 25);
+            RtspClientTests.StreamUntilAsync(collector, server.Url, new NetworkCredential("user", "pass")).GetAwaiter().GetResult();
+            Frames = collector.Frames;
+        }
+
+        public IReadOnlyList<MediaFrame> Frames { get; }
+    }
+}

@@ -1,0 +1,105 @@
+using Telvonex.MediaStreaming;
+using Telvonex.MediaStreaming.Codecs.Av1.Obu;
+using Telvonex.MediaStreaming.Protocols.HttpAuthentication;
+using Telvonex.MediaStreaming.Protocols.Sdp;
+using Telvonex.MediaStreaming.RtspClient.Rtp;
+using Xunit;
+
+namespace Telvonex.Tests.MediaStreaming;
+
+public class SdpAndCodecTests
+{
+    // A 320x180 H.264 baseline stream (the height is coded as 192 and cropped).
+    internal static readonly DataSpan Sps = Convert.FromHexString("6742c00bd901419f9f011000000300100000030140f142a480");
+    internal static readonly DataSpan Pps = Convert.FromHexString("68cb83cb20");
+
+    private const string Sdp =
+        "v=0\r\no=- 1 1 IN IP4 127.0.0.1\r\ns=Session\r\nt=0 0\r\na=control:*\r\n" +
+        "m=video 0 RTP/AVP 96\r\nc=IN IP4 0.0.0.0\r\nb=AS:500\r\na=rtpmap:96 H264/90000\r\n" +
+        "a=fmtp:96 packetization-mode=1;profile-level-id=42c00b\r\na=control:stream=0\r\n" +
+        "m=audio 0 RTP/AVP 0\r\na=control:stream=1\r\n";
+
+    [Fact]
+    public void Sdp_gives_each_stream_its_payload_type_rtpmap_and_control()
+    {
+        var session = SdpSessionDescription.Parse(Sdp, useCarelessMode: false);
+        var properties = session.MediaDescriptions.Select(new SdpMediaPropertiesService().GetSdpProperties).ToArray();
+
+        Assert.Equal(2, properties.Length);
+        Assert.Equal(MediaType.Video, properties[0].MediaType);
+        Assert.Equal(96, properties[0].PayloadType);
+        Assert.Equal("H264", properties[0].RtpMap.EncodingName);
+        Assert.Equal(90000, properties[0].RtpMap.ClockRate);
+        Assert.Equal("stream=0", properties[0].ControlAttributeValue);
+        Assert.Equal(500, session.MediaDescriptions[0].Bandwidth.Bandwidth);
+        Assert.Equal(0, properties[1].PayloadType);
+        Assert.Null(properties[1].RtpMap);
+    }
+
+    [Fact]
+    public void Sdp_with_an_unknown_field_in_a_media_description_is_refused()
+    {
+        Assert.ThrowsAny<Exception>(() => SdpSessionDescription.Parse("v=0\r\nm=video 0 RTP/AVP 96\r\nz=unknown\r\n", useCarelessMode: false));
+    }
+
+    [Fact]
+    public void H264_parameter_sets_give_the_cropped_resolution_and_survive_the_media_type()
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        var videoType = mediaTypes.CreateH264VideoType(new[] { Sps, Pps }, frameRate: 10);
+        var frame = mediaTypes.CreateMediaTypeFrame(videoType);
+
+        var information = mediaTypes.TryGetVideoInformation(frame);
+
+        Assert.Equal(VideoEncoding.H264, information.VideoEncoding);
+        Assert.Equal(new Resolution(320, 180), information.Resolution);
+        Assert.Equal(10, information.FrameRate!.Value, 3);
+        Assert.Equal(new AspectRatio(16, 9), information.PictureAspectRatio);
+    }
+
+    [Fact]
+    public void Av1_sequence_header_obu_gives_the_frame_size_and_an_av1_media_type()
+    {
+        // A temporal delimiter and the sequence header of a 320x180 AV1 stream (libaom), with size fields.
+        var obus = ObuUtility.GetObuElements(Convert.FromHexString("12000a0b000000043cfeccdaf90040"));
+        var sequenceHeaderObu = obus.Single(o => o.ObuHeader.ObuType == ObuType.SequenceHeader);
+
+        var sequenceHeader = ObuUtility.DeserializeSequenceHeader(new BitSequenceReader(sequenceHeaderObu.Payload.ToByteArray()));
+        var videoType = Telvonex.MediaStreaming.Private.VideoMediaTypeService.CreateAv1VideoType(
+            ObuUtility.SerializeAv1ConfigurationData(sequenceHeader).CodecPrivate, sequenceHeader.MaxFrameWidth, sequenceHeader.MaxFrameHeight, 10);
+
+        Assert.Equal(2, obus.Count);
+        Assert.Equal((320u, 180u), (sequenceHeader.MaxFrameWidth, sequenceHeader.MaxFrameHeight));
+        var information = ObjectProvider.GetTelvonexMediaTypeService().GetVideoInformation(videoType);
+        Assert.Equal(VideoEncoding.Av1, information.VideoEncoding);
+        Assert.Equal(new Resolution(320, 180), information.Resolution);
+    }
+
+    [Fact]
+    public void Digest_challenge_is_answered_with_the_rfc_2617_response()
+    {
+        var service = TypeResolver.Resolve<IAuthenticationService>();
+        var host = new ResourceHost("rtsp", "example.invalid", 554);
+        var header = WwwAuthenticateHeader.Parse("Digest realm=\"testrealm@host.com\", nonce=\"dcd98b7102dd2f0e8b11d0f600bfb0c093\", " +
+            "opaque=\"5ccc069c403ebaf9f0171e9517f40e41\"", useCarelessMode: false);
+        service.SetChallenges(host, "Mufasa", header.Challenges);
+
+        var authorization = service.TryGenerateAuthorizationHeader(host, "GET", new Uri("/dir/index.html", UriKind.Relative),
+            new System.Net.NetworkCredential("Mufasa", "Circle Of Life"), allowBasic: false)!.ToText();
+
+        // RFC 2069-style digest (no qop) of the RFC 2617 example values.
+        Assert.Contains("response=\"670fd8c2df070c60b045671b8b24ff02\"", authorization);
+        Assert.Contains("opaque=\"5ccc069c403ebaf9f0171e9517f40e41\"", authorization);
+    }
+
+    [Fact]
+    public void Basic_only_challenge_is_not_answered_when_basic_is_not_allowed()
+    {
+        var service = TypeResolver.Resolve<IAuthenticationService>();
+        var host = new ResourceHost("http", "basic.invalid", 80);
+        service.SetChallenges(host, "user", WwwAuthenticateHeader.Parse("Basic realm=\"camera\"", useCarelessMode: false).Challenges);
+
+        Assert.ThrowsAny<AuthenticationException>(() => service.TryGenerateAuthorizationHeader(host, "GET", new Uri("/", UriKind.Relative),
+            new System.Net.NetworkCredential("user", "pass"), allowBasic: false));
+    }
+}
