@@ -79,6 +79,7 @@ public sealed class CameraServer : IAsyncDisposable
         MiscCgi.Map(app);
         OverlayCgi.Map(app);
         FeatureControlCgi.Map(app);
+        MediaAmp.Map(app);
     }
 
     /// <summary>Completes when the host is asked to stop (Ctrl+C, SIGTERM).</summary>

@@ -1,5 +1,6 @@
 // Camera stand-in: telvonex-cgi/jpg/image.cgi: a JPEG it draws at the requested (or configured)
-// resolution; its brightness follows ImageSource.I0.Sensor.Brightness (0-100).
+// resolution; its brightness follows ImageSource.I0.Sensor.Brightness (0-100), scaled by the exposure
+// value (ExposureValue 50 = as set, 0 = dark), as the program's low-light test sets it.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using SkiaSharp;
@@ -20,6 +21,7 @@ public static class ImageCgi
         }
 
         int brightness = int.TryParse(state.Parameters.Get("root.ImageSource.I0.Sensor.Brightness"), out int b) ? Math.Clamp(b, 0, 100) : 50;
+        brightness = Math.Min(100, brightness * (int.TryParse(state.Parameters.Get("root.ImageSource.I0.Sensor.ExposureValue"), out int e) ? Math.Clamp(e, 0, 100) : 50) / 50);
         return Results.Bytes(Draw(width, height, brightness), "image/jpeg");
     }
 

@@ -14,7 +14,7 @@ namespace Telvonex.Aiv.Windows.Facades
         /// <summary>
         ///     All cameras in the AIV configuration.
         /// </summary>
-        public IList<AivCameraSettings> CameraSettings { get; set; }
+        public List<AivCameraSettings> CameraSettings { get; set; }
 
         /// <summary>
         /// Shared by every camera listed under this device entry.

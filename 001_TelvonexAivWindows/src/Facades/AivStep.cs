@@ -8,6 +8,10 @@ namespace Telvonex.Aiv.Windows.Facades
     /// </summary>
     public class AivStep : IEquatable<AivStep>
     {
+        public AivStep()
+        {
+        }
+
         public AivStep(string name, StepType stepType = StepType.Unknown, StateType stateType = StateType.Unknown, int progressPercent = 0)
         {
             Name = name;
@@ -20,11 +24,10 @@ namespace Telvonex.Aiv.Windows.Facades
         public StepType Type { get; set; }
 
         /// <summary>
-        /// The name has no setter, so the XmlSerializer cannot fill it on read, and there is no
-        /// parameterless constructor for it to use.
+        /// Settable, with the parameterless constructor, so that the XmlSerializer can read it.
         /// </summary>
         [XmlAttribute("name")]
-        public string Name { get; }
+        public string Name { get; set; }
 
         [XmlAttribute("state")]
         public StateType StateType { get; set; }

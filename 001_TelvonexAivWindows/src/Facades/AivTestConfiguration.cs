@@ -14,9 +14,8 @@ namespace Telvonex.Aiv.Windows.Facades
         [XmlAttribute("timeSec")] public int TimeSec { get; set; }
 
         /// <summary>
-        /// XmlSerializer needs a concrete, writable collection type, so an IReadOnlyList here may
-        /// not deserialize.
+        /// A concrete list, as the XmlSerializer needs.
         /// </summary>
-        [XmlElement("TestCriteria")] public IReadOnlyList<AivTestCriterion> TestCriteria { get; set; }
+        [XmlElement("TestCriteria")] public List<AivTestCriterion> TestCriteria { get; set; }
     }
 }

@@ -8,15 +8,15 @@ namespace Telvonex.Aiv.Windows.Facades
     public class AivTestData
     {
         /// <summary>
-        /// The same IReadOnlyList concern applies; the other lists use IList.
+        /// Concrete lists, as the XmlSerializer needs.
         /// </summary>
-        [XmlElement("DeviceSettings")] public IReadOnlyList<AivDeviceSettings> DeviceSettings { get; set; }
+        [XmlElement("DeviceSettings")] public List<AivDeviceSettings> DeviceSettings { get; set; }
 
-        [XmlElement("StorageSettings")] public IList<AivStorageSettings> StorageSettings { get; set; }
+        [XmlElement("StorageSettings")] public List<AivStorageSettings> StorageSettings { get; set; }
 
-        [XmlElement("ExcludedDevices")] public IList<AivExcludedDevice> ExcludedDevices { get; set; }
+        [XmlElement("ExcludedDevices")] public List<AivExcludedDevice> ExcludedDevices { get; set; }
 
-        [XmlElement("TestConfiguration")] public IList<AivTestConfiguration> TestConfiguration { get; set; }
+        [XmlElement("TestConfiguration")] public List<AivTestConfiguration> TestConfiguration { get; set; }
 
         [XmlElement("InterfaceName")] public string InterfaceName { get; set; }
 

@@ -19,7 +19,7 @@ namespace Telvonex.Aiv.Windows.Facades
         }
 
         [XmlElement("Step")]
-        public IList<AivStep> Step { get; set; }
+        public List<AivStep> Step { get; set; }
 
         [XmlAttribute("state")]
         public StateType State { get; set; }

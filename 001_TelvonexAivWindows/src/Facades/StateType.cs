@@ -17,5 +17,6 @@ namespace Telvonex.Aiv.Windows.Facades
         Cleaning,
         Unknown,
         Pending,
+        PassedWithErrors,
     }
 }

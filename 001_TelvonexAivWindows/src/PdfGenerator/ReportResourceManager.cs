@@ -29,7 +29,14 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
         /// Points into the copied resource tree, so the HTML sits beside the relative assets it
         /// uses.
         /// </summary>
-        public string HtmlFilePath => Path.Combine(this.temporaryReportBasePath, @"PdfGenerator\Project\Source\html\report.html");
+        public string HtmlFilePath => Path.Combine(this.temporaryReportBasePath, "PdfGenerator", "Project", "Source", "html", "report.html");
+
+        /// <summary>
+        /// The folder of the HTML and its css and images.
+        /// </summary>
+        public string ResourceBasePath => Path.Combine(this.temporaryReportBasePath, "PdfGenerator", "Project", "Source", "html");
+
+        public string OutputPath => Path.Combine(this.resultsPath, "aiv_report.html");
 
         public string XmlFilePath => Path.Combine(this.resultsPath, "report.xml");
 
@@ -39,8 +46,8 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
         {
             // Assets are kept only when the KeepAssets registry value converts to true. A missing
             // key or value defaults to 0 and the whole temporary tree, including the PDF, is
-            // deleted.
-            if (!Convert.ToBoolean(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Telvonex Communications\TELVONEX Camera Station Server\TELVONEX Installation Verifier", "KeepAssets", 0), CultureInfo.InvariantCulture))
+            // deleted. Only Windows has the registry; elsewhere the tree is always deleted.
+            if (!(OperatingSystem.IsWindows() && Convert.ToBoolean(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Telvonex Communications\TELVONEX Camera Station Server\TELVONEX Installation Verifier", "KeepAssets", 0), CultureInfo.InvariantCulture)))
             {
                 Directory.Delete(this.temporaryReportBasePath, true);
             }

@@ -4,7 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Telvonex.Aiv.Windows.Facades;
-using Telvonex.Aiv.Windows.ReportGenerator.PageObjects;
+using Telvonex.Aiv.Windows.PdfGenerator;
+using Telvonex.Aiv.Windows.PdfGenerator.PageObjects;
 using Telvonex.Core.DependencyInjection;
 using Telvonex.Core.Logging;
 
@@ -83,7 +84,7 @@ public class AivHtmlRenderer : IAivHtmlRenderer
 
             // Temp images are referenced by absolute file URL, resource images by relative images/
             // path; both forms are replaced case-insensitively.
-            html = html.Replace($"file:///{imagesTempDir}\\{imageKeyValuePair.Key}", base64ImageData, StringComparison.OrdinalIgnoreCase);
+            html = html.Replace($"file:///{imagesTempDir}{Path.DirectorySeparatorChar}{imageKeyValuePair.Key}", base64ImageData, StringComparison.OrdinalIgnoreCase);
             html = html.Replace($"images/{imageKeyValuePair.Key}", base64ImageData, StringComparison.OrdinalIgnoreCase);
         }
 

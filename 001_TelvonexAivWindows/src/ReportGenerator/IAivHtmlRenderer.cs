@@ -1,7 +1,8 @@
 using System.IO;
 using System.Threading.Tasks;
 using Telvonex.Aiv.Windows.Facades;
-using Telvonex.Aiv.Windows.ReportGenerator.PageObjects;
+using Telvonex.Aiv.Windows.PdfGenerator;
+using Telvonex.Aiv.Windows.PdfGenerator.PageObjects;
 
 namespace Telvonex.Aiv.Windows.ReportGenerator
 {

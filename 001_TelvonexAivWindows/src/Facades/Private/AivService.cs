@@ -12,7 +12,8 @@ namespace Telvonex.Aiv.Windows.Facades.Private
 	using Telvonex.Aiv.Windows;
 	using Telvonex.Aiv.Windows.Logic;
 	using Telvonex.Aiv.Windows.ReportGenerator;
-	using Telvonex.Aiv.Windows.ReportGenerator.PageObjects;
+	using Telvonex.Aiv.Windows.PdfGenerator;
+	using ISystemInformation = Telvonex.Aiv.Windows.PdfGenerator.PageObjects.ISystemInformation;
 	using Telvonex.Core.Contracts;
 	using Telvonex.Core.DependencyInjection;
 	using Telvonex.Core.Logging;

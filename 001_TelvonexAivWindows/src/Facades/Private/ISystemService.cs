@@ -1,4 +1,4 @@
-using Telvonex.Aiv.Windows.ReportGenerator.PageObjects;
+using Telvonex.Aiv.Windows.PdfGenerator.PageObjects;
 
 namespace Telvonex.Aiv.Windows.Facades.Private
 {

@@ -27,7 +27,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             this.httpThrottler = httpThrottler;
         }
 
-        public Task<AcapResultCode> InstallApplicationAsync(BranenorDevice branenorDevice, byte[] applicationFileContent, string applicationName, CancellationToken ct = default(CancellationToken), Telvonex.Core.Threading.IProgress<int> progress = null)
+        public Task<AcapResultCode> InstallApplicationAsync(BranenorDevice branenorDevice, byte[] applicationFileContent, string applicationName, CancellationToken ct = default(CancellationToken), IProgress<int> progress = null)
         {
             Parameter.RequiresNotNull(branenorDevice);
             Parameter.RequiresNotNull(applicationFileContent);
@@ -53,7 +53,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             return httpThrottler.ThrottleAsync(() => InstallApplicationInternalAsync(branenorDevice, applicationFileContent, applicationName, progress));
         }
 
-        public Task<AcapResultCode> UninstallApplicationAsync(BranenorDevice branenorDevice, string applicationName, CancellationToken ct = default(CancellationToken), Telvonex.Core.Threading.IProgress<int> progress = null)
+        public Task<AcapResultCode> UninstallApplicationAsync(BranenorDevice branenorDevice, string applicationName, CancellationToken ct = default(CancellationToken), IProgress<int> progress = null)
         {
             Parameter.RequiresNotNull(branenorDevice);
             Parameter.RequiresNotNullOrWhiteSpace(applicationName);
@@ -74,7 +74,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             return httpThrottler.ThrottleAsync(() => UninstallApplicationInternalAsync(branenorDevice, applicationName, progress));
         }
 
-        private async Task<AcapResultCode> InstallApplicationInternalAsync(BranenorDevice branenorDevice, byte[] applicationFileContent, string applicationName, Telvonex.Core.Threading.IProgress<int> progress = null)
+        private async Task<AcapResultCode> InstallApplicationInternalAsync(BranenorDevice branenorDevice, byte[] applicationFileContent, string applicationName, IProgress<int> progress = null)
         {
             try
             {
@@ -119,10 +119,10 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 
             try
             {
-                var uploadResult = await applicationClient.UploadApplicationAsync(branenorDevice, applicationFileMemoryStream, CancellationToken.None);
+                var uploadResult = await applicationClient.UploadApplicationAsync(branenorDevice, () => applicationFileMemoryStream, CancellationToken.None);
                 switch (uploadResult)
                 {
-                    case ApplicationUploadResult.Ok:
+                    case ApplicationUploadResult.Success:
                         Log.Debug("Application successfully uploaded for {0}", branenorDevice);
                         return AcapResultCode.Ok;
 
@@ -132,7 +132,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                        
                     // Verification failure, too-large and incompatible packages all collapse to
                     // CorruptApplication. Only the log line tells them apart.
-                    case ApplicationUploadResult.PackageVerificationFailed:
+                    case ApplicationUploadResult.VerificationFailed:
                         Log.Warn("Package verification failed for {0}", branenorDevice);
                         return AcapResultCode.CorruptApplication;
 
@@ -144,7 +144,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                         Log.Warn("Package not compatible for {0}", branenorDevice);
                         return AcapResultCode.CorruptApplication;
 
-                    case ApplicationUploadResult.UnknownError:
+                    case ApplicationUploadResult.Error:
                         Log.Warn("Upload application returned unknown error on {0}", branenorDevice);
                         return AcapResultCode.DeviceError;
 
@@ -175,7 +175,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                     var startResult = await applicationClient.StartApplicationAsync(branenorDevice, applicationName, CancellationToken.None);
                     switch (startResult)
                     {
-                        case ApplicationControlResult.Ok:
+                        case ApplicationControlResult.Success:
                             Log.Debug("Application successfully started on {0}", branenorDevice);
                             return AcapResultCode.Ok;
 
@@ -189,7 +189,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                             Log.Info("Application was already started on {0}", branenorDevice);
                             return AcapResultCode.Ok;
 
-                        case ApplicationControlResult.ApplicationCouldNotBeStarted:
+                        case ApplicationControlResult.CouldNotStartApplication:
                             Log.Warn("Application could not be started on {0}", branenorDevice);
                             return AcapResultCode.ApplicationNotStarted;
 
@@ -197,7 +197,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                             Log.Warn("Application could not be started on {0}. Another application is running.", branenorDevice);
                             return AcapResultCode.AnotherApplicationIsAlreadyRunning;
 
-                        case ApplicationControlResult.UnknownError:
+                        case ApplicationControlResult.Error:
                             Log.Warn("Start application returned unknown error on {0}", branenorDevice);
                             return AcapResultCode.ApplicationNotStarted;
 
@@ -223,7 +223,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             }
         }
 
-        private async Task<AcapResultCode> UninstallApplicationInternalAsync(BranenorDevice branenorDevice, string applicationName, Telvonex.Core.Threading.IProgress<int> progress = null)
+        private async Task<AcapResultCode> UninstallApplicationInternalAsync(BranenorDevice branenorDevice, string applicationName, IProgress<int> progress = null)
         {
             try
             {
@@ -261,7 +261,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             var removeResult = await applicationClient.RemoveApplicationAsync(branenorDevice, applicationName, CancellationToken.None);
             switch (removeResult)
             {
-                case ApplicationControlResult.Ok:
+                case ApplicationControlResult.Success:
                     Log.Debug("Application successfully removed on {0}", branenorDevice);
                     return AcapResultCode.Ok;
 
@@ -271,7 +271,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                     Log.Warn("Application was not found on {0}", branenorDevice);
                     return AcapResultCode.DeviceError;
 
-                case ApplicationControlResult.UnknownError:
+                case ApplicationControlResult.Error:
                     Log.Warn("Remove application returned unknown error on {0}", branenorDevice);
                     return AcapResultCode.DeviceError;
 

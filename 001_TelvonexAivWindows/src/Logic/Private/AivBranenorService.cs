@@ -11,7 +11,8 @@ using Telvonex.Core.Logging;
 using IxtaLin;
 using IxtaLin.Image;
 using IxtaLin.Param;
-using IxtaLin.Parameters;
+using static IxtaLin.Parameters;
+using Log = Telvonex.Core.Logging.Log;
 
 namespace Telvonex.Aiv.Windows.Logic.Private
 {
@@ -252,7 +253,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             {
                 // Retries once over plain HTTP; errors from this retry are not caught here.
                 return await paramClient.GetParametersAsync(
-                    new BranenorDevice(device.Address, device.Port, device.Credentials, BranenorSecurityMode.Http, device.NetworkInterfaceId, null),
+                    new BranenorDevice(device.Address, device.Port, device.Credentials, BranenorSecurityMode.HttpBasic, device.NetworkInterfaceId, null),
                     UserGroup.Operator,
                     parameters,
                     ct,
@@ -285,7 +286,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 }
                 catch (DigestNotSupportedException)
                 {
-                    await paramClient.SetParametersAsync(new BranenorDevice(branenorDevice.Address, branenorDevice.Port, branenorDevice.Credentials, BranenorSecurityMode.Http, branenorDevice.NetworkInterfaceId, null), userGroup, settingValues, ct);
+                    await paramClient.SetParametersAsync(new BranenorDevice(branenorDevice.Address, branenorDevice.Port, branenorDevice.Credentials, BranenorSecurityMode.HttpBasic, branenorDevice.NetworkInterfaceId, null), userGroup, settingValues, ct);
                 }
             }
             catch (NoContactException)

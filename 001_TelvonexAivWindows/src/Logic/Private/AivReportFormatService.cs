@@ -22,7 +22,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
         private const string ConfigurationNameMaxUsage = "maxUsage";
         private const string ConfigurationNameOtherUsage = "otherUsage";
         private const string ConfigurationTypeSystem = "System";
-        private const string ConfigurationNameName = "Name";
+        private const string ConfigurationNameName = "name";
         private const string ConfigurationNameSystemId = "systemId";
         private const string ConfigurationNameMainApplicationVersion = "mainApplicationVersion";
         private const string ConfigurationNameCustomer = "customer";

@@ -68,7 +68,10 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 
         #region  Methods
 
-        public Task<TResult> ThrottleAsync<TResult>(Func<Task<TResult>> taskFunction, TaskPriority priority = TaskPriority.Default)
+        /// <summary>
+        /// Core's TaskThrottler keeps one queue, so the priority is not passed on.
+        /// </summary>
+        public Task<TResult> ThrottleAsync<TResult>(Func<Task<TResult>> taskFunction, TaskPriority priority = TaskPriority.Normal)
         {
             return Log.Context(
                 () =>
@@ -92,12 +95,11 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                                     {
                                         this.LogFinishedTask();
                                     }
-                                },
-                            priority);
+                                });
                     });
         }
 
-        public Task ThrottleAsync(Func<Task> taskFunction, TaskPriority priority = TaskPriority.Default)
+        public Task ThrottleAsync(Func<Task> taskFunction, TaskPriority priority = TaskPriority.Normal)
         {
             return Log.Context(
                 () =>
@@ -116,8 +118,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                                     {
                                         this.LogFinishedTask();
                                     }
-                                },
-                            priority);
+                                });
                     });
         }
 

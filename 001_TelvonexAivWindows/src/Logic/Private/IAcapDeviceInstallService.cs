@@ -2,6 +2,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 {
     #region Using Directives
 
+    using System;
     using System.Threading;
     using System.Threading.Tasks;
 

@@ -17,13 +17,13 @@ namespace Telvonex.Aiv.Windows.Logic.Private
     {
         #region Methods
 
-        Task<TResult> ThrottleAsync<TResult>(Func<Task<TResult>> taskFunction, TaskPriority priority = TaskPriority.Default);
+        Task<TResult> ThrottleAsync<TResult>(Func<Task<TResult>> taskFunction, TaskPriority priority = TaskPriority.Normal);
 
         /// <summary>
         /// Overload for calls that return no value; priority decides queue order among waiting
         /// calls.
         /// </summary>
-        Task ThrottleAsync(Func<Task> taskFunction, TaskPriority priority = TaskPriority.Default);
+        Task ThrottleAsync(Func<Task> taskFunction, TaskPriority priority = TaskPriority.Normal);
 
         #endregion
     }

@@ -56,7 +56,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
                 var id = m.Id;
                 switch (m.Type)
                 {
-                    case ObservationType.Sampled:
+                    case ObservationType.Sample:
                         this.Add(id, condition, new SampledMeasurableType(m));
                         break;
 

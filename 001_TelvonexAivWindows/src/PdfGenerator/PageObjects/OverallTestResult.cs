@@ -12,7 +12,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
             // gathered.
             this.Result = new [] { normalTestResult, lowLightTestResult }.All(t => t.Result == TestResultEnum.Passed)
                 ? TestResultEnum.Passed
-                : TestResultEnum.Failed;
+                : TestResultEnum.NotPassed;
 
             var issues = new List<Issue>();
             issues.AddRange(normalTestResult.Issues ?? new Issue[0]);

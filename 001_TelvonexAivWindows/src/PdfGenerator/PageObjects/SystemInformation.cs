@@ -5,12 +5,18 @@ using System.Management;
 namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
 {
     /// <summary>
-    /// Reads OS, CPU, RAM and disk details through WMI as display strings for the report.
+    /// Reads OS, CPU, RAM and disk details through WMI as display strings for the report. WMI
+    /// exists on Windows only; elsewhere each value reads as unknown.
     /// </summary>
     public class SystemInformation : ISystemInformation
     {
         public string GetOperatingSystemString()
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                return "Unknown OS";
+            }
+
             var mo = new ManagementObjectSearcher("select * from Win32_OperatingSystem");
 
             foreach (var item in mo.Get())
@@ -27,6 +33,11 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
 
         public string GetCpuString()
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                return "Unknown CPU";
+            }
+
             var mo = new ManagementObjectSearcher("select name from win32_processor");
 
             foreach (var item in mo.Get())
@@ -43,6 +54,11 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
 
         public string GetRamString()
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                return "Unknown RAM";
+            }
+
             ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("select capacity from win32_PhysicalMemory");
             ulong totalRamSize = 0;
             foreach (var actItem in moSearcher.Get())
@@ -60,6 +76,11 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
 
         public string GetDisksString()
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                return "Unknown disks";
+            }
+
             string disks = string.Empty;
             ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("select * from win32_logicaldisk");
             foreach (var actItem in moSearcher.Get())

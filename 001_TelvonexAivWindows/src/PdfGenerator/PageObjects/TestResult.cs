@@ -49,7 +49,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
             allErrors.AddRange(from t in allTests from e in t.Error ?? new Error[0] select e);
 
             // Errors attached to each test's subjects are collected as well.
-            var allSubtests = from x in allTests from x1 in x.Subjects ?? new Subject[0] select x1;
+            var allSubtests = from x in allTests from x1 in x.Subjects ?? new Facades.Subject[0] select x1;
             allErrors.AddRange(from s in allSubtests from e in s.Error ?? new Error[0] select e);
 
             // we have to filter out multiple errors of the same issue

@@ -170,7 +170,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
         /// A null test gives a null subject. A test whose Subjects is null still throws, unlike the
         /// null-conditional chain in GetRalnono.
         /// </summary>
-        private static Subject GetSubject(Test test, string type, string id) => test?.Subjects.FirstOrDefault(s => s.Type == type && s.Id == id);
+        private static Facades.Subject GetSubject(Test test, string type, string id) => test?.Subjects.FirstOrDefault(s => s.Type == type && s.Id == id);
 
         private static IReadOnlyList<Configuration> GetConfigurations(IReadOnlyList<Configuration> configurations, string type, string id)
         {

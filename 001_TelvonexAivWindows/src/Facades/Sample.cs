@@ -1,0 +1,18 @@
+namespace Telvonex.Aiv.Windows.Facades
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+
+    [Serializable]
+    [GeneratedCode("xsd", "4.6.1055.0")]
+    [XmlType(Namespace="http://www.reports.example/dawn/monitorreport11")]
+    public partial class Sample {
+
+        [XmlAttribute("time")]
+        public double Time { get; set; }
+
+        [XmlAttribute("value")]
+        public float Value { get; set; }
+    }
+}

@@ -1,0 +1,154 @@
+using System.Text.Json;
+using System.Xml.Serialization;
+using Telvonex.Aiv.Windows.Facades;
+using Telvonex.Aiv.Windows.Logic.Private;
+using Telvonex.Stubs.Camera;
+using Xunit;
+
+namespace Telvonex.Tests.AivWindows;
+
+/// <summary>
+/// The program against camera stand-ins (stubs/camera, started here on free ports), through
+/// Main's own composition. One collection: the runs share the exposure backup file beside the
+/// program.
+/// </summary>
+[Collection("AIV verification")]
+public class VerificationTests
+{
+    private const string ExposureValue = "root.ImageSource.I0.Sensor.ExposureValue";
+
+    [Fact]
+    public async Task Restore_after_a_crash_puts_back_the_exposure_left_in_the_backup_file()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        camera.State.Parameters.Set(ExposureValue, "0");
+        var config = Request(camera);
+        File.WriteAllText(AivBackupService.BackupFilePath,
+            JsonSerializer.Serialize(new[] { new { Address = "127.0.0.1", Port = camera.Port, Values = new[] { "42" } } }));
+        using var container = global::Telvonex.Aiv.Windows.Aiv.BuildContainer();
+
+        Assert.True(await container.Resolve<IAivService>().RestoreExposureAfterCrashAsync(config.TestData.DeviceSettings));
+
+        Assert.Equal("42", camera.State.Parameters.Get(ExposureValue));
+        Assert.False(File.Exists(AivBackupService.BackupFilePath));
+    }
+
+    [Fact]
+    public async Task A_short_run_against_two_stand_ins_passes_and_writes_both_reports()
+    {
+        await using var camera1 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        await using var camera2 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var (request, output) = WriteRequest(Request(camera1, camera2));
+
+        var exitCode = await global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { request, output }, CancellationToken.None);
+
+        Assert.Equal(0, exitCode);
+        var xml = File.ReadAllText(Path.Combine(output, "aiv_report.xml"));
+        Assert.Matches("type=\"Normal\"[^>]* result=\"Passed\"", xml);
+        Assert.Matches("type=\"LowLight\"[^>]* result=\"Passed\"", xml);
+        Assert.Contains("capacity_utilization", xml);
+        Assert.Contains("It's verified.", File.ReadAllText(Path.Combine(output, "aiv_report.html")));
+        Assert.Equal("50", camera1.State.Parameters.Get(ExposureValue));
+        Assert.Equal("50", camera2.State.Parameters.Get(ExposureValue));
+    }
+
+    [Fact]
+    public async Task A_stand_in_stopped_during_the_run_gives_a_stream_that_did_not_pass()
+    {
+        await using var camera1 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var camera2 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var (request, output) = WriteRequest(Request(camera1, camera2));
+
+        var run = global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { request, output }, CancellationToken.None);
+        await Task.Delay(TimeSpan.FromSeconds(2));
+        await camera2.DisposeAsync();
+
+        Assert.Equal(1, await run);
+        var xml = File.ReadAllText(Path.Combine(output, "aiv_report.xml"));
+        Assert.Matches("type=\"Normal\"[^>]* result=\"NotPassed\"", xml);
+        Assert.Matches("errorCode=\"21[13]\"", xml);
+    }
+
+    [Fact]
+    public async Task An_aborted_run_reports_its_steps_canceled_and_puts_the_exposure_back()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var config = Request(camera);
+        config.TestData.TestConfiguration.RemoveAll(t => t.Type != TestType.Night);
+        config.TestData.TestConfiguration[0].TimeSec = 30;
+        using var container = global::Telvonex.Aiv.Windows.Aiv.BuildContainer();
+        var service = container.Resolve<IAivService>();
+        var states = new List<StateType>();
+        var running = new TaskCompletionSource();
+        service.StatusChanged += (_, status) =>
+        {
+            lock (states)
+            {
+                states.Add(status.State);
+            }
+
+            if (status.Step.Any(s => s.Name == "night" && s.StateType == StateType.Running && s.ProgressPercent > 0))
+            {
+                running.TrySetResult();
+            }
+        };
+
+        using var abort = new CancellationTokenSource();
+        await service.StartTestAsync(config, abort.Token);
+        await running.Task.WaitAsync(TimeSpan.FromSeconds(30));
+        Assert.Equal("0", camera.State.Parameters.Get(ExposureValue));
+        await Task.Delay(300); // inside the test's one-second wait, as Ctrl+C mostly finds it
+        abort.Cancel();
+        await service.AbortTestAsync();
+
+        var status = await service.GetStatusAsync();
+        Assert.Equal(StateType.Canceled, status.State);
+        Assert.Equal(new[] { StateType.Deploying, StateType.Running }, states.Distinct().Take(2));
+        Assert.All(status.Step.Skip(1), s => Assert.Equal(StateType.Canceled, s.StateType));
+        await WaitUntilAsync(() => camera.State.Parameters.Get(ExposureValue) == "50");
+        Assert.Contains("result=\"Canceled\"", await service.GetReportAsync());
+    }
+
+    private static async Task WaitUntilAsync(Func<bool> condition)
+    {
+        for (var i = 0; i < 100 && !condition(); i++)
+        {
+            await Task.Delay(100);
+        }
+
+        Assert.True(condition());
+    }
+
+    /// <summary>
+    /// The request written to a file, and an output folder, as Main takes them.
+    /// </summary>
+    private static (string Request, string Output) WriteRequest(AivConfig config)
+    {
+        var folder = Directory.CreateTempSubdirectory("aiv_run_").FullName;
+        var request = Path.Combine(folder, "request.xml");
+        using (var file = File.Create(request))
+        {
+            new XmlSerializer(typeof(AivConfig)).Serialize(file, config);
+        }
+
+        return (request, Path.Combine(folder, "out"));
+    }
+
+    /// <summary>
+    /// The sample request, pointed at the given stand-ins (one device each) and a fresh storage
+    /// folder, each test lasting testSeconds.
+    /// </summary>
+    internal static AivConfig Request(params CameraServer[] cameras)
+    {
+        var config = ReportTests.LoadSampleRequest();
+        config.TestData.DeviceSettings = config.TestData.DeviceSettings.Take(cameras.Length).ToList();
+        for (var i = 0; i < cameras.Length; i++)
+        {
+            config.TestData.DeviceSettings[i].Port = cameras[i].Port;
+        }
+
+        config.TestData.StorageSettings[0].Directory = Directory.CreateTempSubdirectory("aiv_storage_").FullName;
+        config.TestData.TestConfiguration.ForEach(t => t.TimeSec = t.Type == TestType.Stress ? 8 : 3);
+        return config;
+    }
+}
