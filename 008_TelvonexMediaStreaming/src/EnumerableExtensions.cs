@@ -2,8 +2,6 @@ namespace Telvonex.MediaStreaming;
 
 internal static class EnumerableExtensions
 {
-    public static bool IsEmpty<T>(this IEnumerable<T> source) => !source.Any();
-
     /// <summary>
     /// The element that a pairwise selector keeps over all the others (the first wins a tie when
     /// the selector returns its first argument).

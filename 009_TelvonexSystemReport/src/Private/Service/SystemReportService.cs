@@ -37,7 +37,7 @@ namespace Telvonex.SystemReport.Private.Service
             var selectedPlugins = plugins.Where(plugin => includeFilter == null || includeFilter.Contains(plugin.GetType())).ToList();
             var workingFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             var destinationFolder = Path.Combine(workingFolder, pathInReport);
-            fileSystemOperations.EnsurePathIsInsideBaseDirectory(Path.GetFullPath(destinationFolder), workingFolder);
+            fileSystemOperations.EnsurePathIsInsideBaseDirectory(destinationFolder, workingFolder);
             fileSystemOperations.CreateDirectoryIfNotExists(destinationFolder);
 
             try
