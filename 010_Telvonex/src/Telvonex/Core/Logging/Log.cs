@@ -244,13 +244,33 @@ namespace Telvonex.Core.Logging
         private sealed class ConfiguredLogger : ILogger
         {
             private readonly string category;
+            private ILogger configuredLogger;
 
             public ConfiguredLogger(string category) => this.category = category;
 
-            public bool IsEnabledFor(LogLevel level) => LogConfig.GetLogger(null, category, null).IsEnabledFor(level);
+            public bool IsEnabledFor(LogLevel level) => Logger.IsEnabledFor(level);
 
             public void AddLoggingEvent(LogLevel logLevel, string sourceFilePath, int sourceLineNumber, string memberName, string message) =>
-                LogConfig.GetLogger(null, category, null).AddLoggingEvent(logLevel, sourceFilePath, sourceLineNumber, memberName, message);
+                Logger.AddLoggingEvent(logLevel, sourceFilePath, sourceLineNumber, memberName, message);
+
+            /// <summary>
+            /// A provider can be set only once, so the logger it gives is kept; until then the null logger is
+            /// asked for again, so that a log made before the configuration writes once it is set.
+            /// </summary>
+            private ILogger Logger
+            {
+                get
+                {
+                    if (configuredLogger != null)
+                        return configuredLogger;
+
+                    var isConfigured = LogConfig.IsConfigured;
+                    var logger = LogConfig.GetLogger(null, category, null);
+                    if (isConfigured)
+                        configuredLogger = logger;
+                    return logger;
+                }
+            }
         }
     }
 }

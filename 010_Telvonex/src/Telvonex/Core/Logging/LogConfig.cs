@@ -74,6 +74,8 @@ public static class LogConfig
         SetLoggerProvider(new LoggerProvider2((_, category, objectIdText) => new DebugStringLogger(thresholdLevel, category, objectIdText)));
     }
 
+    internal static bool IsConfigured => provider != null || provider2 != null;
+
     /// <summary>
     /// The first-style provider takes precedence and never receives the logger id.
     /// </summary>
