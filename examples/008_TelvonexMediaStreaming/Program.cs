@@ -33,9 +33,17 @@ try
 catch (OperationCanceledException)
 {
 }
+catch (MediaException e)
+{
+    Console.Error.WriteLine(e.Message);
+    file.Close();
+    File.Delete(outputPath);
+    return 1;
+}
 
 Console.WriteLine($"{counter.VideoFrames} video frames ({counter.SyncPoints} key frames), {counter.AudioFrames} audio frames");
 Console.WriteLine($"Recorded {new FileInfo(outputPath).Length} bytes to {outputPath}");
+return 0;
 
 /// <summary>Counts the frames on their way to the MP4 writer.</summary>
 internal sealed class FrameCounter(IWriteFilter<MediaFrame> output) : IWriteFilter<MediaFrame>

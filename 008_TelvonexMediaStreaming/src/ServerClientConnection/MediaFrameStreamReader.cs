@@ -7,7 +7,7 @@ namespace Telvonex.MediaStreaming.ServerClientConnection;
 /// <summary>
 /// Class that interprets a stream of bytes and converts it into a stream of MediaFrame objects.
 /// </summary>
-public class MediaFrameStreamReader : IMediaFrameReadFilter
+public class MediaFrameStreamReader : IMediaFrameReader
 {
     /// <summary>
     /// Reads frames by letting the byte format pull as many bytes as it needs from the input.

@@ -1,4 +1,6 @@
 using Telvonex.MediaStreaming;
+using Telvonex.MediaStreaming.DataStreaming;
+using Telvonex.MediaStreaming.ServerClientConnection;
 using Xunit;
 
 namespace Telvonex.Tests.MediaStreaming;
@@ -39,6 +41,29 @@ public class MediaFrameWireFormatTests
             Assert.Equal(expected.DigitalSignatureValidity, actual.DigitalSignatureValidity);
             Assert.Equal(expected.GetData(), actual.GetData());
         }
+    }
+
+    [Fact]
+    public void The_object_providers_reader_reads_frames_of_the_wire_format_from_a_stream_in_order()
+    {
+        var format = TypeResolver.Resolve<IMediaFrameByteFormat>();
+        var start = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc);
+        var sent = new[]
+        {
+            new MediaFrame(MajorFormat.Video, true, false, start, new byte[] { 0, 0, 0, 1, 0x65 }),
+            new MediaFrame(MajorFormat.Audio, true, false, start.AddMilliseconds(20), new byte[] { 7, 8 }),
+            new MediaFrame(MajorFormat.Video, false, false, start.AddMilliseconds(40), new byte[] { 0, 0, 0, 1, 0x41 }),
+            MediaFrame.CreateEndOfStreamFrame(EndOfStreamDescription.EndOfFile)
+        };
+        var bytes = sent.SelectMany(frame => format.Serialize(frame).ToByteArray()).ToArray();
+
+        var reader = ObjectProvider.GetMediaFrameReader();
+        ((MediaFrameStreamReader)reader).Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(bytes)) };
+        reader.Start();
+        var received = sent.Select(_ => reader.Read()).ToList();
+
+        Assert.Equal(sent.Select(f => (f.MajorFormat, f.IsSyncPoint, f.StartTime)), received.Select(f => (f.MajorFormat, f.IsSyncPoint, f.StartTime)));
+        Assert.Equal(sent.Select(f => f.GetData()), received.Select(f => f.GetData()));
     }
 
     [Fact]
