@@ -195,6 +195,6 @@ internal class FirmwareService : IFirmwareService {
 
 		uri = hardwareIds.Aggregate(uri, (current, hardwareId) => current + "&hwId=" + hardwareId);
 
-		return new Uri(uri);
+		return WebService.TelvonexEndpoints.OnHost(new Uri(uri));
 	}
 }

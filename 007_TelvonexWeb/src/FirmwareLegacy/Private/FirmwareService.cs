@@ -45,7 +45,7 @@ namespace Telvonex.Web.FirmwareLegacy.Private
             Log.Info("Get product firmware list.");
             try
             {
-                var requestData = new RequestData(new Uri("https" + telvonexFirmwareHosts.BoxDescOAuthHostPath), BuildRequestHeaders(credentials, telvonexFirmwareHosts.BoxDescOAuthHostPath), string.Empty);
+                var requestData = new RequestData(WebService.TelvonexEndpoints.OnHost(new Uri("https" + telvonexFirmwareHosts.BoxDescOAuthHostPath)), BuildRequestHeaders(credentials, telvonexFirmwareHosts.BoxDescOAuthHostPath), string.Empty);
                 var result = await webTaskClient.PostStringAsync(requestData, ct);
                 return firmwareInfoParser.Parse(result);
             }
@@ -108,7 +108,7 @@ namespace Telvonex.Web.FirmwareLegacy.Private
         public async Task DownloadFirmwareAsync(Stream destinationStream, TokenCredentials credentials, FirmwareInfo firmwareInfo, Action<DownloadTaskProgress> downloadTaskProgressAction, CancellationToken ct)
         {
             var baseUrl = string.Format(CultureInfo.InvariantCulture, telvonexFirmwareHosts.FirmwareDownloadOAuthHostPath, firmwareInfo.DownloadFirmwarePath);
-            var secureUrl = new Uri("https" + baseUrl);
+            var secureUrl = WebService.TelvonexEndpoints.OnHost(new Uri("https" + baseUrl));
             await DownloadFirmwareAsync(destinationStream, secureUrl, GetOauthHeader(credentials, new Uri("http" + baseUrl), HttpMethod.Get), firmwareInfo, downloadTaskProgressAction, ct);
         }
 
@@ -165,7 +165,7 @@ namespace Telvonex.Web.FirmwareLegacy.Private
 
         private string GetOauthHeader(TokenCredentials credentials, Uri url, HttpMethod httpMethod)
         {
-            var request = signingService.CreateSigningRequest(httpMethod, url, credentials.ClientCredentials, credentials);
+            var request = signingService.CreateSigningRequest(httpMethod, WebService.TelvonexEndpoints.OnHost(url), credentials.ClientCredentials, credentials);
             return request.GetAuthorizationHeader();
         }
 
