@@ -31,7 +31,7 @@ public static class Soap
                 {
                     var name = Value(operation, "siteName");
                     if (state.SoapSites.Values.Any(s => s.Name == name)) return Fault("Client", "A site named " + name + " exists");
-                    var site = new SoapSite((state.SoapSites.Count + 1).ToString(), 1, name, Cameras(operation.Element(SiteNs + "cameras")));
+                    var site = new SoapSite((++state.LastSoapSiteId).ToString(), 1, name, Cameras(operation.Element(SiteNs + "cameras")));
                     state.SoapSites[site.Id] = site;
                     return Reply(SiteNs, "AddSite", new XElement(SiteNs + "AddSiteResult", Member("Id", site.Id), Member("Version", site.Version)));
                 }

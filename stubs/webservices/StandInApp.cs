@@ -1,5 +1,7 @@
 // STAND-IN (see Program.cs): the routes and the in-memory state behind them.
 using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text.Json.Nodes;
 
 namespace Telvonex.Stubs.WebServices;
@@ -33,9 +35,9 @@ public static class StandInApp
             return issued == null ? Results.Unauthorized() : Results.Text(issued);
         });
 
-        // Every other route needs a valid OAuth signature, but for the lookups, the notification publisher (it proves
-        // itself with its sender secret) and the firmware CDN.
-        var open = new[] { "/oauth/", "/1.0/Session/GetSiteResources", "/1.0/Session/OAuth/", "/1.0/Notifications/url", "/message", "/firmwares/" };
+        // Every other route needs a valid OAuth signature, but for the lookups, the salt, the notification publisher (it
+        // proves itself with its sender secret) and the firmware CDN, API (API key) and thin-wizard CGI (user and password).
+        var open = new[] { "/oauth/", "/1.0/Session/GetSiteResources", "/1.0/Session/GetSalt", "/1.0/Session/OAuth/", "/1.0/Notifications/url", "/message", "/firmwares", "/techsup/" };
         app.Use(async (context, next) =>
         {
             var path = context.Request.Path.Value ?? string.Empty;
@@ -58,11 +60,16 @@ public static class StandInApp
         app.MapPost("/core/ci/myname_xml.php", (HttpContext c) =>
             Results.Text($"<user><email>{c.Items["user"]}@example.test</email><firstname>{c.Items["user"]}</firstname><lastname></lastname></user>", "text/xml"));
 
-        // The firmware CDN: files of the firmware directory by id.
-        app.MapGet("/firmwares/{id:int}", (int id) =>
+        Firmware.Map(app, options, state);
+        app.MapGet("/1.0/Session/GetSalt", () => Results.Json(new JsonObject { ["Salt"] = state.Salt }));
+
+        // A certificate the cloud makes for the signed-in user: self-signed, with its private key.
+        app.MapGet("/1.0/Client/CreateCertificate", (HttpContext c) =>
         {
-            var file = Path.Combine(options.FirmwareDirectory, id.ToString());
-            return File.Exists(file) ? Results.File(Path.GetFullPath(file), "application/octet-stream") : Results.NotFound();
+            using var key = RSA.Create(2048);
+            using var certificate = new CertificateRequest("CN=" + c.Items["user"], key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+                .CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddYears(1));
+            return Results.Json(new JsonObject { ["Certificate"] = Convert.ToBase64String(certificate.Export(X509ContentType.Pfx)) });
         });
 
         MapNotifications(app, state);
@@ -85,7 +92,44 @@ public static class StandInApp
         MapRestSites(app, state);
         app.MapPost("/ws/acc/server_site.php", async (HttpRequest r) => Soap.Answer(await Soap.ReadAsync(r), state));
         app.MapPost("/ws/acc/server_dns.php", async (HttpRequest r) => Soap.Answer(await Soap.ReadAsync(r), state));
+        MapRmr(app, state);
         return app;
+    }
+
+    /// <summary>
+    /// The relay usage reports (RMR). As a subscription service the stand-in answers unpaid: no relay allowance, no
+    /// subscription, only the bytes that the user's sessions reported.
+    /// </summary>
+    private static void MapRmr(WebApplication app, State state)
+    {
+        const string Base = "/acsapi/subscriptions/acsremoteaccess";
+        app.MapGet(Base, (HttpContext c) =>
+        {
+            lock (state)
+            {
+                var streamed = state.RmrSessions.Values.Where(s => s.User == (string)c.Items["user"]).Sum(s => s.Bytes);
+                return Results.Json(new JsonObject
+                {
+                    ["totalRelayBytes"] = 0, ["totalRelayBytesStreamed"] = streamed, ["relayBytesLeftToStream"] = 0, ["relayBytesOverage"] = streamed,
+                    ["allowRelayTraffic"] = false, ["allowRelayOverage"] = false, ["subscription"] = null
+                });
+            }
+        });
+        // The client names a new session; its reports add to it, and one of an unknown session is not found.
+        app.MapPost(Base + "/{session}", (string session, HttpContext c) =>
+        {
+            lock (state) state.RmrSessions[session] = ((string)c.Items["user"], 0);
+            return Results.Ok();
+        });
+        app.MapPut(Base + "/{session}", (string session, JsonObject body, HttpContext c) =>
+        {
+            lock (state)
+            {
+                if (!state.RmrSessions.TryGetValue(session, out var s) || s.User != (string)c.Items["user"]) return Results.NotFound();
+                state.RmrSessions[session] = s with { Bytes = s.Bytes + (int)body["bytes"] };
+                return Results.Ok();
+            }
+        });
     }
 
     private static void MapSignalChannels(WebApplication app, StandInOptions options, State state)
@@ -103,7 +147,12 @@ public static class StandInApp
         app.MapPost("/1.0/Device/RALNONO/SetDeviceSignalChannel", (JsonObject body) =>
         {
             var channel = new IPEndPoint(IPAddress.Parse((string)body["DeviceSignalChannelAddress"]), (int)body["DeviceSignalChannelPort"]);
-            lock (state) state.SignalChannels[((string)body["SerialNumber"]).ToUpperInvariant()] = channel;
+            lock (state)
+            {
+                state.SignalChannels[((string)body["SerialNumber"]).ToUpperInvariant()] = channel;
+                state.AcapVersions[((string)body["SerialNumber"]).ToUpperInvariant()] = (string)body["ACAPVersion"];
+            }
+
             return Results.Json(new JsonObject { ["Status"] = "OK", ["Message"] = "" });
         });
         app.MapPost("/1.0/Device/RALNONO/Deactivate", (JsonObject body) =>
@@ -122,6 +171,17 @@ public static class StandInApp
             answer["DeviceSignalChannelAddress"] = channel.Address.ToString();
             answer["DeviceSignalChannelPort"] = channel.Port;
             return Results.Json(answer);
+        });
+
+        // The version of the remote access application that a device registered its channel with.
+        app.MapPost("/1.0/Client/GetDeviceApplicationVersion", (JsonObject body) =>
+        {
+            lock (state)
+            {
+                return state.AcapVersions.TryGetValue(((string)body["SerialNumber"]).ToUpperInvariant(), out var version)
+                    ? Results.Json(new JsonObject { ["ACAPVersion"] = version })
+                    : Results.NotFound();
+            }
         });
     }
 
@@ -226,7 +286,7 @@ public static class StandInApp
             {
                 if (string.IsNullOrWhiteSpace(name)) return Results.BadRequest();
                 if (state.RestSites.Values.Any(s => s.Name == name)) return Results.Conflict();
-                var site = new RestSite(state.RestSites.Count + 1, name, 1, DateTime.UtcNow);
+                var site = new RestSite(++state.LastRestSiteId, name, 1, DateTime.UtcNow);
                 state.RestSites[site.Id] = site;
                 return Results.Json(Site(site), statusCode: StatusCodes.Status201Created);
             }
@@ -266,6 +326,35 @@ public static class StandInApp
         {
             lock (state) return state.Certificates.Remove((id, serial)) ? Results.NoContent() : Results.NotFound();
         });
+        // The non-camera devices of a site, by serial number, kept as the client posted them.
+        app.MapGet("/sites/{id:long}/nonCameraDevices", (long id) =>
+        {
+            lock (state)
+            {
+                return state.RestSites.ContainsKey(id)
+                    ? Results.Json(new JsonArray(state.NonCameraDevices.Where(d => d.Key.Site == id).Select(d => d.Value.DeepClone()).ToArray()))
+                    : Results.NotFound();
+            }
+        });
+        app.MapPost("/sites/{id:long}/nonCameraDevices", (long id, JsonObject body) =>
+        {
+            var serial = (string)body["serialNumber"];
+            lock (state)
+            {
+                if (!state.RestSites.ContainsKey(id)) return Results.NotFound();
+                if (string.IsNullOrWhiteSpace(serial)) return Results.BadRequest();
+                if (!state.NonCameraDevices.TryAdd((id, serial), body)) return Results.Conflict();
+                return Results.Json(body, statusCode: StatusCodes.Status201Created);
+            }
+        });
+        app.MapGet("/sites/{id:long}/nonCameraDevices/{serial}", (long id, string serial) =>
+        {
+            lock (state) return state.NonCameraDevices.TryGetValue((id, serial), out var device) ? Results.Json(device) : Results.NotFound();
+        });
+        app.MapDelete("/sites/{id:long}/nonCameraDevices/{serial}", (long id, string serial) =>
+        {
+            lock (state) return state.NonCameraDevices.Remove((id, serial)) ? Results.NoContent() : Results.NotFound();
+        });
         app.MapDelete("/sites/{id:long}/versions/{version:long}", (long id, long version) =>
         {
             lock (state)
@@ -290,6 +379,12 @@ public class State
     public Dictionary<string, string> Accounts { get; } = new();
     public Dictionary<string, (string Data, long Version)> Blobs { get; } = new();
     public Dictionary<long, RestSite> RestSites { get; } = new();
+    public long LastRestSiteId { get; set; }
+    public int LastSoapSiteId { get; set; }
+    public Dictionary<(long Site, string Serial), JsonObject> NonCameraDevices { get; } = new();
+    public Dictionary<string, string> AcapVersions { get; } = new();
+    public Dictionary<string, (string User, int Bytes)> RmrSessions { get; } = new();
+    public string Salt { get; } = Convert.ToBase64String(RandomNumberGenerator.GetBytes(16));
     public Dictionary<(long Site, string Serial), string> Certificates { get; } = new();
     public Dictionary<string, SoapSite> SoapSites { get; } = new();
     public Dictionary<string, string> DnsHosts { get; } = new();
