@@ -8,6 +8,7 @@ using IxtaLin.Applications;
 using IxtaLin.Image;
 using IxtaLin.Param;
 using Telvonex.Aiv.Windows.Facades;
+using Telvonex.Core.Threading.CrashOnFaulted;
 using Telvonex.DependencyInjection;
 
 namespace Telvonex.Aiv.Windows
@@ -40,9 +41,21 @@ namespace Telvonex.Aiv.Windows
             }
 
             AivConfig config;
-            using (var request = File.OpenRead(args[0]))
+            try
             {
+                using var request = File.OpenRead(args[0]);
                 config = (AivConfig)new XmlSerializer(typeof(AivConfig)).Deserialize(request);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine($"Cannot read the request {args[0]}: {e.Message} {e.InnerException?.Message}".TrimEnd());
+                return 2;
+            }
+
+            if (config.TestData == null)
+            {
+                Console.Error.WriteLine($"The request {args[0]} has no TestData");
+                return 2;
             }
 
             Directory.CreateDirectory(args[1]);
@@ -61,11 +74,26 @@ namespace Telvonex.Aiv.Windows
                 }
             };
 
+            // The test run is fire-and-forget: a fault in it ends the wait through TaskFaulted.
+            EventHandler<TaskFaultedEventArgs> faulted = (sender, e) => finished.TrySetException(e.FaultedTask.Exception.GetBaseException());
+            CrashOnFaultedTaskExtensions.TaskFaulted += faulted;
             StateType state;
-            using (abort.Register(() => service.AbortTestAsync()))
+            try
             {
-                await service.StartTestAsync(config, abort);
-                state = await finished.Task;
+                using (abort.Register(() => service.AbortTestAsync()))
+                {
+                    await service.StartTestAsync(config, abort);
+                    state = await finished.Task;
+                }
+            }
+            catch (Exception e) when (finished.Task.IsFaulted)
+            {
+                Console.Error.WriteLine($"The run faulted: {e.GetType().Name}: {e.Message}");
+                return 1;
+            }
+            finally
+            {
+                CrashOnFaultedTaskExtensions.TaskFaulted -= faulted;
             }
 
             File.WriteAllText(Path.Combine(args[1], "aiv_report.xml"), await service.GetReportAsync());

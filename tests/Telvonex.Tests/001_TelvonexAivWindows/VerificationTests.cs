@@ -8,6 +8,15 @@ using Xunit;
 namespace Telvonex.Tests.AivWindows;
 
 /// <summary>
+/// Runs alone: Main ends on any task that faults through 010's static TaskFaulted, which other
+/// parts' tests raise.
+/// </summary>
+[CollectionDefinition("AIV verification", DisableParallelization = true)]
+public class AivVerificationCollection
+{
+}
+
+/// <summary>
 /// The program against camera stand-ins (stubs/camera, started here on free ports), through
 /// Main's own composition. One collection: the runs share the exposure backup file beside the
 /// program.
@@ -107,6 +116,30 @@ public class VerificationTests
         Assert.All(status.Step.Skip(1), s => Assert.Equal(StateType.Canceled, s.StateType));
         await WaitUntilAsync(() => camera.State.Parameters.Get(ExposureValue) == "50");
         Assert.Contains("result=\"Canceled\"", await service.GetReportAsync());
+    }
+
+    [Fact]
+    public async Task A_missing_request_file_ends_with_2()
+    {
+        var folder = Directory.CreateTempSubdirectory("aiv_run_").FullName;
+
+        var exitCode = await global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { Path.Combine(folder, "missing.xml"), folder }, CancellationToken.None);
+
+        Assert.Equal(2, exitCode);
+    }
+
+    [Fact]
+    public async Task A_test_named_otherwise_than_its_service_reports_faults_the_run_and_ends_with_1()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var config = Request(camera);
+        config.TestData.TestConfiguration.First(t => t.Type == TestType.Normal).Name = "daylight";
+        var (request, output) = WriteRequest(config);
+
+        var exitCode = await global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { request, output }, CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(15));
+
+        Assert.Equal(1, exitCode);
+        Assert.False(File.Exists(Path.Combine(output, "aiv_report.xml")));
     }
 
     private static async Task WaitUntilAsync(Func<bool> condition)
