@@ -64,12 +64,14 @@ public sealed class CameraServer : IAsyncDisposable
         MotionDetectionCgi.Map(app);
         RaidCgi.Map(app);
         PtzCgi.Map(app);
+        PtzAutotrackingCgi.Map(app);
         NvrCgi.Map(app);
         NvrSystemCgi.Map(app);
         NvrDevicesCgi.Map(app);
         RecordingGroupCgi.Map(app);
         NetworkShareCgi.Map(app);
         MediaPushCgi.Map(app);
+        PastPullCgi.Map(app);
         ExportCgi.Map(app);
         RecordingStorageCgi.Map(app);
         SoapServices.Map(app);
@@ -79,6 +81,7 @@ public sealed class CameraServer : IAsyncDisposable
         MiscCgi.Map(app);
         OverlayCgi.Map(app);
         FeatureControlCgi.Map(app);
+        ClientNotesCgi.Map(app);
         MediaAmp.Map(app);
     }
 

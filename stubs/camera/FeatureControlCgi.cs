@@ -1,6 +1,8 @@
 // Camera stand-in: the on-screen controls application (local/telvonex-onscreencontrols/
 // onscreencontrols.cgi: supported versions, languages, all features) and the CGI one of its features
-// calls (telvonex-cgi/onscreencontrols/wiper.cgi), answered from FeatureControlState.
+// calls (telvonex-cgi/onscreencontrols/wiper.cgi), answered from FeatureControlState. Read by both
+// client generations (DeviceFeatureControl, OnScreenControls), so a feature has no "vmsHint": one reads
+// it as a string, the other as a list.
 using System.Globalization;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
@@ -39,7 +41,7 @@ public static class FeatureControlCgi
                             {
                                 ["name"] = "wiper", ["niceName"] = "Wiper", ["info"] = "Runs the wiper", ["response"] = true,
                                 ["requestType"] = "GET", ["requestUrl"] = "/telvonex-cgi/onscreencontrols/wiper.cgi?action=start&speed={speed}",
-                                ["vmsHint"] = "display", ["user"] = new JsonArray("admin", "operator"),
+                                ["user"] = new JsonArray("admin", "operator"),
                                 ["parameters"] = new JsonObject
                                 {
                                     ["speed"] = new JsonObject { ["type"] = "range", ["niceName"] = "Speed", ["min"] = 1, ["max"] = 3, ["step"] = 1, ["unit"] = "integer", ["defaultValue"] = "2" },

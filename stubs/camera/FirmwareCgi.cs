@@ -1,7 +1,9 @@
-// Camera stand-in: packagemanager.cgi (installed add-ons), admin/firmwareupgrade.cgi (multipart upload), admin/firmwaremanagement.cgi
-// (JSON: upgrade with an uploaded image, status, commit, rollback, purge), debug/debug.tgz (a real
-// gzip'd tar of the device's log) and a motion stream (telvonex-cgi/motion/stream.cgi, one line an
-// event). A firmware image here is its version text, e.g. "FW 11.0.1"; anything else is refused.
+// Camera stand-in: packagemanager.cgi (add-ons listed, installed from a multipart upload whose first
+// line is the add-on's id, uninstalled, started, stopped by id and generation),
+// admin/firmwareupgrade.cgi (multipart upload), admin/firmwaremanagement.cgi (JSON: upgrade with an
+// uploaded image, status, commit, rollback, purge), debug/debug.tgz (a real gzip'd tar of the
+// device's log) and a motion stream (telvonex-cgi/motion/stream.cgi, one line an event). A firmware
+// image here is its version text, e.g. "FW 11.0.1"; anything else is refused.
 using System.Formats.Tar;
 using System.Globalization;
 using System.IO.Compression;
@@ -22,8 +24,14 @@ public sealed class FirmwareState
     public string LastUpgradeType;
     public List<string> MotionEvents = new() { "time=1;motion=1;window=0", "time=2;motion=0;window=0" };
 
-    /// <summary>Installed add-ons (packagemanager.cgi): id, version name, version code, state.</summary>
-    public List<(string Id, string VersionName, int VersionCode, string State)> AddOns = new() { ("com.example.counter", "1.2.0", 120, "running") };
+    /// <summary>An installed add-on (packagemanager.cgi); installing an id again adds a generation.</summary>
+    public sealed class AddOn
+    {
+        public string Id, VersionName = "1.0.0", State = "stopped";
+        public int VersionCode = 100, Generation = 1;
+    }
+
+    public List<AddOn> AddOns = new() { new AddOn { Id = "com.example.counter", VersionName = "1.2.0", VersionCode = 120, State = "running" } };
 }
 
 public static class FirmwareCgi
@@ -171,25 +179,62 @@ public static class FirmwareCgi
 
     private static async Task PackageManagerAsync(HttpContext context, CameraState state)
     {
-        var request = await JsonCgiRequest.ReadAsync(context);
+        byte[] package = null;
+        JsonCgiRequest request;
+        if (context.Request.ContentType?.StartsWith("multipart/", StringComparison.Ordinal) == true)
+        {
+            (var json, package) = await ReadMultipartAsync(context);
+            request = new JsonCgiRequest { ApiVersion = (string)json?["apiVersion"], Method = (string)json?["method"], Params = new JsonObject() };
+        }
+        else
+        {
+            request = await JsonCgiRequest.ReadAsync(context);
+        }
+
+        var firmware = state.Feature<FirmwareState>();
+        JsonObject reply;
+        lock (firmware)
+        {
+            reply = HandlePackage(request, package, firmware);
+        }
+
+        await JsonCgiRequest.WriteAsync(context, reply);
+    }
+
+    private static JsonObject HandlePackage(JsonCgiRequest request, byte[] package, FirmwareState firmware)
+    {
         switch (request.Method)
         {
             case "getSupportedVersions":
-                await request.DataAsync(context, new JsonObject { ["apiVersions"] = new JsonArray("1.0") });
-                break;
+                return request.Data(new JsonObject { ["apiVersions"] = new JsonArray("1.0") });
             case "getInfo":
-                await request.DataAsync(context, new JsonObject
+                return request.Data(new JsonObject
                 {
-                    ["items"] = new JsonArray(state.Feature<FirmwareState>().AddOns.Select(a => (JsonNode)new JsonObject
+                    ["items"] = new JsonArray(firmware.AddOns.Select(a => (JsonNode)new JsonObject
                     {
-                        ["id"] = a.Id, ["versionName"] = a.VersionName, ["versionCode"] = a.VersionCode,
+                        ["generation"] = a.Generation, ["id"] = a.Id, ["versionName"] = a.VersionName, ["versionCode"] = a.VersionCode,
                         ["licenseName"] = "none", ["signedStatus"] = "signed", ["state"] = a.State,
                     }).ToArray()),
                 });
-                break;
+            case "install":
+                string newId = package == null ? null : Encoding.UTF8.GetString(package).Split('\n')[0].Trim();
+                if (string.IsNullOrEmpty(newId)) return request.Error(4002, "Invalid package");
+                var installed = new FirmwareState.AddOn { Id = newId, Generation = firmware.AddOns.Where(a => a.Id == newId).Select(a => a.Generation).DefaultIfEmpty(0).Max() + 1 };
+                firmware.AddOns.Add(installed);
+                return request.Data(new JsonObject { ["id"] = installed.Id, ["generation"] = installed.Generation });
+            case "uninstall":
+            case "start":
+            case "stop":
+                string id = (string)request.Params["id"];
+                int? generation = (int?)request.Params["generation"];
+                // Without a generation the highest one is meant.
+                var addOn = firmware.AddOns.Where(a => a.Id == id && (generation == null || a.Generation == generation)).OrderByDescending(a => a.Generation).FirstOrDefault();
+                if (addOn == null) return request.Error(4004, "Add-on not found: " + id);
+                if (request.Method == "uninstall") firmware.AddOns.Remove(addOn);
+                else addOn.State = request.Method == "start" ? "running" : "stopped";
+                return request.Data(new JsonObject { ["id"] = addOn.Id, ["generation"] = addOn.Generation });
             default:
-                await request.ErrorAsync(context, 4000, "Method does not exist");
-                break;
+                return request.Error(4000, "Method does not exist");
         }
     }
 

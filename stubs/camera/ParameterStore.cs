@@ -18,6 +18,7 @@ public sealed class ParameterStore
         Set("root.Properties.Image.Resolution", "1920x1080,1280x720,640x480,320x240");
         Set("root.Properties.API.HTTP.Version", "3");
         Set("root.Properties.ZipStream.ZipStream", "yes");
+        Set("root.Properties.API.ClientNotes.ClientNotes", "yes");
         Set("root.Network.HostName", "standin-camera");
         Set("root.Network.eth0.IPAddress", "127.0.0.1");
         Set("root.Network.eth0.SubnetMask", "255.0.0.0");

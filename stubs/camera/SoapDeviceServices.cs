@@ -1,6 +1,6 @@
 // Camera stand-in: the certificate, web server and ONVIF device SOAP services:
 // certificate sets listed, read and written, the web server's TLS configuration read and written,
-// and the device clock, answered from SoapDeviceState.
+// and the device clock (the one time.cgi sets), answered from SoapDeviceState.
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -69,7 +69,7 @@ public static class SoapDeviceServices
         });
         SoapServices.Register(Device, "GetSystemDateAndTime", (request, state) =>
         {
-            var utc = DateTime.UtcNow + state.ClockOffset;
+            var utc = state.Clock.UtcNow;
             return new XElement(Device + "GetSystemDateAndTimeResponse",
                 new XElement(Device + "SystemDateAndTime",
                     new XElement(Schema + "DateTimeType", state.ClockFromNtp ? "NTP" : "Manual"),

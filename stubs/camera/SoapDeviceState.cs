@@ -64,8 +64,8 @@ public sealed partial class SoapDeviceState
 
     public Dictionary<string, TlsConfiguration> TlsConfigurations = new() { ["WebServer"] = new TlsConfiguration() };
 
-    /// <summary>The device clock runs at this offset from the host's.</summary>
-    public TimeSpan ClockOffset = TimeSpan.Zero;
+    /// <summary>The device clock, the one that time.cgi and date.cgi set (set by SoapServices.Map).</summary>
+    public AdminState Clock;
 
     public bool ClockFromNtp;
 

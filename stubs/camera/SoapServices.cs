@@ -37,7 +37,11 @@ public static class SoapServices
     }
 
     public static void Map(WebApplication app)
-        => app.MapPost("/branenor/services", context => HandleAsync(context, context.RequestServices.GetRequiredService<CameraState>().Feature<SoapDeviceState>()));
+    {
+        var camera = app.Services.GetRequiredService<CameraState>();
+        camera.Feature<SoapDeviceState>().Clock = camera.Feature<AdminState>();
+        app.MapPost("/branenor/services", context => HandleAsync(context, camera.Feature<SoapDeviceState>()));
+    }
 
     private static async Task HandleAsync(HttpContext context, SoapDeviceState state)
     {

@@ -145,7 +145,7 @@ namespace Telvonex.Tests.IxtaLin
         {
             await using var camera = await CameraFixture.StartAsync();
             using var container = BuildContainer();
-            Soap(camera).ClockOffset = TimeSpan.FromHours(-3);
+            camera.Server.State.Feature<AdminState>().ClockOffset = TimeSpan.FromHours(-3);
 
             var time = await container.Resolve<IOnvifDeviceClient>().GetSystemDateAndTimeAsync(camera.Device(), CancellationToken.None);
 

@@ -1,5 +1,6 @@
 using global::IxtaLin;
 using global::IxtaLin.Ptz;
+using global::IxtaLin.PtzAutotracking;
 using Telvonex.Stubs.Camera;
 using Xunit;
 
@@ -32,6 +33,20 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.Equal(501, recalled.Zoom);
             Assert.Equal(new[] { "Home" }, await client.GetPresetNamesAsync(source, CancellationToken.None));
             Assert.Equal((0, 0), (camera.Server.State.Feature<PtzCgi.State>().Pan, camera.Server.State.Feature<PtzCgi.State>().Tilt));
+        }
+
+        [Fact]
+        public async Task Sets_an_autotracking_target_the_tracker_knows_on_either_path()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var device = camera.Device();
+
+            await container.Resolve<IPtzAutotrackingClient>().SetAutotrackingTargetAsync(device, 12, CancellationToken.None);
+            var unknown = await Assert.ThrowsAsync<BranenorProtocolException>(() => container.Resolve<IPtzAutotrackingV3Client>().SetAutotrackingTargetAsync(device, 99, CancellationToken.None));
+
+            Assert.Equal(12, camera.Server.State.Feature<PtzAutotrackingCgi.State>().Target);
+            Assert.Contains("InvalidObjectId", unknown.Message);
         }
     }
 }
