@@ -5,4 +5,8 @@ namespace Telvonex.MediaStreaming;
 /// </summary>
 public interface IMediaFrameReader : IMediaFrameReadFilter
 {
+    /// <summary>
+    /// The bytes the frames are read from; set once, before <c>Start</c>.
+    /// </summary>
+    IDataSpanReadFilter Input { get; set; }
 }

@@ -58,7 +58,7 @@ public class MediaFrameWireFormatTests
         var bytes = sent.SelectMany(frame => format.Serialize(frame).ToByteArray()).ToArray();
 
         var reader = ObjectProvider.GetMediaFrameReader();
-        ((MediaFrameStreamReader)reader).Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(bytes)) };
+        reader.Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(bytes)) };
         reader.Start();
         var received = sent.Select(_ => reader.Read()).ToList();
 
