@@ -260,10 +260,11 @@ public static class StandInApp
 
     private static void MapRestSites(WebApplication app, State state)
     {
+        JsonArray Devices(long site) => new(state.NonCameraDevices.Where(d => d.Key.Site == site).Select(d => d.Value.DeepClone()).ToArray());
         JsonObject Site(RestSite s) => new()
         {
             ["id"] = s.Id, ["name"] = s.Name, ["version"] = s.Version, ["created"] = s.Created,
-            ["videoSourceList"] = new JsonArray(), ["nonCameraDeviceList"] = new JsonArray(), ["certificateList"] = new JsonArray()
+            ["videoSourceList"] = s.VideoSources.DeepClone(), ["nonCameraDeviceList"] = Devices(s.Id), ["certificateList"] = s.Certificates.DeepClone()
         };
 
         app.MapGet("/sites", () =>
@@ -286,7 +287,7 @@ public static class StandInApp
             {
                 if (string.IsNullOrWhiteSpace(name)) return Results.BadRequest();
                 if (state.RestSites.Values.Any(s => s.Name == name)) return Results.Conflict();
-                var site = new RestSite(++state.LastRestSiteId, name, 1, DateTime.UtcNow);
+                var site = new RestSite(++state.LastRestSiteId, name, 1, DateTime.UtcNow, new JsonArray(), new JsonArray());
                 state.RestSites[site.Id] = site;
                 return Results.Json(Site(site), statusCode: StatusCodes.Status201Created);
             }
@@ -297,8 +298,20 @@ public static class StandInApp
             {
                 if (!state.RestSites.TryGetValue(id, out var s)) return Results.NotFound();
                 if ((long?)body["version"] != s.Version) return Results.Conflict();
-                var site = s with { Name = (string)body["name"] ?? s.Name, Version = s.Version + 1 };
+                var site = s with
+                {
+                    Name = (string)body["name"] ?? s.Name, Version = s.Version + 1,
+                    VideoSources = body["videoSourceList"]?.DeepClone().AsArray() ?? s.VideoSources,
+                    Certificates = body["certificateList"]?.DeepClone().AsArray() ?? s.Certificates
+                };
                 state.RestSites[id] = site;
+                // The site's non-camera devices are the ones the devices routes keep: a replace sends them all.
+                if (body["nonCameraDeviceList"] is JsonArray devices)
+                {
+                    foreach (var key in state.NonCameraDevices.Keys.Where(k => k.Site == id).ToList()) state.NonCameraDevices.Remove(key);
+                    foreach (var device in devices) state.NonCameraDevices[(id, (string)device["serialNumber"])] = device.DeepClone().AsObject();
+                }
+
                 return Results.Json(Site(site));
             }
         });
@@ -332,7 +345,7 @@ public static class StandInApp
             lock (state)
             {
                 return state.RestSites.ContainsKey(id)
-                    ? Results.Json(new JsonArray(state.NonCameraDevices.Where(d => d.Key.Site == id).Select(d => d.Value.DeepClone()).ToArray()))
+                    ? Results.Json(Devices(id))
                     : Results.NotFound();
             }
         });
@@ -370,7 +383,7 @@ public static class StandInApp
     private static string BaseUrl(HttpRequest r) => $"{r.Scheme}://{r.Host}/";
 }
 
-public record RestSite(long Id, string Name, long Version, DateTime Created);
+public record RestSite(long Id, string Name, long Version, DateTime Created, JsonArray VideoSources, JsonArray Certificates);
 
 public class State
 {
