@@ -9,6 +9,9 @@ using Telvonex.Web.OAuth;
 using Telvonex.Web.Sites.Private;
 using Telvonex.Web.Sites.Rest;
 using Telvonex.Web.Sites.Rest.Certificate;
+using Telvonex.Web.Sites.Rest.Link;
+using Telvonex.Web.Sites.Rest.NonCameraDevices;
+using Telvonex.Web.Sites.Rest.RestSite;
 using Telvonex.Web.Unil;
 using Xunit;
 using RestSiteClient = Telvonex.Web.Sites.Rest.RestSite.ISiteClient;
@@ -46,6 +49,35 @@ namespace Telvonex.Tests.Web
             Assert.Equal(ResponseStatus.Unauthorized, (await sites.GetSitesAsync(forged, default)).Status);
             Assert.Equal(ResponseStatus.NotFound, (await sites.GetSiteAsync(987654, credentials, default)).Status);
             Assert.Equal(ResponseStatus.Conflict, (await sites.SaveSiteAsync(name, credentials, default)).Status);
+        }
+
+        [Fact]
+        public async Task AReplacedSiteIsReadBackWithItsCamerasDevicesAndCertificates()
+        {
+            using var container = WebStandIn.CreateContainer();
+            var credentials = await WebStandIn.SignInAsync(container);
+            var sites = container.Resolve<RestSiteClient>();
+            var devices = container.Resolve<INonCameraDeviceClient>();
+            var saved = (await sites.SaveSiteAsync("Quay " + Guid.NewGuid().ToString("N"), credentials, default)).Data;
+            var cameras = new[] { "ACCC8E000301", "ACCC8E000302" }.Select((serial, i) => new SaveVideoSourceDto
+                { CameraSerialNumber = serial, VideoSourceIndex = 0, Name = "Gate " + i, VideoSourceAddress = "10.0.0.5", HttpPort = 80, DeviceLinkList = Array.Empty<LinkDto>() });
+            var site = new ReplaceSiteDto
+            {
+                Id = saved.Id, Name = saved.Name, Version = saved.Version, VideoSourceList = cameras.ToArray(),
+                NonCameraDeviceList = new[] { new NonCameraDeviceDto { SerialNumber = "ACCC8E000311", ProductAddress = "10.0.0.9", HttpPort = 80, DeviceType = "Speaker", Name = "Horn" } },
+                CertificateList = new[] { new CertificateDto { SerialNumber = "ACCC8E000301", PublicKey = "MIIBCgKCAQEA" } }
+            };
+
+            var replaced = await sites.ReplaceSiteAsync(site, credentials, default);
+            var added = new SaveNonCameraDeviceDto { SerialNumber = "ACCC8E000312", ProductAddress = "10.0.0.10", HttpPort = 80, DeviceType = "Door", Name = "Door" };
+            await devices.SaveNonCameraDeviceAsync(saved.Id, added, credentials, default);
+            var read = (await sites.GetSiteAsync(saved.Id, credentials, default)).Data;
+
+            Assert.Equal(ResponseStatus.Ok, replaced.Status);
+            Assert.Equal(new[] { "ACCC8E000301", "ACCC8E000302" }, read.VideoSourceList.Select(v => v.CameraSerialNumber));
+            Assert.Equal(new[] { "ACCC8E000311", "ACCC8E000312" }, read.NonCameraDeviceList.Select(d => d.SerialNumber).Order());
+            Assert.Equal("MIIBCgKCAQEA", read.CertificateList.Single(c => c.SerialNumber == "ACCC8E000301").PublicKey);
+            Assert.Equal("Horn", (await devices.GetNonCameraDeviceAsync(saved.Id, "ACCC8E000311", credentials, default)).Data.Name);
         }
 
         [Fact]
