@@ -1,7 +1,9 @@
-// Camera stand-in: telvonex-cgi/record/export/{properties,exporttoexternal,getjobstatus}.cgi over the
-// recordings of StorageCgi: the export's time span (clipped to the recording), an estimated size at
-// 2 Mbit/s, and export jobs to the external disk that finish at once. Errors: 110 recording not found,
-// 140 start after stop, 20 unknown job.
+// Camera stand-in: telvonex-cgi/record/export/{exportrecording,properties,exporttoexternal,getjobstatus}.cgi
+// over the recordings of StorageCgi: the export's time span (clipped to the recording), its video (as
+// Matroska, made by Debian's ffmpeg from its test pattern at 640x480 for the span's length), an
+// estimated size at 2 Mbit/s, and export jobs to the external disk that finish at once. Errors: 110
+// recording not found, 140 start after stop, 20 unknown job.
+using System.Diagnostics;
 using System.Globalization;
 using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -56,6 +58,8 @@ public static class ExportCgi
 
         switch (call)
         {
+            case "exportrecording":
+                return Results.Stream(body => StreamAsync(body, start, stop, context.RequestAborted), "video/x-matroska");
             case "properties":
                 long size = (long)(stop - start).TotalSeconds * 250_000;
                 return Reply(new XElement("PropertiesSuccess", new XElement("ExportProperties",
@@ -71,6 +75,23 @@ public static class ExportCgi
 
             default:
                 return Results.NotFound();
+        }
+    }
+
+    /// <summary>The video from start to stop, streamed as ffmpeg encodes it; ffmpeg is stopped if the client leaves.</summary>
+    private static async Task StreamAsync(Stream body, DateTime start, DateTime stop, CancellationToken ct)
+    {
+        string seconds = (stop - start).TotalSeconds.ToString(CultureInfo.InvariantCulture);
+        using var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg",
+            $"-hide_banner -loglevel error -f lavfi -i testsrc=size=640x480:rate=30:duration={seconds} -pix_fmt yuv420p -c:v libx264 -preset ultrafast " +
+            $"-metadata creation_time={Time(start)} -f matroska pipe:1") { RedirectStandardOutput = true, UseShellExecute = false });
+        try
+        {
+            await ffmpeg.StandardOutput.BaseStream.CopyToAsync(body, ct);
+        }
+        finally
+        {
+            if (!ffmpeg.HasExited) ffmpeg.Kill(true);
         }
     }
 }

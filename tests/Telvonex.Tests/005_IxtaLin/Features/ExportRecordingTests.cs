@@ -26,6 +26,21 @@ namespace Telvonex.Tests.IxtaLin.Features
         }
 
         [Fact]
+        public async Task Streams_the_recording_of_an_interval_as_matroska()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var options = new ExportRecordingOptions(Recording, "SD_DISK", ExportFormat.Matroska, new DateTime(2026, 11, 30, 8, 1, 0, DateTimeKind.Utc), new DateTime(2026, 11, 30, 8, 1, 2, DateTimeKind.Utc));
+
+            await using var stream = await container.Resolve<IExportRecordingClient>().GetRecordingAsync(camera.Device(), options, CancellationToken.None);
+            using var video = new MemoryStream();
+            await stream.CopyToAsync(video);
+
+            Assert.Equal(new byte[] { 0x1A, 0x45, 0xDF, 0xA3 }, video.ToArray()[..4]);
+            Assert.Contains("matroska", System.Text.Encoding.ASCII.GetString(video.ToArray(), 0, 64));
+        }
+
+        [Fact]
         public async Task A_device_error_is_returned_with_its_code()
         {
             await using var camera = await CameraFixture.StartAsync();
