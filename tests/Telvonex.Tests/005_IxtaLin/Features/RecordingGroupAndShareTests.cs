@@ -41,5 +41,26 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.Empty(await client.ListNetworkSharesAsync(device, CancellationToken.None));
             await Assert.ThrowsAsync<BranenorProtocolException>(() => client.RemoveNetworkShareAsync(device, id, CancellationToken.None));
         }
+
+        [Fact]
+        public async Task Tests_binds_and_unbinds_a_network_share()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IShareClient>();
+            var device = camera.Device();
+
+            var tested = await client.TestNetworkStorageAsync(device, "Archive", "nas.example", "recordings", "backup", "secret", CancellationToken.None);
+            var noHost = await client.TestNetworkStorageAsync(device, "Archive", "nas example", "recordings", "backup", "secret", CancellationToken.None);
+            string id = await client.AddNetworkShareAsync(device, "Archive", "nas.example", "recordings", "backup", "secret", CancellationToken.None);
+            string diskId = await client.BindNetworkShareAsync(device, id, CancellationToken.None);
+            var bound = (await client.ListNetworkSharesAsync(device, CancellationToken.None)).Single();
+            await client.UnbindNetworkShareAsync(device, id, CancellationToken.None);
+            var unbound = (await client.ListNetworkSharesAsync(device, CancellationToken.None)).Single();
+
+            Assert.Equal((NetworkShareTestResult.Ok, NetworkShareTestResult.NoHost), (tested, noHost));
+            Assert.Equal(("NetworkShare", "NetworkShare", true, false), (diskId, bound.DiskId, bound.IsBound, unbound.IsBound));
+            await Assert.ThrowsAsync<BranenorProtocolException>(() => client.BindNetworkShareAsync(device, "no-share", CancellationToken.None));
+        }
     }
 }
