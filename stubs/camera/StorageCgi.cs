@@ -1,6 +1,6 @@
 // Camera stand-in: the device's local storage: telvonex-cgi/record/{list,stop,remove}.cgi and
 // telvonex-cgi/disks/{list,mount,format,job}.cgi and disks/properties/*.cgi (encryption, clean-up
-// age), over an in-memory disk and its recordings.
+// age, required file system), over an in-memory disk and its recordings.
 // Jobs (mount, unmount, format) finish at once: the first progress poll reports 100.
 using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -19,7 +19,7 @@ public static class StorageCgi
 
     public sealed class Disk
     {
-        public string Id, Name, FileSystem = "ext4", Status = "OK", Passphrase;
+        public string Id, Name, FileSystem = "ext4", RequiredFileSystem = "none", Status = "OK", Passphrase;
         public bool Mounted = true;
         public int CleanupMaxAge = 7;
     }
@@ -130,7 +130,7 @@ public static class StorageCgi
                 new XAttribute("cleanuplevel", 90), new XAttribute("cleanupmaxage", d.CleanupMaxAge), new XAttribute("cleanuppolicy", "fifo"),
                 new XAttribute("status", d.Mounted ? d.Status : "disconnected"), new XAttribute("full", "no"), new XAttribute("locked", "no"),
                 new XAttribute("readonly", "no"), new XAttribute("filesystem", d.FileSystem), new XAttribute("group", "S0"),
-                new XAttribute("requiredfilesystem", "none"), new XAttribute("encryptionenabled", (d.Passphrase != null).ToString().ToLowerInvariant()), new XAttribute("diskencrypted", (d.Passphrase != null).ToString().ToLowerInvariant()))))));
+                new XAttribute("requiredfilesystem", d.RequiredFileSystem), new XAttribute("encryptionenabled", (d.Passphrase != null).ToString().ToLowerInvariant()), new XAttribute("diskencrypted", (d.Passphrase != null).ToString().ToLowerInvariant()))))));
         }
     }
 
@@ -180,7 +180,7 @@ public static class StorageCgi
 
     private static readonly XNamespace PropertiesNs = "http://www.telvonex.com/branenor/http_cgi/disk/properties1";
 
-    /// <summary>disks/properties: encryption (140 already enabled, 110 invalid passphrase, 130 passphrase does not match) and the clean-up age; 50 unknown disk.</summary>
+    /// <summary>disks/properties: encryption (140 already enabled, 110 invalid passphrase, 130 passphrase does not match), the clean-up age and the required file system (none, ext4 or vfat); 50 unknown disk.</summary>
     private static IResult Properties(string call, HttpContext context, CameraState state)
     {
         var storage = state.Feature<State>();
@@ -210,6 +210,11 @@ public static class StorageCgi
                 case "setcleanupmaxage":
                     if (!int.TryParse(q["maxage"], out int maxAge) || maxAge < 0) return Reply(20);
                     disk.CleanupMaxAge = maxAge;
+                    return Reply(0);
+                case "setrequiredfs":
+                    string required = q["filesystem"];
+                    if (required is not ("none" or "ext4" or "vfat")) return Reply(20);
+                    disk.RequiredFileSystem = required;
                     return Reply(0);
                 default:
                     return Reply(20);

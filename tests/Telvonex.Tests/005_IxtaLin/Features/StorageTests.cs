@@ -110,6 +110,22 @@ namespace Telvonex.Tests.IxtaLin.Features
         }
 
         [Fact]
+        public async Task Sets_the_file_system_a_disk_requires()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IDiskClient>();
+            var device = camera.Device();
+
+            await client.SetRequiredFileSystemAsync(device, "SD_DISK", RequiredFileSystem.Vfat, CancellationToken.None);
+            var disk = (await client.ListDisksAsync(device, CancellationToken.None)).Single();
+            var unknown = await Assert.ThrowsAsync<BranenorDiskErrorCodeException>(() => client.SetRequiredFileSystemAsync(device, "NO_DISK", RequiredFileSystem.Ext4, CancellationToken.None));
+
+            Assert.Equal(RequiredFileSystem.Vfat, disk.RequiredFileSystem);
+            Assert.Equal(DiskErrorCode.InvalidDiskId, unknown.ErrorCode);
+        }
+
+        [Fact]
         public async Task Reads_a_disk_capabilities_and_health()
         {
             await using var camera = await CameraFixture.StartAsync();
