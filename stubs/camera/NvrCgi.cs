@@ -1,6 +1,7 @@
 // Camera stand-in: a recorder's NVR CGIs: telvonex-cgi/nvr/system (version, serial number, hardware
 // id, capabilities), nvr/network IPv6 configuration, nvr/disk storage volumes, and
-// externalipdeviceinfo (the external devices the recorder records, with their event forwarding).
+// externalipdeviceinfo (the external devices the recorder records, with their event forwarding, and
+// the ids of the CA certificates it checks them against).
 // Replies: <NvrResponse><GeneralSuccess/></NvrResponse> or <GeneralError><ErrorCode/><Description/>;
 // volume codes 170 (exists) and 180 (does not exist); external device code 20 (unknown id).
 using System.Xml.Linq;
@@ -22,6 +23,7 @@ public static class NvrCgi
         public bool Ipv6Enabled;
         public readonly SortedDictionary<string, int> Volumes = new() { ["S0"] = 30 };
         public readonly SortedDictionary<string, ExternalDevice> Devices = new();
+        public string[] CaCertificateIds = Array.Empty<string>();
     }
 
     private static readonly string[] DeviceFields = { "serialnumber", "description", "username", "password", "address", "protocol", "certvalidation", "port" };
@@ -127,7 +129,10 @@ public static class NvrCgi
                     device.EventsEnabled = string.Equals(q["enabled"], "yes", StringComparison.OrdinalIgnoreCase);
                     return Success();
                 case "getcacertificates":
-                    return Reply(new XElement("GetCACertificatesSuccess"));
+                    return Reply(new XElement("GetCACertificatesSuccess", nvr.CaCertificateIds.Select(c => new XElement("CACertificate", new XElement("Id", c)))));
+                case "setcacertificates":
+                    nvr.CaCertificateIds = q["certids"].ToString().Split(',', StringSplitOptions.RemoveEmptyEntries);
+                    return Success();
                 default:
                     return Results.NotFound();
             }

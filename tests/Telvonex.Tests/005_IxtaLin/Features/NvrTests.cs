@@ -77,5 +77,18 @@ namespace Telvonex.Tests.IxtaLin.Features
             await client.DeleteDeviceAsync(device, "cam-7", CancellationToken.None);
             await Assert.ThrowsAsync<BranenorException>(() => client.DeleteDeviceAsync(device, "cam-7", CancellationToken.None));
         }
+
+        [Fact]
+        public async Task Sets_and_reads_the_ca_certificates_external_devices_are_checked_against()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IExternalDeviceClientV2>();
+
+            await client.SetCACertificatesAsync(camera.Device(), new[] { "ca1", "ca2" }, CancellationToken.None);
+            var certificates = await client.GetCACertificatesAsync(camera.Device(), CancellationToken.None);
+
+            Assert.Equal(new[] { "ca1", "ca2" }, certificates.Select(c => c.Id));
+        }
     }
 }
