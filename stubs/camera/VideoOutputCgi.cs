@@ -1,6 +1,7 @@
 // Camera stand-in: a recorder's video output, telvonex-cgi/videooutput/*.cgi (schema 1.3): sources,
-// active source, mirroring, sequence, quad view, rotation, text overlay and active mode, from in-memory
-// state. Replies are wrapped in <Success>; an unknown source or value gives <Error> with code 20.
+// active source, mirroring, sequence, quad view, rotation, text and image overlay, the sources that use
+// the image settings and active mode, from in-memory state. Replies are wrapped in <Success>; an
+// unknown source or value gives <Error> with code 20.
 using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -23,6 +24,10 @@ public static class VideoOutputCgi
         public List<uint> QuadView = new() { 1, 2, 3, 4 };
         public string Mode = "VideoSource", BackgroundColor = "Transparent", TextColor = "White", Position = "Top", Text = "Recorder";
         public bool ClockEnabled, DateEnabled, TextEnabled;
+        public bool ImageEnabled;
+        public int ImageX, ImageY;
+        public string ImagePath = "";
+        public readonly HashSet<int> ImageSettingsSources = new();
     }
 
     public static void Map(WebApplication app) => app.MapGet("/telvonex-cgi/videooutput/{call}.cgi", Handle);
@@ -38,7 +43,7 @@ public static class VideoOutputCgi
                 case "getschemaversions":
                     return Success(new XElement("GetSchemaVersionsSuccess", new XElement("SchemaVersion", new XElement("VersionNumber", "1.3"))));
                 case "getsupported":
-                    return Success(new XElement("GetSupportedSuccess", new[] { "VideoSource", "Sequence", "QuadView", "Rotation", "Mirroring", "TextOverlay", "ActiveMode" }.Select(n => new XElement(n, "true"))));
+                    return Success(new XElement("GetSupportedSuccess", new[] { "VideoSource", "Sequence", "QuadView", "Rotation", "Mirroring", "TextOverlay", "ImageOverlay", "SourceSettings", "ActiveMode" }.Select(n => new XElement(n, "true"))));
                 case "getvideosources":
                     return Success(new XElement("GetVideoSourcesSuccess", output.Sources.Select(s => new XElement("VideoSource",
                         new XElement("Id", s.Key), new XElement("Name", s.Value), new XElement("Active", (s.Key == output.ActiveSource).ToString().ToLowerInvariant())))));
@@ -85,6 +90,21 @@ public static class VideoOutputCgi
                     if (!BackgroundColors.Contains(q["bgcolor"].ToString()) || !TextColors.Contains(q["color"].ToString()) || !Positions.Contains(q["position"].ToString())) return Error("Invalid overlay value");
                     (output.BackgroundColor, output.TextColor, output.Position, output.Text) = (q["bgcolor"], q["color"], q["position"], q["string"]);
                     (output.ClockEnabled, output.DateEnabled, output.TextEnabled) = (q["clockenabled"] == "true", q["dateenabled"] == "true", q["textenabled"] == "true");
+                    return General();
+                case "getimageoverlay":
+                    return Success(new XElement("GetImageOverlaySuccess",
+                        Value("Enabled", output.ImageEnabled), Value("XPos", output.ImageX), Value("YPos", output.ImageY), Value("OverlayPath", output.ImagePath)));
+                case "setimageoverlay":
+                    if (!bool.TryParse(q["enabled"], out bool imageEnabled) || !int.TryParse(q["xpos"], out int x) || !int.TryParse(q["ypos"], out int y)) return Error("Invalid image overlay value");
+                    (output.ImageEnabled, output.ImageX, output.ImageY, output.ImagePath) = (imageEnabled, x, y, q["overlaypath"].ToString());
+                    return General();
+                case "getsourcesettingsenabled":
+                    return Success(new XElement("GetSourceSettingsEnabledSuccess", output.Sources.Keys.Select(i => new XElement("SourceSetting",
+                        new XElement("Id", i), new XElement("Enabled", output.ImageSettingsSources.Contains(i).ToString().ToLowerInvariant())))));
+                case "setsourcesettingsenabled":
+                    if (!int.TryParse(q["id"], out int source) || !output.Sources.ContainsKey(source) || !bool.TryParse(q["enabled"], out bool useImageSettings)) return Error("No such video source");
+                    if (useImageSettings) output.ImageSettingsSources.Add(source);
+                    else output.ImageSettingsSources.Remove(source);
                     return General();
                 case "getactivemode":
                     return Success(new XElement("GetActiveModeSuccess", Modes.Select(m => new XElement("Mode", new XElement("Name", m), new XElement("Active", (m == output.Mode).ToString().ToLowerInvariant())))));

@@ -41,6 +41,24 @@ namespace Telvonex.Tests.IxtaLin.Features
         }
 
         [Fact]
+        public async Task Sets_the_image_overlay_and_which_sources_use_the_image_settings()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IVideoOutputClient>();
+            var device = camera.Device();
+
+            await client.SetImageOverlayAsync(device, new ImageOverlay(true, 40, 60, "/etc/overlays/logo.png"), CancellationToken.None);
+            await client.UseImageSettingsForVideoOutputAsync(device, 2, true, CancellationToken.None);
+            var overlay = await client.GetImageOverlayAsync(device, CancellationToken.None);
+            var usesImageSettings = await client.GetIsVideoOutputUsingImageSettingsAsync(device, CancellationToken.None);
+
+            Assert.Equal((true, 40, 60, "/etc/overlays/logo.png"), (overlay.Enabled, overlay.XPosition, overlay.YPosition, overlay.ImagePath));
+            Assert.Equal(new[] { 2 }, usesImageSettings.Where(s => s.Value).Select(s => s.Key));
+            Assert.Equal(4, usesImageSettings.Count);
+        }
+
+        [Fact]
         public async Task A_device_error_reply_becomes_a_protocol_exception()
         {
             await using var camera = await CameraFixture.StartAsync();
