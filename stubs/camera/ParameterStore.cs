@@ -23,6 +23,14 @@ public sealed class ParameterStore
         Set("root.Network.eth0.IPAddress", "127.0.0.1");
         Set("root.Network.eth0.SubnetMask", "255.0.0.0");
         Set("root.Network.BootProto", "dhcp");
+        Set("root.Network.IPAddress", "127.0.0.1");
+        Set("root.Network.SubnetMask", "255.0.0.0");
+        Set("root.Network.DefaultRouter", "127.0.0.1");
+        Set("root.Network.Resolver.ObtainFromDHCP", "yes");
+        Set("root.Network.VolatileHostName.ObtainFromDHCP", "yes");
+        Set("root.Network.Interface.I0.dot1x.Enabled", "no");
+        Set("root.Network.Interface.I0.dot1x.EAPOLVersion", "1");
+        Set("root.Network.Interface.I0.dot1x.EAPTLS.Identity", "");
         Set("root.Image.I0.Appearance.Resolution", "1920x1080");
         Set("root.Image.I0.Appearance.Compression", "30");
         Set("root.Image.I0.Appearance.Rotation", "0");

@@ -1,6 +1,7 @@
 // Camera stand-in: the ONVIF device service's certificate calls: certificates created (a real
-// self-signed RSA certificate), loaded, listed, enabled or disabled and deleted; CA certificates
-// loaded and listed; the 802.1X configuration set and read, answered from SoapDeviceState.
+// self-signed RSA certificate), loaded (alone, or with an RSA private key that must match it), listed,
+// enabled or disabled and deleted; CA certificates loaded and listed; the 802.1X configuration set
+// and read, answered from SoapDeviceState.
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.Linq;
@@ -38,6 +39,25 @@ public static class SoapDeviceCertificates
             }
 
             return new XElement(Device + "LoadCertificatesResponse");
+        });
+        SoapServices.Register(Device, "LoadCertificateWithPrivateKey", (request, state) =>
+        {
+            var loaded = ReadCertificates(request, "CertificateWithPrivateKey");
+            var keys = request.Elements().Where(e => e.Name.LocalName == "CertificateWithPrivateKey").Select(e => Convert.FromBase64String(e.Child("PrivateKey")?.Value("Data") ?? ""));
+            foreach (var ((id, der), key) in loaded.Zip(keys))
+            {
+                if (!KeyMatches(der, key))
+                {
+                    throw new SoapFault("The private key does not match certificate " + id);
+                }
+            }
+
+            foreach (var (id, der) in loaded)
+            {
+                state.Certificates[id] = new SoapDeviceState.DeviceCertificate { Der = der };
+            }
+
+            return new XElement(Device + "LoadCertificateWithPrivateKeyResponse");
         });
         SoapServices.Register(Device, "LoadCACertificates", (request, state) =>
         {
@@ -113,6 +133,23 @@ public static class SoapDeviceCertificates
 
     private static SoapDeviceState.DeviceCertificate Certificate(string id, SoapDeviceState state)
         => id != null && state.Certificates.TryGetValue(id, out var certificate) ? certificate : throw new SoapFault("Not found: certificate " + id);
+
+    /// <summary>Whether a PKCS#1 RSA private key belongs to the certificate's public key.</summary>
+    private static bool KeyMatches(byte[] der, byte[] privateKey)
+    {
+        try
+        {
+            using var certificate = X509CertificateLoader.LoadCertificate(der);
+            using var publicKey = certificate.GetRSAPublicKey();
+            using var key = RSA.Create();
+            key.ImportRSAPrivateKey(privateKey, out _);
+            return publicKey != null && key.ExportRSAPublicKey().AsSpan().SequenceEqual(publicKey.ExportRSAPublicKey());
+        }
+        catch (CryptographicException)
+        {
+            return false;
+        }
+    }
 
     private static IEnumerable<(string Id, byte[] Der)> ReadCertificates(XElement request, string element)
         => request.Elements().Where(e => e.Name.LocalName == element)

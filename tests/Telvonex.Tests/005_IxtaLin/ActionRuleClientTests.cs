@@ -165,17 +165,28 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
-        public async Task Enables_802_1x_with_its_certificates_and_reads_them_back_and_a_missing_ca_is_refused()
+        public async Task Loads_a_certificate_with_its_private_key_into_the_certificate_list()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = BuildContainer();
+            var client = container.Resolve<ICertificateClient>();
+            using var key = RSA.Create(2048);
+            using var certificate = new CertificateRequest("CN=camera.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
+
+            await client.LoadCertificateWithPrivateKeyAsync(camera.Device(), "web-tls", certificate, CancellationToken.None);
+            var listed = await client.GetCertificatesAsync(camera.Device(), CancellationToken.None);
+
+            Assert.Equal(certificate.RawData, Assert.Single(listed.Certificates, c => c.CertificateIdField == "web-tls").Certificate1Field.DataField);
+        }
+
+        [Fact]
+        public async Task Enables_and_disables_802_1x_with_its_certificates_and_a_missing_ca_is_refused()
         {
             await using var camera = await CameraFixture.StartAsync();
             using var container = BuildContainer();
             var client = container.Resolve<ICertificateClient>();
             var device = camera.Device();
             var parameters = camera.Server.State.Parameters;
-            foreach (string name in new[] { "Enabled", "EAPTLS.Identity", "EAPOLVersion" })
-            {
-                parameters.Set("root.Network.Interface.I0.dot1x." + name, "");
-            }
 
             using var key = RSA.Create(2048);
             using var ca = new CertificateRequest("CN=Radius CA", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
@@ -184,9 +195,12 @@ namespace Telvonex.Tests.IxtaLin
 
             await client.EnableDot1XAsync(device, 2, "camera-1", "radius-ca", "client", CancellationToken.None);
             var certificates = await client.TryGetDot1XConfigurationCertificatesAsync(device, CancellationToken.None);
+            string enabled = parameters.Get("root.Network.Interface.I0.dot1x.Enabled");
+            string identity = parameters.Get("root.Network.Interface.I0.dot1x.EAPTLS.Identity");
+            await client.DisableDot1XAsync(device, CancellationToken.None);
 
-            Assert.Equal("yes", parameters.Get("root.Network.Interface.I0.dot1x.Enabled"));
-            Assert.Equal("camera-1", parameters.Get("root.Network.Interface.I0.dot1x.EAPTLS.Identity"));
+            Assert.Equal(("yes", "camera-1"), (enabled, identity));
+            Assert.Equal("no", parameters.Get("root.Network.Interface.I0.dot1x.Enabled"));
             Assert.Equal("client", certificates.ClientCertificate);
             Assert.Equal("radius-ca", certificates.CACertificate);
             await Assert.ThrowsAsync<BranenorProtocolException>(() => client.EnableDot1XAsync(device, 2, "camera-1", "missing-ca", "client", CancellationToken.None));

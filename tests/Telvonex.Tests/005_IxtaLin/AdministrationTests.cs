@@ -3,6 +3,7 @@ using global::IxtaLin.AssignIP;
 using global::IxtaLin.DateAndTime;
 using global::IxtaLin.DependencyInjection;
 using global::IxtaLin.Maintenance;
+using global::IxtaLin.Nvr.Ipv4;
 using global::IxtaLin.Ntp;
 using global::IxtaLin.Users;
 using Microsoft.Extensions.DependencyInjection;
@@ -131,18 +132,16 @@ namespace Telvonex.Tests.IxtaLin
             using var container = BuildContainer();
             var client = container.Resolve<IAssignIPClient>();
             var parameters = camera.Server.State.Parameters;
-            foreach (string name in new[] { "IPAddress", "SubnetMask", "DefaultRouter", "Resolver.ObtainFromDHCP", "VolatileHostName.ObtainFromDHCP" })
-            {
-                parameters.Set("root.Network." + name, "");
-            }
 
             await client.SetStaticIpAsync(camera.Device(), "10.0.0.5", "255.255.255.0", "10.0.0.1", CancellationToken.None);
             string staticProto = parameters.Get("root.Network.BootProto");
             string address = parameters.Get("root.Network.IPAddress");
+            var router = (await container.Resolve<IIpv4Client>().GetIpv4ConfigurationAsync(camera.Device(), CancellationToken.None)).DefaultRouter;
             await client.EnableDhcpAsync(camera.Device(), CancellationToken.None);
 
             Assert.Equal("none", staticProto);
             Assert.Equal("10.0.0.5", address);
+            Assert.Equal("10.0.0.1", router);
             Assert.Equal("dhcp", parameters.Get("root.Network.BootProto"));
             Assert.Equal("yes", parameters.Get("root.Network.Resolver.ObtainFromDHCP"));
         }
