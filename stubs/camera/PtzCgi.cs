@@ -1,6 +1,7 @@
 // Camera stand-in: telvonex-cgi/com/ptz.cgi (and ptzconfig.cgi for presets) for one PTZ head: the command list (info=1), position
-// queries, relative/absolute moves, zoom, focus, autofocus, and server presets (named and numbered)
-// that store and restore the position. Replies are "name=value\r\n" lines; errors "Error: ...".
+// queries, relative/absolute moves, zoom, focus, autofocus, iris, brightness, and server presets
+// (named and numbered) that store and restore the position. Replies are "name=value\r\n" lines; errors "Error: ...".
+using System.Globalization;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -12,7 +13,7 @@ public static class PtzCgi
     public sealed class State
     {
         public double Pan, Tilt;
-        public int Zoom = 1, Focus = 5000, Brightness = 5000;
+        public int Zoom = 1, Focus = 5000, Iris = 5000, Brightness = 5000;
         public bool AutoFocus = true, AutoIris = true;
         public readonly SortedDictionary<int, (string Name, double Pan, double Tilt, int Zoom)> Presets = new() { [1] = ("Home", 0, 0, 1) };
     }
@@ -40,9 +41,11 @@ public static class PtzCgi
             switch (Arg("query"))
             {
                 case "position":
-                    return Results.Text($"pan={ptz.Pan:0.##}\r\ntilt={ptz.Tilt:0.##}\r\nzoom={ptz.Zoom}\r\nfocus={ptz.Focus}\r\nbrightness={ptz.Brightness}\r\nautofocus={(ptz.AutoFocus ? "on" : "off")}\r\nautoiris={(ptz.AutoIris ? "on" : "off")}\r\n");
+                    return Results.Text($"pan={ptz.Pan:0.##}\r\ntilt={ptz.Tilt:0.##}\r\nzoom={ptz.Zoom}\r\nfocus={ptz.Focus}\r\niris={ptz.Iris}\r\nbrightness={ptz.Brightness}\r\nautofocus={(ptz.AutoFocus ? "on" : "off")}\r\nautoiris={(ptz.AutoIris ? "on" : "off")}\r\n");
                 case "presetposcam":
                     return Results.Text(string.Concat(ptz.Presets.Select(p => $"presetposno{p.Key}={p.Value.Name}\r\n")));
+                case { } query:
+                    return Results.Text("Error: unknown query " + query + "\r\n");
             }
 
             if (Arg("move") is { } move)
@@ -58,10 +61,16 @@ public static class PtzCgi
                 ptz.Tilt = Math.Clamp(ptz.Tilt + dt, -90, 0 + 90);
             }
 
+            if (double.TryParse(Arg("pan"), CultureInfo.InvariantCulture, out double pan)) ptz.Pan = Math.Clamp(pan, -180, 180);
+            if (double.TryParse(Arg("tilt"), CultureInfo.InvariantCulture, out double tilt)) ptz.Tilt = Math.Clamp(tilt, -90, 90);
             if (int.TryParse(Arg("rzoom"), out int rzoom)) ptz.Zoom = Math.Clamp(ptz.Zoom + rzoom, 1, 9999);
             if (int.TryParse(Arg("zoom"), out int zoom)) ptz.Zoom = Math.Clamp(zoom, 1, 9999);
             if (int.TryParse(Arg("rfocus"), out int rfocus)) ptz.Focus = Math.Clamp(ptz.Focus + rfocus, 1, 9999);
+            if (int.TryParse(Arg("focus"), out int focus)) ptz.Focus = Math.Clamp(focus, 1, 9999);
             if (Arg("autofocus") is { } autofocus) ptz.AutoFocus = autofocus == "on";
+            if (int.TryParse(Arg("iris"), out int iris)) ptz.Iris = Math.Clamp(iris, 1, 9999);
+            if (Arg("autoiris") is { } autoiris) ptz.AutoIris = autoiris == "on";
+            if (int.TryParse(Arg("brightness"), out int brightness)) ptz.Brightness = Math.Clamp(brightness, 1, 9999);
 
             if (Arg("setserverpresetname") is { } newPreset)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using global::IxtaLin;
 using global::IxtaLin.Ptz;
 using global::IxtaLin.PtzAutotracking;
@@ -33,6 +34,23 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.Equal(501, recalled.Zoom);
             Assert.Equal(new[] { "Home" }, await client.GetPresetNamesAsync(source, CancellationToken.None));
             Assert.Equal((0, 0), (camera.Server.State.Feature<PtzCgi.State>().Pan, camera.Server.State.Feature<PtzCgi.State>().Tilt));
+        }
+
+        [Fact]
+        public async Task Sets_an_absolute_position_iris_and_brightness_and_reads_them_back()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IPtzClient>();
+            var source = camera.VideoSource();
+
+            await client.SetParametersAsync(source, new NameValueCollection { ["pan"] = "45", ["tilt"] = "-20", ["zoom"] = "3000", ["focus"] = "1200", ["iris"] = "700", ["autoiris"] = "off", ["brightness"] = "6500" }, CancellationToken.None);
+            var position = await client.GetPtzPositionAsync(source, CancellationToken.None);
+            var parameters = await client.GetParametersAsync(source, new NameValueCollection { ["query"] = "position" }, CancellationToken.None);
+
+            Assert.Equal((3000, 1200, 6500, false), (position.Zoom, position.Focus, position.Brightness, position.AutoIris));
+            Assert.Equal(("45", "-20", "700"), (parameters["pan"], parameters["tilt"], parameters["iris"]));
+            await Assert.ThrowsAsync<BranenorProtocolException>(() => client.GetParametersAsync(source, new NameValueCollection { ["query"] = "positions" }, CancellationToken.None));
         }
 
         [Fact]
