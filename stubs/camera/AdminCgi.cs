@@ -1,10 +1,11 @@
 // Camera stand-in: device administration CGIs: admin/date.cgi and time.cgi (the device clock and
-// time zone), ntp.cgi (NTP client configuration), pwdgrp.cgi (user accounts and their groups),
-// admin/restart.cgi, admin/factorydefault.cgi (keeps the network settings),
-// admin/hardfactorydefault.cgi and admin/serverreport.cgi, answered from AdminState.
+// its POSIX time zone, which gives the local time), ntp.cgi (NTP client configuration), pwdgrp.cgi
+// (user accounts and their groups), admin/restart.cgi, admin/factorydefault.cgi (keeps the network
+// settings), admin/hardfactorydefault.cgi and admin/serverreport.cgi, answered from AdminState.
 using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 
@@ -34,6 +35,57 @@ public sealed class AdminState
     };
 
     public DateTime UtcNow => DateTime.UtcNow + ClockOffset;
+
+    public TimeZoneInfo Zone => PosixZone(PosixTimeZone, DstEnabled);
+
+    public DateTimeOffset Local(DateTime utc) => TimeZoneInfo.ConvertTime(new DateTimeOffset(utc, TimeSpan.Zero), Zone);
+
+    /// <summary>
+    /// The zone of a POSIX TZ string, "std offset[dst[offset][,start[/time],end[/time]]]" with Mm.w.d or Jn
+    /// rules (west of Greenwich is positive); without rules or with DST off, the standard offset all year.
+    /// Null when the string names no such zone.
+    /// </summary>
+    public static TimeZoneInfo PosixZone(string tz, bool dstEnabled)
+    {
+        const string Name = "(?:[A-Za-z]{3,}|<[^>]+>)", Offset = @"[+-]?\d{1,3}(?::\d{2}){0,2}", Rule = @"(?:M\d{1,2}\.\d\.\d|J\d{1,3})(?:/" + Offset + ")?";
+        var match = Regex.Match(tz ?? string.Empty, $"^{Name}(?<std>{Offset})(?:{Name}(?<dst>{Offset})?(?:,(?<start>{Rule}),(?<end>{Rule}))?)?$");
+        if (!match.Success) return null;
+        try
+        {
+            var standard = -Hms(match.Groups["std"].Value);
+            if (!dstEnabled || !match.Groups["start"].Success) return TimeZoneInfo.CreateCustomTimeZone(tz, standard, tz, tz);
+            var daylight = match.Groups["dst"].Success ? -Hms(match.Groups["dst"].Value) : standard + TimeSpan.FromHours(1);
+            var rule = TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(DateTime.MinValue.Date, DateTime.MaxValue.Date, daylight - standard,
+                Transition(match.Groups["start"].Value), Transition(match.Groups["end"].Value));
+            return TimeZoneInfo.CreateCustomTimeZone(tz, standard, tz, tz, tz, new[] { rule });
+        }
+        catch (ArgumentException)
+        {
+            return null;
+        }
+    }
+
+    private static TimeSpan Hms(string text)
+    {
+        var parts = text.TrimStart('+', '-').Split(':').Select(p => int.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+        var span = new TimeSpan(parts[0], parts.ElementAtOrDefault(1), parts.ElementAtOrDefault(2));
+        return text.StartsWith('-') ? -span : span;
+    }
+
+    /// <summary>Mm.w.d (week 5 is the last) or Jn (day 1-365, no leap day), at /time local (02:00 when none).</summary>
+    private static TimeZoneInfo.TransitionTime Transition(string rule)
+    {
+        string[] parts = rule.Split('/');
+        var at = new DateTime(1, 1, 1) + (parts.Length > 1 ? Hms(parts[1]) : TimeSpan.FromHours(2));
+        if (parts[0][0] == 'J')
+        {
+            var day = new DateTime(2001, 1, 1).AddDays(int.Parse(parts[0][1..], CultureInfo.InvariantCulture) - 1);
+            return TimeZoneInfo.TransitionTime.CreateFixedDateRule(at, day.Month, day.Day);
+        }
+
+        int[] mwd = parts[0][1..].Split('.').Select(p => int.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+        return TimeZoneInfo.TransitionTime.CreateFloatingDateRule(at, mwd[0], mwd[1], (DayOfWeek)mwd[2]);
+    }
 }
 
 public static class AdminCgi
@@ -74,15 +126,16 @@ public static class AdminCgi
         var admin = state.Feature<AdminState>();
         if (arguments.Get("action") == "get")
         {
-            await context.TextAsync(admin.UtcNow.ToString("MMM dd, yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "\r\n");
+            await context.TextAsync(admin.Local(admin.UtcNow).ToString("MMM dd, yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "\r\n");
             return;
         }
 
         if (arguments.Get("action") == "set")
         {
             int Part(string name) => int.Parse(arguments.Get(name), CultureInfo.InvariantCulture);
-            var time = new DateTime(Part("year"), Part("month"), Part("day"), Part("hour"), Part("minute"), Part("second"), DateTimeKind.Utc);
-            // Without timezone=GMT the time is the device's local time; this device's local time is UTC.
+            var time = new DateTime(Part("year"), Part("month"), Part("day"), Part("hour"), Part("minute"), Part("second"));
+            // Without timezone=GMT the time is the device's local time, in the zone set.
+            if (arguments.Get("timezone") != "GMT") time -= admin.Zone.GetUtcOffset(time);
             admin.ClockOffset = time - DateTime.UtcNow;
             await context.TextAsync("OK");
             return;
@@ -99,13 +152,12 @@ public static class AdminCgi
         {
             case "getDateTimeInfo":
                 var utc = admin.UtcNow;
-                var local = new DateTimeOffset(DateTime.SpecifyKind(utc.AddHours(1), DateTimeKind.Unspecified), TimeSpan.FromHours(1));
                 await request.DataAsync(context, new JsonObject
                 {
                     ["dateTime"] = utc.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture),
-                    ["localDateTime"] = local.ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture),
+                    ["localDateTime"] = admin.Local(utc).ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture),
                     ["posixTimeZone"] = admin.PosixTimeZone,
-                    ["timeZone"] = "Europe/Stockholm",
+                    ["timeZone"] = null,
                     ["dstEnabled"] = admin.DstEnabled,
                 });
                 break;
@@ -124,6 +176,12 @@ public static class AdminCgi
                 if (string.IsNullOrWhiteSpace(zone))
                 {
                     await request.ErrorAsync(context, 4003, "Missing parameters");
+                    break;
+                }
+
+                if (AdminState.PosixZone(zone, true) == null)
+                {
+                    await request.ErrorAsync(context, 4004, "Invalid parameters: not a POSIX time zone");
                     break;
                 }
 
@@ -242,17 +300,7 @@ public static class AdminCgi
 
     private static Task FactoryDefaultAsync(HttpContext context, CameraState state, bool keepNetwork)
     {
-        var defaults = new ParameterStore(state.Options);
-        bool Kept(string name) => keepNetwork && name.StartsWith("root.Network.", StringComparison.OrdinalIgnoreCase);
-        foreach (var parameter in state.Parameters.List("root").Where(p => !Kept(p.Key) && !ParameterStore.IsReadOnly(p.Key)))
-        {
-            state.Parameters.Remove(parameter.Key);
-        }
-
-        foreach (var parameter in defaults.List("root").Where(p => !Kept(p.Key) && !ParameterStore.IsReadOnly(p.Key)))
-        {
-            state.Parameters.Set(parameter.Key, parameter.Value);
-        }
+        state.Parameters.Reset(state.Options, name => keepNetwork && name.StartsWith("root.Network.", StringComparison.OrdinalIgnoreCase));
 
         var admin = state.Feature<AdminState>();
         admin.LastFactoryDefault = keepNetwork ? "soft" : "hard";

@@ -88,6 +88,24 @@ public sealed class ParameterStore
         }
     }
 
+    /// <summary>Puts the writable parameters back to their start values, but for those <paramref name="keep"/> names.</summary>
+    public void Reset(CameraOptions options, Func<string, bool> keep)
+    {
+        var start = new ParameterStore(options);
+        lock (sync)
+        {
+            foreach (string name in values.Keys.Where(n => !IsReadOnly(n) && !keep(n)).ToList())
+            {
+                values.Remove(name);
+            }
+
+            foreach (var parameter in start.values.Where(p => !IsReadOnly(p.Key) && !keep(p.Key)))
+            {
+                values[parameter.Key] = parameter.Value;
+            }
+        }
+    }
+
     /// <summary>Adds a group below a parent, named by the template's first letter and the first free index.</summary>
     public string Add(string parent, string template, IEnumerable<KeyValuePair<string, string>> parameters)
     {

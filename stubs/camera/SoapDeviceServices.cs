@@ -1,6 +1,7 @@
 // Camera stand-in: the certificate, web server and ONVIF device SOAP services:
 // certificate sets listed, read and written, the web server's TLS configuration read and written,
-// and the device clock (the one time.cgi sets), answered from SoapDeviceState.
+// and the device clock (the one time.cgi sets, local in its zone, NTP or manual as ntp.cgi sets),
+// answered from SoapDeviceState.
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -70,12 +71,13 @@ public static class SoapDeviceServices
         SoapServices.Register(Device, "GetSystemDateAndTime", (request, state) =>
         {
             var utc = state.Clock.UtcNow;
+            var local = state.Clock.Local(utc);
             return new XElement(Device + "GetSystemDateAndTimeResponse",
                 new XElement(Device + "SystemDateAndTime",
-                    new XElement(Schema + "DateTimeType", state.ClockFromNtp ? "NTP" : "Manual"),
-                    new XElement(Schema + "DaylightSavings", "false"),
+                    new XElement(Schema + "DateTimeType", state.Clock.NtpEnabled ? "NTP" : "Manual"),
+                    new XElement(Schema + "DaylightSavings", state.Clock.Zone.IsDaylightSavingTime(local) ? "true" : "false"),
                     DateTimeElement("UTCDateTime", utc),
-                    DateTimeElement("LocalDateTime", utc.AddHours(state.UtcOffsetHours))));
+                    DateTimeElement("LocalDateTime", local.DateTime)));
         });
     }
 

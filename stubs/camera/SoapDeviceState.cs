@@ -67,10 +67,6 @@ public sealed partial class SoapDeviceState
     /// <summary>The device clock, the one that time.cgi and date.cgi set (set by SoapServices.Map).</summary>
     public AdminState Clock;
 
-    public bool ClockFromNtp;
-
-    public int UtcOffsetHours = 1;
-
     /// <summary>False: the vendor (pacs, DoorControl) ports answer with a fault, as on a device without them.</summary>
     public bool VendorPorts = true;
 }

@@ -49,6 +49,27 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
+        public async Task Local_time_follows_the_posix_time_zone_set_and_date_cgi_sets_it_in_that_zone()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = BuildContainer();
+            var time = container.Resolve<ITimeClient>();
+            var device = camera.Device();
+
+            await time.SetPosixTimeZoneAsync(device, "EST5EDT,M3.2.0,M11.1.0", true, CancellationToken.None);
+            await container.Resolve<IDateClient>().SetLocalDateAndTimeAsync(device, new DateTime(2030, 1, 15, 12, 0, 0, DateTimeKind.Local), CancellationToken.None);
+            var winter = await time.GetDateTimeInfoAsync(device, CancellationToken.None);
+            await time.SetDateTimeAsync(device, new DateTime(2030, 7, 15, 12, 0, 0, DateTimeKind.Utc), CancellationToken.None);
+            var summer = await time.GetDateTimeInfoAsync(device, CancellationToken.None);
+
+            Assert.InRange((winter.LocalDateTime - new DateTimeOffset(2030, 1, 15, 12, 0, 0, TimeSpan.FromHours(-5))).TotalSeconds, 0, 30);
+            Assert.Equal((TimeSpan.FromHours(-5), winter.DateTime.ToUniversalTime()), (winter.LocalDateTime.Offset, winter.LocalDateTime.UtcDateTime));
+            Assert.Equal(TimeSpan.FromHours(-4), summer.LocalDateTime.Offset);
+            Assert.Null(summer.TimeZone);
+            await Assert.ThrowsAsync<BranenorProtocolException>(() => time.SetPosixTimeZoneAsync(device, "Europe/Stockholm", false, CancellationToken.None));
+        }
+
+        [Fact]
         public async Task Configures_static_ntp_servers_and_the_device_refuses_too_many()
         {
             await using var camera = await CameraFixture.StartAsync();

@@ -1,8 +1,10 @@
 using global::IxtaLin;
 using global::IxtaLin.AccessControl;
 using global::IxtaLin.Certificates;
+using global::IxtaLin.DateAndTime;
 using global::IxtaLin.DependencyInjection;
 using global::IxtaLin.HttpConfiguration;
+using global::IxtaLin.Ntp;
 using global::IxtaLin.OnvifDeviceService;
 using Microsoft.Extensions.DependencyInjection;
 using Telvonex.DependencyInjection;
@@ -141,18 +143,25 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
-        public async Task Reads_the_devices_clock()
+        public async Task Reads_the_devices_clock_as_ntp_or_manual_in_the_zone_set()
         {
             await using var camera = await CameraFixture.StartAsync();
             using var container = BuildContainer();
+            var device = camera.Device();
+            var ntp = container.Resolve<INtpClient>();
+            var onvif = container.Resolve<IOnvifDeviceClient>();
             camera.Server.State.Feature<AdminState>().ClockOffset = TimeSpan.FromHours(-3);
 
-            var time = await container.Resolve<IOnvifDeviceClient>().GetSystemDateAndTimeAsync(camera.Device(), CancellationToken.None);
+            await container.Resolve<ITimeClient>().SetPosixTimeZoneAsync(device, "<+0530>-5:30", false, CancellationToken.None);
+            await ntp.SetNtpClientConfigurationAsync(device, false, NtpServersSource.Dhcp, Array.Empty<string>(), CancellationToken.None);
+            var manual = await onvif.GetSystemDateAndTimeAsync(device, CancellationToken.None);
+            await ntp.SetNtpClientConfigurationAsync(device, true, NtpServersSource.Dhcp, Array.Empty<string>(), CancellationToken.None);
+            var time = await onvif.GetSystemDateAndTimeAsync(device, CancellationToken.None);
 
-            Assert.Equal(SetDateTimeType.Manual, time.DateTimeType);
+            Assert.Equal((SetDateTimeType.Manual, SetDateTimeType.Ntp), (manual.DateTimeType, time.DateTimeType));
             Assert.Equal(DateTimeKind.Utc, time.UtcDateTime.Kind);
             Assert.InRange((DateTime.UtcNow.AddHours(-3) - time.UtcDateTime).TotalMinutes, -1, 1);
-            Assert.Equal(time.UtcDateTime.AddHours(1), DateTime.SpecifyKind(time.LocalDateTime, DateTimeKind.Utc));
+            Assert.Equal(time.UtcDateTime.AddMinutes(330), DateTime.SpecifyKind(time.LocalDateTime, DateTimeKind.Utc));
         }
     }
 }
