@@ -1,7 +1,8 @@
 // Camera stand-in: motion detection configuration, /local/vmd/control.cgi (VMD4) and
-// telvonex-cgi/vmdlite/control.cgi (JSON: getConfiguration, setConfiguration, start/stop visual
-// confirmation). A profile whose camera is not configured is refused with 100 (invalid arguments);
+// telvonex-cgi/vmdlite/control.cgi (JSON: getConfiguration, setConfiguration with the configuration
+// as an object or as a JSON string holding one, start/stop visual confirmation). A profile whose camera is not configured is refused with 100 (invalid arguments);
 // more than 10 profiles with 102 (insufficient memory).
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -37,9 +38,15 @@ public static class MotionDetectionCgi
                     reply = request.Data(configuration.DeepClone());
                     break;
                 case "setConfiguration":
-                    var cameras = (request.Params["cameras"] as JsonArray ?? new JsonArray()).Select(c => (int?)c?["id"]).ToHashSet();
-                    var profiles = request.Params["profiles"] as JsonArray ?? new JsonArray();
-                    if (profiles.Count > 10)
+                    // VMD Lite's plain configuration comes as a JSON string that holds the configuration object.
+                    var parameters = request.Root["params"] is JsonValue text && text.TryGetValue(out string json) ? ParseObject(json) : request.Params;
+                    var cameras = (parameters?["cameras"] as JsonArray ?? new JsonArray()).Select(c => (int?)c?["id"]).ToHashSet();
+                    var profiles = parameters?["profiles"] as JsonArray ?? new JsonArray();
+                    if (parameters == null)
+                    {
+                        reply = request.Error(100, "Invalid arguments: the configuration is no JSON object");
+                    }
+                    else if (profiles.Count > 10)
                     {
                         reply = request.Error(102, "Insufficient memory for " + profiles.Count + " profiles");
                     }
@@ -49,7 +56,7 @@ public static class MotionDetectionCgi
                     }
                     else
                     {
-                        vmd.Configurations[application] = (JsonObject)request.Params.DeepClone();
+                        vmd.Configurations[application] = (JsonObject)parameters.DeepClone();
                         reply = request.Data(new JsonObject());
                     }
 
@@ -71,5 +78,17 @@ public static class MotionDetectionCgi
         }
 
         await JsonCgiRequest.WriteAsync(context, reply);
+    }
+
+    private static JsonObject ParseObject(string json)
+    {
+        try
+        {
+            return JsonNode.Parse(json) as JsonObject;
+        }
+        catch (JsonException)
+        {
+            return null;
+        }
     }
 }

@@ -58,6 +58,7 @@ public static class PrivacyMaskCgi
                     if (mask == null) return Results.Text("Error: no mask named " + name);
                     if (Points(polygon).Count < 3) return Results.Text("Error: a polygon needs at least three points");
                     mask.Polygon = polygon;
+                    if (int.TryParse(q["zoomlowlimit"], out int lowLimit)) mask.ZoomLowLimit = lowLimit;
                     return Results.Text(string.Empty);
                 case "remove":
                     if (mask == null) return Results.Text("Error: no mask named " + name);

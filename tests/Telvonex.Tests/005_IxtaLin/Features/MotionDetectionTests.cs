@@ -24,6 +24,20 @@ namespace Telvonex.Tests.IxtaLin.Features
         }
 
         [Fact]
+        public async Task Keeps_a_plain_vmd_lite_configuration_as_sent_and_refuses_one_that_is_no_json()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = CameraFixture.Container();
+            var client = container.Resolve<IVmdLiteClient>();
+            const string sent = "{\"cameras\":[{\"id\":1,\"active\":true,\"rotation\":0}],\"profiles\":[{\"name\":\"Lobby\",\"camera\":1},{\"name\":\"Gate\",\"camera\":1}]}";
+
+            await client.SetPlainConfigurationAsync(camera.Device(), sent, CancellationToken.None);
+
+            Assert.Equal(sent, await client.GetPlainConfigurationAsync(camera.Device(), CancellationToken.None));
+            await Assert.ThrowsAsync<BranenorProtocolException>(() => client.SetPlainConfigurationAsync(camera.Device(), "profiles: Lobby", CancellationToken.None));
+        }
+
+        [Fact]
         public async Task A_refused_configuration_is_a_protocol_error_and_changes_nothing()
         {
             await using var camera = await CameraFixture.StartAsync();

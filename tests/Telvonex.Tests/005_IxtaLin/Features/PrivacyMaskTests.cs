@@ -18,7 +18,7 @@ namespace Telvonex.Tests.IxtaLin.Features
             var added = await client.AddPrivacyMaskAsync(source, new PixelBasedPrivacyMaskParameter("door", square), CancellationToken.None, new ResolutionParameter(1920, 1080), RotationParameter.Degree0);
             var duplicate = await client.AddPrivacyMaskAsync(source, new PixelBasedPrivacyMaskParameter("door", square), CancellationToken.None);
             var names = await client.ListPrivacyMasksAsync(camera.Device(), CancellationToken.None);
-            var updated = await client.UpdatePrivacyMaskAsync(source, new PixelBasedPrivacyMaskParameter("door", square.Take(3)), CancellationToken.None);
+            var updated = await client.UpdatePrivacyMaskAsync(source, new PixelBasedPrivacyMaskParameter("door", square.Take(3), 40), CancellationToken.None);
             var listed = (await client.ListPixelBasedPrivacyMasksAsync(source, CancellationToken.None)).Single();
             var removed = await client.RemovePrivacyMaskAsync(camera.Device(), "door", CancellationToken.None);
 
@@ -27,7 +27,7 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.Contains("exists", duplicate.ErrorMessage);
             Assert.Equal("door", Assert.Single(names).Name);
             Assert.True(updated.IsSuccess);
-            Assert.Equal(3, listed.Position.Count());
+            Assert.Equal((3, 40), (listed.Position.Count(), listed.ZoomLowLimit));
             Assert.True(removed.IsSuccess);
             Assert.Empty(await client.ListPrivacyMasksAsync(camera.Device(), CancellationToken.None));
         }
