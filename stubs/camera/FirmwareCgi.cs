@@ -1,6 +1,7 @@
 // Camera stand-in: packagemanager.cgi (add-ons listed, installed from a multipart upload whose first
 // line is the add-on's id, uninstalled, started, stopped by id and generation),
-// admin/firmwareupgrade.cgi (multipart upload), admin/firmwaremanagement.cgi (JSON: upgrade with an
+// admin/firmwareupgrade.cgi (multipart upload; type=factorydefault puts the parameters back to their
+// start values), admin/firmwaremanagement.cgi (JSON: upgrade with an
 // uploaded image, status, commit, rollback, purge), debug/debug.tgz (a real gzip'd tar of the
 // device's log) and a motion stream (telvonex-cgi/motion/stream.cgi, one line an event). A firmware
 // image here is its version text, e.g. "FW 11.0.1"; anything else is refused.
@@ -90,6 +91,7 @@ public static class FirmwareCgi
         var firmware = state.Feature<FirmwareState>();
         firmware.InactiveVersion = state.Parameters.Get(VersionParameter);
         firmware.LastUpgradeType = context.Request.Query["type"];
+        if (firmware.LastUpgradeType == "factorydefault") state.Parameters.Reset(state.Options, _ => false);
         state.Parameters.Set(VersionParameter, version);
         await context.TextAsync("OK\r\nERASING OLD FILE SYSTEM\r\nUpgrade started.\r\n");
     }

@@ -9,6 +9,7 @@ using global::IxtaLin.DependencyInjection;
 using global::IxtaLin.FirmwareManagement;
 using global::IxtaLin.FirmwareUpgrade;
 using global::IxtaLin.MotionThread;
+using global::IxtaLin.Param;
 using Microsoft.Extensions.DependencyInjection;
 using Telvonex.DependencyInjection;
 using Telvonex.Stubs.Camera;
@@ -44,6 +45,23 @@ namespace Telvonex.Tests.IxtaLin
             Assert.False(refused);
             Assert.Equal(9, uploaded);
             Assert.Equal("11.0.1", camera.Server.State.Parameters.Get("root.Properties.Firmware.Version"));
+        }
+
+        [Fact]
+        public async Task A_factory_default_upgrade_puts_the_parameters_back_to_their_start_values()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = BuildContainer();
+            var parameters = container.Resolve<IParamClient>();
+            var device = camera.Device();
+            string[] names = { "Image.I0.Appearance.Compression", "Network.HostName", "Properties.Firmware.Version" };
+
+            await parameters.SetParametersAsync(device, UserGroup.Admin, new NameValueCollection { ["Image.I0.Appearance.Compression"] = "70", ["Network.HostName"] = "renamed" }, CancellationToken.None);
+            bool started = await container.Resolve<IFirmwareUpgradeClient>().StartFirmwareUpgradeWithFactoryDefaultAsync(device, Image("FW 11.0.1"), CancellationToken.None);
+            var read = await parameters.GetParametersAsync(device, UserGroup.Admin, names, CancellationToken.None);
+
+            Assert.True(started);
+            Assert.Equal(new[] { "30", "standin-camera", "11.0.1" }, names.Select(name => read[name]));
         }
 
         [Fact]
