@@ -37,16 +37,16 @@ public static class NetworkShareCgi
                         new XAttribute("NiceName", s.Value["nicename"]), new XAttribute("ShareId", s.Key), new XAttribute("Address", s.Value["address"]),
                         new XAttribute("Share", s.Value["share"]), s.Value.TryGetValue("diskid", out string diskId) ? new XAttribute("DiskId", diskId) : null, new XAttribute("User", s.Value["user"])))));
                 case "add":
-                    if (string.IsNullOrWhiteSpace(q["address"]) || string.IsNullOrWhiteSpace(q["share"])) return Reply(new XElement("GeneralError", new XElement("ErrorCode", 20)));
+                    if (string.IsNullOrWhiteSpace(q["address"]) || string.IsNullOrWhiteSpace(q["share"])) return Reply(GeneralError(20));
                     string newId = "share" + shares.NextId++;
                     shares.Shares[newId] = new[] { "nicename", "address", "share", "user" }.ToDictionary(k => k, k => q[k].ToString());
                     return Reply(new XElement("AddSuccess", new XAttribute("ShareId", newId)));
                 case "modify":
-                    if (id == null || !shares.Shares.TryGetValue(id, out var share)) return Reply(new XElement("GeneralError", new XElement("ErrorCode", 20)));
+                    if (id == null || !shares.Shares.TryGetValue(id, out var share)) return Reply(GeneralError(20));
                     foreach (string key in new[] { "nicename", "address", "share", "user" }.Where(k => q.ContainsKey(k))) share[key] = q[key];
                     return Reply(new XElement("GeneralSuccess"));
                 case "remove":
-                    return id != null && shares.Shares.Remove(id) ? Reply(new XElement("GeneralSuccess")) : Reply(new XElement("GeneralError", new XElement("ErrorCode", 20)));
+                    return id != null && shares.Shares.Remove(id) ? Reply(new XElement("GeneralSuccess")) : Reply(GeneralError(20));
                 case "bind":
                     if (id == null || !shares.Shares.TryGetValue(id, out var bound)) return Reply(GeneralError(20));
                     bound["diskid"] = "NetworkShare";
