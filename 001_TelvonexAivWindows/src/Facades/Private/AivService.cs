@@ -267,9 +267,9 @@ namespace Telvonex.Aiv.Windows.Facades.Private
 
 			foreach (var testService in testServices)
 			{
-				// Set by ProgressCallbackAsync when a step reports Failed; the remaining test
-				// services are skipped.
-				if (this.currentStatus.State == StateType.Failed)
+				// Failed is set by ProgressCallbackAsync when a step reports Failed, Canceled by
+				// AbortTestAsync; either skips the remaining test services.
+				if (this.currentStatus.State == StateType.Failed || this.currentStatus.State == StateType.Canceled)
 				{
 					return;
 				}
@@ -282,6 +282,11 @@ namespace Telvonex.Aiv.Windows.Facades.Private
 					return result;
 				});
 				this.testList.Add(test);
+			}
+
+			if (this.currentStatus.State == StateType.Failed || this.currentStatus.State == StateType.Canceled)
+			{
+				return;
 			}
 
 			// The overall result comes from step states reported through the progress callback,
@@ -320,7 +325,12 @@ namespace Telvonex.Aiv.Windows.Facades.Private
 			switch (aivStep.StateType)
 			{
 			case StateType.Running:
-				this.currentStatus.State = StateType.Running;
+				// An aborted run stays Canceled while its current test service winds down.
+				if (this.currentStatus.State != StateType.Canceled)
+				{
+					this.currentStatus.State = StateType.Running;
+				}
+
 				break;
 			case StateType.NotPassed:
 				if (errorStreams != null)
