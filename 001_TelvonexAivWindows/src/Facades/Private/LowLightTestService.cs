@@ -119,12 +119,12 @@ namespace Telvonex.Aiv.Windows.Facades.Private
                 // If it is impossible to set the values, or there are no devices left, skip further steps in test
                 if (currentStreamers.Count == 0)
                 {
-                    // Mark step as completed and return empty Test entity
+                    // Mark step as completed and return empty Test entity, or one holding the stream errors
                     currentStep.ProgressPercent = 100;
-                    currentStep.StateType = StateType.Passed;
+                    currentStep.StateType = excludedWithErrors.Any() ? StateType.PassedWithErrors : StateType.Passed;
                     await progressCallbackAsync(currentStep);
 
-                    return new Test();
+                    return excludedWithErrors.Any() ? AddErrorsToTest(new Test(), excludedWithErrors) : new Test();
                 }
 
                 await recordingEngine.StartAsync(Guid.NewGuid().ToString(), currentStreamers, storers, recordingEngineSettings);
