@@ -45,7 +45,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 
 		~AivAcapGenerator()
 		{
-		    Dispose();
+		    Dispose(false);
 		}
 
 	    public string GetFilename(AivAcapArchitecture arch)
@@ -116,7 +116,13 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 
 		public void Dispose()
 		{
-			if (this.eap != null)
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		private void Dispose(bool disposing)
+		{
+			if (disposing && this.eap != null)
 			{
 				// Two zero blocks end the tar archive, so the archive is complete only after
 				// Dispose. Setting eap to null makes repeated calls do nothing.
