@@ -136,12 +136,16 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 for (var j = 0; j < GetNbrOfStreams(streamsPerDevices[i]); j++)
                 {
                     // resultIndex must advance for every source, including empty replies, to stay
-                    // aligned with the queued tasks. A source with no value is left out, so later
-                    // sources shift down one index when written back.
+                    // aligned with the queued tasks. A source with no value keeps a null entry,
+                    // which SetExposureAsync skips, so later sources keep their index.
                     if (result[resultIndex++]?.Count > 0)
                     {
                         // Falls back to "50" when the reply has a key but no value.
                         devicevalue.Add(result[resultIndex - 1]?.GetValues(0)?[0] ?? DefaultExposureValue);
+                    }
+                    else
+                    {
+                        devicevalue.Add(null);
                     }
                 }
 
@@ -163,7 +167,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 var index = 0;
                 // An empty list maps to NotApplicable and a null list to FailedToSetParameters;
                 // neither device is contacted.
-                if ((item?.Item2?.Count ?? 0) == 0)
+                if ((item?.Item2?.Count(v => v != null) ?? 0) == 0)
                 {
                     excludeDevices.Add(Tuple.Create(item?.Item1, GetLowLightSettingsResult(item)));
                     continue;
@@ -172,6 +176,12 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 var devicevalues = item?.Item2 ?? new List<string>();
                 foreach (var value in devicevalues)
                 {
+                    if (value == null)
+                    {
+                        index++;
+                        continue;
+                    }
+
                     // The collection is shared and grows each pass, so with values [a, b] the
                     // first request sends source 0 and the second sends sources 0 and 1.
                     setParameters.Add(ImageSource.I(index).Sensor.ExposureValue, value);
