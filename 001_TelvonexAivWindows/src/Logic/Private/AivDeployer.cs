@@ -110,9 +110,18 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 
 		~AivDeployer()
 		{
-			// The finalizer blocks on async cleanup so launched processes and the config file do
+			// The finalizer starts async cleanup so launched processes and the config file do
 			// not outlive this object.
-			Task.Run(async () => { await CleanUpAsync(); }).Wait(); //Try to clean up after ourselves
+			Task.Run(async () =>
+			{
+				try
+				{
+					await CleanUpAsync(); //Try to clean up after ourselves
+				}
+				catch (Exception)
+				{
+				}
+			});
 		}
 
 		public event EventHandler<AivTestStatus> StatusChanged;
@@ -295,7 +304,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 			await Task.Run(() =>
 			{
 				// Just killing is not really optimal. 
-				foreach (var process in Process.GetProcessesByName(processName))
+				foreach (var process in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(processName)))
 					process.Kill();
 			});
 		}
@@ -1066,7 +1075,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 			// Each wait gives up about one minute after it starts. Polls run every 5 s, so roughly
 			// 12 status checks fit in, each also bounded by the 3.5 s ManagerTimeout.
 			DateTime endTime = DateTime.Now + TimeSpan.FromMinutes(1);
-			bool result = true;
+			bool result = false;
 			while (!ct.IsCancellationRequested)
 			{
 				Log.Debug("Waiting for AIV Manager state {0} ...", stateType);
@@ -1084,7 +1093,10 @@ namespace Telvonex.Aiv.Windows.Logic.Private
 				}
 
 				if (CheckAivManagerState(OurManagerClient, stateType))
+				{
+					result = true;
 					break;
+				}
 
 				// Rounding happens before the check, so the loop ends once less than half a second
 				// remains. It can also end after the deadline by up to one poll interval plus a
