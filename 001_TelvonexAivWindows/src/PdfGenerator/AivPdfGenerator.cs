@@ -19,6 +19,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
     {
         private static readonly AutoResetEvent SendReportWaitHandle = new AutoResetEvent(false);
         private static readonly AutoResetEvent ReceiveReportWaitHandle = new AutoResetEvent(false);
+        private static readonly object ReportRequestLock = new object();
         private static Thread pdfGenerationThread = null;
         private static PDFGeneratorInterface activeGeneratorInstance = null;
         private static ReportResourceManager currentReportResources = null;
@@ -38,13 +39,23 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
                         if (activeGeneratorInstance != null)
                         {
                             Log.Debug("Generating PDF report\nHTML Source: {0}\nPDF Destination:{1}", currentReportResources.HtmlFilePath, currentReportResources.PdfFilePath);
-                            activeGeneratorInstance.Generate(currentReportResources.HtmlFilePath, currentReportResources.PdfFilePath, OnProgressCallback, OnWarningCallback, OnErrorCallback);
-                            Log.Debug("Generate returned");
-                            // The generator is disposed and cleared after each job, so a stray
-                            // signal with no new instance set does nothing.
-                            activeGeneratorInstance.Dispose();
-                            activeGeneratorInstance = null;
-                            ReceiveReportWaitHandle.Set();
+                            try
+                            {
+                                activeGeneratorInstance.Generate(currentReportResources.HtmlFilePath, currentReportResources.PdfFilePath, OnProgressCallback, OnWarningCallback, OnErrorCallback);
+                                Log.Debug("Generate returned");
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Error("ERROR IN PDF GEN: " + ex);
+                            }
+                            finally
+                            {
+                                // The generator is disposed and cleared after each job, so a stray
+                                // signal with no new instance set does nothing.
+                                activeGeneratorInstance.Dispose();
+                                activeGeneratorInstance = null;
+                                ReceiveReportWaitHandle.Set();
+                            }
                         }
                     }
                 });
@@ -61,13 +72,16 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
             Context context = HtmlBuilder.Render(report, reportResources.HtmlFilePath, systemInfo);
 
             // Both statics must be assigned before Set, because the worker reads them as soon as
-            // it wakes. A second caller running at the same time would overwrite them.
-            activeGeneratorInstance = new PDFGeneratorInterface();
-            currentReportResources = reportResources;
-            SendReportWaitHandle.Set();
-            // Blocks the caller until the worker finishes. Despite the Task return type, all the
-            // work is synchronous and the task is already complete when returned.
-            ReceiveReportWaitHandle.WaitOne();
+            // it wakes. Callers are serialized so a second caller cannot overwrite them.
+            lock (ReportRequestLock)
+            {
+                activeGeneratorInstance = new PDFGeneratorInterface();
+                currentReportResources = reportResources;
+                SendReportWaitHandle.Set();
+                // Blocks the caller until the worker finishes. Despite the Task return type, all the
+                // work is synchronous and the task is already complete when returned.
+                ReceiveReportWaitHandle.WaitOne();
+            }
 
             // The temporary files are removed only after generation, because the generator reads
             // the HTML file from disk.
