@@ -19,7 +19,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
                 // the "data:" prefix, as the fallback does.
                 Base64 = File.ReadAllText(@"Resources\PdfGenerator\Project\Source\html\images\moonshinelogo.txt");
             }
-            catch (FileNotFoundException)
+            catch (IOException e) when (e is FileNotFoundException || e is DirectoryNotFoundException)
             {
                 //default logo in case the file is not found
 
