@@ -18,9 +18,10 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects {
 		public virtual String Render {
 			get {
 				if (HasSnapshot) {
-					// Data is base64, so DataType should end in ";base64" for the URI to be read
-					// correctly; that comes from the attachment content type as given.
-					return "data:" + DataType + "," + Data;
+					// Data is base64, so the URI is marked ";base64" unless DataType already
+					// ends with it.
+					var type = (DataType != null && DataType.EndsWith(";base64", StringComparison.OrdinalIgnoreCase)) ? DataType : DataType + ";base64";
+					return "data:" + type + "," + Data;
 				}
 				// Without a snapshot, the logo is shown instead.
 				return new MoonshineLogo().Base64;
