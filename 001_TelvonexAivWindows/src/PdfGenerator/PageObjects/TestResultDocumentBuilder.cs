@@ -174,9 +174,9 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
 
         private static IReadOnlyList<Configuration> GetConfigurations(IReadOnlyList<Configuration> configurations, string type, string id)
         {
-            // The id is matched as a substring, so the id "1" also picks configurations whose ids
-            // contain "10" or "21".
-            return configurations.Where(c => c.Type == type && c.Id.Contains(id)).ToArray();
+            // The id is matched against the part of the configuration id before the first colon,
+            // so the id "1" picks "1" and "1:3" but not "10" or "2:1".
+            return configurations.Where(c => c.Type == type && c.Id.Split(':')[0] == id).ToArray();
         }
     }
 }
