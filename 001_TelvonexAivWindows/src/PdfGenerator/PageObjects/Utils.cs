@@ -6,8 +6,8 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
     public static class Utils
     {
         /// <summary>
-        /// Formats a value with a suffix chosen by powers of 1024, one decimal place, e.g. 1536
-        /// gives "1.5 k". A null or empty suffix list falls back to the default one.
+        /// Formats a value with a suffix chosen by powers of expBase, one decimal place, e.g. 1536
+        /// with a base of 1024 gives "1.5 k". A null or empty suffix list falls back to the default one.
         /// </summary>
         public static string LongToSufStr(long val, string[] suffixes = null, int expBase = 1000)
         {
@@ -29,8 +29,8 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
             }
 
             long floored = Math.Abs(val);
-            int place = Convert.ToInt32(Math.Floor(Math.Log(floored, 1024)));
-            var num = Math.Round(floored / Math.Pow(1024, place), 1);
+            int place = Convert.ToInt32(Math.Floor(Math.Log(floored, expBase)));
+            var num = Math.Round(floored / Math.Pow(expBase, place), 1);
             // An index past the end of the suffix list falls back to suffix 0, with the number
             // still scaled.
             if (place >= suffixes.Length || place < 0)
@@ -44,7 +44,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator.PageObjects
         public static string BytesToString(long byteCount)
         {
             // 1048576 gives "1 MB".
-            return LongToSufStr(byteCount, new[] { "B", "kB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" });
+            return LongToSufStr(byteCount, new[] { "B", "kB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" }, 1024);
         }
 
         public static string BpsToString(long bitrate)
