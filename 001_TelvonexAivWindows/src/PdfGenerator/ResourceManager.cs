@@ -97,7 +97,18 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
             if (AutoClean)
             {
                 Log.Trace("AutoClean of ResourceManager rootDir: " + rootDir);
-                Directory.Delete(rootDir, true);
+                try
+                {
+                    Directory.Delete(rootDir, true);
+                }
+                catch (IOException e)
+                {
+                    Log.Trace("AutoClean of ResourceManager rootDir failed: " + e.Message);
+                }
+                catch (System.UnauthorizedAccessException e)
+                {
+                    Log.Trace("AutoClean of ResourceManager rootDir failed: " + e.Message);
+                }
             }
         }
     }
