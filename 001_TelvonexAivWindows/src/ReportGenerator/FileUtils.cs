@@ -73,7 +73,7 @@ public static class FileUtils
     public static string CalculateFileSha1(string path)
     {
         string digest;
-        using (var file = new FileStream(path, FileMode.Open))
+        using (var file = new FileStream(path, FileMode.Open, FileAccess.Read))
         {
             digest = CalculateStreamSha1(file);
         }
