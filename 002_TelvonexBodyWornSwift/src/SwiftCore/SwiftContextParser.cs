@@ -254,7 +254,7 @@ namespace Telvonex.BodyWorn.Swift.SwiftCore
             switch (fileType)
             {
                 case SwiftFileType.Json:
-                    return ReadJsonStreamFromRequest<string>(request);
+                    return ReadJsonStreamFromRequest<JToken>(request)?.ToString();
                 case SwiftFileType.Gpx:
                 case SwiftFileType.Txt:
                     return ReadTextStreamFromRequest(request);
