@@ -56,6 +56,7 @@ namespace Telvonex.BodyWorn.Swift
             catch (Exception e) when (e.IsNotFatal())
             {
                 HandleResponseException(authResponse.Message, e.Message);
+                RespondWithServerError(context, authResponse.Message);
             }
         }
 
@@ -83,6 +84,7 @@ namespace Telvonex.BodyWorn.Swift
             catch (Exception e) when (e.IsNotFatal())
             {
                 HandleResponseException(response.Message, e.Message);
+                RespondWithServerError(context, response.Message);
             }
         }
 
@@ -300,6 +302,23 @@ namespace Telvonex.BodyWorn.Swift
         private static void HandleResponseException(string responseMessage, string exceptionMessage)
         {
             Log.Warn($"Could not write response {responseMessage} to swift server. Exception: {exceptionMessage}".I());
+        }
+
+        /// <summary>
+        /// A request that failed with an ordinary exception is answered with 500 and closed, so the
+        /// device neither reads it as a success nor waits for it.
+        /// </summary>
+        private static void RespondWithServerError(HttpListenerContext context, string responseMessage)
+        {
+            try
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.InternalServerError;
+                context.Response.Close();
+            }
+            catch (Exception closeException) when (closeException.IsNotFatal())
+            {
+                HandleResponseException(responseMessage, closeException.Message);
+            }
         }
 
         /// <summary>
