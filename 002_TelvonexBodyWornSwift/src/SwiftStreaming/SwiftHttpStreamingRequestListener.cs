@@ -257,8 +257,19 @@ namespace Telvonex.BodyWorn.Swift.SwiftStreaming
                             log.Warn("HTTP response is disposed");
                         }
 
-                        // Rethrown so the fault reaches CrashOnFaulted.
-                        throw;
+                        // The failure stays with this request; the response is closed here.
+                        try
+                        {
+                            context.Response.Close();
+                        }
+                        catch (HttpListenerException)
+                        {
+                            log.Debug("HTTP response is already closed");
+                        }
+                        catch (ObjectDisposedException)
+                        {
+                            log.Warn("HTTP response is disposed");
+                        }
                     }
                 });
         }
