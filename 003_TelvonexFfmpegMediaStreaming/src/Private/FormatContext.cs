@@ -133,7 +133,7 @@ namespace Telvonex.FfmpegMediaStreaming.Private
 			{
 				// AVERROR_EXIT is what the interrupt callback causes on timeout, so a stalled
 				// source is reported as end of stream too.
-				if (ffmpegMediaException.Result == ffmpeg.AVERROR(ffmpeg.AVERROR_EOF) || ffmpegMediaException.Result == ffmpeg.AVERROR(ffmpeg.AVERROR_EXIT))
+				if (ffmpegMediaException.Result == ffmpeg.AVERROR_EOF || ffmpegMediaException.Result == ffmpeg.AVERROR_EXIT)
 					return MediaFrame.CreateEndOfStreamFrame(EndOfStreamDescription.Eof);
 
 				throw;
