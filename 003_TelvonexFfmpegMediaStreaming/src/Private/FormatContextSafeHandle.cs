@@ -51,6 +51,7 @@ namespace Telvonex.FfmpegMediaStreaming.Private
             if (!IsInvalid)
             {
                 ffmpeg.avformat_free_context(handle);
+                handle = null;
             }
         }
     }
