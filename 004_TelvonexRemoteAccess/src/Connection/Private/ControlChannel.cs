@@ -113,26 +113,20 @@ namespace Telvonex.RemoteAccess.Connection.Private
 
                 if (disposing)
                 {
-                    if (ControlStream != null)
-                    {
-                        ControlStream.Dispose();
-                        ControlStream = null;
-                    }
+                    isDisposed = true;
 
                     // A refresh failure may already have cancelled the token; in that case it is
-                    // neither cancelled nor disposed again here.
+                    // not cancelled again here. The stream and the token source are released by
+                    // CloseAsync.
                     if (!cts.IsCancellationRequested)
                     {
                         cts.Cancel();
-                        cts.Dispose();
                     }
-
-                    isDisposed = true;
                 }
             }
 
-            // Runs outside disposeLock; because ControlStream was set to null just above, the
-            // delete allocation request inside CloseAsync is not sent.
+            // Runs outside disposeLock; CloseAsync sends the delete allocation request and then
+            // disposes the stream.
             if (disposing)
                 CloseAsync().FailOnFaulted();
         }
@@ -143,14 +137,13 @@ namespace Telvonex.RemoteAccess.Connection.Private
             {
                 log.Info("Closing control channel");
 
-                // Uses the token that Dispose has just cancelled, so waiting for the lock normally
-                // ends in OperationCanceledException, which is caught below.
-                using (await connectionAsyncLock.LockAsync(cts.Token).ConfigureAwait(false))
+                // The token source has already been cancelled by Dispose, so it is not used here.
+                using (await connectionAsyncLock.LockAsync(CancellationToken.None).ConfigureAwait(false))
                 {
                     if (ControlStream != null)
                     {
                         await turnService.DeleteAllocationAsync(ControlStream, AllocationResult,
-                                ControlChannelCredentials, cts.Token);
+                                ControlChannelCredentials, CancellationToken.None);
                     }
                 }
             }
@@ -165,6 +158,12 @@ namespace Telvonex.RemoteAccess.Connection.Private
             catch (ObjectDisposedException e)
             {
                 log.Debug("Delete allocation refresh failed. {0}", e.Message);
+            }
+            finally
+            {
+                ControlStream?.Dispose();
+                ControlStream = null;
+                cts.Dispose();
             }
         }
 
