@@ -92,22 +92,40 @@ namespace Telvonex.RemoteAccess.Net
             Parameter.RequiresNotNull(communicationStream, nameof(communicationStream));
             Parameter.RequiresNotNull(message, nameof(message));
 
-            // The length is cast to ushort, so a payload over 65535 bytes wraps. For example,
-            // 65536 is written as 0 while the whole payload is still sent.
-            var messageLengthBytes = ArrayMethods.GetBytes((ushort)message.Length);
-            var dataPacket = new[]
+            // The length field holds at most 65535, so a larger payload is sent as several data
+            // packets of at most 65535 bytes each.
+            var offset = 0;
+            do
             {
-                DataMessage[0],
-                DataMessage[1],
-                messageLengthBytes[0],
-                messageLengthBytes[1]
-            };
+                var chunkLength = Math.Min(message.Length - offset, ushort.MaxValue);
+                var messageLengthBytes = ArrayMethods.GetBytes((ushort)chunkLength);
+                var dataPacket = new[]
+                {
+                    DataMessage[0],
+                    DataMessage[1],
+                    messageLengthBytes[0],
+                    messageLengthBytes[1]
+                };
 
-            // The payload is written only if the header write succeeded, so a failed header is
-            // never followed by orphan data.
-            return
-                await WriteAsync(communicationStream, dataPacket, PacketDescriptionLength, ct) &&
-                await WriteAsync(communicationStream, message, message.Length, ct);
+                var chunk = chunkLength == message.Length ? message : new byte[chunkLength];
+                if (chunk != message)
+                {
+                    Array.Copy(message, offset, chunk, 0, chunkLength);
+                }
+
+                // The payload is written only if the header write succeeded, so a failed header is
+                // never followed by orphan data.
+                if (!(await WriteAsync(communicationStream, dataPacket, PacketDescriptionLength, ct) &&
+                      await WriteAsync(communicationStream, chunk, chunkLength, ct)))
+                {
+                    return false;
+                }
+
+                offset += chunkLength;
+            }
+            while (offset < message.Length);
+
+            return true;
         }
 
         [NotNull]
