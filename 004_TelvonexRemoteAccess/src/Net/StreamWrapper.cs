@@ -46,7 +46,9 @@ namespace Telvonex.RemoteAccess.Net
             var dataBuffer = new byte[messageLength];
             var bytesToRead = messageLength;
 
-            do
+            // A messageLength of zero skips the loop, so the stream is not asked for zero bytes
+            // and the empty buffer is returned as it is.
+            while (bytesToRead > 0)
             {
                 // The offset advances by the bytes already read; with messageLength 10 and 4 bytes
                 // read, this call reads up to 6 bytes into position 4.
@@ -59,11 +61,8 @@ namespace Telvonex.RemoteAccess.Net
                     ThrowRemoteAccessStreamException(messageLength, bytesToRead);
                 }
 
-                // After the first read, a messageLength of zero or less leaves this at or below
-                // zero, so the loop stops with the buffer as it is.
                 bytesToRead -= size;
             }
-            while (bytesToRead > 0);
 
             return dataBuffer;
         }
