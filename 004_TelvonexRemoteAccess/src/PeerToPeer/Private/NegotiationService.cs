@@ -47,8 +47,13 @@ namespace Telvonex.RemoteAccess.PeerToPeer.Private
         throw new RemoteAccessException("Could not send P2P initialization data.", null);
       }
 
-      // The read uses the token only; the timeout applies to the send step alone.
-      var recievedP2PData = await this.RecievePeerToPeerDataAsync(peerToPeerData, ct).ConfigureAwait(false);
+      // The read uses the token and is also bounded by the timeout.
+      PeerToPeerResponse recievedP2PData;
+      using (var readCts = CancellationTokenSource.CreateLinkedTokenSource(ct))
+      {
+        readCts.CancelAfter(timeout);
+        recievedP2PData = await this.RecievePeerToPeerDataAsync(peerToPeerData, readCts.Token).ConfigureAwait(false);
+      }
 
       if (recievedP2PData.DeviceEndPoint.Address.Equals(IPAddress.Any))
       {
