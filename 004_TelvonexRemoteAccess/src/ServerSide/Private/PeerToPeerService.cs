@@ -197,12 +197,12 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
 
             connectTask.IgnoreErrors();
             // Both tasks had IgnoreErrors attached above, so the loser's fault is observed. Each
-            // task also catches its own failures and returns null, so a fast failing side can win
-            // WhenAny and end the attempt while the other side could still have connected.
+            // task also catches its own failures and returns null, so when the first side to finish
+            // returns null the other side is awaited in turn.
             var winningTask = await Task.WhenAny(connectTask, receiveTask);
             Log.Debug(winningTask == connectTask ? "Connect succeded" : "Receive was accepted");
 
-            return await winningTask;
+            return await winningTask ?? await (winningTask == connectTask ? receiveTask : connectTask);
         }
 
         private static async Task SecureStreamAsync(IStreamWrapper peerToPeerStream, ControlChannelParameters parameters, CancellationToken ct)
@@ -295,13 +295,14 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
 
         private async Task<IStreamWrapper> TryHolePunchConnectAsync(IPEndPoint localEndPoint, IPEndPoint remoteExternalEndPoint, CancellationToken ct)
         {
+            IReusableSocketTcpClient? tcpClient = null;
             try
             {
                 Log.Debug($"Try to connect {localEndPoint} -> {remoteExternalEndPoint}");
 
                 // The client must bind localEndPoint before connecting, so its source port matches
                 // the STUN-mapped one the peer was told.
-                var tcpClient = tcpClientProvider();
+                tcpClient = tcpClientProvider();
 
                 tcpClient.Bind(localEndPoint);
 
@@ -333,6 +334,7 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
             }
 
             Log.Debug($"Close whole punch from {localEndPoint} to {remoteExternalEndPoint}");
+            tcpClient?.Close();
             return null;
         }
 
