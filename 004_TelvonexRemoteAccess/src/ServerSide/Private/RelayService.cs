@@ -65,6 +65,7 @@ namespace Telvonex.RemoteAccess.ServerSide.Private {
                             Core.Logging.Log.Debug("Client sent eof, sending end of file acc to client"); 
                             if(await iceStream.SendEndOfTransmissionAckPacketAsync(ct)) {
                                 Core.Logging.Log.Debug("Sent acc to ice client, reusing channel");
+                                iceMessage = null;
                                 continue;
                             } 
                             Core.Logging.Log.Debug("Failed to send acc to ice client, not reusing channel");
