@@ -111,7 +111,7 @@ namespace Telvonex.RemoteAccess.Turn
 				attribute[i + 4] = nonce[i];
 			}
 
-			return attribute;
+			return AddPadding(nonce.Length, attribute);
 		}
 	}
 }
