@@ -44,7 +44,7 @@ namespace IxtaLin.ActionRules.Private
             
             var schedules = actionRule.Conditions == null ?
                 new List<EventDescription>():
-                conditions.Where(condition => condition.TopicFilter.StartsWith(ActionRuleApi.ScheduleTopicXml, StringComparison.Ordinal))
+                conditions.Where(condition => condition != null && condition.TopicFilter.StartsWith(ActionRuleApi.ScheduleTopicXml, StringComparison.Ordinal))
                     .ToList();
             
             // Schedules whose id cannot be parsed are dropped rather than failing the whole rule.
