@@ -27,8 +27,8 @@ namespace IxtaLin.ActionRules.Private
         }
 
         /// <summary>
-        /// Every child that is not a MessageInstance is parsed as a subtopic, which inherits this
-        /// topic's namespace when it has no known prefix of its own.
+        /// Every element child that is not a MessageInstance is parsed as a subtopic, which
+        /// inherits this topic's namespace when it has no known prefix of its own.
         /// </summary>
         private static Topic ParseTopic(XmlNode topic, Namespace parentNamespace)
         {
@@ -43,6 +43,11 @@ namespace IxtaLin.ActionRules.Private
 
             foreach (XmlNode child in topic.ChildNodes)
             {
+                if (child.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
+
                 if (IsTopicNode(child))
                 {
                     var childTopic = ParseTopic(child, topicNamespace);
