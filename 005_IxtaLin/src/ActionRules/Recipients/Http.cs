@@ -14,9 +14,8 @@ namespace IxtaLin.ActionRules.Recipients
 		{
 			get
 			{
-				// The stored string is always parsed as a relative URI. An absolute URL that was
-				// stored would throw UriFormatException here.
-				return new Uri(base.Parameters.Get("upload_url"), UriKind.Relative);
+				// The stored string is parsed as either an absolute or a relative URI.
+				return new Uri(base.Parameters.Get("upload_url"), UriKind.RelativeOrAbsolute);
 			}
 			private set
 			{
