@@ -14,9 +14,9 @@ namespace IxtaLin.ActionRules.Recipients
 		{
 			get
 			{
-				// This is parsed as relative just like in Http, so absolute upload URLs fail when
+				// This is parsed as relative or absolute, so both kinds of upload URL can be
 				// read.
-				return new Uri(base.Parameters.Get("upload_url"), UriKind.Relative);
+				return new Uri(base.Parameters.Get("upload_url"), UriKind.RelativeOrAbsolute);
 			}
 			private set
 			{
