@@ -20,9 +20,11 @@ namespace IxtaLin.ActionRules.Recipients
             : base(ProtocolType.NetworkShare)
         {
             Telvonex.Core.Contracts.Parameter.RequiresNotNull(parameters, nameof(parameters));
-            // Only "address" is copied from the stored parameters, so UploadPath and ShareId read
-            // back null unless set afterwards.
+            // The stored parameters are copied so UploadPath, ShareId and qos read back as stored.
             this.SetValue("address", parameters);
+            this.SetValue("upload_path", parameters);
+            this.SetValue("share_id", parameters);
+            this.SetValue("qos", parameters);
         }
 
         public string UploadPath
