@@ -28,7 +28,7 @@ namespace IxtaLin.CallService.Private
             Parameter.RequiresNotNull(device);
 
             var request = new CallServiceTerminateCallParams(callId);
-            await jsonCgiClient.PostOperationAsync<CallServiceTerminateCallParams, object>(
+            var response = await jsonCgiClient.PostOperationAsync<CallServiceTerminateCallParams, object>(
                 device,
                 CallServiceApi.CgiPath,
                 CallServiceApi.ApiVersion,
@@ -36,6 +36,17 @@ namespace IxtaLin.CallService.Private
                 request,
                 ct,
                 sendInParams: false);
+
+            if (response.HasError)
+            {
+                var errorMessage = string.Format(
+                    CultureInfo.InvariantCulture,
+                    "Failed to terminate call due to error: {0}, Code: {1}",
+                    response.Error.Message,
+                    response.Error.Code);
+
+                throw new BranenorException(errorMessage, null);
+            }
         }
 
         /// <summary>
