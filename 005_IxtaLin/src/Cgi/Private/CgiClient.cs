@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
@@ -433,14 +434,15 @@ namespace IxtaLin.Cgi.Private
 
 		private async Task<ICgiClientWrapper> InternalSendAsync([NotNull] BranenorDevice branenorDevice, [NotNull] Uri uri, [NotNull] HttpMethod httpMethod, CancellationToken ct, TimeSpan httpTimeout, [CanBeNull]HttpContent httpContent = null, bool allowPreAuthenticate = true, bool expect100Continue = true, HttpCompletionOption httpCompletionOption = HttpCompletionOption.ResponseContentRead, bool isPtz = false)
 		{
-			AsyncLock hostLock = GetHostLock(branenorDevice, uri);
-
 			// The client is created before waiting for the lock. On success it passes to the
 			// wrapper together with the response.
 			HttpClient httpClient = await branenorHttpClientFactory.CreateAsync(branenorDevice, uri, httpTimeout, allowPreAuthenticate, expect100Continue).ConfigureAwait(false);
 
+			AsyncLock hostLock = GetHostLock(branenorDevice, uri);
+
 			HttpResponseMessage httpResponseMessage = null;
 			HttpRequestMessage httpRequestMessage = null;
+			bool handedOver = false;
 			try
 			{
 				// Waiting for the host lock honours ct. The lock covers request creation, the send
@@ -454,6 +456,7 @@ namespace IxtaLin.Cgi.Private
 
 					await exceptionHelper.EnsureSuccessfulResponseAsync(branenorDevice, httpResponseMessage, ct).ConfigureAwait(false);
 
+					handedOver = true;
 					return new CgiClientWrapper(httpClient, httpResponseMessage);
 				}
 			}
@@ -483,6 +486,11 @@ namespace IxtaLin.Cgi.Private
 			finally
 			{
 				ClearLock(hostLock, uri);
+				if (!handedOver)
+				{
+					httpResponseMessage?.Dispose();
+					httpClient.Dispose();
+				}
 			}
 		}
 
@@ -700,22 +708,35 @@ namespace IxtaLin.Cgi.Private
 			// syncLock, so they never interleave with each other.
 			lock (syncLock)
 			{
+				hostLockUsers.TryGetValue(uri.Host, out int users);
+				hostLockUsers[uri.Host] = users + 1;
 				return hostLocks.GetOrAdd(uri.Host, _ => new AsyncLock());
 			}
 		}
 
 		/// <summary>
 		/// Runs after the lock has been released. It drops the host entry only when nobody holds
-		/// it, so the dictionary does not keep an entry for every host ever contacted. A null
+		/// or has fetched it, so the dictionary does not keep an entry for every host ever contacted. A null
 		/// hostLock does nothing.
 		/// </summary>
 		private void ClearLock([CanBeNull] AsyncLock hostLock, [NotNull] Uri uri)
 		{
 			lock (syncLock)
 			{
-				if ( hostLock != null && hostLock.IsFree)
+				if ( hostLock != null && hostLockUsers.TryGetValue(uri.Host, out int users))
 				{
-					hostLocks.TryRemove( uri.Host, out _ );
+					if (users > 1)
+					{
+						hostLockUsers[uri.Host] = users - 1;
+					}
+					else
+					{
+						hostLockUsers.Remove(uri.Host);
+						if (hostLock.IsFree)
+						{
+							hostLocks.TryRemove( uri.Host, out _ );
+						}
+					}
 				}
 			}
 		}
@@ -789,5 +810,6 @@ namespace IxtaLin.Cgi.Private
 		/// </summary>
 		private readonly ConcurrentDictionary<string, AsyncLock> hostLocks = new ConcurrentDictionary<string, AsyncLock>();
 		private readonly object syncLock = new object();
+		private readonly Dictionary<string, int> hostLockUsers = new Dictionary<string, int>();
 	}
 }
