@@ -74,7 +74,10 @@ namespace IxtaLin.Common.Net.Private
 						// A 401 retry skips the delay and does not count as an attempt, so the
 						// added header is kept for the next request.
 						if( TryAddAuthorizationHeader( uri, e ) )
+						{
+							Headers.Remove( HttpRequestHeader.ContentType );
 							continue;
+						}
 					}
 					catch( Exception e ) when( e is ArgumentException || e is IOException )
 					{
@@ -267,9 +270,9 @@ namespace IxtaLin.Common.Net.Private
 
 		private static byte[] GetJsonContentBytes( string jsonContent )
 		{
-			// ASCII encoding replaces non-ASCII characters with '?', so the JSON must be ASCII for
-			// its length and content to be correct.
-			return Encoding.ASCII.GetBytes( jsonContent );
+			// UTF-8 encoding keeps non-ASCII characters; the length is taken from the encoded
+			// bytes.
+			return Encoding.UTF8.GetBytes( jsonContent );
 		}
 
 		private static byte[] GetStreamContentHeaderBytes()
