@@ -48,6 +48,11 @@ namespace IxtaLin.NetworkSettings.Private
         {
             // We do this by trying to map the value of the "type" property to the NetworkInterfaceDeviceType enum
             // A serialization failure leads to the value type "unknown"
+            if (token == null)
+            {
+                return typeof(UnknownDeviceDto);
+            }
+
             try
             {
                 var type = token.ToObject(typeof(NetworkInterfaceDeviceType));
@@ -69,6 +74,10 @@ namespace IxtaLin.NetworkSettings.Private
                 return typeof(UnknownDeviceDto);
             }
             catch (JsonSerializationException)
+            {
+                return typeof(UnknownDeviceDto);
+            }
+            catch (ArgumentException)
             {
                 return typeof(UnknownDeviceDto);
             }
