@@ -44,7 +44,7 @@ namespace IxtaLin.NetworkStorage
         public System.Collections.Generic.IReadOnlyList<System.Guid> TargetIds { get; }
 
         [JsonProperty("enabled", NullValueHandling = NullValueHandling.Ignore)]
-        public bool? Enabled { get; }
+        public bool? Enabled { get; set; }
 
         /// <summary>
         /// The pre-buffer and post-buffer filters are independent lists. Setting one leaves the
