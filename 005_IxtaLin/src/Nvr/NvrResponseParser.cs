@@ -48,7 +48,7 @@ namespace IxtaLin.Nvr
 
 			// Success is decided only by a GeneralSuccess element anywhere in the tree, so any
 			// reply without it goes down the error path.
-			if (IsNodePresent(document, NvrConstants.GeneralSuccessElement))
+			if (document.Name == NvrConstants.GeneralSuccessElement || IsNodePresent(document, NvrConstants.GeneralSuccessElement))
 			{
 				return NvrConstants.SuccessCode;
 			}
