@@ -71,10 +71,10 @@ namespace IxtaLin.OnScreenControls
                     return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, GetParameterValue());
 
                 case JsonVariableFormat.Boolean:
-                    // bool.ToString gives "True"/"False", so the JSON literal here is capitalised.
+                    // Written as the lower-case JSON literal "true"/"false".
                     if (bool.TryParse(GetParameterValue(), out bool boolResult))
                     {
-                        return string.Format(CultureInfo.InvariantCulture, "\"{0}\":{1}", JsonKey, boolResult);
+                        return string.Format(CultureInfo.InvariantCulture, "\"{0}\":{1}", JsonKey, boolResult ? "true" : "false");
                     }
 
                     break;
@@ -90,9 +90,8 @@ namespace IxtaLin.OnScreenControls
                     break;
 
                 case JsonVariableFormat.Fraction:
-                    // Current-culture parse; with a comma decimal culture "1.5" may parse
-                    // differently than "1,5".
-                    if (double.TryParse(GetParameterValue(), out double floatResult))
+                    // Invariant-culture parse, so "1.5" reads the same under any machine culture.
+                    if (double.TryParse(GetParameterValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out double floatResult))
                     {
                         // The comma replacement also turns any group separator into a dot.
                         string str = floatResult.ToString(CultureInfo.InvariantCulture)
