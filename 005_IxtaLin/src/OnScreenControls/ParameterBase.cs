@@ -37,8 +37,8 @@ namespace IxtaLin.OnScreenControls
             {
                 case JsonVariableFormat.String:
                     // The value is URL-decoded before quoting, e.g. "a%20b" becomes "a b"; quotes
-                    // inside are not escaped.
-                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", WebUtility.UrlDecode(GetParameterValue()));
+                    // and backslashes inside are escaped.
+                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", WebUtility.UrlDecode(GetParameterValue()).Replace("\\", "\\\\").Replace("\"", "\\\""));
 
                 case JsonVariableFormat.Boolean:
                     if (bool.TryParse(GetParameterValue(), out bool boolResult))
@@ -49,9 +49,8 @@ namespace IxtaLin.OnScreenControls
                     break;
 
                 case JsonVariableFormat.Null:
-                    // Null yields a C# null, which FormatJsonParameterValue writes as an empty
-                    // value, e.g. "key":.
-                    return null;
+                    // Null yields the JSON null literal, e.g. "key":null.
+                    return "null";
 
                 case JsonVariableFormat.Integer:
                     // NumberStyles.Number allows thousands separators, so "1,000" parses to 1000.
@@ -65,8 +64,9 @@ namespace IxtaLin.OnScreenControls
                 case JsonVariableFormat.Fraction:
                     if (double.TryParse(GetParameterValue(), NumberStyles.Number, CultureInfo.InvariantCulture, out double floatResult))
                     {
-                        // "F" uses two decimals, so 0.125 becomes "0.13" and 3 becomes "3.00".
-                        return floatResult.ToString("F", CultureInfo.InvariantCulture);
+                        // Keeps the decimals and, like the other fraction formats, a decimal
+                        // point, so 0.125 stays "0.125" and 3 becomes "3.0".
+                        return floatResult.ToString("0.0##############", CultureInfo.InvariantCulture);
                     }
 
                     break;
