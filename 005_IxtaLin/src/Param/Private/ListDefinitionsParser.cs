@@ -252,10 +252,10 @@ namespace IxtaLin.Param.Private
             parameter.SecurityLevel = GetStringAttribute(parameterElement, SecurityLevelAttribute);
 
             parameter.Name = nameAttribute.Value;
-            // Full names here always join with the delimiter, even when the group's full name is
-            // empty. A parameter placed directly under the root gets ".Name", with a leading dot,
-            // while a parameter under "Network" gets "Network.Name".
-            parameter.FullName = fullGroupName + Delimiter + parameter.Name;
+            // Full names join with the delimiter unless the group's full name is empty. A parameter
+            // placed directly under the root gets "Name", without a leading delimiter, while a
+            // parameter under "Network" gets "Network.Name".
+            parameter.FullName = string.IsNullOrEmpty(fullGroupName) ? parameter.Name : fullGroupName + Delimiter + parameter.Name;
 
             return parameter;
         }
