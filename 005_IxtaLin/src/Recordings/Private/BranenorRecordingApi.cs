@@ -25,7 +25,7 @@ namespace IxtaLin.Recordings.Private
 		internal const string RecordingAfterTimeParameter  = "aftertime";
 		internal const string RecordingBeforeTimeParameter = "beforetime";
 		/// <summary>
-		/// Sent with NoValue ("no") to turn off actual-time reporting.
+		/// Sent with "yes" so listed times are the actual recording start and stop times.
 		/// </summary>
 		internal const string UseActualTimes = "useactualtimes";
 		internal const string NoValue = "no";

@@ -64,7 +64,7 @@ namespace IxtaLin.Recordings.Private
                 // If the start time or end time is specified, it could be that the start time or end time reported
                 // in the result don't match the actual recording start/stop time. By adding this parameter
                 // to the query, the result always contain the actual recording start/stop time instead.
-                request.Add("useactualtimes", "no");
+                request.Add("useactualtimes", "yes");
             }
 
             // Negative limits are dropped, which leaves the result count to the device default.
