@@ -47,10 +47,10 @@ namespace IxtaLin.Recordings.Private
 
         public void ValidateCommandResponse(BranenorDevice device, string response)
         {
-            XDocument document = XDocument.Parse(response);
-
             try
             {
+                XDocument document = XDocument.Parse(response);
+
                 // Reads the result attribute of the first child of root, e.g. <root><x
                 // result="OK"/></root>. A missing attribute yields null and fails the check.
                 string result = (document.XPathEvaluate("/root/*/@result") as IEnumerable)?.Cast<XAttribute>().FirstOrDefault()?.Value;
@@ -72,10 +72,11 @@ namespace IxtaLin.Recordings.Private
         public IReadOnlyList<LocalStorageRecording> ParseRecordingsXml(string xml)
         {
             List<LocalStorageRecording> recordings = new List<LocalStorageRecording>();
-            XDocument document = XDocument.Parse(xml);
 
             try
             {
+                XDocument document = XDocument.Parse(xml);
+
                 // Descendants matches recording elements at any depth, not only direct children of
                 // root.
                 foreach (XElement recording in document.Descendants("recording"))
@@ -109,10 +110,11 @@ namespace IxtaLin.Recordings.Private
         public IReadOnlyList<LocalStorageDisk> ParseDisksXml(string xml)
         {
             List<LocalStorageDisk> disks = new List<LocalStorageDisk>();
-            XDocument document = XDocument.Parse(xml);
 
             try
             {
+                XDocument document = XDocument.Parse(xml);
+
                 // Descendants matches disk elements at any depth, not only direct children of
                 // root.
                 foreach (XElement disk in document.Descendants("disk"))
@@ -429,8 +431,13 @@ namespace IxtaLin.Recordings.Private
                 return null;
             }
 
-            // Everything from the first '+' is cut off so the device's wall-clock time is kept
-            // unconverted, e.g. "10:00:00+02:00" parses as 10:00 with Kind Unspecified.
+            // The device's wall-clock time is kept unconverted, whatever its offset, e.g.
+            // "10:00:00+02:00" parses as 10:00 with Kind Unspecified.
+            if (DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTimeOffset dateTimeOffset))
+            {
+                return dateTimeOffset.DateTime;
+            }
+
             int timeZoneIndex = text.IndexOf("+", StringComparison.Ordinal);
             return ParseDateTime(
                 timeZoneIndex >= 0 ? text.Substring(0, timeZoneIndex) : text,
