@@ -161,7 +161,7 @@ namespace IxtaLin.ZipStream.Private
 
                 return profiles;
             }
-            catch (Exception ex) when (ex.IsNotFatal())
+            catch (Exception ex) when (ex.IsNotFatal() && !(ex is BranenorZipStreamErrorCodeException))
             {
                 throw new BranenorProtocolException("Unable to parse ZipStream profiles", ex);
             }
@@ -274,10 +274,10 @@ namespace IxtaLin.ZipStream.Private
 
                     throw new BranenorZipStreamErrorCodeException(errorCode, description);
                 }
-                catch (Exception ex) when (ex.IsNotFatal())
+                catch (Exception ex) when (ex.IsNotFatal() && !(ex is BranenorZipStreamErrorCodeException))
                 {
-                    // The error-code exception thrown above is also non-fatal, so it is wrapped
-                    // here as a protocol exception, with the original kept as the inner exception.
+                    // Parse failures are wrapped here as a protocol exception, with the original
+                    // kept as the inner exception. The error-code exception above passes through.
                     throw ExceptionHelper.GetProtocolException(ex, "Failed to parse error response: {0}", ex.Message);
                 }
             }
