@@ -343,9 +343,9 @@ namespace Telvonex.DependencyInjection
 
             var shouldRegisterAsSingleInstance = isSingleInstance;
 
-            // Generic types are registered only through their generic interfaces. A generic type
-            // with no such interface is not registered.
-            if (type.IsGenericType)
+            // Open generic types are registered only through their generic interfaces. An open
+            // generic type with no such interface is not registered.
+            if (type.IsGenericTypeDefinition)
             {
                 RegisterGenericType(type);
             }
