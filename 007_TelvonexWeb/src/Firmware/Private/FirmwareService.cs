@@ -78,20 +78,20 @@ internal class FirmwareService : IFirmwareService {
 			if(!response.IsSuccessStatusCode) {
 				if(response.Content is null) {
 					Log.Warn($"Get firmwares failed {response.StatusCode}");
-					return new List<FirmwareInfo>();
+					response.EnsureSuccessStatusCode();
 				}
 				var errorJson = await response.Content.ReadAsStringAsync(ct);
 				if(string.IsNullOrEmpty(errorJson)) {
 					Log.Warn($"Get firmwares failed {response.StatusCode}. Failed to parse error.");
 					response.Content?.Dispose();
-					return new List<FirmwareInfo>();
+					response.EnsureSuccessStatusCode();
 				}
 				try {
 					var errorContent = JsonConvert.DeserializeObject<JsonErrorContent>(errorJson);
 					if(errorContent == null) {
 						Log.Warn($"Get firmwares failed {response.StatusCode}, errorContent is null");
 						response.Content?.Dispose();
-						return new List<FirmwareInfo>();
+						response.EnsureSuccessStatusCode();
 					}
 					Log.Warn(
 						$"Get firmwares failed\n" +
