@@ -80,9 +80,9 @@ namespace Telvonex.Web.Net
         /// </summary>
         private async Task<T> SendWithFallbacksAsync<T>(Uri url, Func<Uri, Task<T>> jsonRequestTask)
         {
-            // Only the absolute path of the caller's URL is kept, so its host, port and query
-            // string are replaced by each service host in turn.
-            foreach (var endpoint in GetUrls(url.AbsolutePath))
+            // Only the path and query of the caller's URL are kept, so its host and port
+            // are replaced by each service host in turn.
+            foreach (var endpoint in GetUrls(url.PathAndQuery))
             {
                 try
                 {
