@@ -41,7 +41,7 @@ namespace Telvonex.Web.Net.Private
             Parameter.RequiresNotNull(resourcePath);
             Parameter.RequiresNotNull(headers);
 
-            return await SendWithFallbacksAsync(resourcePath, endpoint => client.GetAsync<T>(endpoint, headers, httpTimeout, ct), ct);
+            return await SendWithFallbacksAsync(resourcePath, endpoint => client.GetAsync<T>(endpoint, headers.ToList(), httpTimeout, ct), ct);
         }
 
         public async Task<T> GetAsync<T>(
