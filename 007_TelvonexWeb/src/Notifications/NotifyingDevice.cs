@@ -44,13 +44,13 @@ namespace Telvonex.Web.Notifications
 
         public override string ToString()
         {
-            // Example output: "Device: S1, Secret: x, nsKeyHash: h". All three values are included
-            // as they are.
+            // Example output: "Device: S1, Secret: ***, nsKeyHash: ***". Only the serial is included
+            // as it is.
             return string.Format(CultureInfo.InvariantCulture,
                 "Device: {0}, Secret: {1}, nsKeyHash: {2}",
                 Serial,
-                Secret,
-                NSKeyHash);
+                "***",
+                "***");
         }
     }
 }
