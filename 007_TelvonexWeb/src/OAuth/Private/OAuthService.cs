@@ -34,7 +34,7 @@ namespace Telvonex.Web.OAuth.Private
             // Both steps always use POST. The method is part of the signature base, so the request
             // must be sent with the same method.
             var signatureRequest = signingService.CreateSigningRequestForTemporaryCredentials(
-                System.Net.Http.HttpMethod.Post,
+                HttpMethod.Post,
                 temporaryCredentialsEndPoint,
                 credentials,
                 callbackUrl);
@@ -56,7 +56,7 @@ namespace Telvonex.Web.OAuth.Private
             Parameter.RequiresNotNullOrWhiteSpace(verificationPin);
 
             var signatureRequest = signingService.CreateSigningRequestForTokenCredentials(
-                System.Net.Http.HttpMethod.Post,
+                HttpMethod.Post,
                 accessTokenEndPoint,
                 credentials,
                 temporaryCredentials,
