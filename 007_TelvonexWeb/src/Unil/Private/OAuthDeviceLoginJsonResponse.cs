@@ -34,11 +34,11 @@ namespace Telvonex.Web.Unil.Private
         public string Secret { get; private set; }
 
         /// <summary>
-        /// The output includes the secret in plain text, and it ends up in exception messages.
+        /// The output masks the secret, and it ends up in exception messages.
         /// </summary>
         public override string ToString()
         {
-            return string.Format(CultureInfo.InvariantCulture, ToCompositeFormat, Token, Secret);
+            return string.Format(CultureInfo.InvariantCulture, ToCompositeFormat, Token, "****");
         }
     }
 }
