@@ -116,7 +116,16 @@ namespace Telvonex.MediaStreaming.BranenorAudio.Http.Private
 
             IExtendedDataChannel dataChannel = await GetDataChannelAsync(httpConnectionRequest, ct);
             var result = new HttpContinuousWriteChannel(dataChannel);
-            HttpResponse httpResponse = await WriteHttpRequestWithTimeoutAsync(dataChannel, httpConnectionRequest.HttpRequest, responseTimeout, result.SetException, ct);
+            HttpResponse httpResponse;
+            try
+            {
+                httpResponse = await WriteHttpRequestWithTimeoutAsync(dataChannel, httpConnectionRequest.HttpRequest, responseTimeout, result.SetException, ct);
+            }
+            catch
+            {
+                dataChannel.Dispose();
+                throw;
+            }
 
             // A device that stays silent while accepting a streamed body is treated as connected.
             if (httpResponse == null)
