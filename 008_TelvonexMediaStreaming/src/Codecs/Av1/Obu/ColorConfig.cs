@@ -63,7 +63,7 @@ internal struct ColorConfig
         }
         else if (colorPrimaries == ColorPrimaries.Bt709 &&
             transferCharacteristics == TransferCharacteristics.Srgb &&
-            matrixCoefficient == MatrixCoefficient.ChromatCl)
+            matrixCoefficient == MatrixCoefficient.Identity)
         {
             colorRange = ColorRange.Full;
             obj.ChromaSubSamplingX = false;
@@ -116,9 +116,12 @@ internal struct ColorConfig
 
         obj.ColorDescription =
             new ColorDescription(colorPrimaries, transferCharacteristics, matrixCoefficient, colorRange);
-        // Consumes the trailing bit after the colour fields so the reader stays aligned for what
-        // follows.
-        reader.ReadBit();
+        // Consumes the trailing bit after the colour fields of non-monochrome streams so the reader
+        // stays aligned for what follows.
+        if (!obj.MonoChrome)
+        {
+            reader.ReadBit();
+        }
 
         return obj;
     }
