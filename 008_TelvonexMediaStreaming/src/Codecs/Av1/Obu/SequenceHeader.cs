@@ -68,8 +68,8 @@ internal class SequenceHeader
     public static SequenceHeader Deserialize(BitSequenceReader reader)
     {
         var sequenceHeader = new SequenceHeader();
-        var operatingPointIdc = (byte)0u;
         var hasTimingInfo = false;
+        var bufferDelayLength = 0u;
 
         sequenceHeader.SeqProfile = reader.ReadByte(3);
         _ = reader.ReadBit(); // still picture
@@ -92,7 +92,8 @@ internal class SequenceHeader
                 hasTimingInfo = reader.ReadBit();
                 if (hasTimingInfo)
                 {
-                    DecoderModelInfo(reader);
+                    DecoderModelInfo(reader, out var bufferDelayLengthMinusOne);
+                    bufferDelayLength = bufferDelayLengthMinusOne + 1u;
                 }
             }
 
@@ -121,10 +122,10 @@ internal class SequenceHeader
                     }
                 }
 
-                // Flawed but only if decoder_model_present_for_this_op[ i ]
+                // decoder_model_present_for_this_op[ i ]
                 if (hasTimingInfo && reader.ReadBit())
                 {
-                    var n = operatingPointIdc + 1;
+                    var n = bufferDelayLength;
                     _ = reader.ReadULong((uint)n); // DecoderModelInfo.DecoderBuffer
                     _ = reader.ReadULong((uint)n); // DecoderModelInfo.LeadBuffer
                     _ = reader.ReadBit();         // DecoderModelInfo.LowDelayMode
@@ -216,14 +217,15 @@ internal class SequenceHeader
     }
 
     /// <summary>
-    /// Only advances the reader; field widths and order must match the bitstream exactly.
+    /// Advances the reader and keeps only buffer_delay_length_minus_1; field widths and order must
+    /// match the bitstream exactly.
     /// </summary>
-    private static void DecoderModelInfo(BitSequenceReader reader)
+    private static void DecoderModelInfo(BitSequenceReader reader, out byte bufferDelayLengthMinusOne)
     {
-        // Skipping reading:  buffer_delay_length_minus_1, num_units_in_decoding_tick
-        // buffer_removal_time_length_minus_1 and frame_presentation_time_length_minus_1
+        // Skipping reading: num_units_in_decoding_tick, buffer_removal_time_length_minus_1 and
+        // frame_presentation_time_length_minus_1
 
-        _ = reader.ReadByte(5);
+        bufferDelayLengthMinusOne = reader.ReadByte(5);
         reader.Step(32);
         _ = reader.ReadByte(5);
         _ = reader.ReadByte(5);
