@@ -8,15 +8,19 @@ internal struct UncompressedHeader
     public Av1FrameType Av1FrameType;
 
     /// <summary>
-    /// Reads only the frame type. With a reduced still picture header no bit is consumed before the
-    /// two-bit type.
+    /// Reads only the frame type. With a reduced still picture header no bit is consumed and the
+    /// frame is a key frame.
     /// </summary>
     public static UncompressedHeader Deserialize(
         BitSequenceReader reader, 
         SequenceHeader sequenceHeader) 
     {
         var header = new UncompressedHeader();
-        if (sequenceHeader.ReducedStillPictureHeader is false && reader.ReadBit() is true)
+        if (sequenceHeader.ReducedStillPictureHeader)
+        {
+            header.Av1FrameType = Av1FrameType.KeyFrame;
+        }
+        else if (reader.ReadBit() is true)
         {
             header.Av1FrameType = Av1FrameType.InterFrame;
         }
