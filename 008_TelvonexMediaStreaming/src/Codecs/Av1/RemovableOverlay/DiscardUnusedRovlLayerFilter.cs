@@ -56,8 +56,7 @@ public class DiscardUnusedRovlLayerFilter : IWriteFilter<MediaFrame>
 
     public void Write(MediaFrame mediaItem)
     {
-        // Once a stream is found non-AV1, or a sync point lacks metadata, frames pass through
-        // untouched until the next sync point or Stop.
+        // Once a stream is found non-AV1, frames pass through untouched until Stop.
         if (!supportRemovableOverlay)
         {
             Output.Write(mediaItem);
@@ -100,10 +99,9 @@ public class DiscardUnusedRovlLayerFilter : IWriteFilter<MediaFrame>
         {
             // Each sync point re-reads the metadata, which governs all frames up to the next sync
             // point.
-            supportRemovableOverlay = RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata);
-
-            if (!supportRemovableOverlay)
+            if (!RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata))
             {
+                rovlMetadata = null;
                 Output.Write(mediaItem);
                 return;
             }
