@@ -91,8 +91,8 @@ internal class RemovableOverlayMetadata
                 var type = reader.ReadLeb128();
                 var length = reader.ReadLeb128();
 
-                // Unknown TLV types are not consumed here: their payload bytes are left in the
-                // reader and the next loop pass reads them as a new type and length.
+                // Unknown TLV types are consumed here: their payload bytes are read past so the
+                // next loop pass reads the following type and length.
                 switch ((RemovableOverlayMetadataType)type)
                 {
                     case RemovableOverlayMetadataType.KeyFrameReplacementFrameHeader:
@@ -102,6 +102,9 @@ internal class RemovableOverlayMetadata
                     case RemovableOverlayMetadataType.InterFrameReplacementFrameHeader:
                         interFrameReplacementFrameHeader =
                             ObuUtility.GetObuElements((DataSpan)reader.Read(length)).FirstOrDefault();
+                        break;
+                    default:
+                        reader.Read(length);
                         break;
                 }
             }
@@ -180,7 +183,9 @@ internal class RemovableOverlayMetadata
                     interFrameReplacementFrameHeader =
                         ObuUtility.GetObuElements((DataSpan)reader.Read(length)).FirstOrDefault();
                     break;
-
+                default:
+                    reader.Read(length);
+                    break;
             }
         }
 
