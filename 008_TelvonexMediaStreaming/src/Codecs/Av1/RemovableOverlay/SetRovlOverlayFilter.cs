@@ -25,8 +25,7 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
     private MediaFrame? previousKeyFrame;
     private bool hasSeenMediaType;
     /// <summary>
-    /// Once set on a keyframe it stays set until Stop; later keyframes only ever set it, never
-    /// clear it.
+    /// Decided anew at every keyframe from its metadata, and reset by Stop.
     /// </summary>
     private bool shouldToggleLayer;
     private bool supportRemovableOverlay = true;
@@ -64,7 +63,8 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
             return;
         }
 
-        // End of stream is forwarded without flushing a buffered keyframe; only Stop flushes it.
+        // End of stream is forwarded without flushing a buffered keyframe; only Stop or a later
+        // keyframe flushes it.
         if (mediaItem.MajorFormat == MajorFormat.EndOfStream)
         {
             output.Write(mediaItem);
@@ -100,6 +100,8 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
         // Metadata is re-parsed at every keyframe, so layer state follows the newest keyframe.
         if (isKeyFrame)
         {
+            FlushBufferedFrames();
+            previousKeyFrame = null;
             var obus = ObuUtility.GetObuElements(mediaItem.Data);
             supportRemovableOverlay = RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata);
             if (supportRemovableOverlay == false)
@@ -108,6 +110,7 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
                 return;
             }
 
+            shouldToggleLayer = false;
             if (showOverlay)
             {
                 // With showOverlay, a toggle is needed when the shown layer is not the overlay
