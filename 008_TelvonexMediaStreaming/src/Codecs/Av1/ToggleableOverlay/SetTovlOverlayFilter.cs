@@ -31,8 +31,7 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
 
         private IWriteFilter<MediaFrame> output;
         /// <summary>
-        /// Replacement headers are parsed from the first key frame with TOVL metadata and kept
-        /// until Stop; later key frames reuse them and do not re-parse.
+        /// Replacement headers are parsed again from every key frame.
         /// </summary>
         private ObuElement keyFrameReplacementFrameHeader;
         private ObuElement nonKeyFrameReplacementFrameHeader;
@@ -114,31 +113,33 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
             // Check to which layer the device is picking each time it writes a key frame.
             if (isSyncPoint)
             {
-                // Layer detection and the toggle decision happen only once per run, the first time
-                // both replacement headers are missing.
-                if (keyFrameReplacementFrameHeader == null || nonKeyFrameReplacementFrameHeader == null)
+                // Layer detection and the toggle decision are redone on every key frame, since the
+                // device may switch the shown layer.
+                keyFrameReplacementFrameHeader = null;
+                nonKeyFrameReplacementFrameHeader = null;
+                shouldToggleLayer = false;
+                previousKeyFrame = null;
+
+                var obuElements = mediaItem.Data.GetObuElements();
+                ParseFrameHeaders(obuElements);
+
+                isShowingLayer0 = ToggleableOverlayHelper.IsShowingLayer0(obuElements);
+                // If the metadata is absent, support is switched off and every later frame,
+                // including this key frame, passes through.
+                supportToggleableOverlay = keyFrameReplacementFrameHeader != null && nonKeyFrameReplacementFrameHeader != null;
+
+                // If required to show overlay (i.e. video encoded in AV1 TOVL layer 1) and is not already doing so, then toggle
+                if (showOverlay && !isShowingLayer0)
                 {
-                    var obuElements = mediaItem.Data.GetObuElements();
-                    ParseFrameHeaders(obuElements);
+                    // shouldToggleLayer holds until the next key frame, so every video frame
+                    // until then is rewritten.
+                    shouldToggleLayer = true;
+                }
 
-                    isShowingLayer0 = ToggleableOverlayHelper.IsShowingLayer0(obuElements);
-                    // If the metadata is absent, support is switched off and every later frame,
-                    // including this key frame, passes through.
-                    supportToggleableOverlay = keyFrameReplacementFrameHeader != null && nonKeyFrameReplacementFrameHeader != null;
-
-                    // If required to show overlay (i.e. video encoded in AV1 TOVL layer 1) and is not already doing so, then toggle
-                    if (showOverlay && !isShowingLayer0)
-                    {
-                        // shouldToggleLayer is never cleared until Stop, so once set every later
-                        // video frame is rewritten.
-                        shouldToggleLayer = true;
-                    }
-
-                    //...or if required NOT to show overlay (i.e. video encoded in AV1 TOVL layer 0) and currently showing overlay, then toggle
-                    if (!showOverlay && isShowingLayer0)
-                    {
-                        shouldToggleLayer = true;
-                    }
+                //...or if required NOT to show overlay (i.e. video encoded in AV1 TOVL layer 0) and currently showing overlay, then toggle
+                if (!showOverlay && isShowingLayer0)
+                {
+                    shouldToggleLayer = true;
                 }
             }
 
