@@ -98,10 +98,19 @@ internal static class H264ConfigurationService
         {
             // Skip mb_adaptive_frame_field_flag
             bitSequenceReader.ReadBit();
+            uncroppedResolution = new Resolution(uncroppedResolution.Width, uncroppedResolution.Height * 2);
         }
         // Skips direct_8x8_inference_flag, which comes before the cropping flag.
         bitSequenceReader.ReadBit();
         ParseFrameCropping(bitSequenceReader, frameMbsOnlyFlag, out var croppingX, out var croppingY);
+        if (chromaFormatIdc != 1)
+        {
+            croppingY /= 2;
+        }
+        if (chromaFormatIdc == 0 || chromaFormatIdc == 3)
+        {
+            croppingX /= 2;
+        }
 
         // For example 1920x1088 coded with a bottom offset of 4 gives 1920x1080. Cropping larger
         // than the coded size would wrap the unsigned subtraction.
