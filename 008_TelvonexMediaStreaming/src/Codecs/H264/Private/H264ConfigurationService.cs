@@ -96,6 +96,8 @@ namespace Telvonex.MediaStreaming.Codecs.H264.Private
             {
                 // mb_adaptive_frame_field_flag exists only when field coding is allowed.
                 bitSequenceReader.ReadBit();
+                // With field coding allowed the height is given in field map units, so it is doubled.
+                uncroppedResolution = new Resolution(uncroppedResolution.Width, 2 * uncroppedResolution.Height);
             }
 
             // direct_8x8_inference_flag, skipped.
