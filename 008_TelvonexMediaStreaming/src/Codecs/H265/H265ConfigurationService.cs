@@ -442,7 +442,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265
         private static void ParseSubLayerHrdParameters(int cpbCnt, bool isSubPicHrdParamsPresentFlagSet, BitSequenceReader bitSequenceReader)
         {
             // ITU-T, H.265 7.3.3. Reserved, only read for data alignment
-            for (int i = 0; i < cpbCnt; i++)
+            for (int i = 0; i <= cpbCnt; i++)
             {
                 bitSequenceReader.ReadUnsignedExpGolomb(); // bit_rate_value_minus1[ i ]
                 bitSequenceReader.ReadUnsignedExpGolomb(); // cpb_size_value_minus1[ i ]
@@ -493,11 +493,11 @@ namespace Telvonex.MediaStreaming.Codecs.H265
                 }
             }
 
-            for (int i = 0; i < maxNumSubLayersMinus1; i++)
+            for (int i = 0; i <= maxNumSubLayersMinus1; i++)
             {
                 byte fixedPicRate = bitSequenceReader.ReadByte(1);
 
-                byte fixedPicRateWithinCvsFlag = 0;
+                byte fixedPicRateWithinCvsFlag = 1;
                 if (!IsTrue(fixedPicRate))
                 {
                     fixedPicRateWithinCvsFlag = bitSequenceReader.ReadByte(1);
@@ -557,7 +557,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265
                 bitSequenceReader.ReadUnsignedExpGolomb(); // abs_delta_rps_minus1[ stRpsIdx ]
                 
                 // Clause 7.4.8
-                int deltaRpsIdx = stRpsIdx - deltaIdxMinus1;
+                int deltaRpsIdx = stRpsIdx - (deltaIdxMinus1 + 1);
 
                 // Clause 7.4.8
                 for (int j = 0; j < numDeltaPocs[deltaRpsIdx]; j++)
