@@ -3,7 +3,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265
     using Telvonex.Core.Contracts;
 
     /// <summary>
-    /// Only Main has a text form; any other profile value throws rather than yielding a name.
+    /// Every named profile has a text form; any other profile value throws rather than yielding a name.
     /// </summary>
     internal static class H265ProfileIdcConverter
     {
@@ -13,6 +13,8 @@ namespace Telvonex.MediaStreaming.Codecs.H265
             return value switch
             {
                 H265ProfileIdc.Main => nameof(H265ProfileIdc.Main),
+                H265ProfileIdc.Main10 => nameof(H265ProfileIdc.Main10),
+                H265ProfileIdc.MainStillPicture => nameof(H265ProfileIdc.MainStillPicture),
                 _ => throw Asserter.FailException("Unknown profile: {0}", value),
             };
         }
