@@ -170,11 +170,12 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
             // input instead of letting it run far past the buffer.
             uint numShortTermRefPicSets = (uint)ReadBoundedUnsignedExpGolomb(bitSequenceReader, 64, "num_short_term_ref_pic_sets");   // ue(v)
                                                                                             // num_short_term_ref_pic_sets                                                                                          
+            var numRefPics = new List<int>();
             for (int stRpsIdx = 0; stRpsIdx < numShortTermRefPicSets; stRpsIdx++)
             {
-                // Each set is parsed with a fresh list of reference counts. Parsing depends on
+                // Each set records its reference count for the sets after it. Parsing depends on
                 // stRpsIdx, because set 0 never carries the inter-prediction flag.
-                ParseNumShortTermRefPicSets(stRpsIdx, (int)numShortTermRefPicSets, bitSequenceReader);
+                ParseNumShortTermRefPicSets(stRpsIdx, (int)numShortTermRefPicSets, numRefPics, bitSequenceReader);
             }
 
             // long_term_ref_pics_present_flag comes first. The count after it is capped at 32.
@@ -546,8 +547,8 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
             bool isSubPicHrdParamsPresentFlagSet,
             BitSequenceReader bitSequenceReader)
         {
-            // cpbCnt is used directly as the loop count, so a value of 0 reads no entries.
-            for (int i = 0; i < cpbCnt; i++)
+            // cpbCnt is the minus-one value, so cpbCnt + 1 entries are read.
+            for (int i = 0; i <= cpbCnt; i++)
             {
                 bitSequenceReader.ReadUnsignedExpGolomb();     //bit_rate_value_minus1
                 bitSequenceReader.ReadUnsignedExpGolomb();     //cpb_size_value_minus1
@@ -608,15 +609,15 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
                                                              //    dpb_output_delay_length_minus1
                 }
             }
-            // Runs maxNumSubLayersMinus1 times, so with one sub-layer no per-sub-layer HRD data is
-            // read.
-            for (int i = 0; i < maxNumSubLayersMinus1; i++)
+            // Runs maxNumSubLayersMinus1 + 1 times, once for each sub-layer, so with one sub-layer
+            // the per-sub-layer HRD data is read once.
+            for (int i = 0; i <= maxNumSubLayersMinus1; i++)
             {
                 byte fixedPicRateGeneralFlag = bitSequenceReader.ReadByte(1);          // u(1)
                                                                                        // fixed_pic_rate_general_flag[i]
-                byte fixedPicRateWithinCvsFlag = 0;
+                byte fixedPicRateWithinCvsFlag = 1;
                 // fixed_pic_rate_within_cvs_flag is coded only when the general flag is 0.
-                // Otherwise it keeps the value 0.
+                // Otherwise it is inferred to be 1.
                 if (!IsTrue(fixedPicRateGeneralFlag, 1))
                 {
                     fixedPicRateWithinCvsFlag = bitSequenceReader.ReadByte(1);         // u(1)
@@ -657,12 +658,11 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
         }
 
         /// <summary>
-        /// Parses one st_ref_pic_set. numRefPics is local and starts empty, so the inter-predicted
-        /// branch can only reach its index check, which throws.
+        /// Parses one st_ref_pic_set. numRefPics holds the count of each earlier set, so the
+        /// inter-predicted branch can refer to them, and this set's count is added to it.
         /// </summary>
-        private static void ParseNumShortTermRefPicSets(int stRpsIdx, int numShortTermRefPicSets, BitSequenceReader bitSequenceReader)
+        private static void ParseNumShortTermRefPicSets(int stRpsIdx, int numShortTermRefPicSets, List<int> numRefPics, BitSequenceReader bitSequenceReader)
         {
-            List<int> numRefPics = new List<int>();
             byte interRefPicSetPredictionFlag = 0;
             // The inter-prediction flag is coded only for sets after the first. Set 0 is always
             // explicit.
@@ -674,7 +674,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
             {
                 int deltaIdxMinus1 = 0;
                 // delta_idx_minus1 is read only when the index equals the count, which never
-                // happens inside the SPS loop. So it stays 0 and the reference is stRpsIdx.
+                // happens inside the SPS loop. So it stays 0 and the reference is stRpsIdx - 1.
                 if (stRpsIdx == numShortTermRefPicSets)
                 {
                     deltaIdxMinus1 = (int)ReadBoundedUnsignedExpGolomb(bitSequenceReader, 64, "delta_idx_minus1");   // ue(v)  
@@ -686,7 +686,7 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
                 bitSequenceReader.ReadUnsignedExpGolomb();      // ue(v)  
                                                                 // abs_delta_rps_minus1
 
-                int refRpsIdx = stRpsIdx - deltaIdxMinus1;
+                int refRpsIdx = stRpsIdx - (deltaIdxMinus1 + 1);
                 // An out-of-range reference index throws a MediaException instead of an index
                 // exception.
                 if (refRpsIdx < 0 || refRpsIdx >= numRefPics.Count)
@@ -694,16 +694,19 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
                     throw new MediaException(string.Format(CultureInfo.InvariantCulture,
                         "Invalid reference picture set index: {0}", refRpsIdx));
                 }
-                for (int j = 0; j < numRefPics[refRpsIdx]; j++)
+                int numDeltaPocs = 0;
+                for (int j = 0; j <= numRefPics[refRpsIdx]; j++)
                 {
                     byte usedFlag = bitSequenceReader.ReadByte(1);      // u(1)
                                                                         // rused_by_curr_pic_flag[j]
                     if (!IsTrue(usedFlag, 1))
                     {
-                        bitSequenceReader.Step(1);      // u(1)
+                        usedFlag = bitSequenceReader.ReadByte(1);      // u(1)
                                                         // use_delta_flag[j]
                     }
+                    numDeltaPocs += usedFlag;
                 }
+                numRefPics.Add(numDeltaPocs);
             }
             else
             {
@@ -783,12 +786,11 @@ namespace Telvonex.MediaStreaming.Codecs.H265.Private
                                                                                                           // sub_layer_level_present_flag[i]
             }
 
-            // When there are sub-layers, eight 2-bit reserved slots follow, 16 bits in total, to
-            // align the flags above to a byte. The count is fixed at 8 regardless of the number of
-            // sub-layers.
+            // When there are sub-layers, one 2-bit reserved slot follows for each index from
+            // maxNumSubLayersMinus1 to 7, so the flags above and the slots fill 16 bits.
             if (maxNumSubLayersMinus1 > 0)
             {
-                for (int i = 0; i < 8; i++)
+                for (int i = maxNumSubLayersMinus1; i < 8; i++)
                 {
                     bitSequenceReader.Step(2);                                // u(2)
                                                                               // reserved_zero_2bits[ i ]       
