@@ -165,10 +165,15 @@ namespace Telvonex.MediaStreaming.Codecs.Mpeg4
             if (isFixedVopRate)
             {
                 byte bitCount = 0;
-                // Figure out how many bits the vopTimeIncResolution takes
-                for (var tmp = vopTimeIncResolution; tmp > 0; tmp >>= 1)
+                // Figure out how many bits a time increment below vopTimeIncResolution takes (at least one)
+                for (var tmp = vopTimeIncResolution - 1; tmp > 0; tmp >>= 1)
                 {
                     bitCount++;
+                }
+
+                if (bitCount == 0)
+                {
+                    bitCount = 1;
                 }
 
                 bitSequenceReader.ReadULong(bitCount); //fixedVopTimeIncrement
