@@ -143,11 +143,11 @@ namespace Telvonex.MediaStreaming.Codecs.Mpeg4.Private
             if (fixedVopRate)
             {
                 // Find number of bits to read for the fixed_vop_time_increment (see modular256 in ISO/IEC 14496-2:2004)
-                for (ushort x = vopTimeIncrementResolution; x > 0; x >>= 1)
+                for (ushort x = (ushort)(vopTimeIncrementResolution - 1); x > 0; x >>= 1)
                 {
                     nrOfBits += 1;
                 }
-                bitSequenceReader.ReadULong(nrOfBits); // fixed_vop_time_increment
+                bitSequenceReader.ReadULong(Math.Max((byte)1, nrOfBits)); // fixed_vop_time_increment
             }
         }
 
