@@ -156,12 +156,25 @@ namespace Telvonex.MediaStreaming.Containers.Ebml
         }
 
         /// <summary>
-        /// Reuses the two's-complement bits. Any negative value has its top byte set and always
-        /// takes 8 bytes.
+        /// Shortest big-endian two's-complement form whose top bit matches the sign.
         /// </summary>
         public static DataSpan SerializeSignedInteger(long data)
         {
-            return SerializeUnsignedInteger((ulong) data);
+            byte[] bytes = new byte[8];
+
+            BigEndianSerializer.Serialize((ulong) data, new ByteSequenceWriter(bytes));
+
+            for (uint size = 1; size <= 8; size++)
+            {
+                int shift = 64 - (int) size * 8;
+
+                if (((data << shift) >> shift) != data)
+                    continue;
+
+                return new DataSpan(bytes, 8 - size, size);
+            }
+
+            throw Asserter.FailException();
         }
 
         /// <summary>
@@ -205,7 +218,7 @@ namespace Telvonex.MediaStreaming.Containers.Ebml
         /// <summary>
         /// Ticks are 100 ns, so multiplying by 100 gives nanoseconds since EpochTime. DateTime
         /// subtraction ignores Kind, so a local time is taken as if it were UTC. Times before the
-        /// epoch are negative and take 8 bytes.
+        /// epoch are negative.
         /// </summary>
         public static DataSpan SerializeDate(DateTime value)
         {
