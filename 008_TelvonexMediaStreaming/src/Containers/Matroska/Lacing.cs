@@ -8,7 +8,7 @@ namespace Telvonex.MediaStreaming.Containers.Matroska
     {
         No,
         Xiph,
-        Ebml = 17,
-        FixedSize = 16
+        Ebml = 3,
+        FixedSize = 2
     }
 }
