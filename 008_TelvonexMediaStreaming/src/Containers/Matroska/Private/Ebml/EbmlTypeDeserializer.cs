@@ -45,15 +45,20 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
         }
 
         /// <summary>
-        /// The bytes are not sign-extended: a 1-byte 0xFF gives 255, not -1, and only an 8-byte
-        /// value can come out negative.
+        /// The bytes are sign-extended from their width: a 1-byte 0xFF gives -1, not 255.
         /// </summary>
         public static long DeserializeSignedInteger(DataSpan data)
         {
             // Source https://tools.ietf.org/html/rfc8794#section-7.1
             unchecked
             {
-                return (long) DeserializeUnsignedInteger(data);
+                var value = DeserializeUnsignedInteger(data);
+                var bits = (int) data.Length * 8;
+                if (bits > 0 && bits < 64 && ((value >> (bits - 1)) & 1) == 1)
+                {
+                    value |= ulong.MaxValue << bits;
+                }
+                return (long) value;
             }
         }
 
