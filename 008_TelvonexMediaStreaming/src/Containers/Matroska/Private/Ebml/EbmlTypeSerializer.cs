@@ -185,14 +185,25 @@ namespace Telvonex.MediaStreaming.Containers.Matroska.Private.Ebml
         }
         
         /// <summary>
-        /// Two's complement bytes with leading zeros dropped, so -1 becomes all 8 bytes of 0xFF.
+        /// Two's complement bytes in the fewest bytes that keep the sign, so -1 becomes one byte of 0xFF.
         /// </summary>
         public static DataSpan SerializeSignedInteger(long data)
         {
             // Source https://tools.ietf.org/html/rfc8794#section-7.1
             unchecked
             {
-                return SerializeUnsignedInteger((ulong)data);
+                var buffer = new byte[sizeof (long)];
+                BigEndianSerializer.Serialize((ulong)data, target: new ByteSequenceWriter(buffer));
+                for (uint width = 1; width < sizeof(long); width++)
+                {
+                    var limit = 1L << ((int)width * 8 - 1);
+                    if (data >= -limit && data < limit)
+                    {
+                        return new DataSpan(data: buffer, index: sizeof(long) - width, length: width);
+                    }
+                }
+
+                return buffer;
             }
         }
 
