@@ -82,12 +82,12 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             BigEndianSerializer.Serialize(ProfileCompatibility, target);
             BigEndianSerializer.Serialize(AvcLevelIndication, target);
 
-            // The length field is always written as 4 bytes, whatever NalUnitPrefixFormat holds.
-            byte nalUnitLengthFieldInBytes = 4;
+            // The length field size follows NalUnitPrefixFormat.
+            byte nalUnitLengthFieldInBytes = (byte)NalUnitPrefixFormatExtensions.GetPrefixLength(NalUnitPrefixFormat);
             byte reserved6Bits = (byte)(0x3F << 2);
 
-            // All 6 reserved bits (3F) are set to one, and NAL length field is 4 bytes
-            var lengthSizeMinusOne = (byte)(reserved6Bits | (nalUnitLengthFieldInBytes - 1)); // 0xFF
+            // All 6 reserved bits (3F) are set to one, followed by the NAL length field size minus one
+            var lengthSizeMinusOne = (byte)(reserved6Bits | (nalUnitLengthFieldInBytes - 1));
             BigEndianSerializer.Serialize(lengthSizeMinusOne, target);
 
             // The upper 3 bits are set to one followed by 5 bits with number of SPSs
