@@ -44,20 +44,26 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         {
             // ETSI TS 126 244 V10.3.0 2.6.3.3
 
+            int size = 0;
             do
             {
-                // Only the exact value 128 counts as a continuation byte, so the first byte that
-                // differs from it is taken whole as the size. A multi-byte size such as 0x81 0x10
-                // returns 0x81.
+                // Each size byte adds its lower 7 bits to the size; the first bit tells if another
+                // size byte follows. A multi-byte size such as 0x81 0x10 gives 0x90.
                 byte bs = reader.Read();
-                if (bs != PadByte)
+                size = (size << 7) | (bs & 0x7F);
+                if (size > byte.MaxValue)
                 {
-                    return bs;
+                    throw new MediaException("Size in Elementary Stream Descriptor is too large");
+                }
+
+                if ((bs & PadByte) == 0)
+                {
+                    return (byte)size;
                 }
             }
             while (reader.RemainingBytes > 0);
 
-            // Reached only when every byte up to the end of the input was 128.
+            // Reached only when every byte up to the end of the input had the first bit set.
             throw new MediaException("Could not find any size in Elementary Stream Descriptor");
         }
     }
