@@ -102,7 +102,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         {
             if (
                 this.trackFragmentRunBox.SampleSizes == null &&
-                !this.trackFragmentHeaderBox.DefaultSampleSize.HasValue)
+                !this.trackFragmentHeaderBox.DefaultSampleSize.HasValue &&
+                this.trackExtendsBox?.DefaultSampleSize is null)
             {
                 throw new MediaException("Missing sample sizes.");
             }
@@ -180,10 +181,11 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
         private uint GetSampleSize(int index)
         {
-            // Falls back to the header default. VerifySampleSizesPresent has already made sure one
-            // of the two exists.
+            // Falls back to the header default, then the track extends default.
+            // VerifySampleSizesPresent has already made sure one of them exists.
             return this.trackFragmentRunBox.SampleSizes?[index] ?? 
-                this.trackFragmentHeaderBox.DefaultSampleSize.GetValueOrDefault();
+                this.trackFragmentHeaderBox.DefaultSampleSize ??
+                this.trackExtendsBox.DefaultSampleSize;
         }
     }
 }
