@@ -30,14 +30,14 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         }
 
         /// <summary>
-        /// The version and flags that were read are kept, but the layout used is always the 32-bit
-        /// version 0 one.
+        /// The flags that were read are kept, but the box is always written as version 0 with the
+        /// 32-bit layout.
         /// </summary>
         private MovieHeaderBox(FullBoxFields fields, uint creationTime,
             uint modificationTime,
             uint timescale,
             uint duration,
-            uint nextTrackId) : base (fields.Version, fields.Flags)
+            uint nextTrackId) : base (0, fields.Flags)
         {
             CreationTime = creationTime;
             ModificationTime = modificationTime;
@@ -102,10 +102,11 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             ByteSequenceReader deserializer = new ByteSequenceReader(dataSpan.ToByteArraySpan());
             FullBoxFields fields = ReadVersionAndFlags(deserializer);
 
-            uint creationTime = BigEndianDeserializer.DeserializeUInt32(deserializer);
-            uint modificationTime = BigEndianDeserializer.DeserializeUInt32(deserializer);
+            bool is64Bit = fields.Version == 1;
+            uint creationTime = ReadTime(deserializer, is64Bit);
+            uint modificationTime = ReadTime(deserializer, is64Bit);
             uint timescale = BigEndianDeserializer.DeserializeUInt32(deserializer);
-            uint duration = BigEndianDeserializer.DeserializeUInt32(deserializer);
+            uint duration = ReadTime(deserializer, is64Bit);
 
             // The rate, volume, reserved, matrix and predefined fields are skipped rather than
             // parsed, so Serialize always writes its own defaults back.
@@ -117,6 +118,18 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
             return new MovieHeaderBox(fields, creationTime, modificationTime,
                 timescale, duration, nextTrackId);
+        }
+
+        private static uint ReadTime(ByteSequenceReader deserializer, bool is64Bit)
+        {
+            if (!is64Bit)
+            {
+                return BigEndianDeserializer.DeserializeUInt32(deserializer);
+            }
+
+            ulong high = BigEndianDeserializer.DeserializeUInt32(deserializer);
+            ulong low = BigEndianDeserializer.DeserializeUInt32(deserializer);
+            return (uint) Math.Min((high << 32) | low, uint.MaxValue);
         }
     }
 }
