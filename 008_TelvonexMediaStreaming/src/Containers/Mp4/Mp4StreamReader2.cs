@@ -139,7 +139,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                 this.GetHashCode(),
                 new Dictionary<string, string>
                 {
-                    { nameof(this.targetFourCCs), string.Join(", ", this.targetFourCCs) },
+                    { nameof(this.targetFourCCs), string.Join(", ", this.targetFourCCs ?? Array.Empty<FourCC>()) },
                     { nameof(this.maxMediaDataSize), $"{this.maxMediaDataSize}" }
                 },
                 this.Input.GetFilterInfo());
