@@ -133,7 +133,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             {
                 // This flushes whatever the current fragment holds. Each frame's duration falls
                 // back to the provider's default because no following timestamps are given. A
-                // completed fragment still waiting for timestamps is not written here.
+                // completed fragment still waiting for timestamps is written first.
+                var nextVideoFrame = this.currentFragmentBuffer?.FirstOrDefault(frame => frame.MajorFormat == MajorFormat.Video);
+                this.WriteBufferedFrames(this.completedFragmentBuffer, nextVideoFrame?.StartTime, null);
                 this.WriteBufferedFrames(this.currentFragmentBuffer, null, null);
             }
             catch (Exception ex) when (ex.IsNotFatal())
