@@ -47,21 +47,28 @@ internal class BaseDescriptorFields
     }
 
     /// <summary>
-    /// Leading 0x80 bytes are skipped as padding, and the first other byte is taken as the whole
-    /// size. A multi-byte length such as 0x81 0x05 therefore reads as 0x81.
+    /// Each byte contributes its low 7 bits to the size, and a set 0x80 bit means another byte
+    /// follows. A multi-byte length such as 0x81 0x05 therefore reads as 133.
     /// </summary>
     private static byte GetContentSize(ByteSequenceReader reader)
     {
+        int contentSize = 0;
         do
         {
             var size = reader.Read();
-            if (size != PadByte)
+            contentSize = (contentSize << 7) | (size & 0x7F);
+            if ((size & PadByte) == 0)
             {
-                return size;
+                if (contentSize > byte.MaxValue)
+                {
+                    throw new GeneralMediaException("Elementary Stream Descriptor size exceeds supported range");
+                }
+
+                return (byte)contentSize;
             }
         } while (reader.RemainingBytes > 0);
 
-        // Reached when the reader runs out and every byte read was padding.
+        // Reached when the reader runs out before the last byte of the size.
         throw new GeneralMediaException("Could not find any size in Elementary Stream Descriptor");
     }
 }
