@@ -20,12 +20,12 @@ internal static class ChannelConfigurationHelper
             // numeric value. Eight channels is the only case whose count differs from its enum
             // value.
             case default(ChannelConfiguration):
-            case ChannelConfiguration.MonoChannel:
-            case ChannelConfiguration.StereoChannels:
+            case ChannelConfiguration.OneChannel:
+            case ChannelConfiguration.TwoChannels:
             case ChannelConfiguration.ThreeChannels:
             case ChannelConfiguration.FourChannels:
             case ChannelConfiguration.FiveChannels:
-            case ChannelConfiguration.FiveChannelsWithOneLFE:
+            case ChannelConfiguration.SixChannels:
                 return (byte)channelConfiguration;
             case ChannelConfiguration.EightChannels:
                 return 8;
