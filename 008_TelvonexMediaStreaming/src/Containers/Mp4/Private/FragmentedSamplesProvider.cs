@@ -69,7 +69,8 @@ internal class FragmentedSamplesProvider
     private void VerifySampleSizesPresent()
     {
         if (trackFragmentRunBox.SampleSizes == null
-            && trackFragmentHeaderBox.DefaultSampleSize == null)
+            && trackFragmentHeaderBox.DefaultSampleSize == null
+            && trackExtendsBox?.DefaultSampleSize is null)
         {
             throw new GeneralMediaException("Missing sample sizes.");
         }
@@ -117,7 +118,7 @@ internal class FragmentedSamplesProvider
         {
             // Without per-sample sizes every sample uses the default size; for example, 10 samples
             // of 500 bytes need 5000 bytes.
-            requiredSize = (ulong)trackFragmentRunBox.SampleCount * (ulong)(trackFragmentHeaderBox.DefaultSampleSize ?? 0u);
+            requiredSize = (ulong)trackFragmentRunBox.SampleCount * (ulong)(trackFragmentHeaderBox.DefaultSampleSize ?? trackExtendsBox?.DefaultSampleSize ?? 0u);
         }
 
         // The ulong sum keeps large sample counts from wrapping before they are compared.
@@ -183,6 +184,7 @@ internal class FragmentedSamplesProvider
     {
         return trackFragmentRunBox.SampleSizes?[index]
                ?? trackFragmentHeaderBox.DefaultSampleSize
+               ?? trackExtendsBox?.DefaultSampleSize
                ?? 0u;
     }
 }
