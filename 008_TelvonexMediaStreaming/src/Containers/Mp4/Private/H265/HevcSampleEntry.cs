@@ -79,9 +79,13 @@ internal class HevcSampleEntry : VisualSampleEntry
                 case BoxType.PixelAspectRatioType:
                     pixelAspectRatioBox = PixelAspectRatioBox.Deserialize(boxContentBytes);
                     break;
+                // Like the AVC and AV1 entries, colour and field boxes are skipped; their content
+                // was already read above.
+                case BoxType.Chrm:
+                case BoxType.ColorParametersType:
+                case BoxType.FieldHandlingType:
+                    break;
                 default:
-                    // Unlike the AVC and AV1 entries, this parser ignores no extra boxes, so
-                    // colour or field boxes also cause an exception here.
                     throw new GeneralMediaException($"Unknown BoxType: {baseBoxFields.Type}");
             }
         }
