@@ -42,7 +42,7 @@ internal class SampleDataSetProvider
 
     private DateTime GetMovieBaseTime()
     {
-        var movieHeaderBoxCreationTime = movieBoxInfo.MovieBox.MovieHeaderBox.ModificationTime;
+        var movieHeaderBoxCreationTime = movieBoxInfo.MovieBox.MovieHeaderBox.CreationTime;
         return movieHeaderBoxCreationTime != 0 ? BaseTime.AddSeconds(movieHeaderBoxCreationTime) : DateTime.MinValue;
     }
 
