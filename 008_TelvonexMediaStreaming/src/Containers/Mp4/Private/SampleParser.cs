@@ -35,7 +35,9 @@ internal static class SampleParser
                 for (var j = 0; j < chunkRun.SamplesPerChunk; j++)
                 {
                     result.Add(sampleOffset);
-                    sampleOffset += sampleEntrySizes[sampleEntryIndex];
+                    sampleOffset += sampleEntrySizes != null
+                        ? (ulong)sampleEntrySizes[sampleEntryIndex]
+                        : (ulong)sampleTable.SampleSizeBox.DefaultSampleSize;
                     sampleEntryIndex++;
                 }
 
