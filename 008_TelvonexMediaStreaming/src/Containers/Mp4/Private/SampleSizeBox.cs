@@ -23,17 +23,18 @@ internal class SampleSizeBox : FullBox
         EntrySizes = entrySizes;
     }
 
-    public override ulong Size => base.Size + sizeof(uint) + sizeof(uint) + (ulong)(sizeof(uint) * EntrySizes.Count);
+    public override ulong Size => base.Size + sizeof(uint) + sizeof(uint) + (ulong)(sizeof(uint) * (EntrySizes?.Count ?? 0));
     public override BoxType Type => BoxType.SampleSizeType;
     public uint DefaultSampleSize { get; }
     public IReadOnlyList<uint> EntrySizes { get; }
+    private uint _sampleCount;
 
     public override void Serialize(ByteSequenceWriter target)
     {
         base.Serialize(target);
         BigEndianSerializer.Serialize(DefaultSampleSize, target);
-        BigEndianSerializer.Serialize((uint)EntrySizes.Count, target);
-        foreach (var entrySize in EntrySizes)
+        BigEndianSerializer.Serialize(EntrySizes != null ? (uint)EntrySizes.Count : _sampleCount, target);
+        foreach (var entrySize in EntrySizes ?? new List<uint>())
         {
             BigEndianSerializer.Serialize(entrySize, target);
         }
@@ -62,6 +63,6 @@ internal class SampleSizeBox : FullBox
             return new SampleSizeBox(fields, sampleSize, entrySizes);
         }
 
-        return new SampleSizeBox(fields, sampleSize);
+        return new SampleSizeBox(fields, sampleSize) { _sampleCount = sampleCount };
     }
 }
