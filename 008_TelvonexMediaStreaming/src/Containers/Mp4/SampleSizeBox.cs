@@ -9,6 +9,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
     /// </summary>
     internal class SampleSizeBox : FullBox
     {
+        private uint sampleCount;
+
         public SampleSizeBox(uint defaultSampleSize, IReadOnlyList<uint> entrySizes)
             : base(0, 0u)
         {
@@ -27,7 +29,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         public override ulong Size => base.Size + // base size
                                 sizeof(uint) + // default_sample_size
                                 sizeof(uint) + // entry_count
-                                (ulong)(sizeof(uint) * this.EntrySizes.Count); // entry_size
+                                (ulong)(sizeof(uint) * (this.EntrySizes?.Count ?? 0)); // entry_size
 
         /// <inheritdoc/>
         public override BoxType Type => BoxType.SampleSizeType;
@@ -49,9 +51,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
             // A nonzero default size means every sample has that size.
             BigEndianSerializer.Serialize(this.DefaultSampleSize, target);
-            BigEndianSerializer.Serialize((uint)this.EntrySizes.Count, target);
+            BigEndianSerializer.Serialize(this.EntrySizes != null ? (uint)this.EntrySizes.Count : this.sampleCount, target);
 
-            foreach (var entrySize in this.EntrySizes)
+            foreach (var entrySize in this.EntrySizes ?? new uint[0])
             {
                 BigEndianSerializer.Serialize(entrySize, target);
             }
@@ -71,7 +73,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             var sampleCount = BigEndianDeserializer.DeserializeUInt32(reader);
 
             // Per-sample sizes follow only when the default size is 0. Otherwise the count is kept
-            // only in the stream, and EntrySizes is null.
+            // in a private field, and EntrySizes is null.
             if (defaultSampleSize == 0)
             {
                 var entrySizes = new List<uint>();
@@ -85,8 +87,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             }
             else
             {
-                // The sample count read above is not kept in this case.
-                return new SampleSizeBox(fields, defaultSampleSize, null);
+                // The sample count read above is kept for serialization.
+                var box = new SampleSizeBox(fields, defaultSampleSize, null);
+                box.sampleCount = sampleCount;
+                return box;
             }
         }
     }
