@@ -75,9 +75,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             }
 
             sampleOffset += SizeOfSizeField;
-            // The payload length stays sampleSize - 4 even when a leading NAL unit was skipped, so
-            // it can extend beyond the sample's own bytes.
-            var mediaUnitPayloadSize = sampleSize - VideoSampleInformationReader.SizeOfSizeField;
+            // The payload length is what remains of the sample after the skipped bytes.
+            var mediaUnitPayloadSize = sampleSize - (sampleOffset - (samplePosition - mediaDataStartPosition));
             if (sampleOffset + mediaUnitPayloadSize > uint.MaxValue)
             {
                 throw new MediaException($"Sample at sampleIndex {sampleIndex} lies outside the media data");
