@@ -283,7 +283,7 @@ namespace Telvonex.MediaStreaming
                 return singleSpan.GetHashCode();
             }
 
-            return byteArraySpans.GetHashCode();
+            return byteArraySpans.Aggregate(singleSpan.GetHashCode(), (hash, span) => unchecked(hash * 31 + span.GetHashCode()));
         }
 
         /// <summary />
