@@ -40,13 +40,31 @@ namespace Telvonex.MediaStreaming.DataStreaming.Private
 
             try
             {
-                // Authenticates synchronously against the address as the server name; only
+                // Authenticates asynchronously against the address as the server name; only
                 // authentication failures become streaming errors.
-                sslStream.AuthenticateAsClient(address);
+                using (ct.Register(tcpClient.Close))
+                {
+                    await sslStream.AuthenticateAsClientAsync(address);
+                }
+
+                ct.ThrowIfCancellationRequested();
             }
-            catch (AuthenticationException e)
+            catch (Exception e)
             {
-                throw GetDataStreamingException(e, address, port);
+                sslStream.Dispose();
+                tcpClient.Close();
+
+                if (ct.IsCancellationRequested)
+                {
+                    throw new TaskCanceledException();
+                }
+
+                if (e is AuthenticationException)
+                {
+                    throw GetDataStreamingException(e, address, port);
+                }
+
+                throw;
             }
 
             Log.Debug("After connecting SSL TCP channel {0}:{1}", address, port);
