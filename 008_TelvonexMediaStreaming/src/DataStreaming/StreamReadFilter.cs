@@ -44,10 +44,10 @@ public class StreamReadFilter : IByteReadFilter
 
     public byte[] Read()
     {
-        // Always returns a 65,536-byte array; the byte count actually read is not returned, so
-        // trailing bytes may be zeros.
+        // Returns only the bytes actually read (up to 65,536); an empty array means the end of the stream.
         var data = new byte[65_536];
-        Read(data, 0, data.Length);
+        var read = Read(data, 0, data.Length);
+        Array.Resize(ref data, read);
         return data;
     }
 
