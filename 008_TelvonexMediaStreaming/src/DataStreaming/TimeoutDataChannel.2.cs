@@ -81,12 +81,18 @@ namespace Telvonex.MediaStreaming.DataStreaming
 			// The linked token cancels when either the caller's token or the timeout fires.
 			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
 			{
-				// Arms a one-shot timer for this read only. The line after the await disarms it,
+				// Arms a one-shot timer for this read only. The finally block disarms it,
 				// so the timeout counts per call, not per connection.
 				this.readTimer.Change(this.timeout, InfiniteTimeout);
-				var output = await this.outputChannel.ReadAsync(numberBytes, tokenSource.Token);
-				this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-				return output;
+				try
+				{
+					var output = await this.outputChannel.ReadAsync(numberBytes, tokenSource.Token);
+					return output;
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
 			}
 		}
 
@@ -96,8 +102,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
 			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.writeCts.Token))
 			{
 				this.writeTimer.Change(this.timeout, InfiniteTimeout);
-				await this.outputChannel.WriteAsync(data, tokenSource.Token);
-				this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				try
+				{
+					await this.outputChannel.WriteAsync(data, tokenSource.Token);
+				}
+				finally
+				{
+					this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
 			}
 		}
 
@@ -107,9 +119,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
 			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
 			{
 				this.readTimer.Change(this.timeout, InfiniteTimeout);
-				var output = await this.outputChannel.ReadAsync(buffer, offset, count, tokenSource.Token);
-				this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-				return output;
+				try
+				{
+					return await this.outputChannel.ReadAsync(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
 			}
 		}
 
@@ -119,9 +136,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
 			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
 			{
 				this.readTimer.Change(this.timeout, InfiniteTimeout);
-				var output = this.outputChannel.Read(buffer, offset, count, tokenSource.Token);
-				this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-				return output;
+				try
+				{
+					return this.outputChannel.Read(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
 			}
 		}
 
@@ -131,8 +153,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
 			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.writeCts.Token))
 			{
 				this.writeTimer.Change(this.timeout, InfiniteTimeout);
-				this.outputChannel.Write(buffer, offset, count, tokenSource.Token);
-				this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				try
+				{
+					this.outputChannel.Write(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
 			}
 		}
 
