@@ -86,12 +86,16 @@ namespace Telvonex.MediaStreaming.DataStreaming
                 // Armed for one shot per read; concurrent reads share this timer, so each call
                 // re-arms it for all of them.
                 readTimer.Change(timeout, InfiniteTimeout);
-                var result = await outputChannel.ReadAsync(numberBytes, combinedCts.Token);
-                // Skipped when the inner read throws, so the timer stays armed and may still fire
-                // later and cancel the shared source.
-                readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-
-                return result;
+                try
+                {
+                    return await outputChannel.ReadAsync(numberBytes, combinedCts.Token);
+                }
+                finally
+                {
+                    // Also runs when the inner read throws, so the timer cannot fire later and
+                    // cancel the shared source.
+                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                }
             }
         }
 
@@ -108,10 +112,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
             using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, readCts.Token))
             {
                 readTimer.Change(timeout, InfiniteTimeout);
-                int result = await outputChannel.ReadAsync(buffer, offset, count, combinedCts.Token);
-                readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-
-                return result;
+                try
+                {
+                    return await outputChannel.ReadAsync(buffer, offset, count, combinedCts.Token);
+                }
+                finally
+                {
+                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                }
             }
         }
 
@@ -124,10 +132,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
             using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, readCts.Token))
             {
                 readTimer.Change(timeout, InfiniteTimeout);
-                var result = outputChannel.Read(buffer, offset, count, combinedCts.Token);
-                readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-
-                return result;
+                try
+                {
+                    return outputChannel.Read(buffer, offset, count, combinedCts.Token);
+                }
+                finally
+                {
+                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                }
             }
         }
 
@@ -138,8 +150,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
             using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, writeCts.Token))
             {
                 writeTimer.Change(timeout, InfiniteTimeout);
-                outputChannel.Write(buffer, offset, count, combinedCts.Token);
-                writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                try
+                {
+                    outputChannel.Write(buffer, offset, count, combinedCts.Token);
+                }
+                finally
+                {
+                    writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                }
             }
         }
 
@@ -161,8 +179,14 @@ namespace Telvonex.MediaStreaming.DataStreaming
             using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, writeCts.Token))
             {
                 writeTimer.Change(timeout, InfiniteTimeout);
-                await taskProvider(combinedCts.Token);
-                writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                try
+                {
+                    await taskProvider(combinedCts.Token);
+                }
+                finally
+                {
+                    writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+                }
             }
         }
 
