@@ -188,6 +188,8 @@ public class TransferDataChannel : IExtendedDataChannel
                 // mark flag as requiring new data, and
                 // return null to indicate the need to wait more
                 dataAvailableEvent.Reset();
+                if (isEnded.Value)
+                    dataAvailableEvent.Set();
                 // Reset happens under the lock, so a writer's Set after the next append cannot be
                 // lost.
                 return null;
@@ -213,6 +215,8 @@ public class TransferDataChannel : IExtendedDataChannel
                 // return null to indicate the need to wait
                 // for more
                 dataAvailableEvent.Reset();
+                if (isEnded.Value)
+                    dataAvailableEvent.Set();
                 return null;
             }
 
