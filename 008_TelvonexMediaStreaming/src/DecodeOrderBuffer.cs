@@ -42,7 +42,8 @@ internal class DecodeOrderBuffer
         else if (frame.MajorFormat == MajorFormat.MediaType)
         {
             // A media type frame resets the reorder depth for the frames after it. Frames already
-            // held keep their place in the queue.
+            // held are released first, ahead of the media type frame.
+            Flush();
             numReorderFrames = telvonexMediaTypeService.GetFrameReorderBufferCount(frame);
             processedFrames.Enqueue((frame.StartTime, frame));
         }
