@@ -95,6 +95,14 @@ namespace Telvonex.MediaStreaming.HttpMjpegClient
             log.Debug("Start");
 
             Stream stream;
+            lock (syncRoot)
+            {
+                if (state == ServerConnectorState.Stopped && abortCts == null)
+                {
+                    abortCts = new CancellationTokenSource();
+                }
+            }
+
             try
             {
                 using (var ctsTimeout = new CancellationTokenSource(connectTimeout))
