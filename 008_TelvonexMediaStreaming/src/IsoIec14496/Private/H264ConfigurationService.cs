@@ -52,6 +52,8 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
             if (!frameMbsOnlyFlag)
             {
                 bitSequenceReader.ReadBit(); // mb_adaptive_frame_field_flag
+                // The height was read in field map units, so the frame is twice as high.
+                resolution = new Resolution(resolution.Width, 2 * resolution.Height);
             }
 
             bitSequenceReader.ReadBit(); // direct_8x8_inference_flag
