@@ -138,8 +138,8 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
             byte fixedVopTimeIncrementNumberOfBits = 0;
             if (fixedVopRate)
             {
-                // Bit width is the bit length of the resolution; e.g. 30 needs 5 bits.
-                for (var number = moduloTimeBase; number > 0; number >>= 1)
+                // Bit width is the bit length of the resolution minus one, at least 1; e.g. 30 needs 5 bits.
+                for (var number = Math.Max(moduloTimeBase - 1, 1); number > 0; number >>= 1)
                 {
                     fixedVopTimeIncrementNumberOfBits++;
                 }
