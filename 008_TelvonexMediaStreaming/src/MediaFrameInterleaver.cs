@@ -269,6 +269,7 @@ namespace Telvonex.MediaStreaming
         private void Clear()
         {
             this.mediaTypeFrame = null;
+            this.acceptedQueues.Clear();
             lock (this.syncRoot)
             {
                 this.queues.Clear();
@@ -470,14 +471,14 @@ namespace Telvonex.MediaStreaming
         /// </summary>
         private void WriteNextFromQueues(IEnumerable<Queue<MediaFrame>> queuesWithFrames)
         {
-            // Min with this pairwise selector returns the queue whose head starts earliest; on
+            // Aggregate with this pairwise selector returns the queue whose head starts earliest; on
             // equal times the earlier queue in enumeration order wins.
-            var selectedQueue = queuesWithFrames.Min(GetQueueWithLeastStartTime);
+            var selectedQueue = queuesWithFrames.Aggregate(GetQueueWithLeastStartTime);
             this.output.Write(selectedQueue.Dequeue());
         }
 
         /// <summary>
-        /// Helper method for the for the Min-function.
+        /// Helper method for the for the Aggregate-function.
         /// </summary>
         /// <param name="queue1">Queue nr 1</param>
         /// <param name="queue2">Queue nr 2</param>
