@@ -18,7 +18,7 @@ public class MediaTypeConversionFilter : IWriteFilter<MediaFrame> {
     private IWriteFilter<MediaFrame> output;
 
     /// <summary>
-    /// Both are set only by GetConvertedVideoType, and always together. While they are null, video
+    /// Both are set by GetConvertedVideoType, and cleared by WriteMediaType, always together. While they are null, video
     /// frames pass through unchanged.
     /// </summary>
     private NalUnitPrefixFormat? sourceNalUnitPrefixFormat = null;
@@ -111,6 +111,8 @@ public class MediaTypeConversionFilter : IWriteFilter<MediaFrame> {
             ? null
             : GetConvertedVideoType(videoType);
         if (newVideoType == null) {
+            sourceNalUnitPrefixFormat = null;
+            targetNalUnitPrefixFormat = null;
             output.Write(mediaItem);
             return;
         }
