@@ -147,8 +147,14 @@ namespace Telvonex.MediaStreaming
             if (vopTimeIncrementInfo)
             {
                 byte bitCount = 0;
-                // Counts the bits needed to hold the resolution, e.g. 30000 gives 15 and 1 gives
-                // 1; a resolution of 0 skips nothing.
+                // Counts the bits needed to hold the resolution minus one, at least one, e.g.
+                // 30000 gives 15 and 1 gives 1; a resolution of 0 skips nothing.
+                if (0 < vopTimeIncrementResolution)
+                {
+                    bitCount = 1;
+                    vopTimeIncrementResolution = (ushort)((vopTimeIncrementResolution - 1) >> 1);
+                }
+
                 while (0 < vopTimeIncrementResolution)
                 {
                     ++bitCount;
@@ -177,6 +183,7 @@ namespace Telvonex.MediaStreaming
                     this.Width = (int)bitSequenceReader.ReadULong(13);
                     bitSequenceReader.ReadBit();
                     this.Height = (int)bitSequenceReader.ReadULong(13);
+                    bitSequenceReader.ReadBit();
                 }
 
                 // Without a layer identifier the bit depth is set to 24 and nothing further is
