@@ -46,7 +46,7 @@ sealed class OnvifBackchannelSessionProvider : IOnvifBackchannelSessionProvider
     public TimeSpan GetBackchannelWriteTimeout()
     {
         TimeSpan timeSpan = TimeSpan.FromSeconds(1.0);
-        return (!(connectionBehavior.KeepConnectionTimeout < timeSpan)) ? connectionBehavior.KeepConnectionTimeout : timeSpan;
+        return (connectionBehavior.KeepConnectionTimeout < timeSpan) ? connectionBehavior.KeepConnectionTimeout : timeSpan;
     }
     private static bool ShouldRetryWithoutRequireHeader(MediaException exception)
     {
