@@ -105,14 +105,14 @@ namespace Telvonex.MediaStreaming.Private
                 return null;
 
             // Once the video flag is set, the scan walks back from the newest frame until it hits
-            // a video frame.
-            for (uint position = this.NextAddPosition - 1; position >= this.positionOfFirstMediaFrame; position--)
+            // a video frame or passes the oldest frame.
+            for (uint position = this.NextAddPosition; position-- > this.positionOfFirstMediaFrame; )
             {
                 if (this.mediaFrames[this.GetIndex(position)].MajorFormat == MajorFormat.Video)
                     return position;
             }
 
-            throw Asserter.FailException("No video frame found.");
+            return null;
         }
         
         public uint GetNextPosition(uint previousPosition)
@@ -197,13 +197,15 @@ namespace Telvonex.MediaStreaming.Private
 
             if (this.hasVideo)
             {
-                // When the first position is 0, decrementing below it wraps to the largest uint
-                // and ends the loop.
+                // When the first position is 0, the loop stops at 0 rather than decrementing below it.
                 for (uint candidatePosition = givenPosition; candidatePosition >= this.positionOfFirstMediaFrame; candidatePosition--)
                 {
                     MediaFrame frame = this.TryGetFrame(candidatePosition);
                     if (frame != null && frame.MajorFormat == MajorFormat.Video && frame.IsSyncPoint)
                         return candidatePosition;
+
+                    if (candidatePosition == 0)
+                        break;
                 }
             }
 
