@@ -83,8 +83,8 @@ namespace Telvonex.MediaStreaming.Protocols.Sdp
 		public AddressType AddressType
 		{
 			get { return this.addressType; }
-			// The setter refuses IP6 even though parsing accepts it, so Clone runs this check on
-			// the copied type.
+			// The setter refuses IP6 even though parsing accepts it, so Clone copies the field
+			// directly.
 			set
 			{
 				if (value == AddressType.IP6)
@@ -127,9 +127,9 @@ namespace Telvonex.MediaStreaming.Protocols.Sdp
 			var clone = new SdpConnectionData
 			{
 				NetworkType = this.NetworkType,
-				AddressType = this.AddressType,
 				ConnectionAddress = this.ConnectionAddress
 			};
+			clone.addressType = this.addressType;
 			return clone;
 		}
 	}
