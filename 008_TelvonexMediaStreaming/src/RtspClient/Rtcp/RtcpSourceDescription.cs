@@ -40,13 +40,14 @@ internal class RtcpSourceDescription : RtcpReceiverPacket
                 bytes.AddRange(item.TextData);
             }
 
-            // Each chunk ends with at least one zero byte only when not already aligned; padding
+            // Each chunk ends with at least one zero byte; padding
             // is to the buffer total, which equals chunk alignment because every chunk starts
             // aligned.
-            while (bytes.Count % SizeOfInt32 != 0)
+            do
             {
                 bytes.Add(NullByte);
             }
+            while (bytes.Count % SizeOfInt32 != 0);
         }
 
         return bytes.ToArray();
