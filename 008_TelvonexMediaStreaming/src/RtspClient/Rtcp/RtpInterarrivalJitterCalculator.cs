@@ -26,7 +26,7 @@ internal class RtpInterarrivalJitterCalculator
             firstReceiveTime = rtpPacket.ReceiveTime;
             // First packet's arrival is the time origin, so its transit is just minus its
             // timestamp.
-            previousTransitTime = 0 - rtpPacket.Timestamp;
+            previousTransitTime = 0 - (long)rtpPacket.Timestamp;
         }
         else
         {
