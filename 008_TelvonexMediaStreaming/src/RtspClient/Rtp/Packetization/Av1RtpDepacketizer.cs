@@ -202,6 +202,11 @@ namespace Telvonex.MediaStreaming.RtspClient.Rtp.Packetization
                 {
                     // This covers both an OBU that starts here unfinished and a middle piece of a
                     // longer OBU; either way it waits for its closing piece.
+                    if (isStartOfNewObu)
+                    {
+                        this.currentObuFragment = new List<ByteArraySpan>();
+                    }
+
                     this.currentObuFragment.Add(obuFragment);
                 }
             }
