@@ -136,6 +136,8 @@ namespace Telvonex.MediaStreaming.RtspClient
             SdpMediaDescriptions = null;
             PlayResponse = null;
             NextRequestSequenceNumber = InitialSequenceNumber;
+            latestResponseSequenceNumber = 0;
+            responseSequenceNumberOffset = 0;
         }
 
         private RtspRequestData TryGetRequestData(int requestSequenceNumber)
