@@ -27,7 +27,7 @@ public class TransformationMatrix
 
     /// <summary>
     /// Callers must pass nine row-major elements; the text is kept alongside them and is what
-    /// GetHashCode and VideoInfo serialization use.
+    /// VideoInfo serialization uses.
     /// </summary>
     private TransformationMatrix(string matrixText, double[] elements)
     {
@@ -176,14 +176,22 @@ public class TransformationMatrix
             return false;
         }
 
-        // Equality compares the numeric elements, while GetHashCode hashes the text. "1,0,0;..."
-        // and "1.0,0,0;..." are therefore equal but can hash differently.
+        // Equality and GetHashCode both use the numeric elements, so "1,0,0;..." and "1.0,0,0;..."
+        // are equal and hash alike.
         return this.elements.SequenceEqual(other.elements);
     }
 
     public override int GetHashCode()
     {
-        return this.matrixText.GetHashCodeExtension();
+        unchecked
+        {
+            int hash = 17;
+            foreach (var element in this.elements)
+            {
+                hash = (hash * 31) + element.GetHashCode();
+            }
+            return hash;
+        }
     }
 
     /// <summary>
