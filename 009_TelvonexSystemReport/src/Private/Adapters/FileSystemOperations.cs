@@ -282,7 +282,7 @@ namespace Telvonex.SystemReport.Private.Adapters
             Parameter.RequiresNotNullOrWhiteSpace(sourceDirectory);
 
             // Walks all subfolders; a null filter copies every file.
-            var sourceFilePaths = TryEnumerateFiles(sourceDirectory, searchOption: SearchOption.AllDirectories);
+            var sourceFilePaths = TryEnumerateFilesRecursively(sourceDirectory);
             var filesToCopy = sourceFilePaths.Where(f => IsMatchingFile(f, filter)).ToList();
 
             foreach (var sourceFilePath in filesToCopy)
@@ -370,6 +370,18 @@ namespace Telvonex.SystemReport.Private.Adapters
             }
 
             return Enumerable.Empty<string>();
+        }
+
+        private static List<string> TryEnumerateFilesRecursively(string directoryPath)
+        {
+            // Each folder is listed on its own, so a folder that cannot be read is skipped.
+            var files = TryEnumerateFiles(directoryPath, SearchOption.TopDirectoryOnly).ToList();
+            foreach (var subdirectory in TryEnumerateDirectories(directoryPath, SearchOption.TopDirectoryOnly).ToList())
+            {
+                files.AddRange(TryEnumerateFilesRecursively(subdirectory));
+            }
+
+            return files;
         }
 
         private static IEnumerable<string> TryEnumerateDirectories(string directoryPath, SearchOption searchOption, string? searchPattern = null)
