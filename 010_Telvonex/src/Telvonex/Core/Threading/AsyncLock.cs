@@ -30,11 +30,12 @@ namespace Telvonex.Core.Threading
                 var waiter = new TaskCompletionSource<IDisposable>();
                 this.waiters.Add(waiter);
 
-                // This registration is never disposed, so the callback can still fire after the
-                // lock was granted. It then finds no waiter and does nothing.
-                ct.Register(
+                // This registration is disposed only once the waiter completes, so the callback can
+                // still fire after the lock was granted. It then finds no waiter and does nothing.
+                var registration = ct.Register(
                         () => CancellationRequested(waiter)
                     );
+                waiter.Task.ContinueWith(_ => registration.Dispose(), TaskScheduler.Default);
 
                 return waiter.Task;
             }
