@@ -235,7 +235,7 @@ namespace Telvonex.Core.Threading
 
             // Cancellation marks the result canceled and stops new items, but running bodies still
             // finish. An already canceled token runs this immediately, so no item starts.
-            cancellationToken.Register(() =>
+            var cancellationRegistration = cancellationToken.Register(() =>
             {
                 resultTask.TrySetCanceled();
                 enumerator.SetBreak();
@@ -274,6 +274,7 @@ namespace Telvonex.Core.Threading
                 catch (BreakException)
                 {
                     resultTask.TrySetResult(null);
+                    enumerator.SetBreak();
                 }
                 catch (OperationCanceledException)
                 {
@@ -290,6 +291,7 @@ namespace Telvonex.Core.Threading
                         // Does nothing if an outcome was already recorded. Otherwise the loop ran
                         // out of items normally.
                         resultTask.TrySetResult(null);
+                        cancellationRegistration.Dispose();
                         finalResultTask.TrySetOutcome(resultTask.Task);
                     }
                 }
