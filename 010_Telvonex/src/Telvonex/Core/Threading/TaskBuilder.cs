@@ -243,7 +243,7 @@ namespace Telvonex.Core.Threading
 
             // Uses TrySetCanceled rather than SetCanceled so it does not throw if the timer has
             // already completed the task, and the same holds the other way round.
-            token.Register(()=> tcs.TrySetCanceled());
+            var registration = token.Register(()=> tcs.TrySetCanceled());
 
             // A period of TimeSpan.Zero makes the timer fire only once after the timeout; the
             // callback uses TrySetResult so a cancellation that arrives first still wins.
@@ -252,7 +252,7 @@ namespace Telvonex.Core.Threading
             // The continuation disposes the timer however the task ends, and it also keeps the
             // timer referenced until then. Unwrap turns the Task<Task> back into one task that
             // carries the same outcome.
-            return tcs.Task.ContinueWith(task => { timer.Dispose(); return task;}).Unwrap();
+            return tcs.Task.ContinueWith(task => { timer.Dispose(); registration.Dispose(); return task;}).Unwrap();
         }
         #endregion
 
