@@ -98,7 +98,7 @@ namespace Telvonex.UI.Controls.Numeric
     {
       // Message is a format string where {0} is MinValue and {1} is MaxValue, e.g. "Between {0}
       // and {1}" gives "Between 1 and 10".
-      return string.Format(cultureInfo, Message, MinValue, MaxValue);
+      return string.Format(cultureInfo, Message ?? "Value must be between {0} and {1}.", MinValue, MaxValue);
     }
   }
 }
