@@ -165,7 +165,7 @@ namespace Telvonex.UI.Controls.Panel
 
         /// <summary>
         /// Column keys are seeded once per row but only need to exist once; row keys come from the
-        /// visible-child count.
+        /// child count.
         /// </summary>
         private void CreateInitialWidthAndHeightValues()
         {
@@ -182,7 +182,7 @@ namespace Telvonex.UI.Controls.Panel
         }
 
         /// <summary>
-        /// Collapsed children are left out of the row count even though measure and arrange still
+        /// Collapsed children are kept in the row count because measure and arrange still
         /// index them by position.
         /// </summary>
         private void CalculateRows()
@@ -199,8 +199,8 @@ namespace Telvonex.UI.Controls.Panel
             }
 
             // At least one row is always counted, so even all-collapsed children get row 0.
-            visibleItems = Math.Max(1, visibleItems);
-            // Ceiling division: 7 visible children in 3 columns give 3 rows.
+            visibleItems = Math.Max(1, Math.Max(visibleItems, base.InternalChildren.Count));
+            // Ceiling division: 7 children in 3 columns give 3 rows.
             rows = (visibleItems + (Columns - 1)) / Columns;
         }
     }
