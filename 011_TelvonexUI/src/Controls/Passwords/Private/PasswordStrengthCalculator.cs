@@ -44,7 +44,7 @@ namespace Telvonex.UI.Controls.Passwords.Private
                     {
                         hasUpper = true;
                     }
-                    else
+                    else if (char.IsLower(c))
                     {
                         hasLower = true;
                     }
