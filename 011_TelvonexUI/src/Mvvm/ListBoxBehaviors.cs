@@ -35,8 +35,8 @@ namespace Telvonex.UI.Mvvm
         private static readonly Dictionary<ListBox, bool> UpdatingSelectedItems = new Dictionary<ListBox, bool>();
         private static readonly Dictionary<ListBox, NotifyCollectionChangedEventHandler> NotifyCollectionChangedEventHandlers = new Dictionary<ListBox, NotifyCollectionChangedEventHandler>();
         /// <summary>
-        /// One Closed handler per window, even when it holds several bound lists; only the first
-        /// list registered there gets cleaned up on close.
+        /// The Closed handlers registered per window, combined, so every bound list in it gets
+        /// cleaned up on close.
         /// </summary>
         private static readonly Dictionary<Window, EventHandler> ClosedEventHandlers = new Dictionary<Window, EventHandler>();
 
@@ -101,20 +101,33 @@ namespace Telvonex.UI.Mvvm
 
         private static void SubscribeToClosedEvent(ListBox listBox, ObservableCollection<object> selectedItems)
         {
-            // The window may be null when the list is used before it is shown; then nothing is
-            // cleaned up on close.
+            // The window may be null when the list is used before it is shown; then the
+            // subscription waits until the list is loaded.
             var currentWindow = Window.GetWindow(listBox);
 
             // Il est possible que l'objet soit créé et utiliser avant d'être montrer à l'utilisateur.
             // Donc, Il peut y'avoir une fenêtre null.
 
-            if (currentWindow != null && !ClosedEventHandlers.ContainsKey(currentWindow))
+            if (currentWindow == null)
             {
-                EventHandler closedEventHandler = (sender, eventArgs) => HandleWindowClosed(currentWindow, listBox, selectedItems);
+                RoutedEventHandler? loadedHandler = null;
+                loadedHandler = (sender, eventArgs) =>
+                {
+                    listBox.Loaded -= loadedHandler;
+                    SubscribeToClosedEvent(listBox, selectedItems);
+                };
+                listBox.Loaded += loadedHandler;
+                return;
+            }
+
+            {
+                EventHandler closedEventHandler = (sender, eventArgs) => HandleWindowClosed(currentWindow, listBox, GetSelectedItems(listBox) ?? selectedItems);
 
                 currentWindow.Closed += closedEventHandler;
 
-                ClosedEventHandlers.Add(currentWindow, closedEventHandler);
+                ClosedEventHandlers[currentWindow] = ClosedEventHandlers.TryGetValue(currentWindow, out var existingHandler)
+                    ? existingHandler + closedEventHandler
+                    : closedEventHandler;
             }
         }
 
@@ -126,7 +139,10 @@ namespace Telvonex.UI.Mvvm
 
             if (ClosedEventHandlers.TryGetValue(window, out var eventHandler))
             {
-                window.Closed -= eventHandler;
+                foreach (var handler in eventHandler.GetInvocationList())
+                {
+                    window.Closed -= (EventHandler)handler;
+                }
 
                 ClosedEventHandlers.Remove(window);
             }
