@@ -319,8 +319,8 @@ namespace Telvonex.UI.Mvvm
             }
 
             // This is reached only when DefaultSortPropertyName is set or changed on a ListBox or
-            // a ListView. A null value throws here; names are not trimmed, so "A, B" yields " B".
-            var sortPropertyNames = ((string)e.NewValue).Split(',');
+            // a ListView. A null value adds no sort; names are not trimmed, so "A, B" yields " B".
+            var sortPropertyNames = ((string?)e.NewValue)?.Split(',') ?? Array.Empty<string>();
 
             // The names are applied from last to first because Sort puts each new name in front.
             // For "A,B", B is sorted first, then A is placed before it, giving A then B.
