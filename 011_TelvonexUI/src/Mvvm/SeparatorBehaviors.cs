@@ -57,6 +57,13 @@ namespace Telvonex.UI.Mvvm
                 // separators in one bar make every collection change handled twice and register
                 // sibling handlers twice.
                 siblings.CollectionChanged += SeparatorParent_NotifyCollectionChanged;
+
+                // subscribe siblings already in the bar
+                foreach (FrameworkElement child in itemsControl.Items.OfType<FrameworkElement>())
+                {
+                    child.IsVisibleChanged -= SeparatorSibling_IsVisibleChanged;
+                    child.IsVisibleChanged += SeparatorSibling_IsVisibleChanged;
+                }
             }
             else
             {
@@ -117,8 +124,14 @@ namespace Telvonex.UI.Mvvm
         {
             // the item whose visibility changed
             var separator = sender as FrameworkElement;
+            // detach items that are no longer held by an ItemsControl
+            if (separator.Parent is not ItemsControl parent)
+            {
+                separator.IsVisibleChanged -= SeparatorSibling_IsVisibleChanged;
+                return;
+            }
             // our siblings
-            var siblings = (separator.Parent as ItemsControl).Items.Cast<FrameworkElement>().ToList();
+            var siblings = parent.Items.Cast<FrameworkElement>().ToList();
             // all separators with the behavior attached
             var separatorSiblings = siblings
                                         .OfType<Separator>()
