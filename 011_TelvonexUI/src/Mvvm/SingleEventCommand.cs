@@ -162,9 +162,10 @@ namespace Telvonex.UI.Mvvm
         // This logic works when the event property is changed: we get the event info for the event, remove any existing handler and attach our dynamically created event handler
         private static void EventPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Only the new name is used, so the handler removed below is looked up on the new
-            // event rather than the one it was attached to.
+            // The new name selects the event to attach to; the old name selects the event the
+            // existing handler is removed from.
             string eventName = (string)e.NewValue;
+            string oldEventName = (string)e.OldValue;
 
             // Sanity Check
             if (d is null || string.IsNullOrEmpty(eventName))
@@ -181,10 +182,9 @@ namespace Telvonex.UI.Mvvm
 
             // Remove existing event handler if 'internal event handler' property already has one registered
             Delegate? existingHandler = GetInternalEventHandler(d);
-            // RemoveEventHandler for a delegate never added to this event does nothing, so a
-            // handler from a different event name stays on that old event.
-            if (existingHandler is not null)
-                eventInfo.RemoveEventHandler(d, existingHandler);
+            // The handler is removed from the event it was attached to under the old name.
+            if (existingHandler is not null && !string.IsNullOrEmpty(oldEventName))
+                d.GetType().GetEvent(oldEventName, BindingFlags.Instance | BindingFlags.Public)?.RemoveEventHandler(d, existingHandler);
 
             // create a new event handler
             Delegate newHandler = eventHooker.GetNewEventHandlerToRunCommand(eventInfo);
