@@ -397,6 +397,7 @@ namespace Telvonex.UI.Mvvm
                 else
                 {
                     Log.Info("Window is not open {0}", owner != null ? owner.Name : string.Empty);
+                    tcs.SetResult(false);
                 }
             });
             return tcs.Task;
