@@ -151,9 +151,19 @@ namespace Telvonex.UI.UIDispatcher
             // dispatcher operation itself completes without it.
             var tcs = new TaskCompletionSource<TResult>();
 
-            // If the function throws, SetResult is never reached and tcs.Task never completes, so
-            // the await below would wait indefinitely.
-            await Dispatcher.BeginInvoke(() => tcs.SetResult(function.Invoke()), priority, Array.Empty<object>());
+            // If the function throws, the exception is placed on tcs.Task, so the await below
+            // rethrows it to the caller.
+            await Dispatcher.BeginInvoke(() =>
+            {
+                try
+                {
+                    tcs.SetResult(function.Invoke());
+                }
+                catch (Exception e)
+                {
+                    tcs.SetException(e);
+                }
+            }, priority, Array.Empty<object>());
 
             return await tcs.Task;
         }
