@@ -192,7 +192,8 @@ namespace Telvonex.FrameDecoding.Private
             // The Bitmap points straight into pictureBuffer without copying, so its pixels stay
             // valid only until the next picture is fetched or the decoder is disposed.
             return BitmapHelper.AdjustAspectRatioWhenNeeded(
-                new Bitmap(bitmapInfoHeader.Width, bitmapInfoHeader.Height, stride, PixelFormat.Format24bppRgb, headerEnd),
+                new Bitmap(bitmapInfoHeader.Width, bitmapInfoHeader.Height, stride,
+                           bitmapInfoHeader.BitCount == 32 ? PixelFormat.Format32bppRgb : PixelFormat.Format24bppRgb, headerEnd),
                 ImageAspectRatio);
         }
 
