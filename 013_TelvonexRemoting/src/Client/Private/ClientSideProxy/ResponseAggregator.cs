@@ -128,12 +128,26 @@ namespace Telvonex.Remoting.Client.Private.ClientSideProxy
                         }
                         else
                         {
-                            setResultAction(completedTasks, tcs);
+                            try
+                            {
+                                setResultAction(completedTasks, tcs);
+                            }
+                            catch (Exception ex)
+                            {
+                                tcs.TrySetException(ex);
+                            }
                         }
 
                         // Runs in every outcome, after the main result has been set. With faults
                         // or cancellations present, only the successful tasks are merged.
-                        setResultAction(succeededTasks, succeededTcs);
+                        try
+                        {
+                            setResultAction(succeededTasks, succeededTcs);
+                        }
+                        catch (Exception ex)
+                        {
+                            succeededTcs.TrySetException(ex);
+                        }
                     },
                     CancellationToken.None,
                     TaskContinuationOptions.ExecuteSynchronously,
