@@ -23,6 +23,11 @@ namespace Telvonex.Remoting.Common.Net
 
 		private static bool ValidateSanEntries(X509Extension extension, string targetAddress)
 		{
+			if (extension == null)
+			{
+				return false;
+			}
+
 			var entries = GetIpAndDnsNamesFromSan(new System.Security.Cryptography.AsnEncodedData(extension.Oid, extension.RawData));
 			foreach (var entry in entries)
 			{
