@@ -195,12 +195,12 @@ internal class ValueTupleConverter<T1, T2> : JsonConverter<ValueTuple<T1, T2>>
 internal class ValueTupleConverterFactory : JsonConverterFactory
 {
     /// <summary>
-    /// Matches any ITuple with exactly two generic arguments, so two-element reference tuples also
-    /// reach the ValueTuple converter.
+    /// Matches only two-element value tuples; reference tuples keep the default handling.
     /// </summary>
     public override bool CanConvert(Type typeToConvert)
     {
-        return typeToConvert.IsAssignableTo(typeof(ITuple)) && typeToConvert.GenericTypeArguments.Length == 2;
+        return typeToConvert.IsAssignableTo(typeof(ITuple)) && typeToConvert.IsGenericType
+            && typeToConvert.GetGenericTypeDefinition() == typeof(ValueTuple<,>);
     }
 
     public override JsonConverter? CreateConverter(Type typeToConvert, JsonSerializerOptions options)
