@@ -126,7 +126,14 @@ namespace Telvonex.Remoting.Connection.ClientSide
                     }
                     else
                     {
-                        setResultAction(completedTasks, tcs);
+                        try
+                        {
+                            setResultAction(completedTasks, tcs);
+                        }
+                        catch (Exception ex)
+                        {
+                            tcs.TrySetException(ex);
+                        }
                     }
 
                     // set other succeeded task's result
