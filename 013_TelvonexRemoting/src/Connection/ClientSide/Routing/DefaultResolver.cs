@@ -52,8 +52,10 @@ namespace Telvonex.Remoting.Connection.ClientSide.Routing
             Type parameterType = GetFirstParameterType(methodCall);
             object parameterValue = GetFirstParameterValue(methodCall);
             Type itemType = parameterType.GetInnerType();
-            // A null collection makes the foreach below throw.
+            // A null collection cannot be split, so the call goes unsplit to RemoteUri.None.
             IEnumerable enumerable = parameterValue as IEnumerable;
+            if (enumerable == null)
+                return NoRoutableParameterCall(methodCall);
 
             var items = new List<RemoteItem>();
             foreach (object item in enumerable)
