@@ -242,7 +242,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 pinnedThumbprint.Free();
                 pinnedSocketAddress.Free();
 
-                retVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                retVal = retVal != NoError ? retVal : terminateRetVal;
             }
 
             if (retVal != 0)
@@ -307,7 +308,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 pinnedThumbprint.Free();
                 pinnedSocketAddress.Free();
 
-                retVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                retVal = retVal != NoError ? retVal : terminateRetVal;
             }
 
             // File-not-found counts as success, so removing a binding that does not exist is a
@@ -398,7 +400,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
 
                 Marshal.FreeCoTaskMem(pInputConfigInfo);
 
-                retVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                retVal = retVal != NoError ? retVal : terminateRetVal;
             }
 
             if (retVal != 0)
@@ -436,7 +439,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
 
                 Marshal.FreeCoTaskMem(pInputConfigInfo);
 
-                retVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+                retVal = retVal != NoError ? retVal : terminateRetVal;
             }
 
             if (retVal != NoError && retVal != ErrorFileNotFound)
