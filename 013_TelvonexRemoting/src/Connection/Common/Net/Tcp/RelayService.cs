@@ -197,7 +197,14 @@ namespace Telvonex.Remoting.Connection.Common.Net.Tcp
             /// </summary>
             protected override void Dispose(bool disposing)
             {
-                IsRunning = false; // signal loop to exit
+                lock (syncRoot)
+                {
+                    if (!isRunning)
+                    {
+                        return;
+                    }
+                    isRunning = false; // signal loop to exit
+                }
 
                 // The relay is still waiting blocking on tcpListener.Accept().
                 // We have to trigger a connection to make it finish run its loop.
