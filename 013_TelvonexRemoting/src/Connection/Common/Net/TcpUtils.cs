@@ -19,7 +19,7 @@ namespace Telvonex.Remoting.Connection.Common.Net
             {
                 try
                 {
-                    tcpListener = new TcpListener(IPAddress.Loopback, fromPort + add);
+                    tcpListener = new TcpListener(IPAddress.Loopback, fromPort == 0 ? 0 : fromPort + add);
                     tcpListener.Start();
                     break;
                 }
