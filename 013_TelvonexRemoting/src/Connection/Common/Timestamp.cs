@@ -15,9 +15,9 @@ namespace Telvonex.Remoting.Connection.Common
         private const ulong WrapFactor = unchecked((ulong) uint.MaxValue + 1);
         private readonly ulong millisecondTicks;
         /// <summary>
-        /// Shared wrap-tracking state. It is updated without a lock, so concurrent calls to Now can
-        /// race on it.
+        /// Shared wrap-tracking state. It is read and updated under syncRoot.
         /// </summary>
+        private static readonly object syncRoot = new object();
         private static uint lastUint32TickCount;
         private static int wrapCount;
 
@@ -119,16 +119,19 @@ namespace Telvonex.Remoting.Connection.Common
         {
             // Environment.TickCount turns negative after about 24.9 days. Reinterpreting it as
             // uint gives a value that only decreases when it passes 2^32 and starts again at zero.
-            var tickCount = unchecked((uint) Environment.TickCount);
+            lock (syncRoot)
+            {
+                var tickCount = unchecked((uint) Environment.TickCount);
 
-            // A smaller tick count than last time is treated as a wrap. This only counts wraps
-            // correctly if Now is called at least once in every 49.7-day cycle.
-            if (tickCount < lastUint32TickCount) wrapCount++;
+                // A smaller tick count than last time is treated as a wrap. This only counts wraps
+                // correctly if Now is called at least once in every 49.7-day cycle.
+                if (tickCount < lastUint32TickCount) wrapCount++;
 
-            lastUint32TickCount = tickCount;
+                lastUint32TickCount = tickCount;
 
-            // Example: wrapCount 2 and tickCount 1000 give 2 * 4294967296 + 1000 = 8589935592 ms.
-            return new Timestamp((WrapFactor * (ulong) wrapCount) + tickCount);
+                // Example: wrapCount 2 and tickCount 1000 give 2 * 4294967296 + 1000 = 8589935592 ms.
+                return new Timestamp((WrapFactor * (ulong) wrapCount) + tickCount);
+            }
         }
 
         /// <summary>
