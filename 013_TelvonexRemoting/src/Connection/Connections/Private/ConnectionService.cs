@@ -365,9 +365,11 @@ namespace Telvonex.Remoting.Connection.Connections.Private
 			{
 				lock (syncRoot)
 				{
-					// Removing by key may drop a newer attempt's entry if one was registered after
-					// a Close.
-					pendingConnections.Remove(remoteUri);
+					// Only this attempt's own entry is removed; a newer attempt registered after a
+					// Close keeps its entry.
+					PendingConnection current;
+					if (pendingConnections.TryGetValue(remoteUri, out current) && current == pendingConnection)
+						pendingConnections.Remove(remoteUri);
 				}
 
 				pendingConnection.Tcs.TrySetCanceled();
@@ -378,7 +380,9 @@ namespace Telvonex.Remoting.Connection.Connections.Private
 			{
 				lock (syncRoot)
 				{
-					pendingConnections.Remove(remoteUri);
+					PendingConnection current;
+					if (pendingConnections.TryGetValue(remoteUri, out current) && current == pendingConnection)
+						pendingConnections.Remove(remoteUri);
 				}
 
 				pendingConnection.Tcs.TrySetException(e);
@@ -439,6 +443,10 @@ namespace Telvonex.Remoting.Connection.Connections.Private
 			{
 				// Communication failures pass through unchanged; anything else is wrapped so
 				// callers only see CommunicationException or cancellation.
+				throw;
+			}
+			catch (OperationCanceledException)
+			{
 				throw;
 			}
 			catch (Exception e)
