@@ -105,35 +105,37 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 		{
 			var packet = DecryptPacket(encryptedPacket);
 
-			TaskCompletionSource<byte[]> reader = null;
+			TaskCompletionSource<byte[]> reader;
 
-			lock (syncRoot)
+			do
 			{
-				if (isDisposed)
+				reader = null;
+
+				lock (syncRoot)
 				{
-					return;
+					if (isDisposed)
+					{
+						return;
+					}
+
+					while (queuedReaders.Any())
+					{
+						reader = queuedReaders.Dequeue();
+						if (!reader.Task.IsCompleted)
+							break;
+						reader = null;
+					}
+
+					if (reader == null)
+					{
+						queuedPackets.Enqueue(packet);
+					}
 				}
 
-				while (queuedReaders.Any())
-				{
-					reader = queuedReaders.Dequeue();
-					if (!reader.Task.IsCompleted)
-						break;
-					reader = null;
-				}
-
-				if (reader == null)
-				{
-					queuedPackets.Enqueue(packet);
-				}
-			}
-
-			if (reader != null)
-			{
 				// The result is set outside the lock so reader continuations do not run while
 				// syncRoot is held.
-				reader.TrySetResult(packet);
 			}
+			while (reader != null && !reader.TrySetResult(packet));
 		}
 
 		public void CloseWrite()
@@ -203,9 +205,6 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 		private Task<byte[]> ReadDataAsync(CancellationToken ct)
 		{
 			var readerTcs = new TaskCompletionSource<byte[]>();
-			// If ct is cancelled, the reader completes as cancelled. ReceivedData then skips it
-			// because its task is already complete.
-			readerTcs.TrySetCanceledFrom(ct);
 			byte[] packet = null;
 			lock (syncRoot)
 			{
@@ -215,7 +214,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 					return readerTcs.Task;
 				}
 
-				if (queuedPackets.Any())
+				if (queuedPackets.Any() && !ct.IsCancellationRequested)
 				{
 					packet = queuedPackets.Dequeue();
 				}
@@ -229,6 +228,10 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 			{
 				readerTcs.TrySetResult(packet);
 			}
+
+			// If ct is cancelled, the reader completes as cancelled. ReceivedData then skips it
+			// because its task is already complete.
+			readerTcs.TrySetCanceledFrom(ct);
 
 			return readerTcs.Task;
 		}
