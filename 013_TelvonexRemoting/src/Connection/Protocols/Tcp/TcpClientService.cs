@@ -88,6 +88,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Tcp
             catch (Exception e)
             {
                 Log.Warn("Failed to SecureStreamAsync {0}, {1}", tcpStream, e);
+                tcpStream.Dispose();
                 throw;
             }
         }
