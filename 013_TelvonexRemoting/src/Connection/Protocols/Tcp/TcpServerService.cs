@@ -326,10 +326,28 @@ namespace Telvonex.Remoting.Connection.Protocols.Tcp
 
         private static async Task<bool> VerifyAuthenticationHeaderAsync(Stream tcpStream, CancellationToken ct)
         {
-            // leaveOpen is true so that disposing the reader does not close the TLS stream. With a
-            // 1024-byte buffer the reader may also consume bytes beyond the first line.
-            using (var clientStreamReader = new StreamReader(tcpStream, Encoding.UTF8, true, 1024, true))
-                return await clientStreamReader.ReadLineAsync().WithCancellation(ct) == Constants.NegotiateUserAgentAuthenticationHeader;
+            // The header is read one byte at a time so that no bytes beyond it are consumed from
+            // the TLS stream; the blank line that ends it is read too, as the client writes it.
+            if (await ReadHeaderLineAsync(tcpStream, ct).WithCancellation(ct) != Constants.NegotiateUserAgentAuthenticationHeader)
+                return false;
+            await ReadHeaderLineAsync(tcpStream, ct).WithCancellation(ct);
+            return true;
+        }
+
+        private static async Task<string> ReadHeaderLineAsync(Stream stream, CancellationToken ct)
+        {
+            var bytes = new List<byte>();
+            var buffer = new byte[1];
+            while (await stream.ReadAsync(buffer, 0, 1, ct) == 1)
+            {
+                if (buffer[0] == (byte)'\n')
+                    break;
+                bytes.Add(buffer[0]);
+            }
+
+            if (bytes.Count > 0 && bytes[bytes.Count - 1] == (byte)'\r')
+                bytes.RemoveAt(bytes.Count - 1);
+            return Encoding.UTF8.GetString(bytes.ToArray());
         }
     }
 }
