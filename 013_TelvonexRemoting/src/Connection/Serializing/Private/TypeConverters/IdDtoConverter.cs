@@ -33,6 +33,11 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters
       public object? FromDto(object? dtoObject, Type originalType, DataContext context)
       {
          string? text = (string?)dtoObject;
+         if (text == null)
+         {
+            return null;
+         }
+
          // Requires originalType to have a public constructor accepting a single string, as TaskId
          // does.
          var     instance = Activator.CreateInstance(originalType, text);
