@@ -62,14 +62,18 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters
 
          if (serviceType != null)
          {
-            // Lookup is by name only, so an overloaded method name makes GetMethod throw
-            // AmbiguousMatchException, and an unknown name yields null.
-            var methodInfo       = serviceType.GetMethod(methodName)!;
-            // Parameters are matched by name, not position; ordering must follow the method
-            // signature before recasting by type.
-            var orderedParameters = GetParameters(methodInfo, parameters);
-               orderedParameters = RecastParameters(methodInfo, orderedParameters, context);
-            methodCall            = new MethodCall(callId, methodInfo, orderedParameters);
+            // Lookup is by name only, so an unknown or overloaded method name leaves the
+            // MethodCall null, as an unknown service name does.
+            var methods          = serviceType.GetMethods().Where(m => m.Name == methodName).ToList();
+            var methodInfo       = methods.Count == 1 ? methods[0] : null;
+            if (methodInfo != null)
+            {
+               // Parameters are matched by name, not position; ordering must follow the method
+               // signature before recasting by type.
+               var orderedParameters = GetParameters(methodInfo, parameters);
+                  orderedParameters = RecastParameters(methodInfo, orderedParameters, context);
+               methodCall            = new MethodCall(callId, methodInfo, orderedParameters);
+            }
          }
 
          return new MethodRequest(callId, methodCall);
