@@ -213,9 +213,17 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters.Tasks
             }
             else
             {
-               // Recasting happens synchronously, so a conversion error throws to the SetResult
-               // caller rather than faulting the proxy.
-               var result = (T?)serializer.RecastObject(typeof(T), taskDto.Result, context);
+               // Recasting happens synchronously; a conversion error faults the proxy.
+               T? result;
+               try
+               {
+                  result = (T?)serializer.RecastObject(typeof(T), taskDto.Result, context);
+               }
+               catch (Exception e)
+               {
+                  Task.Run(() => tcs.TrySetException(e)).RunningInBackground();
+                  return;
+               }
                Task.Run(() => tcs.TrySetResult(result)).RunningInBackground();
             }
          }
