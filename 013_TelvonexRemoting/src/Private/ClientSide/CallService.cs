@@ -127,7 +127,7 @@ internal class CallService : ICallService
     {
         MethodCall methodCall = remoteCall.MethodCall;
         RemoteUri remoteUri = remoteCall.Uri;
-        return await serviceClient.CallAsync<T>(methodCall, remoteUri, ct);
+        return await serviceClient.CallAsync<T>(methodCall, remoteUri, ct).ConfigureAwait(false);
     }
 
     private static IReadOnlyList<RemoteCall> ToRemoteMethodCalls(MethodCall methodCall, RemoteUri remoteUri)
