@@ -122,8 +122,8 @@ namespace Telvonex.Remoting.Private.ClientSide.Private
             // Local-scheme addresses are served in-process and are the only calls that get the
             // CallContext.
             if (uri.Scheme == RemoteUri.UriSchemeLocal)
-                return await localServiceClient.CallAsync<T>(methodCall, uri, context, ct);
-            return await serviceClient.CallAsync<T>(methodCall, uri, ct);
+                return await localServiceClient.CallAsync<T>(methodCall, uri, context, ct).ConfigureAwait(false);
+            return await serviceClient.CallAsync<T>(methodCall, uri, ct).ConfigureAwait(false);
         }
 
         private static IReadOnlyList<RemoteCall> ToRemoteMethodCalls(MethodCall methodCall, RemoteUri remoteUri)
