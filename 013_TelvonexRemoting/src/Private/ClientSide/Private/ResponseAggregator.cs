@@ -124,10 +124,24 @@ namespace Telvonex.Remoting.Private.ClientSide.Private
                     }
                     else
                     {
-                        setResultAction(completedTasks, tcs);
+                        try
+                        {
+                            setResultAction(completedTasks, tcs);
+                        }
+                        catch (Exception ex)
+                        {
+                            tcs.TrySetException(ex);
+                        }
                     }
 
-                    setResultAction(succeededTaskList, succeededTcs);
+                    try
+                    {
+                        setResultAction(succeededTaskList, succeededTcs);
+                    }
+                    catch (Exception ex)
+                    {
+                        succeededTcs.TrySetException(ex);
+                    }
 
                 }, CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
             }
