@@ -5,6 +5,7 @@ using Telvonex.Core.Logging;
 using Telvonex.Core.Threading;
 using Telvonex.Core.Threading.CrashOnFaulted;
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -31,6 +32,7 @@ namespace Telvonex.Remoting.Private.Common.Net.Http
 		readonly IHttpHeaderReceiver httpHeaderReceiver;
 		readonly IWebServerApplicationDiagnostics webServerApplicationDiagnostics;
 		IWebRequestReceiver webRequestReceiver;
+		readonly ConcurrentDictionary<ServiceOptions, IWebRequestReceiver> webRequestReceivers = new ConcurrentDictionary<ServiceOptions, IWebRequestReceiver>();
 		Task webServerTask;
 
 		public WebServer(Func<ServiceOptions, IWebRequestReceiver> webRequestReceiverProvider,
@@ -71,9 +73,10 @@ namespace Telvonex.Remoting.Private.Common.Net.Http
 				webServer.AuthenticationSchemes = AuthenticationSchemes.Negotiate;
 			}
 
-			// The receiver is stored in a field, so a later ListenOn call on this single instance
-			// replaces it for all servers.
+			// Each receiver is kept per service options, so a later ListenOn call on this single
+			// instance does not replace the receiver of an earlier server.
 			webRequestReceiver = webRequestReceiverProvider.Invoke(serviceOptions);
+			webRequestReceivers[serviceOptions] = webRequestReceiver;
 
 			webServer.Prefixes.Add(serverUri);
 			webServer.Start();
@@ -274,7 +277,7 @@ namespace Telvonex.Remoting.Private.Common.Net.Http
 
 			var request = CreateWebRequest(identity, httpContext, requestData, response, serviceOptions);
 
-			await webRequestReceiver.ReceiveAsync(request, ct);
+			await webRequestReceivers[serviceOptions].ReceiveAsync(request, ct);
 		}
 
 		private static void SetResponseType(HttpListenerResponse response)
