@@ -79,14 +79,16 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
 
                 // Set only after RelayAsync ends; if the listener is not gone within one second,
                 // cancel the token so the accept and any running transfers stop.
-                if (!relayDone.WaitOne(MaxCloseTimeout))
+                var isRelayDone = relayDone.WaitOne(MaxCloseTimeout);
+                if (!isRelayDone)
                 {
                     Log.Warn("Canceling relay {0}", LocalEndPoint);
                     cts.Cancel();
                 }
 
                 cts.Dispose();
-                relayDone.Dispose();
+                if (isRelayDone)
+                    relayDone.Dispose();
                 fTriggerServerAsync.FailOnFaulted();
             }
 
