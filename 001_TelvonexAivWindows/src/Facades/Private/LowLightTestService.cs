@@ -89,7 +89,7 @@ namespace Telvonex.Aiv.Windows.Facades.Private
             }
 
             // Each device keeps as many values as it had before, but every value becomes "0"; a
-            // device with a null value list keeps null.
+            // null value (a source that gave none) and a device with a null value list keep null.
             var temporaryExposureValues = CreateTemporaryExposureValues(previousExposureValues);
             return await RunTestAsync(progressCallbackAsync, currentStep, temporaryExposureValues, ct);
         }
@@ -278,7 +278,7 @@ namespace Telvonex.Aiv.Windows.Facades.Private
             {
                 // The number of values is kept so that each parameter gets its own replacement
                 // value.
-                List<string> temporaryList = tuple.Item2?.Select(s => "0").ToList();
+                List<string> temporaryList = tuple.Item2?.Select(s => s == null ? null : "0").ToList();
                 temporaryExposureValues.Add(Tuple.Create(tuple.Item1, temporaryList));
             }
 
