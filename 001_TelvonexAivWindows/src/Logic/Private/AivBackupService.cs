@@ -60,7 +60,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             foreach (var device in branenorService.ConvertToBranenorDevices(settings))
             {
                 var entry = entries.FirstOrDefault(e => e.Address == device.Address && e.Port == device.Port);
-                if (entry?.Values?.Count > 0)
+                if (entry?.Values?.Any(v => v != null) == true)
                 {
                     values.Add(Tuple.Create(device, entry.Values));
                 }
