@@ -77,9 +77,8 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
         public static string CalculateFileSha1(string path)
         {
             string result;
-            // FileMode.Open throws if the file is missing. This stream also asks for read/write
-            // access by default, so a read-only file fails here.
-            using (FileStream stream = new FileStream(path, FileMode.Open))
+            // FileMode.Open throws if the file is missing. The stream is opened for reading only.
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 result = CalculateStreamSha1(stream);
             }
