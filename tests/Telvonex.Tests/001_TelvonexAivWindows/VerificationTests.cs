@@ -119,6 +119,33 @@ public class VerificationTests
     }
 
     [Fact]
+    public async Task An_abort_between_two_tests_skips_the_next_one_and_stays_canceled()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var config = Request(camera);
+        config.TestData.TestConfiguration.RemoveAll(t => t.Type == TestType.Stress);
+        using var container = global::Telvonex.Aiv.Windows.Aiv.BuildContainer();
+        var service = container.Resolve<IAivService>();
+        var aborted = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        service.StatusChanged += (_, status) =>
+        {
+            if (status.Step.Single(s => s.Name == "normal").StateType is StateType.Passed or StateType.PassedWithErrors or StateType.NotPassed && aborted.TrySetResult())
+            {
+                _ = service.AbortTestAsync();
+            }
+        };
+
+        await service.StartTestAsync(config, CancellationToken.None);
+        await aborted.Task.WaitAsync(TimeSpan.FromSeconds(30));
+        await Task.Delay(1000);
+
+        var status = await service.GetStatusAsync();
+        Assert.Equal(StateType.Canceled, status.State);
+        Assert.Equal(StateType.Canceled, status.Step.Single(s => s.Name == "night").StateType);
+        Assert.Equal("50", camera.State.Parameters.Get(ExposureValue));
+    }
+
+    [Fact]
     public async Task A_missing_request_file_ends_with_2()
     {
         var folder = Directory.CreateTempSubdirectory("aiv_run_").FullName;
