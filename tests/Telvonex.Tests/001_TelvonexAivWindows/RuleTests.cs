@@ -2,6 +2,7 @@ using Telvonex.Aiv.Windows;
 using Telvonex.Aiv.Windows.Facades;
 using Telvonex.Aiv.Windows.Logic;
 using Telvonex.Core.Contracts;
+using Utils = Telvonex.Aiv.Windows.PdfGenerator.PageObjects.Utils;
 using Xunit;
 
 namespace Telvonex.Tests.AivWindows;
@@ -80,6 +81,13 @@ public class RuleTests
 
         Assert.Null(measurable.List);
         Assert.Equal(new[] { (1.0, 2.5f), (2.0, 3f) }, measurable.Sample.Select(s => (s.Time, s.Value)));
+    }
+
+    [Fact]
+    public void The_report_scales_bit_rates_by_1000_and_sizes_by_1024()
+    {
+        Assert.Equal("1 Mbps", Utils.BpsToString(1000000));
+        Assert.Equal("500 MB", Utils.BytesToString(500 * 1024 * 1024));
     }
 
     [Fact]
