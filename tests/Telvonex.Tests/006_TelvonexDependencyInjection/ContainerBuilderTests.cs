@@ -75,6 +75,16 @@ namespace Telvonex.Tests.DependencyInjection
         }
 
         [Fact]
+        public void AClosedGenericClassIsRegisteredAsItIs()
+        {
+            var builder = new ContainerBuilder();
+            builder.Register<Repository<string>>();
+            using var container = builder.Build();
+
+            Assert.IsType<Repository<string>>(container.Resolve<IRepository<string>>());
+        }
+
+        [Fact]
         public void ActivationInitializesThenStarts()
         {
             using var container = BuildFromFixtures();
