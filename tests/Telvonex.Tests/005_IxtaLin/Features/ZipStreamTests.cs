@@ -33,10 +33,9 @@ namespace Telvonex.Tests.IxtaLin.Features
         {
             await using var camera = await CameraFixture.StartAsync();
 
-            var error = await Assert.ThrowsAsync<BranenorProtocolException>(() =>
+            var deviceError = await Assert.ThrowsAsync<BranenorZipStreamErrorCodeException>(() =>
                 ZipStreamClientProvider.Provide().SetStrengthAsync(camera.VideoSource(), Strength.S25, CancellationToken.None));
 
-            var deviceError = Assert.IsType<BranenorZipStreamErrorCodeException>(error.InnerException);
             Assert.Equal(20, (int)deviceError.ErrorCode);
         }
     }
