@@ -3,8 +3,7 @@ namespace IxtaLin.OnScreenControls
     using System.Globalization;
 
     /// <summary>
-    /// The selected text is inserted without escaping, so quotes or backslashes in it break the
-    /// JSON.
+    /// The selected text is inserted with its quotes and backslashes escaped.
     /// </summary>
     public class StringParameter : ParameterBase
     {
@@ -17,7 +16,7 @@ namespace IxtaLin.OnScreenControls
 
         public override string GetJsonParameterValue()
         {
-            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, GetParameterValue());
+            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, GetParameterValue()?.Replace("\\", "\\\\").Replace("\"", "\\\""));
         }
     }
 }
