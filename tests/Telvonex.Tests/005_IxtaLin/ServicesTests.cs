@@ -57,6 +57,17 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
+        public async Task Terminating_a_call_the_device_does_not_know_is_an_error()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+
+            var error = await Assert.ThrowsAsync<BranenorException>(() =>
+                CallServiceClientProvider.Provide().TerminateCallAsync(camera.Device(), "call-9", CancellationToken.None));
+
+            Assert.Contains("2104", error.Message);
+        }
+
+        [Fact]
         public async Task Configures_activates_and_reads_the_mqtt_client_and_refuses_a_server_without_host()
         {
             await using var camera = await CameraFixture.StartAsync();
