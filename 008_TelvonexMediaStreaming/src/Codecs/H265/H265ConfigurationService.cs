@@ -98,8 +98,9 @@ namespace Telvonex.MediaStreaming.Codecs.H265
                 throw new MediaExceptions.GeneralMediaException($"Invalid num_short_term_ref_pic_sets: {numShortTermRefPicSetsValue}");
 
             int spsNumShortTermRefPicSets = (int) numShortTermRefPicSetsValue;
+            List<int> numDeltaPocs = new List<int>();
             for (int stRpsIdx = 0; stRpsIdx < spsNumShortTermRefPicSets; stRpsIdx++)
-                ParseNumShortTermRefPicSets(stRpsIdx, spsNumShortTermRefPicSets, bitSequenceReader);
+                ParseNumShortTermRefPicSets(stRpsIdx, spsNumShortTermRefPicSets, numDeltaPocs, bitSequenceReader);
 
             byte longTermRefPicsPresentFlag = bitSequenceReader.ReadByte(1);
             if (IsTrue(longTermRefPicsPresentFlag))
@@ -533,10 +534,8 @@ namespace Telvonex.MediaStreaming.Codecs.H265
             }
         }
         
-        private static void ParseNumShortTermRefPicSets(int stRpsIdx, int numShortTermRefPicSets, BitSequenceReader bitSequenceReader)
+        private static void ParseNumShortTermRefPicSets(int stRpsIdx, int numShortTermRefPicSets, List<int> numDeltaPocs, BitSequenceReader bitSequenceReader)
         {
-            List<int> numDeltaPocs = new List<int>();
-
             byte interRefPicSetPredictionFlag = 0;
             if (stRpsIdx != 0)
             {
@@ -559,15 +558,18 @@ namespace Telvonex.MediaStreaming.Codecs.H265
                 // Clause 7.4.8
                 int deltaRpsIdx = stRpsIdx - (deltaIdxMinus1 + 1);
 
-                // Clause 7.4.8
-                for (int j = 0; j < numDeltaPocs[deltaRpsIdx]; j++)
+                // Clause 7.4.8; use_delta_flag is inferred to be 1 when it is not read
+                int count = 0;
+                for (int j = 0; j <= numDeltaPocs[deltaRpsIdx]; j++)
                 {
                     byte usedByCurrPicFlag = bitSequenceReader.ReadByte(1);
-                    if (!IsTrue(usedByCurrPicFlag))
+                    if (IsTrue(usedByCurrPicFlag) || IsTrue(bitSequenceReader.ReadByte(1)))
                     {
-                        bitSequenceReader.Step(1);
+                        count++;
                     }
                 }
+
+                numDeltaPocs.Add(count);
             }
             else
             {
