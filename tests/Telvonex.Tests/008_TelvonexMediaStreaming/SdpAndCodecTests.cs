@@ -57,6 +57,48 @@ public class SdpAndCodecTests
         Assert.Equal(new AspectRatio(16, 9), information.PictureAspectRatio);
     }
 
+    [Theory]
+    // Interlaced 4:2:0 (x264, frame_mbs_only_flag 0): 6 field map units, cropped by 3 units of 4 rows.
+    [InlineData("674d4015eca0a19f93011000000300100000030141f1429960", "68fba3cb20")]
+    // High 4:4:4 (x264): cropped by 12 units of one row.
+    [InlineData("67f4000c919b282833f1b80880000003008000000a078a14cb", "68ebe3c44844")]
+    public void H264_interlaced_and_4_4_4_parameter_sets_give_the_cropped_resolution(string sps, string pps)
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        var videoType = mediaTypes.CreateH264VideoType(new DataSpan[] { Convert.FromHexString(sps), Convert.FromHexString(pps) });
+
+        Assert.Equal(new Resolution(320, 180), mediaTypes.TryGetVideoInformation(mediaTypes.CreateMediaTypeFrame(videoType))!.Resolution);
+    }
+
+    [Fact]
+    public void H265_parameter_sets_with_hrd_parameters_give_the_resolution()
+    {
+        // VPS, SPS and PPS of a 320x180 x265 stream that signals HRD parameters for its one sub-layer.
+        var parameterSets = new DataSpan[]
+        {
+            Convert.FromHexString("40010c01ffff01600000030090000003000003003c959809"),
+            Convert.FromHexString("42010101600000030090000003000003003ca00a080b9f796566924caf016808000003000800000300530064a27000f420003d0910"),
+            Convert.FromHexString("4401c172b46240"),
+        };
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+
+        var information = mediaTypes.TryGetVideoInformation(mediaTypes.CreateMediaTypeFrame(mediaTypes.CreateH265VideoType(parameterSets, 10)));
+
+        Assert.Equal(VideoEncoding.H265, information!.VideoEncoding);
+        Assert.Equal(new Resolution(320, 180), information.Resolution);
+    }
+
+    [Fact]
+    public void Av1_sequence_header_with_a_decoder_model_gives_the_frame_size()
+    {
+        // The sequence header of a 320x180 libaom stream with timing info and a decoder model (16-bit buffer delays).
+        var obu = ObuUtility.GetObuElements(Convert.FromHexString("0a1e040000000400000029780000000a530000035f915f90bc3cfeccdaf90040")).Single();
+
+        var sequenceHeader = ObuUtility.DeserializeSequenceHeader(new BitSequenceReader(obu.Payload.ToByteArray()));
+
+        Assert.Equal((320u, 180u), (sequenceHeader.MaxFrameWidth, sequenceHeader.MaxFrameHeight));
+    }
+
     [Fact]
     public void Av1_sequence_header_obu_gives_the_frame_size_and_an_av1_media_type()
     {
