@@ -54,9 +54,8 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
 
     public void Write(MediaFrame mediaItem)
     {
-        // Cleared by a non-Av1 media type or by a keyframe without ROVL metadata; the keyframe
-        // case can turn back on at the next keyframe, but the media type case is only reset by
-        // Stop.
+        // Cleared by a non-Av1 media type and only reset by Stop; a keyframe without ROVL
+        // metadata only passes the frames up to the next keyframe through.
         if (supportRemovableOverlay == false)
         {
             Output.Write(mediaItem);
@@ -102,15 +101,14 @@ public class SetRovlOverlayFilter : IWriteFilter<MediaFrame>
         {
             FlushBufferedFrames();
             previousKeyFrame = null;
+            shouldToggleLayer = false;
             var obus = ObuUtility.GetObuElements(mediaItem.Data);
-            supportRemovableOverlay = RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata);
-            if (supportRemovableOverlay == false)
+            if (!RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata))
             {
                 Output.Write(mediaItem);
                 return;
             }
 
-            shouldToggleLayer = false;
             if (showOverlay)
             {
                 // With showOverlay, a toggle is needed when the shown layer is not the overlay
