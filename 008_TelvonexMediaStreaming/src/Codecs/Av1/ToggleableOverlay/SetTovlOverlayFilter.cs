@@ -118,7 +118,13 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
                 keyFrameReplacementFrameHeader = null;
                 nonKeyFrameReplacementFrameHeader = null;
                 shouldToggleLayer = false;
-                previousKeyFrame = null;
+                // A key frame still held has no delta frame to toggle it with, so it is written
+                // as it came.
+                if (previousKeyFrame != null)
+                {
+                    Output.Write(previousKeyFrame);
+                    previousKeyFrame = null;
+                }
 
                 var obuElements = mediaItem.Data.GetObuElements();
                 ParseFrameHeaders(obuElements);
@@ -155,8 +161,6 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
                 return;
             }
 
-            // A later key frame that arrives while one is still held replaces it, and the earlier
-            // key frame is never written.
             if (isSyncPoint)
             {
                 // Post-pone writing the key frame until we receive the following P-frame
@@ -334,8 +338,7 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
                     var tag = reader.ReadLeb128();
                     var length = reader.ReadLeb128();
 
-                    // Tags that are not recognised are read as tag and length only, so their
-                    // payload bytes are not skipped.
+                    // The payload of a tag that is not recognised is skipped.
                     if (tag == ToggleableOverlayHelper.KeyFrameReplacementFrameHeaderTlvTag)
                     {
                         keyFrameReplacementFrameHeader = ((DataSpan)reader.Read(length))
@@ -347,6 +350,10 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
                         nonKeyFrameReplacementFrameHeader = ((DataSpan)reader.Read(length))
                             .GetObuElements()
                             .FirstOrDefault();
+                    }
+                    else
+                    {
+                        reader.Step(length);
                     }
                 }
             }
