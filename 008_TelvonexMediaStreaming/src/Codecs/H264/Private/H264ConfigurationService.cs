@@ -103,6 +103,12 @@ namespace Telvonex.MediaStreaming.Codecs.H264.Private
             // direct_8x8_inference_flag, skipped.
             bitSequenceReader.ReadBit();
             ParseFrameCropping(bitSequenceReader, frame_mbs_only_flag, out var croppingX, out var croppingY);
+            if (chroma_format_idc == 0)
+            {
+                // Monochrome crop offsets count single pixels in both directions.
+                croppingX /= 2;
+                croppingY /= 2;
+            }
 
             // Crop amounts are assumed to be smaller than the coded size; larger values would wrap
             // the unsigned subtraction.
