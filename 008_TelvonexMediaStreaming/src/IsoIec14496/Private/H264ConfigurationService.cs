@@ -25,9 +25,10 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
 
             // Only these profiles carry the chroma and bit-depth block; of them only High is
             // accepted above.
+            ulong chromaFormatIdc = 1;
             if (profileIdc == H264ProfileIdc.High || profileIdc == H264ProfileIdc.High10 || profileIdc == H264ProfileIdc.High422 || profileIdc == H264ProfileIdc.High444Predictive)
             {
-                var chromaFormatIdc = bitSequenceReader.ReadUnsignedExpGolomb();
+                chromaFormatIdc = bitSequenceReader.ReadUnsignedExpGolomb();
                 if (chromaFormatIdc == 3)
                 {
                     bitSequenceReader.ReadBit(); // separate_colour_plane_flag
@@ -58,6 +59,12 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
 
             bitSequenceReader.ReadBit(); // direct_8x8_inference_flag
             ParseFrameCropping(bitSequenceReader, frameMbsOnlyFlag, out var croppingX, out var croppingY);
+            if (chromaFormatIdc == 0)
+            {
+                // Monochrome crop offsets count single pixels in both directions.
+                croppingX /= 2;
+                croppingY /= 2;
+            }
             var vuiParametersPresentFlag = bitSequenceReader.ReadBit();
 
             var aspectRatio = new AspectRatio(1, 1);
