@@ -89,14 +89,13 @@ public class SdpAndCodecTests
     }
 
     [Fact]
-    public void Av1_sequence_header_with_a_decoder_model_gives_the_frame_size()
+    public void Mpeg4_part2_video_object_layer_with_a_fixed_vop_rate_gives_the_resolution()
     {
-        // The sequence header of a 320x180 libaom stream with timing info and a decoder model (16-bit buffer delays).
-        var obu = ObuUtility.GetObuElements(Convert.FromHexString("0a1e040000000400000029780000000a530000035f915f90bc3cfeccdaf90040")).Single();
+        // The configuration of a 320x176 Xvid stream at 16 fps: a fixed VOP rate with a time increment resolution of 16.
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        var videoType = mediaTypes.CreateMpeg4Part2VideoType((DataSpan)Convert.FromHexString("000001b003000001b509000001000000012000bc0406c40043185020b0a31f"));
 
-        var sequenceHeader = ObuUtility.DeserializeSequenceHeader(new BitSequenceReader(obu.Payload.ToByteArray()));
-
-        Assert.Equal((320u, 180u), (sequenceHeader.MaxFrameWidth, sequenceHeader.MaxFrameHeight));
+        Assert.Equal(new Resolution(320, 176), mediaTypes.GetVideoInformation(videoType).Resolution);
     }
 
     [Fact]
