@@ -60,6 +60,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4 {
                     case BoxType.PixelAspectRatioType:
                         pixelAspectRatioBox = PixelAspectRatioBox.Deserialize(data);
                         break;
+                    case BoxType.Chrm:
+                    case BoxType.ColorParametersType:
+                    case BoxType.FieldHandlingType:
+                        break;
                     default:
                         throw new MediaException($"Unknown BoxType: {baseBoxFields.Type}");
                 }
