@@ -32,11 +32,11 @@ namespace Telvonex.MediaStreaming.Containers.Mp4 {
 
                     var currentPosition = chunkOffsets[globalChunkIndex];
                     for (var sampleInChunk = 0; sampleInChunk < chunkRun.SamplesPerChunk; sampleInChunk++) {
-                        if (sampleIndex >= sizes.Count) {
+                        if (sizes != null && sampleIndex >= sizes.Count) {
                             throw new MediaException("Sample index out of range: {0}", sampleIndex);
                         }
                         result.Add(currentPosition);
-                        currentPosition += sizes[sampleIndex];
+                        currentPosition += sizes?[sampleIndex] ?? table.SampleSizeBox.DefaultSampleSize;
                         sampleIndex++;
                     }
                     currentGlobalChunk++;
