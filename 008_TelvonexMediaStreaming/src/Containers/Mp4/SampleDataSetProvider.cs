@@ -29,10 +29,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
 		private DateTime GetMovieBaseTime()
 		{
-			var modificationTime = movieBoxInfo.MovieBox.MovieHeaderBox.ModificationTime;
-			// MP4 times count seconds from 1904-01-01 UTC. A zero modification time gives
+			var creationTime = movieBoxInfo.MovieBox.MovieHeaderBox.CreationTime;
+			// MP4 times count seconds from 1904-01-01 UTC. A zero creation time gives
 			// DateTime.MinValue as the base time.
-			return modificationTime == 0 ? DateTime.MinValue : BaseTime.AddSeconds(modificationTime);
+			return creationTime == 0 ? DateTime.MinValue : BaseTime.AddSeconds(creationTime);
 		}
 
 		private static SampleDataSet GetSampleDataSet(DateTime movieBaseTime, SampleDataCollection videoSampleDataCollection, SampleDataCollection audioSampleDataCollection)
