@@ -37,10 +37,13 @@ namespace Telvonex.MediaStreaming.Containers.Ebml
         public static ulong DeserializeUnsignedInteger(DataSpan data) => ToUInt64(data);
 
         /// <summary>
-        /// Only a value whose full 8 bytes have the top bit set comes back negative, which matches
-        /// how SerializeSignedInteger writes negatives.
+        /// The bytes are sign-extended from their width, which matches how SerializeSignedInteger
+        /// writes negatives: a 1-byte 0xFF gives -1.
         /// </summary>
-        public static long DeserializeSignedInteger(DataSpan data) => (long)DeserializeUnsignedInteger(data);
+        public static long DeserializeSignedInteger(DataSpan data) =>
+            data.Length is > 0 and < 8
+                ? (long)(DeserializeUnsignedInteger(data) << (64 - (int)data.Length * 8)) >> (64 - (int)data.Length * 8)
+                : (long)DeserializeUnsignedInteger(data);
 
         public static double DeserializeFloat(DataSpan data)
         {
