@@ -5,6 +5,6 @@ internal enum Lacing
     No = 0x0,
     None = No,
     Xiph = 0x1,
-    Ebml = 0x11,
-    FixedSize = 0x10
+    Ebml = 0x3,
+    FixedSize = 0x2
 }
