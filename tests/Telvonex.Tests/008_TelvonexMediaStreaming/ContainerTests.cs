@@ -51,6 +51,28 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         Assert.All(writtenOffsets.Zip(readOffsets), pair => Assert.InRange(pair.Second, pair.First - 1, pair.First + 1));
     }
 
+    [Fact]
+    public void A_playback_mp4_with_audio_stopped_right_after_a_sync_point_keeps_the_fragment_before_it()
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        using var file = new MemoryStream();
+        var writer = new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+        var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
+        video = video.Take(video.FindLastIndex(f => f.IsSyncPoint) + 1).ToList();
+        writer.Start();
+        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
+            .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
+        foreach (var frame in video)
+        {
+            writer.Write(frame);
+            writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
+        }
+
+        writer.Stop();
+
+        Assert.Equal(video.Count, ReadVideoFrames(file.ToArray()).Count);
+    }
+
     internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>
         ReadVideoFrames(new Mp4StreamReader2 { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mp4)) } });
 
