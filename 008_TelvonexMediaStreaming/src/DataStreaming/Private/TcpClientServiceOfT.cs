@@ -38,12 +38,18 @@ internal class TcpClientService<T> : ITcpClientService<T>
         var sslStream = new SslStream(tcpClient.GetStream(), false, remoteCertificateValidationCallback, null, EncryptionPolicy.RequireEncryption);
         try
         {
-            await sslStream.AuthenticateAsClientAsync(uri.Host).ConfigureAwait(false);
+            await sslStream.AuthenticateAsClientAsync(new SslClientAuthenticationOptions { TargetHost = uri.Host }, ct).ConfigureAwait(false);
         }
         catch (AuthenticationException e)
         {
             tcpClient.Close();
             throw new NetworkMediaException($"TLS handshake with {uri.Host}:{uri.Port} failed.", new IOException(e.Message, e));
+        }
+        catch
+        {
+            sslStream.Dispose();
+            tcpClient.Close();
+            throw;
         }
 
         return channelFactory(sslStream, tcpClient);
