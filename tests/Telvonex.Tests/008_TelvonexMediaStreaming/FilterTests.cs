@@ -106,6 +106,22 @@ public class FilterTests
     }
 
     [Fact]
+    public void Media_type_conversion_passes_video_unchanged_after_a_media_type_that_needs_no_conversion()
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        var collector = new FrameCollector();
+        var filter = new MediaTypeConversionFilter(h264MediaSubtype: DirectShowMediaSubtype.Avc1) { Output = collector };
+        filter.Start();
+        filter.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.CreateH264VideoType(new[] { SdpAndCodecTests.Sps, SdpAndCodecTests.Pps })));
+
+        filter.Write(collector.Frames[0]);
+        var avc1 = new byte[] { 0, 0, 0, 2, 0x65, 0xAA, 0, 0, 0, 2, 0x06, 0xBB };
+        filter.Write(new MediaFrame(MajorFormat.Video, true, false, Start, avc1));
+
+        Assert.Equal(avc1, collector.Frames[2].GetData());
+    }
+
+    [Fact]
     public void Receiver_wallclock_mapper_moves_media_times_onto_the_receivers_clock_once_mapped()
     {
         var collector = new FrameCollector();

@@ -46,4 +46,19 @@ public class MediaFrameSplitterTests
 
         Assert.ThrowsAny<MediaException>(() => splitter.Write(Video(false, 0)));
     }
+
+    [Fact]
+    public void The_frame_buffer_scans_back_to_its_oldest_frame_without_wrapping()
+    {
+        var buffer = new Telvonex.MediaStreaming.Private.FrameBuffer();
+        buffer.AddFrame(new MediaFrame(MajorFormat.Audio, true, false, Start, new byte[] { 2 }));
+        buffer.AddFrame(new MediaFrame(MajorFormat.Audio, true, false, Start.AddMilliseconds(20), new byte[] { 2 }));
+        buffer.AddFrame(Video(true, 40));
+
+        // With no key frame before a reader, frames up to the reader go; once the video is gone there is no last video frame.
+        Assert.Equal(1u, buffer.GetNumberOfFramesToRemove(new[] { 1u }));
+        buffer.RemoveFrames(3);
+        buffer.AddFrame(new MediaFrame(MajorFormat.Audio, true, false, Start.AddMilliseconds(60), new byte[] { 2 }));
+        Assert.Null(buffer.GetPositionOfLastVideoFrame());
+    }
 }
