@@ -168,8 +168,16 @@ namespace Telvonex.Tests.Core
             var count = 0;
             await Sequence.WhileAsync(() => count < 5, () => { count++; return Task.CompletedTask; });
 
+            var started = 0;
+            await Sequence.ForAsync(0, 100, 2, (item, control) =>
+            {
+                Interlocked.Increment(ref started);
+                return item == 1 ? Sequence.Break() : Task.Delay(10);
+            });
+
             Assert.Equal(new[] { 1, 2, 3 }, seen);
             Assert.Equal(5, count);
+            Assert.True(started < 10, $"{started} items started after a break");
         }
 
         [Fact]
