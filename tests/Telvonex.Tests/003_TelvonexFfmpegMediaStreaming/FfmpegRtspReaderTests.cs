@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 using System.Text;
 using FFmpeg.AutoGen;
 using Telvonex.FfmpegMediaStreaming;
+using Telvonex.FfmpegMediaStreaming.Private;
+using Telvonex.MediaStreaming;
 using Telvonex.MediaStreaming.MediaExceptions;
 using Xunit;
 
@@ -10,12 +12,14 @@ namespace Telvonex.Tests.FfmpegMediaStreaming
 {
     /// <summary>
     /// Stand-ins for the FFmpeg functions that opening a stream calls (FFmpeg 7 isn't on this machine): every
-    /// open fails with <see cref="OpenResult"/> and is recorded with its address and its rtsp_transport option.
+    /// open is recorded with its address and its rtsp_transport option and fails with a negative
+    /// <see cref="OpenResult"/>; otherwise it gives one H.264 stream whose reads return <see cref="ReadResult"/>.
     /// </summary>
     internal static unsafe class FfmpegStandIn
     {
         public static readonly List<(string Url, string Transport)> Opens = new List<(string, string)>();
         public static int OpenResult;
+        public static int ReadResult;
         private static string transport;
 
         static FfmpegStandIn()
@@ -34,10 +38,23 @@ namespace Telvonex.Tests.FfmpegMediaStreaming
             vectors.avformat_open_input = (context, url, format, options) =>
             {
                 Opens.Add((url, transport));
+                if (OpenResult >= 0)
+                {
+                    var streams = (AVStream**)NativeMemory.AllocZeroed((nuint)sizeof(AVStream*));
+                    streams[0] = (AVStream*)NativeMemory.AllocZeroed((nuint)sizeof(AVStream));
+                    streams[0]->codecpar = (AVCodecParameters*)NativeMemory.AllocZeroed((nuint)sizeof(AVCodecParameters));
+                    streams[0]->codecpar->codec_id = AVCodecID.AV_CODEC_ID_H264;
+                    (*context)->streams = streams;
+                    (*context)->nb_streams = 1;
+                    return OpenResult;
+                }
                 NativeMemory.Free(*context);
                 *context = null;
                 return OpenResult;
             };
+            vectors.avformat_find_stream_info = (context, options) => 0;
+            vectors.av_read_frame = (context, packet) => ReadResult;
+            vectors.avformat_close_input = context => { NativeMemory.Free(*context); *context = null; };
             vectors.av_strerror = (error, buffer, size) =>
             {
                 var text = Encoding.ASCII.GetBytes("stand-in error\0");
@@ -84,6 +101,17 @@ namespace Telvonex.Tests.FfmpegMediaStreaming
             var e = Assert.Throws<GeneralMediaException>(new FfmpegRtspReader(null, Credentials, new Uri("http://127.0.0.1/stream")).Start);
             Assert.Contains("Unrecognized schema", e.Message);
             Assert.Empty(FfmpegStandIn.Opens);
+        }
+
+        [Fact]
+        public void ReadingAtTheEndOfTheStreamGivesAnEndOfStreamFrame()
+        {
+            FfmpegStandIn.Reset(0);
+            FfmpegStandIn.ReadResult = ffmpeg.AVERROR_EOF;
+            using var options = new FormatDictionary();
+            using var context = FormatContext.Open(new Uri("rtsp://127.0.0.1:8554/stream"), options, TimeSpan.FromSeconds(5));
+
+            Assert.Equal(MajorFormat.EndOfStream, context.ReadFrame(DateTime.UtcNow).MajorFormat);
         }
 
         [Fact]
