@@ -62,8 +62,12 @@ internal class DefaultResolver : IDefaultResolver, IResolver
 
         var entityType = parameterType.GetInnerType();
 
-        // A null list throws here.
-        var list = (parameterValue as System.Collections.IEnumerable)!;
+        // A null list cannot be split, so the call goes unsplit to RemoteUri.None.
+        if (parameterValue is not System.Collections.IEnumerable list)
+        {
+            return NoRoutableParameterCall(methodCall);
+        }
+
         var resolvedItems = new List<RemoteItem>();
         foreach (var listItem in list)
         {
