@@ -7,6 +7,7 @@ using System.ServiceModel;
 using Telvonex.Remoting;
 using Telvonex.Remoting.Client;
 using Telvonex.Remoting.Connection.Common;
+using Telvonex.Remoting.Connection.Common.Net;
 using Telvonex.Remoting.Connection.Serializing;
 using Telvonex.Remoting.Common;
 using Telvonex.Remoting.Common.Net;
@@ -122,6 +123,18 @@ namespace Telvonex.Tests.Remoting
             Assert.Equal(call.CallId, received.RequestId);
             Assert.Equal(nameof(IEngineCalculator.AddAsync), received.MethodCall.MethodName);
             Assert.Equal(new object[] { 2, 3 }, received.MethodCall.Parameters);
+        }
+
+        [Fact]
+        public void RelayClosedAndThenDisposedStopsListening()
+        {
+            var relay = TypeResolver.Resolve<IRelayService>().StartRelay(0, new IPEndPoint(IPAddress.Loopback, 17027));
+
+            relay.Close();
+            relay.Dispose();
+
+            using var client = new TcpClient();
+            Assert.ThrowsAny<SocketException>(() => client.Connect(relay.LocalEndPoint));
         }
 
         [Fact]

@@ -262,6 +262,16 @@ namespace Telvonex.Tests.Remoting
         }
 
         [Fact]
+        public async Task MergedDictionariesSharingAKeyFailTheCallInsteadOfHanging()
+        {
+            var results = new[] { Task.FromResult<IDictionary<string, int>>(new Dictionary<string, int> { ["a"] = 1 }), Task.FromResult<IDictionary<string, int>>(new Dictionary<string, int> { ["a"] = 2 }) };
+
+            var merged = new Telvonex.Remoting.Client.Private.ClientSideProxy.ResponseAggregator().AggregateAsync(results);
+
+            await Assert.ThrowsAsync<ArgumentException>(() => merged.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
         public async Task NtlmTokenIsRefusedWithItsOwnExceptionAndKerberosIsLeftAlone()
         {
             var ntlm = "Negotiate " + Convert.ToBase64String(Encoding.ASCII.GetBytes("NTLMSSP\0\u0001\0\0\0"));
