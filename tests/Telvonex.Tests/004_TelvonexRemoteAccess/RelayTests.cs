@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using Telvonex.RemoteAccess.Connection;
+using Telvonex.RemoteAccess.Net;
 using Telvonex.RemoteAccess.Proxy;
 using Telvonex.RemoteAccess.ServerSide;
 using Telvonex.RemoteAccess.Signing;
@@ -55,6 +56,34 @@ namespace Telvonex.Tests.RemoteAccess
             await server.Resolve<IServerService>().DeactivateServerAsync(serial, token, default);
             await Assert.ThrowsAnyAsync<Telvonex.Web.TelvonexWebException>(() => client.Resolve<IDeviceSignalChannelService>()
                 .GetDeviceSignalChannelAsync(new DeviceSerialNumber(serial), clientCertificate, token, default));
+        }
+
+        [Fact]
+        public async Task WebDataOfAnyLengthArrivesWholeAndAnEmptyMessageReadsAsEmpty()
+        {
+            using var container = RemoteAccessHost.CreateContainer();
+            var protocol = container.Resolve<IRemoteAccessAcapProtocolService>();
+            var wrap = container.Resolve<Func<Stream, IStreamWrapper>>();
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using var sending = new TcpClient();
+            await sending.ConnectAsync(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+            using var receiving = await listener.AcceptTcpClientAsync();
+            listener.Stop();
+            var reader = wrap(receiving.GetStream());
+            var payload = Enumerable.Range(0, 70000).Select(i => (byte)i).ToArray();
+
+            Assert.True(await protocol.SendWebDataMessageAsync(wrap(sending.GetStream()), payload, cts.Token));
+            var received = new List<byte>();
+            while (received.Count < payload.Length)
+            {
+                received.AddRange((await protocol.ReadWebDataMessageAsync(reader, cts.Token)).Message);
+            }
+
+            Assert.Equal(payload, received);
+            // Nothing more is on the wire: a message of zero bytes is read at once, as empty.
+            Assert.Empty(await reader.ReadBytesAsync(0, cts.Token));
         }
 
         /// <summary>A one-line HTTP server on a free loopback port.</summary>
