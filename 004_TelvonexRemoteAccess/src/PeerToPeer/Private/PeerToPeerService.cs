@@ -116,11 +116,12 @@ namespace Telvonex.RemoteAccess.PeerToPeer.Private
             using (var timeoutCts = new CancellationTokenSource(timeout))
             using (var cts = CancellationTokenSource.CreateLinkedTokenSource(timeoutCts.Token, ct))
             {
+                IDataConnectionTcpClient tcpClient = null;
                 try
                 {
                     Log.Info("Start connecting peer-to-peer from {0} to {1}.", clientEndPoint, deviceEndPoint);
 
-                    var tcpClient = this.tcpClientProvider();
+                    tcpClient = this.tcpClientProvider();
                     // Binding before connecting makes every retry use the same local port, which
                     // is the endpoint that was given during negotiation.
                     tcpClient.Bind(clientEndPoint);
@@ -142,16 +143,19 @@ namespace Telvonex.RemoteAccess.PeerToPeer.Private
                 catch (ObjectDisposedException e)
                 {
                     Log.Warn("Object disposed when connecting to peer", e);
+                    tcpClient?.Close();
                     throw new RemoteAccessException("Error when connecting to peer.", e);
                 }
                 catch (SocketException e)
                 {
                     Log.Warn("A socket error occured while connecting to peer", e);
+                    tcpClient?.Close();
                     throw new RemoteAccessException("Error when connecting to peer.", e);
                 }
                 catch (OperationCanceledException e)
                 {
                     Log.Info("Peer-to-peer connection was canceled", e);
+                    tcpClient?.Close();
                     // A timeout is turned into the library's TimeoutException. Cancellation by the
                     // caller is rethrown unchanged.
                     ThrowIfTimeout(timeoutCts);
