@@ -79,6 +79,10 @@ namespace Telvonex.Tests.Web
             Assert.Equal(new[] { 4801, 4802, 4803 }, listed.Select(f => f.Id));
             Assert.Equal(new[] { false, true, true }, listed.Select(f => f.IsLatest));
             Assert.Empty(await firmware.GetFirmwaresAsync(new[] { "HW-NONE" }, default));
+
+            // An error status with an empty body is a failure, not an empty list.
+            firmware.Initialize("api-key", "https://firmware.example/no-such-list");
+            await Assert.ThrowsAsync<HttpRequestException>(() => firmware.GetFirmwaresAsync(new[] { "HW-A" }, default));
         }
 
         [Fact]
