@@ -56,6 +56,9 @@ public sealed class SwiftListenerTests : IDisposable
         var stored = Assert.Single(handler.Uploads);
         Assert.Equal(("rec-42", "clip.mkv", "BWC-7", "video bytes"), (stored.Container, stored.FileName, stored.Serial, stored.Content));
         Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc), stored.StartTime);
+
+        // A handler that fails is answered with a server error, not read as a success.
+        Assert.Equal(HttpStatusCode.InternalServerError, (await SendAsync(HttpMethod.Put, "v1.0/Bodyworn/rec-full", token, null)).StatusCode);
     }
 
     [Fact]
@@ -151,6 +154,7 @@ public sealed class SwiftListenerTests : IDisposable
 
         public Task<ISwiftResponseDto> AddContainerCallbackAsync(IBodyWornRequestDto dto, CancellationToken ct) => Authorized(dto, () =>
         {
+            if (dto.ContainerDto.RecordingContainerId == "rec-full") throw new IOException("disk full");
             Containers.Add(dto.ContainerDto.RecordingContainerId);
             return new SwiftResponseDto(null, HttpStatusCode.Created);
         });
