@@ -212,7 +212,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Tcp
 
                 // If the loop has not exited within 1 s, cancelling the token also aborts accepts
                 // and connections to the target that are still pending.
-                if (!relayDone.WaitOne(MaxCloseTimeout))
+                var isRelayDone = relayDone.WaitOne(MaxCloseTimeout);
+                if (!isRelayDone)
                 {
                     // Ensure cancel incase running connection to target is blocked these may be closed a bit faster
                     Log.Warn("Canceling relay {0}", LocalEndPoint);
@@ -220,7 +221,8 @@ namespace Telvonex.Remoting.Connection.Common.Net.Tcp
                 }
 
                 cts.Dispose();
-                relayDone.Dispose();
+                if (isRelayDone)
+                    relayDone.Dispose();
                 connectionTask.FailOnFaulted();
             }
 
