@@ -11,6 +11,8 @@ namespace Telvonex.Remoting.Private.Common
 
         private readonly ulong millisecondTicks;
 
+        private static readonly object syncRoot = new object();
+
         private static uint lastUint32TickCount;
         private static int wrapCount;
 
@@ -29,15 +31,18 @@ namespace Telvonex.Remoting.Private.Common
         /// <returns></returns>
         public static Timestamp Now()
         {
-            uint now = unchecked((uint) Environment.TickCount);
-            if (now < lastUint32TickCount)
+            lock (syncRoot)
             {
-                wrapCount++;
+                uint now = unchecked((uint) Environment.TickCount);
+                if (now < lastUint32TickCount)
+                {
+                    wrapCount++;
+                }
+
+                lastUint32TickCount = now;
+
+                return new Timestamp(WrapFactor * unchecked((ulong) wrapCount) + now);
             }
-
-            lastUint32TickCount = now;
-
-            return new Timestamp(WrapFactor * unchecked((ulong) wrapCount) + now);
         }
 
         public Timestamp Add(TimeSpan timeSpan) => new Timestamp(millisecondTicks + (ulong) timeSpan.TotalMilliseconds);
