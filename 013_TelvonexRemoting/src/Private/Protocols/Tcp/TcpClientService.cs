@@ -117,6 +117,7 @@ internal class TcpClientService : ITcpClientService
         catch (Exception e)
         {
             Log.Warn("Failed to SecureStreamAsync {0}, {1}", tcpStream, e);
+            tcpStream.Dispose();
             throw;
         }
     }
