@@ -102,23 +102,14 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
 
                 if (disposing)
                 {
-                    // The stream is nulled here, and it is already null when CloseAsync runs
-                    // afterwards. So the delete request is never sent from this path.
-                    if (controlStream != null)
-                    {
-                        controlStream.Dispose();
-                        controlStream = null;
-                    }
+                    isDisposed = true;
 
-                    // Cancelling before disposing ends both loops. If the token was already
-                    // cancelled, the source is left undisposed.
+                    // Cancelling ends both loops. The stream and the token source are released by
+                    // CloseAsync, after the delete request is sent.
                     if (!cts.IsCancellationRequested)
                     {
                         cts.Cancel();
-                        cts.Dispose();
                     }
-
-                    isDisposed = true;
                 }
             }
 
@@ -139,7 +130,7 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
                 log.Info("Closing control channel");
                 if (controlStream != null)
                 {
-                    await turnService.DeleteAllocationAsync(controlStream, AllocationResult, controlChannelCredentials, cts.Token);
+                    await turnService.DeleteAllocationAsync(controlStream, AllocationResult, controlChannelCredentials, CancellationToken.None);
                 }
             }
             catch (OperationCanceledException)
@@ -153,6 +144,12 @@ namespace Telvonex.RemoteAccess.ServerSide.Private
             catch (ObjectDisposedException e)
             {
                 log.Debug("Delete allocation refresh failed. {0}", e);
+            }
+            finally
+            {
+                controlStream?.Dispose();
+                controlStream = null;
+                cts.Dispose();
             }
         }
 
