@@ -363,14 +363,7 @@ namespace Telvonex.Remoting.Connection.Connections.Private
 			}
 			catch (OperationCanceledException)
 			{
-				lock (syncRoot)
-				{
-					// Only this attempt's own entry is removed; a newer attempt registered after a
-					// Close keeps its entry.
-					PendingConnection current;
-					if (pendingConnections.TryGetValue(remoteUri, out current) && current == pendingConnection)
-						pendingConnections.Remove(remoteUri);
-				}
+				RemoveOwnPendingConnection(remoteUri, pendingConnection);
 
 				pendingConnection.Tcs.TrySetCanceled();
 
@@ -378,16 +371,25 @@ namespace Telvonex.Remoting.Connection.Connections.Private
 			}
 			catch (Exception e)
 			{
-				lock (syncRoot)
-				{
-					PendingConnection current;
-					if (pendingConnections.TryGetValue(remoteUri, out current) && current == pendingConnection)
-						pendingConnections.Remove(remoteUri);
-				}
+				RemoveOwnPendingConnection(remoteUri, pendingConnection);
 
 				pendingConnection.Tcs.TrySetException(e);
 
 				throw;
+			}
+		}
+
+		/// <summary>
+		/// Only this attempt's own entry is removed; a newer attempt registered after a Close keeps
+		/// its entry.
+		/// </summary>
+		private void RemoveOwnPendingConnection(RemoteUri remoteUri, PendingConnection pendingConnection)
+		{
+			lock (syncRoot)
+			{
+				PendingConnection current;
+				if (pendingConnections.TryGetValue(remoteUri, out current) && current == pendingConnection)
+					pendingConnections.Remove(remoteUri);
 			}
 		}
 
