@@ -471,14 +471,14 @@ namespace Telvonex.MediaStreaming
         /// </summary>
         private void WriteNextFromQueues(IEnumerable<Queue<MediaFrame>> queuesWithFrames)
         {
-            // Aggregate with this pairwise selector returns the queue whose head starts earliest; on
+            // Min with this pairwise selector returns the queue whose head starts earliest; on
             // equal times the earlier queue in enumeration order wins.
-            var selectedQueue = queuesWithFrames.Aggregate(GetQueueWithLeastStartTime);
+            var selectedQueue = queuesWithFrames.Min(GetQueueWithLeastStartTime);
             this.output.Write(selectedQueue.Dequeue());
         }
 
         /// <summary>
-        /// Helper method for the for the Aggregate-function.
+        /// Helper method for the for the Min-function.
         /// </summary>
         /// <param name="queue1">Queue nr 1</param>
         /// <param name="queue2">Queue nr 2</param>
