@@ -101,7 +101,6 @@ public class DiscardUnusedRovlLayerFilter : IWriteFilter<MediaFrame>
             // point.
             if (!RemovableOverlayHelper.TryParseMetadata(obus, out rovlMetadata))
             {
-                rovlMetadata = null;
                 Output.Write(mediaItem);
                 return;
             }
