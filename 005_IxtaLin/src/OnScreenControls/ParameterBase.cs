@@ -29,6 +29,14 @@ namespace IxtaLin.OnScreenControls
         public JsonVariableFormat JsonVariableFormat { get; set; }
 
         /// <summary>
+        /// Escapes backslashes and quotes so the text can stand inside a JSON string; null stays null.
+        /// </summary>
+        protected static string EscapeJsonString(string text)
+        {
+            return text?.Replace("\\", "\\\\").Replace("\"", "\\\"");
+        }
+
+        /// <summary>
         /// Renders only the value part of a fragment; FormatJsonParameterValue adds the key.
         /// </summary>
         protected string GetVariableJsonParameterValue()
@@ -38,7 +46,7 @@ namespace IxtaLin.OnScreenControls
                 case JsonVariableFormat.String:
                     // The value is URL-decoded before quoting, e.g. "a%20b" becomes "a b"; quotes
                     // and backslashes inside are escaped.
-                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", WebUtility.UrlDecode(GetParameterValue()).Replace("\\", "\\\\").Replace("\"", "\\\""));
+                    return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", EscapeJsonString(WebUtility.UrlDecode(GetParameterValue())));
 
                 case JsonVariableFormat.Boolean:
                     if (bool.TryParse(GetParameterValue(), out bool boolResult))

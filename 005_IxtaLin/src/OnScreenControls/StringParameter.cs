@@ -16,7 +16,7 @@ namespace IxtaLin.OnScreenControls
 
         public override string GetJsonParameterValue()
         {
-            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, GetParameterValue()?.Replace("\\", "\\\\").Replace("\"", "\\\""));
+            return string.Format(CultureInfo.InvariantCulture, "\"{0}\":\"{1}\"", JsonKey, EscapeJsonString(GetParameterValue()));
         }
     }
 }
