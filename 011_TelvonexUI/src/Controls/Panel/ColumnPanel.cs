@@ -187,21 +187,10 @@ namespace Telvonex.UI.Controls.Panel
         /// </summary>
         private void CalculateRows()
         {
-            rows = 0;
-
-            var visibleItems = 0;
-            for (int i = 0, cnt = base.InternalChildren.Count; i < cnt; ++i)
-            {
-                if (base.InternalChildren[i].Visibility != Visibility.Collapsed)
-                {
-                    ++visibleItems;
-                }
-            }
-
-            // At least one row is always counted, so even all-collapsed children get row 0.
-            visibleItems = Math.Max(1, Math.Max(visibleItems, base.InternalChildren.Count));
+            // At least one row is always counted, so even a panel without children gets row 0.
+            var items = Math.Max(1, base.InternalChildren.Count);
             // Ceiling division: 7 children in 3 columns give 3 rows.
-            rows = (visibleItems + (Columns - 1)) / Columns;
+            rows = (items + (Columns - 1)) / Columns;
         }
     }
 }
