@@ -120,15 +120,13 @@ namespace Telvonex.UI.Mvvm
                 return;
             }
 
-            {
-                EventHandler closedEventHandler = (sender, eventArgs) => HandleWindowClosed(currentWindow, listBox, GetSelectedItems(listBox) ?? selectedItems);
+            EventHandler closedEventHandler = (sender, eventArgs) => HandleWindowClosed(currentWindow, listBox, GetSelectedItems(listBox) ?? selectedItems);
 
-                currentWindow.Closed += closedEventHandler;
+            currentWindow.Closed += closedEventHandler;
 
-                ClosedEventHandlers[currentWindow] = ClosedEventHandlers.TryGetValue(currentWindow, out var existingHandler)
-                    ? existingHandler + closedEventHandler
-                    : closedEventHandler;
-            }
+            ClosedEventHandlers[currentWindow] = ClosedEventHandlers.TryGetValue(currentWindow, out var existingHandler)
+                ? existingHandler + closedEventHandler
+                : closedEventHandler;
         }
 
         private static void HandleWindowClosed(Window window, ListBox listBox, ObservableCollection<object> selectedItems)
