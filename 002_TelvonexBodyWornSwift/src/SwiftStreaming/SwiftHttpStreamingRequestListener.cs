@@ -247,19 +247,11 @@ namespace Telvonex.BodyWorn.Swift.SwiftStreaming
                         log.Info($"{e.Message}. {e.InnerException?.Message}");
 
                         // Setting the status fails once the response is disposed; it also has no
-                        // effect if headers were already sent.
+                        // effect if headers were already sent. The failure stays with this request;
+                        // the response is closed here.
                         try
                         {
                             context.Response.StatusCode = 500;
-                        }
-                        catch (ObjectDisposedException)
-                        {
-                            log.Warn("HTTP response is disposed");
-                        }
-
-                        // The failure stays with this request; the response is closed here.
-                        try
-                        {
                             context.Response.Close();
                         }
                         catch (HttpListenerException)
