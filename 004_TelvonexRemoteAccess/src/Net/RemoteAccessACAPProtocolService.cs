@@ -107,16 +107,10 @@ namespace Telvonex.RemoteAccess.Net
                     messageLengthBytes[1]
                 };
 
-                var chunk = chunkLength == message.Length ? message : new byte[chunkLength];
-                if (chunk != message)
-                {
-                    Array.Copy(message, offset, chunk, 0, chunkLength);
-                }
-
                 // The payload is written only if the header write succeeded, so a failed header is
                 // never followed by orphan data.
                 if (!(await WriteAsync(communicationStream, dataPacket, PacketDescriptionLength, ct) &&
-                      await WriteAsync(communicationStream, chunk, chunkLength, ct)))
+                      await WriteAsync(communicationStream, message, chunkLength, ct, offset)))
                 {
                     return false;
                 }
@@ -285,14 +279,14 @@ namespace Telvonex.RemoteAccess.Net
         /// Returns false instead of throwing on cancellation or RemoteAccessException. Other
         /// exceptions still propagate.
         /// </summary>
-        private static async Task<bool> WriteAsync(IStreamWrapper communicationStream, byte[] buffer, int messageLength, CancellationToken ct)
+        private static async Task<bool> WriteAsync(IStreamWrapper communicationStream, byte[] buffer, int messageLength, CancellationToken ct, int offset = 0)
         {
             Parameter.RequiresNotNull(communicationStream, nameof(communicationStream));
             Parameter.RequiresNotNull(buffer, nameof(buffer));
 
             try
             {
-                await communicationStream.WriteAsync(buffer, 0, messageLength, ct);
+                await communicationStream.WriteAsync(buffer, offset, messageLength, ct);
             }
             catch (OperationCanceledException)
             {
