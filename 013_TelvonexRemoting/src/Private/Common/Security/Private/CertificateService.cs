@@ -69,13 +69,7 @@ namespace Telvonex.Remoting.Private.Common.Security.Private
         {
             try
             {
-                var certificate = CreateSelfSignCertificate(
-                    RemotingCertificateName, DateTime.UtcNow, DateTime.UtcNow.AddDays(EndTime),
-                    X509KeyStorageFlags.Exportable);
-
-                Log.Info("Created certificate {0}", certificate.Thumbprint);
-
-                return certificate;
+                return RemotingSelfSignCertificateImpl(StoreLocation.LocalMachine, X509KeyStorageFlags.MachineKeySet);
             }
             catch (Exception exception) when (ExceptionExtensions.IsNotFatal(exception))
             {
