@@ -30,17 +30,19 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ClientSide
 
         public async Task<IPipe> OpenPipeAsync(RemoteUri remoteUri, CancellationToken ct)
         {
+            HttpStreamHandle streamHandle = null;
             try
             {
                 var authenticate = remoteUri.Credential != null;
                 Log.Debug("Connect to {0}, authenticate: '{1}'", remoteUri, authenticate);
-                var streamHandle = await OpenReadStreamAsync(remoteUri, ct).ConfigureAwait(false);
+                streamHandle = await OpenReadStreamAsync(remoteUri, ct).ConfigureAwait(false);
                 var pipe = await SetupHttpPipeAsync(streamHandle, remoteUri, ct).ConfigureAwait(false);
                 return pipe;
             }
             catch (Exception exp)
             {
                 Log.Warn("Failed to connect to {0}, {1}", remoteUri, exp);
+                ((object)streamHandle as IDisposable)?.Dispose();
                 throw;
             }
         }
