@@ -6,15 +6,17 @@ using System.Net;
 namespace Telvonex.Remoting.Private.Protocols.Http.ClientSide
 {
     /// <summary>
-    /// Disposing releases only the WebClient; the wrapped stream is not disposed here.
+    /// Disposing releases the wrapped stream and the WebClient.
     /// </summary>
     internal class HttpStreamHandle : IDisposable
     {
         readonly WebClient webClient;
+        readonly Stream stream;
 
         public HttpStreamHandle(WebClient webClient, Stream stream)
         {
             this.webClient = webClient;
+            this.stream = stream;
             this.Stream = new AsyncStream(stream);
         }
 
@@ -22,6 +24,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ClientSide
 
         public void Dispose()
         {
+            stream.Dispose();
             webClient.Dispose();
         }
     }
