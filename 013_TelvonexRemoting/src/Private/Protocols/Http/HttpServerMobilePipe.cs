@@ -173,9 +173,6 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 		private Task<byte[]> ReadDataAsync(CancellationToken ct)
 		{
 			var readerTcs = new TaskCompletionSource<byte[]>();
-			// The reader is cancelled when the token fires even while queued; ReceivedData then
-			// skips it.
-			readerTcs.TrySetCanceledFrom(ct);
 			byte[] clientPacket = null;
 
 			lock (syncRoot)
@@ -185,7 +182,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 					readerTcs.TrySetException(new ChannelTerminatedException());
 					return readerTcs.Task;
 				}
-				else if (queuedPackets.Any())
+				else if (queuedPackets.Any() && !ct.IsCancellationRequested)
 				{
 					clientPacket = queuedPackets.Dequeue();
 				}
@@ -200,6 +197,10 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 			{
 				readerTcs.TrySetResult(clientPacket);
 			}
+
+			// The reader is cancelled when the token fires even while queued; ReceivedData then
+			// skips it.
+			readerTcs.TrySetCanceledFrom(ct);
 
 			return readerTcs.Task;
 		}
