@@ -208,6 +208,8 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
 
                 // A packet that arrived before any reader is handed over at once; otherwise this
                 // reader waits for ReceivedData.
+                if (readerTcs.Task.IsCompleted)
+                    return readerTcs.Task;
                 if (queuedPackets.Any())
                     packet = queuedPackets.Dequeue();
                 else
