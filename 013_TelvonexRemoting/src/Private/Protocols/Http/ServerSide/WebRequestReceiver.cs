@@ -62,7 +62,18 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
             var pendingPipe = AddPendingPipe(webRequest, connectionId, serverSessionKey);
             // The id and certificate are sent before waiting so the client can address its next
             // posts to "/<id>".
-            await SendConnectionInfoAsync(connectionId, webRequest, ct);
+            try
+            {
+                await SendConnectionInfoAsync(connectionId, webRequest, ct);
+            }
+            catch
+            {
+                lock (syncRoot)
+                {
+                    pendingPipes.Remove(connectionId);
+                }
+                throw;
+            }
             var pipeClosed = pendingPipe.PipeClosedTcs.Task;
             // Cleanup is attached before awaiting, so both tables lose the entry however the pipe
             // ends, even if it never left the pending stage.
