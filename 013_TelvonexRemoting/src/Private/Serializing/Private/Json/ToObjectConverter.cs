@@ -27,7 +27,14 @@ namespace Telvonex.Remoting.Private.Serializing.Private.Json
             switch (reader.TokenType)
             {
                 case JsonToken.Integer:
-                    return Convert.ToInt32(reader.Value);
+                    try
+                    {
+                        return Convert.ToInt32(reader.Value);
+                    }
+                    catch (OverflowException)
+                    {
+                        return reader.Value;
+                    }
                 default:
                     return serializer.Deserialize(reader);
             }
