@@ -218,10 +218,19 @@ namespace Telvonex.Remoting.Private.Serializing.Private.TypeConverters.Tasks
 				}
 				else
 				{
-					// The result is recast and cast here, on the calling thread, so a conversion
-					// failure throws to the caller instead of faulting the proxy.
-					var resultObject = serializer.RecastObject(typeof(T), taskResult.Result, context);
-					var result = (T)resultObject;
+					// The result is recast and cast here, on the calling thread; a conversion
+					// failure faults the proxy.
+					T result;
+					try
+					{
+						var resultObject = serializer.RecastObject(typeof(T), taskResult.Result, context);
+						result = (T)resultObject;
+					}
+					catch (Exception e)
+					{
+						Task.Run(() => tcs.TrySetException(e)).CrashOnFaulted();
+						return;
+					}
 					Task.Run(() => tcs.TrySetResult(result)).CrashOnFaulted();
 				}
 			}
