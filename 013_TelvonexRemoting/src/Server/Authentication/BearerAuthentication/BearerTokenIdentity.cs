@@ -4,7 +4,7 @@ namespace Telvonex.Remoting.Server.Authentication.BearerAuthentication;
 
 public class BearerTokenIdentity : ClaimsIdentity
 {
-    public BearerTokenIdentity(string token)
+    public BearerTokenIdentity(string token) : base("Bearer")
     {
         Token = token;
     }
