@@ -40,6 +40,6 @@ namespace Telvonex.Remoting.Server.Private
       /// Body.Length throws for streams that cannot seek, which is common for request bodies.
       /// </summary>
       public override string ToString()
-         => $"{HttpMethod} {QueryString} ({Body.Length} bytes)";
+         => $"{HttpMethod} {QueryString} ({(Body.CanSeek ? $"{Body.Length} bytes" : "unknown length")})";
    }
 }
