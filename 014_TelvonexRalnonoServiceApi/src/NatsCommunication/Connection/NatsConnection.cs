@@ -347,8 +347,8 @@ namespace Telvonex.Ralnono.ServiceApi.NatsCommunication.Connection
 
     public async ValueTask DisposeAsync()
     {
-      // A zero timeout is passed through as 0 ms to DrainAsync.
-      await DrainAsync(TimeSpan.Zero);
+      // Drains using the NATS client's default drain timeout.
+      await DrainAsync(TimeSpan.FromMilliseconds(Defaults.DefaultDrainTimeout));
     }
   }
 }
