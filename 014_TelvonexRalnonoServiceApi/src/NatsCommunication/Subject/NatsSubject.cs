@@ -78,7 +78,7 @@ internal class NatsSubject : INatsSubject
 
             // Retries forever on timeouts and connection errors, so only ct can end a request
             // against an unreachable server.
-            var replyMsg = await GetRequestRetryPolicy().ExecuteAsync(async cancellationToken => await GetReplyMessageForRequestAsync(connection, requestMsg, cancellationToken), ct);
+            var replyMsg = await GetRequestRetryPolicy().ExecuteAsync(async cancellationToken => await GetReplyMessageForRequestAsync(await natsConnectionProvider.GetConnectionAsync(cancellationToken), requestMsg, cancellationToken), ct);
 
             // The reply's version is checked before the body is deserialized, so an incompatible
             // major version never reaches TOut.
@@ -115,10 +115,10 @@ internal class NatsSubject : INatsSubject
 
             // The handler runs on each incoming message; its errors go to the callback and are
             // never thrown to the bus.
-            subscription = await GetSubscribeRetryPolicy().ExecuteAsync(cancellationToken => Task.FromResult(connection.SubscribeAsync(Subject, (_, args) =>
+            subscription = await GetSubscribeRetryPolicy().ExecuteAsync(async cancellationToken => (await natsConnectionProvider.GetConnectionAsync(cancellationToken)).SubscribeAsync(Subject, (_, args) =>
             {
                 HandleMessageAndSendResponse(messageHandlerFunc, args.Message, exception => WrapErrorCallback(errorCallback, exception));
-            })), ct);
+            }), ct);
         }
         catch (OperationCanceledException opex)
         {
