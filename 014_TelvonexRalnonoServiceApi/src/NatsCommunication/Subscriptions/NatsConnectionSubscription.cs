@@ -168,7 +168,7 @@ internal sealed class NatsConnectionSubscription : IAsyncDisposable
             await messageHandlerService.HandleMessageAsync(applicationInstanceId, channelAddress,
                 receivedMessage, HandlerRegistry, ct);
         }
-        catch (OperationCanceledException ex)
+        catch (OperationCanceledException ex) when (ct.IsCancellationRequested)
         {
             logger.LogDebug(
                 ex,
