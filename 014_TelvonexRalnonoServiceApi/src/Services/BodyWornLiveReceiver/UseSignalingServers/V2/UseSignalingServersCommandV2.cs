@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Telvonex.Ralnono.ServiceApi.AsyncApi;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
@@ -17,6 +18,6 @@ public class UseSignalingServersCommandV2
     /// <summary>
     /// Base URLs of new signaling servers
     /// </summary>
-    [ValidateEachItem(typeof(DeviceIdAttribute))]
+    [ValidateEachItem(typeof(RequiredAttribute), typeof(RegularExpressionAttribute), @"^[A-Za-z][A-Za-z0-9+.-]*://\S+$")]
     public IReadOnlyList<string> SignalingServers { get; set; }
 }
