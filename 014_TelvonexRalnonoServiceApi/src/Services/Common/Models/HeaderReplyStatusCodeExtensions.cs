@@ -23,10 +23,10 @@ public static class HeaderReplyStatusCodeExtensions
     /// </summary>
     public static bool IsInValidRange(this HeaderReplyStatusCode statusCode)
     {   
-        // Only Ok and the two inclusive ranges pass; for example 1100 and 2999 are valid, 1000 and
+        // Only ValidReplyPayload and the two inclusive ranges pass; for example 1100 and 2999 are valid, 1000 and
         // 3000 are not.
         return (int)statusCode is
-            (int)HeaderReplyStatusCode.Ok or 
+            (int)HeaderReplyStatusCode.ValidReplyPayload or 
             (>= ReplierErrorCodeLowerLimit and <= ReplierErrorCodeUpperLimit) or
             (>= RequesterErrorCodeLowerLimit and <= RequesterErrorCodeUpperLimit);
     }
