@@ -112,6 +112,7 @@ internal class TcpClientService : ITcpClientService
                 Log.Warn("SecureStreamAsync canceled by handshake timeout after {0}", handshakeTimeout);
             }
 
+            tcpStream.Dispose();
             throw;
         }
         catch (Exception e)
