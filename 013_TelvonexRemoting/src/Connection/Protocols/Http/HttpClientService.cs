@@ -38,12 +38,13 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
         /// </summary>
         public async Task<IPipe> OpenPipeAsync(RemoteUri remoteUri, CancellationToken ct)
         {
+            WebStreamHandle streamHandle = null;
             try
             {
                 bool authenticate = remoteUri.Credential != null;
                 Log.Debug($"Connect to {remoteUri}, authenticate: '{authenticate}'");
 
-                var streamHandle = await OpenReadStreamAsync(remoteUri, ct);
+                streamHandle = await OpenReadStreamAsync(remoteUri, ct);
 
                 if (remoteUri.Scheme == Uri.UriSchemeHttps)
                 {
@@ -55,6 +56,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
             catch (Exception e)
             {
                 Log.Warn("Failed to connect to {0}, {1}", remoteUri, e);
+                streamHandle?.Dispose();
                 // Logged here with the URI, then rethrown unchanged to the caller.
                 throw;
             }
