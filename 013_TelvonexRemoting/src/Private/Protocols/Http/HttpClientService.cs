@@ -40,11 +40,12 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 		/// </summary>
 		public async Task<IPipe> OpenPipeAsync(RemoteUri remoteUri, CancellationToken ct)
 		{
+			WebStreamHandle streamHandle = null;
 			try
 			{
 				var isAuthenticated = remoteUri.Credential != null;
 				Log.Debug($"Connect to {remoteUri}, authenticate: '{isAuthenticated}'");
-				var streamHandle = await OpenReadStreamAsync(remoteUri, ct);
+				streamHandle = await OpenReadStreamAsync(remoteUri, ct);
 
 				if (remoteUri.Scheme == Uri.UriSchemeHttps)
 				{
@@ -58,6 +59,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 			catch (Exception e)
 			{
 				Log.Warn("Failed to connect to {0}, {1}", remoteUri, e);
+				streamHandle?.Dispose();
 				throw;
 			}
 		}
