@@ -27,17 +27,19 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
     }
 
     /// <summary>
-    /// Owns the WebClient that produced the stream. Dispose releases only the WebClient; Stream is
-    /// not disposed here.
+    /// Owns the WebClient that produced the stream. Dispose releases the wrapped stream and the
+    /// WebClient.
     /// </summary>
     internal class WebStreamHandle : IDisposable
     {
         private readonly WebClient webClient;
+        private readonly Stream stream;
 
         public WebStreamHandle(WebClient webClient, Stream stream, X509Certificate2 serverCertificate)
         {
             ServerCertificate = serverCertificate;
             this.webClient = webClient;
+            this.stream = stream;
             // The raw stream is wrapped once here, and callers use the AsyncStream wrapper.
             Stream = new AsyncStream(stream);
         }
@@ -47,6 +49,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
 
         public void Dispose()
         {
+            stream.Dispose();
             webClient.Dispose();
         }
     }
