@@ -7,17 +7,19 @@ using Telvonex.Remoting.Common.Net;
 namespace Telvonex.Remoting.Private.Common.Net.Http;
 
 /// <summary>
-/// Owns the client that produced the stream; disposing the handle disposes that client, not the
-/// wrapped stream directly.
+/// Owns the client that produced the stream; disposing the handle disposes the wrapped stream and
+/// that client.
 /// </summary>
 internal class WebStreamHandle : IDisposable
 {
     private readonly WebClient webClient;
+    private readonly Stream stream;
 
     public WebStreamHandle(WebClient webClient, Stream stream, X509Certificate2 serverCertificate)
     {
         ServerCertificate = serverCertificate;
         this.webClient = webClient;
+        this.stream = stream;
         Stream = new AsyncStream(stream);
     }
 
@@ -29,6 +31,7 @@ internal class WebStreamHandle : IDisposable
 
     public void Dispose()
     {
+        stream.Dispose();
         webClient.Dispose();
     }
 }
