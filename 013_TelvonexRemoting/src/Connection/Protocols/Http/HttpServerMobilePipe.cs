@@ -186,8 +186,6 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
         private Task<byte[]> ReadDataAsync(CancellationToken ct)
         {
             var readTcs = new TaskCompletionSource<byte[]>();
-            // A reader cancelled through ct stays in queuedReaders until ReceivedData skips it.
-            readTcs.TrySetCanceledFrom(ct);
 
             byte[] nextPacket = null;
             lock (syncRoot)
@@ -199,7 +197,7 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
                     return readTcs.Task;
                 }
 
-                if (queuedPackets.Any())
+                if (queuedPackets.Any() && !ct.IsCancellationRequested)
                 {
                     nextPacket = queuedPackets.Dequeue();
                 }
@@ -213,6 +211,9 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
             {
                 readTcs.TrySetResult(nextPacket);
             }
+
+            // A reader cancelled through ct stays in queuedReaders until ReceivedData skips it.
+            readTcs.TrySetCanceledFrom(ct);
 
             return readTcs.Task;
         }
