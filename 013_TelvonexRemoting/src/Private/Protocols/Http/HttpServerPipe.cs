@@ -157,7 +157,6 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 		private Task<byte[]> ReadDataAsync(CancellationToken ct)
 		{
 			var tcs = new TaskCompletionSource<byte[]>();
-			tcs.TrySetCanceledFrom(ct);
 
 			byte[] queuedPacket = null;
 			lock (syncRoot)
@@ -168,7 +167,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 					return tcs.Task;
 				}
 
-				if (queuedPackets.Any())
+				if (queuedPackets.Any() && !ct.IsCancellationRequested)
 				{
 					queuedPacket = queuedPackets.Dequeue();
 				}
@@ -181,6 +180,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 			{
 				tcs.TrySetResult(queuedPacket);
 			}
+			tcs.TrySetCanceledFrom(ct);
 			return tcs.Task;
 		}
 
