@@ -115,7 +115,18 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 			// The pending entry must exist before the channel id is sent, or the client's first
 			// POST could arrive and find no channel.
 			var pendingPipe = AddPendingPipe(webRequest, pipeId, serverSessionKey);
-			await SendConnectionInfoAsync(pipeId, webRequest, ct);
+			try
+			{
+				await SendConnectionInfoAsync(pipeId, webRequest, ct);
+			}
+			catch
+			{
+				lock (syncRoot)
+				{
+					pendingPipes.Remove(pipeId);
+				}
+				throw;
+			}
 
 			var closedTask = pendingPipe.PipeClosedTcs.Task;
 			// The continuation removes both the pending and the live entry, so the tables are
