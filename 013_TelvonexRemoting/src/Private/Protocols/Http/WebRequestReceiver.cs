@@ -94,7 +94,18 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 			}
 
 			var pendingPipe = AddPendingPipe(webRequest, pipeId, serverSessionKey);
-			await SendConnectionInfoAsync(pipeId, webRequest, ct);
+			try
+			{
+				await SendConnectionInfoAsync(pipeId, webRequest, ct);
+			}
+			catch
+			{
+				lock (syncRoot)
+				{
+					pendingPipes.Remove(pipeId);
+				}
+				throw;
+			}
 
 			var pipeClosed = pendingPipe.PipeClosedTcs.Task;
 			RemovePipeWhenClosed(pipeClosed, pipeId);
