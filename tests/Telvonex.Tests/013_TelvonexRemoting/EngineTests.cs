@@ -13,6 +13,7 @@ using Telvonex.Remoting.Common;
 using Telvonex.Remoting.Common.Net;
 using Telvonex.Remoting.Connection.Common.Security;
 using Telvonex.Remoting.Connection.Protocols;
+using Telvonex.Remoting.Connection.Protocols.Http;
 using Telvonex.Remoting.Connection.Protocols.Tcp;
 using Telvonex.Remoting.Connection.ServerSide;
 using Telvonex.Remoting.Private.Common;
@@ -87,6 +88,18 @@ namespace Telvonex.Tests.Remoting
             client.Close();
             Assert.Same(AsyncStream.EndOfStreamPacket, await server.ReadPacketAsync(CancellationToken.None));
             server.Close();
+        }
+
+        [Fact]
+        public async Task MobilePipeKeepsAQueuedPacketForTheNextReadWhenAReadComesCancelled()
+        {
+            var pipe = new HttpServerMobilePipe(new PipeId(), null, null, new AsyncStream(new MemoryStream()), new Uri("http://127.0.0.1:17028/"), new IPEndPoint(IPAddress.Loopback, 50000), new TaskCompletionSource<bool>(), null);
+            pipe.ReceivedData(Encoding.UTF8.GetBytes("call AddAsync(2, 3)"));
+
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => pipe.ReadPacketAsync(new CancellationToken(true)));
+
+            var packet = await pipe.ReadPacketAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(5));
+            Assert.Equal("call AddAsync(2, 3)", Encoding.UTF8.GetString(packet));
         }
 
         [Fact]
