@@ -28,7 +28,14 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.Json
 			if (reader.TokenType == JsonToken.Integer)
 			{
 				// Convert.ToInt32 throws OverflowException for integers outside the Int32 range.
-				return Convert.ToInt32(reader.Value, CultureInfo.InvariantCulture);
+				try
+				{
+					return Convert.ToInt32(reader.Value, CultureInfo.InvariantCulture);
+				}
+				catch (OverflowException)
+				{
+					return reader.Value;
+				}
 			}
 			return serializer.Deserialize(reader);
 		}
