@@ -27,6 +27,8 @@ namespace Telvonex.Tests.Remoting
 
         [HttpGet]
         Task<int> MultiplyAsync(int a, int b);
+
+        Task<long> AddLongAsync(long a, long b);
     }
 
     internal class EngineCalculator : IEngineCalculator
@@ -34,6 +36,8 @@ namespace Telvonex.Tests.Remoting
         public Task<int> AddAsync(int a, int b) => Task.FromResult(a + b);
 
         public Task<int> MultiplyAsync(int a, int b) => Task.FromResult(a * b);
+
+        public Task<long> AddLongAsync(long a, long b) => Task.FromResult(a + b);
     }
 
     /// <summary>
@@ -136,6 +140,20 @@ namespace Telvonex.Tests.Remoting
             Assert.Equal(call.CallId, received.RequestId);
             Assert.Equal(nameof(IEngineCalculator.AddAsync), received.MethodCall.MethodName);
             Assert.Equal(new object[] { 2, 3 }, received.MethodCall.Parameters);
+        }
+
+        [Fact]
+        public void MethodRequestCarriesAnIntegerBeyond32Bits()
+        {
+            Factory.ProvideRemotingServer().PublishService<IEngineCalculator>(new EngineCalculator(), new Uri("net.tcp://127.0.0.1:17028/"));
+            var serializer = TypeResolver.Resolve<ISerializer>();
+            var context = new DataContext(new Id(), new Uri("net.tcp://127.0.0.1:17028/IEngineCalculator"), new RemoteUri("net.tcp://127.0.0.1:17029/"), ConnectionType.Normal);
+            var call = new MethodCall(typeof(IEngineCalculator).GetMethod(nameof(IEngineCalculator.AddLongAsync)), new object[] { 5_000_000_000L, 1L });
+
+            var packet = serializer.SerializeToBytes(typeof(Message), new Message(new MethodRequest(call.CallId, call), null, null, null, null, null), context);
+            var received = TypeResolver.Resolve<IMessagePacketDeserializer>().Deserialize(packet, context).Request;
+
+            Assert.Equal(5_000_000_000L, received.MethodCall.Parameters[0]);
         }
 
         [Fact]
