@@ -197,6 +197,24 @@ namespace Telvonex.Tests.Remoting
         }
 
         [Fact]
+        public async Task HandlerSeesABearerIdentityAsAuthenticated()
+        {
+            var (_, server, _) = Compose(new TestHttpClientProvider());
+            await StartAsync(server, "http://127.0.0.1:17018/remoting/", new CalculatorService());
+            try
+            {
+                using var http = new HttpClient();
+                http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", "token-1");
+
+                Assert.Equal("\"127.0.0.1|True||\"", await http.GetStringAsync("http://127.0.0.1:17018/remoting/CalculatorService/WhoAmI"));
+            }
+            finally
+            {
+                await server.StopAsync();
+            }
+        }
+
+        [Fact]
         public async Task HttpsWithSelfSignedCertificateTheProviderTrusts()
         {
             using var rsa = RSA.Create(2048);
