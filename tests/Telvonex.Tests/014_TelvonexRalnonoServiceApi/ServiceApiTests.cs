@@ -41,6 +41,27 @@ public class ServiceApiTests(NatsFixture fixture)
         Assert.Equal(12.5, received.Longitude);
     }
 
+    [Fact]
+    public async Task SubscriberGoesOnAfterHandlerThrowsItsOwnCancellation()
+    {
+        var factory = fixture.Server.CreateClientFactory(false);
+        await using var owner = factory.CreateOwnerClient("tests-owner", "handler-canceled");
+        await using var user = factory.CreateUserClient("tests-user", "handler-canceled");
+        var handler = new PositionHandler { CancelFirst = true };
+        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler);
+
+        var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
+        using var cts = new CancellationTokenSource(Timeout);
+        // The first message that arrives ends in the handler's own OperationCanceledException; a later one is still handled.
+        while (!handler.Received.Task.IsCompleted)
+        {
+            await publisher.PublishAsync(new PositionEventV1 { Latitude = 55.6, Longitude = 12.5 }, cts.Token);
+            await Task.WhenAny(handler.Received.Task, Task.Delay(200, cts.Token));
+        }
+
+        Assert.Equal(55.6, (await handler.Received.Task).Latitude);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -125,8 +146,16 @@ public class ServiceApiTests(NatsFixture fixture)
     {
         public TaskCompletionSource<PositionEventV1> Received { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
 
+        public bool CancelFirst { get; set; }
+
         public Task HandleMessageAsync(PositionEventV1 message, CancellationToken ct)
         {
+            if (CancelFirst)
+            {
+                CancelFirst = false;
+                throw new OperationCanceledException();
+            }
+
             Received.TrySetResult(message);
             return Task.CompletedTask;
         }
