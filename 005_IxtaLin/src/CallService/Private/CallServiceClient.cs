@@ -37,16 +37,7 @@ namespace IxtaLin.CallService.Private
                 ct,
                 sendInParams: false);
 
-            if (response.HasError)
-            {
-                var errorMessage = string.Format(
-                    CultureInfo.InvariantCulture,
-                    "Failed to terminate call due to error: {0}, Code: {1}",
-                    response.Error.Message,
-                    response.Error.Code);
-
-                throw new BranenorException(errorMessage, null);
-            }
+            ThrowIfError(response, "terminate call");
         }
 
         /// <summary>
@@ -66,20 +57,28 @@ namespace IxtaLin.CallService.Private
                 ct,
                 sendInParams: false);
 
-            // An error reply becomes a BranenorException holding the device's message and code.
+            ThrowIfError(response, "get call statuses list");
+
+            // A reply without a CallStatus key yields an empty list, never null.
+            return response.Data.CallStatusList ?? new List<CallStatus>();
+        }
+
+        /// <summary>
+        /// An error reply becomes a BranenorException holding the device's message and code.
+        /// </summary>
+        private static void ThrowIfError<T>(JsonCgiResult<T> response, string operation)
+        {
             if (response.HasError)
             {
                 var errorMessage = string.Format(
                     CultureInfo.InvariantCulture,
-                    "Failed to get call statuses list due to error: {0}, Code: {1}",
+                    "Failed to {0} due to error: {1}, Code: {2}",
+                    operation,
                     response.Error.Message,
                     response.Error.Code);
 
                 throw new BranenorException(errorMessage, null);
             }
-
-            // A reply without a CallStatus key yields an empty list, never null.
-            return response.Data.CallStatusList ?? new List<CallStatus>();
         }
     }
 }
