@@ -55,6 +55,15 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
         private static extern uint HttpTerminate(uint Flags, IntPtr pReserved);
 
         /// <summary>
+        /// Ends the HTTP API session; an earlier error wins over the result of HttpTerminate.
+        /// </summary>
+        private static uint TerminateKeepingFirstError(uint retVal)
+        {
+            uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
+            return retVal != NoError ? retVal : terminateRetVal;
+        }
+
+        /// <summary>
         /// Passed to native code as its integer value, so the member order fixes the values 0 to 3.
         /// </summary>
         private enum HTTP_SERVICE_CONFIG_ID
@@ -242,8 +251,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 pinnedThumbprint.Free();
                 pinnedSocketAddress.Free();
 
-                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
-                retVal = retVal != NoError ? retVal : terminateRetVal;
+                retVal = TerminateKeepingFirstError(retVal);
             }
 
             if (retVal != 0)
@@ -308,8 +316,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 pinnedThumbprint.Free();
                 pinnedSocketAddress.Free();
 
-                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
-                retVal = retVal != NoError ? retVal : terminateRetVal;
+                retVal = TerminateKeepingFirstError(retVal);
             }
 
             // File-not-found counts as success, so removing a binding that does not exist is a
@@ -400,8 +407,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
 
                 Marshal.FreeCoTaskMem(pInputConfigInfo);
 
-                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
-                retVal = retVal != NoError ? retVal : terminateRetVal;
+                retVal = TerminateKeepingFirstError(retVal);
             }
 
             if (retVal != 0)
@@ -439,8 +445,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
 
                 Marshal.FreeCoTaskMem(pInputConfigInfo);
 
-                uint terminateRetVal = HttpTerminate(HttpInitializeConfig, IntPtr.Zero);
-                retVal = retVal != NoError ? retVal : terminateRetVal;
+                retVal = TerminateKeepingFirstError(retVal);
             }
 
             if (retVal != NoError && retVal != ErrorFileNotFound)
