@@ -128,32 +128,35 @@ namespace Telvonex.Remoting.Client.Private.ClientSideProxy
                         }
                         else
                         {
-                            try
-                            {
-                                setResultAction(completedTasks, tcs);
-                            }
-                            catch (Exception ex)
-                            {
-                                tcs.TrySetException(ex);
-                            }
+                            SetResultOrException(setResultAction, completedTasks, tcs);
                         }
 
                         // Runs in every outcome, after the main result has been set. With faults
                         // or cancellations present, only the successful tasks are merged.
-                        try
-                        {
-                            setResultAction(succeededTasks, succeededTcs);
-                        }
-                        catch (Exception ex)
-                        {
-                            succeededTcs.TrySetException(ex);
-                        }
+                        SetResultOrException(setResultAction, succeededTasks, succeededTcs);
                     },
                     CancellationToken.None,
                     TaskContinuationOptions.ExecuteSynchronously,
                     TaskScheduler.Default);
             }
             return tcs.Task;
+        }
+
+        /// <summary>
+        /// A merge that throws faults its own completion source instead of escaping the
+        /// continuation, so the task waiting on it still completes.
+        /// </summary>
+        private static void SetResultOrException<TResult>(Action<IEnumerable<Task>, TaskCompletionSource<TResult>> setResultAction,
+                                                          IEnumerable<Task> tasks, TaskCompletionSource<TResult> target)
+        {
+            try
+            {
+                setResultAction(tasks, target);
+            }
+            catch (Exception ex)
+            {
+                target.TrySetException(ex);
+            }
         }
 
         private static void SetExceptionSucceedResults<TResult>(Exception exception, Task<TResult> succeededTasks)

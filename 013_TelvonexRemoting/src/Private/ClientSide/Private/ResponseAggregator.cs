@@ -124,28 +124,31 @@ namespace Telvonex.Remoting.Private.ClientSide.Private
                     }
                     else
                     {
-                        try
-                        {
-                            setResultAction(completedTasks, tcs);
-                        }
-                        catch (Exception ex)
-                        {
-                            tcs.TrySetException(ex);
-                        }
+                        SetResultOrException(setResultAction, completedTasks, tcs);
                     }
 
-                    try
-                    {
-                        setResultAction(succeededTaskList, succeededTcs);
-                    }
-                    catch (Exception ex)
-                    {
-                        succeededTcs.TrySetException(ex);
-                    }
+                    SetResultOrException(setResultAction, succeededTaskList, succeededTcs);
 
                 }, CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
             }
             return tcs.Task;
+        }
+
+        /// <summary>
+        /// A merge that throws faults its own completion source instead of escaping the
+        /// continuation, so the task waiting on it still completes.
+        /// </summary>
+        private static void SetResultOrException<TResult>(Action<IEnumerable<Task>, TaskCompletionSource<TResult>> setResultAction,
+                                                          IEnumerable<Task> tasks, TaskCompletionSource<TResult> target)
+        {
+            try
+            {
+                setResultAction(tasks, target);
+            }
+            catch (Exception ex)
+            {
+                target.TrySetException(ex);
+            }
         }
 
         // Associates the exception with a list of succeeded results
