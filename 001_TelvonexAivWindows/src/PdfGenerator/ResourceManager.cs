@@ -101,11 +101,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
                 {
                     Directory.Delete(rootDir, true);
                 }
-                catch (IOException e)
-                {
-                    Log.Trace("AutoClean of ResourceManager rootDir failed: " + e.Message);
-                }
-                catch (System.UnauthorizedAccessException e)
+                catch (System.Exception e) when (e is IOException || e is System.UnauthorizedAccessException)
                 {
                     Log.Trace("AutoClean of ResourceManager rootDir failed: " + e.Message);
                 }

@@ -73,11 +73,7 @@ namespace IxtaLin.NetworkSettings.Private
 
                 return typeof(UnknownDeviceDto);
             }
-            catch (JsonSerializationException)
-            {
-                return typeof(UnknownDeviceDto);
-            }
-            catch (ArgumentException)
+            catch (Exception e) when (e is JsonSerializationException || e is ArgumentException)
             {
                 return typeof(UnknownDeviceDto);
             }
