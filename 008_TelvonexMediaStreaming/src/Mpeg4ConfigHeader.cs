@@ -151,8 +151,7 @@ namespace Telvonex.MediaStreaming
                 // 30000 gives 15 and 1 gives 1; a resolution of 0 skips nothing.
                 if (0 < vopTimeIncrementResolution)
                 {
-                    bitCount = 1;
-                    vopTimeIncrementResolution = (ushort)((vopTimeIncrementResolution - 1) >> 1);
+                    vopTimeIncrementResolution = (ushort)Math.Max(vopTimeIncrementResolution - 1, 1);
                 }
 
                 while (0 < vopTimeIncrementResolution)

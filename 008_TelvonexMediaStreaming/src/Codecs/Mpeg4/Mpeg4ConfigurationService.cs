@@ -166,14 +166,9 @@ namespace Telvonex.MediaStreaming.Codecs.Mpeg4
             {
                 byte bitCount = 0;
                 // Figure out how many bits a time increment below vopTimeIncResolution takes (at least one)
-                for (var tmp = vopTimeIncResolution - 1; tmp > 0; tmp >>= 1)
+                for (var tmp = Math.Max(vopTimeIncResolution - 1, 1); tmp > 0; tmp >>= 1)
                 {
                     bitCount++;
-                }
-
-                if (bitCount == 0)
-                {
-                    bitCount = 1;
                 }
 
                 bitSequenceReader.ReadULong(bitCount); //fixedVopTimeIncrement
