@@ -17,14 +17,16 @@ public class ServiceApiTests(NatsFixture fixture)
     private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
 
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public async Task PublishedMessageReachesSubscriber(bool legacy)
+    [InlineData(false, false)]
+    [InlineData(true, false)]
+    // The first message that arrives ends in the handler's own OperationCanceledException; a later one is still handled.
+    [InlineData(false, true)]
+    public async Task PublishedMessageReachesSubscriber(bool legacy, bool handlerCancelsFirst)
     {
         var factory = fixture.Server.CreateClientFactory(legacy);
         await using var owner = factory.CreateOwnerClient("tests-owner", "publish");
         await using var user = factory.CreateUserClient("tests-user", "publish");
-        var handler = new PositionHandler();
+        var handler = new PositionHandler { CancelFirst = handlerCancelsFirst };
         await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler);
 
         var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
@@ -39,27 +41,6 @@ public class ServiceApiTests(NatsFixture fixture)
         var received = await handler.Received.Task;
         Assert.Equal(55.6, received.Latitude);
         Assert.Equal(12.5, received.Longitude);
-    }
-
-    [Fact]
-    public async Task SubscriberGoesOnAfterHandlerThrowsItsOwnCancellation()
-    {
-        var factory = fixture.Server.CreateClientFactory(false);
-        await using var owner = factory.CreateOwnerClient("tests-owner", "handler-canceled");
-        await using var user = factory.CreateUserClient("tests-user", "handler-canceled");
-        var handler = new PositionHandler { CancelFirst = true };
-        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler);
-
-        var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
-        using var cts = new CancellationTokenSource(Timeout);
-        // The first message that arrives ends in the handler's own OperationCanceledException; a later one is still handled.
-        while (!handler.Received.Task.IsCompleted)
-        {
-            await publisher.PublishAsync(new PositionEventV1 { Latitude = 55.6, Longitude = 12.5 }, cts.Token);
-            await Task.WhenAny(handler.Received.Task, Task.Delay(200, cts.Token));
-        }
-
-        Assert.Equal(55.6, (await handler.Received.Task).Latitude);
     }
 
     [Theory]
