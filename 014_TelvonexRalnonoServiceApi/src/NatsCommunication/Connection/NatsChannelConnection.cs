@@ -550,8 +550,7 @@ internal sealed class NatsChannelConnection : IChannelConnection
         await certificateToReplaceSemaphore.WaitAsync(ct);
         try
         {
-            var options = await natsOptionsProvider.GetNatsOptionsAsync(applicationInstanceId, ct);
-            return options;
+            return await natsOptionsProvider.GetNatsOptionsAsync(applicationInstanceId, ct);
         }
         finally
         {
