@@ -171,9 +171,9 @@ internal class NatsSubject : INatsSubject
             Logger!.LogError(exception, "Error during message handling for subject {Subject}", Subject);
             errorCallback?.Invoke(exception);
         }
-        catch (Exception exception2)
+        catch (Exception callbackException)
         {
-            Logger!.LogError(exception2, "Error during invoking error callback for subject {Subject}", Subject);
+            Logger!.LogError(callbackException, "Error during invoking error callback for subject {Subject}", Subject);
         }
     }
 

@@ -67,13 +67,13 @@ internal sealed class NatsConnectionSubscription : IDisposable
 		{
 			logger.LogDebug(exception, "Failed unsubscribing from {Address}, connection in draining state.", channelAddress);
 		}
-		catch (NATSConnectionClosedException exception2)
+		catch (NATSConnectionClosedException exception)
 		{
-			logger.LogDebug(exception2, "Failed unsubscribing from {Address}, connection already closed.", channelAddress);
+			logger.LogDebug(exception, "Failed unsubscribing from {Address}, connection already closed.", channelAddress);
 		}
-		catch (Exception exception3)
+		catch (Exception exception)
 		{
-			logger.LogWarning(EventIds.UnsubscribeFailed, exception3, "Failed unsubscribing from address {Address}, unexpected exception.", channelAddress);
+			logger.LogWarning(EventIds.UnsubscribeFailed, exception, "Failed unsubscribing from address {Address}, unexpected exception.", channelAddress);
 		}
 		finally
 		{
