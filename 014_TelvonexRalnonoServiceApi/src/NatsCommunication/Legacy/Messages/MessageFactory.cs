@@ -164,13 +164,13 @@ internal class MessageFactory : IMessageFactory
 		else
 		{
 			// Application id is read only for the warning text; it may be null.
-			messageHeaderFactory.TryGetValue(requestMessage, MessageHeaderFactory.ApplicationInstanceIdHeaderKey, out string? myId);
+			messageHeaderFactory.TryGetValue(requestMessage, MessageHeaderFactory.ApplicationInstanceIdHeaderKey, out string? applicationInstanceId);
 
 			logger.LogWarning(
 				EventIds.MissingHeaderValue,
 				"Missing correlation id header value for request received on subject {Subject} from Nats client with id '{Id}'.",
 				requestMessage.Subject,
-				myId);
+				applicationInstanceId);
 		}
 
 		return requestCorrelationId;
