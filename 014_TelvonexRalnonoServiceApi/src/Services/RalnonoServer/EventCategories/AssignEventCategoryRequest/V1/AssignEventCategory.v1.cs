@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.AssignEventCategoryRequest.V1;
@@ -31,7 +32,7 @@ public class AssignEventCategoryError
 
 [MessageId("assignEventCategoryReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class AssignEventCategoryReplyV1
 {
     public ReplyStatusV1 ReplyStatus { get; set; } = null!;
@@ -44,7 +45,7 @@ public class AssignEventCategoryReplyV1
 
 [MessageId("assignEventCategoryRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class AssignEventCategoryRequestV1
 {
     /// <summary>

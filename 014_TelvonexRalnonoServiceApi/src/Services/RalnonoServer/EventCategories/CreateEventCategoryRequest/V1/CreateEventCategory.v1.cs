@@ -1,5 +1,6 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.CreateEventCategoryRequest.V1;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +12,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.Cre
 /// </summary>
 [MessageId("createEventCategoryReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class CreateEventCategoryReplyV1
 {
     public ReplyStatusV1 ReplyStatus { get; set; } = null!;
@@ -19,7 +20,7 @@ public class CreateEventCategoryReplyV1
 
 [MessageId("createEventCategoryRequest")]
 [MessageVersion("1.1.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class CreateEventCategoryRequestV1
 {
     /// <summary>

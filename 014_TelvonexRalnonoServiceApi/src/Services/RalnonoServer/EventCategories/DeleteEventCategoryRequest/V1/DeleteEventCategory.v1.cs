@@ -1,5 +1,6 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.DeleteEventCategoryRequest.V1;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +12,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.Del
 /// </summary>
 [MessageId("deleteEventCategoryReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class DeleteEventCategoryReplyV1
 {
     [Required]
@@ -20,7 +21,7 @@ public class DeleteEventCategoryReplyV1
 
 [MessageId("deleteEventCategoryRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class DeleteEventCategoryRequestV1 
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.GetEventCategoryRequest.V1;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +12,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.Get
 /// </summary>
 [MessageId("getEventCategoriesReply")]
 [MessageVersion("1.1.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class GetEventCategoriesReplyV1
 {
     [Required]
@@ -29,5 +30,5 @@ public class GetEventCategoriesReplyV1
 /// </summary>
 [MessageId("getEventCategoriesRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class GetEventCategoriesRequestV1;

@@ -1,5 +1,6 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using System.ComponentModel.DataAnnotations;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.UpdateEventCategoryRequest.V1;
@@ -10,7 +11,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.EventCategories.Upd
 /// </summary>
 [MessageId("updateEventCategoryRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class UpdateEventCategoryRequestV1
 {
     [Required]

@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.AddTargets.V1.Models;
@@ -10,7 +11,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Add
 /// </summary>
 [MessageId("addTargetsReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class AddAudioManagerTargetsReplyV1
 {
     [Required]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Common.V1.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
@@ -12,7 +13,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Get
 /// </summary>
 [MessageId("getTargetsReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class GetAudioManagerTargetsReplyV1
 {
     [Required]

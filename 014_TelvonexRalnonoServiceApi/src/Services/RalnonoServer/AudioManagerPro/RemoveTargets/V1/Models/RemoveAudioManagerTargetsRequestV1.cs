@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.RemoveTargets.V1.Models;
 
@@ -10,7 +11,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Rem
 /// </summary>
 [MessageId("removeTargetsRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class RemoveAudioManagerTargetsRequestV1
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Message.Validation;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Common.V1.Models;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +12,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.AudioManagerPro.Upd
 /// </summary>
 [MessageId("updateTargetsRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class UpdateAudioManagerTargetsRequestV1
 {
     /// <summary>
@@ -29,7 +30,7 @@ public class UpdateAudioManagerTargetsRequestV1
 /// </summary>
 [MessageId("updateTargetsReply")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("2.0.0")]
+[HeaderVersion(HeaderVersions.V2Text)]
 public class UpdateAudioManagerTargetsReplyV1
 {
     /// <summary>

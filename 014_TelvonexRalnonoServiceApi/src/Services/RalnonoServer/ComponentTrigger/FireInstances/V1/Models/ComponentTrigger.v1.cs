@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.FireInstances.V1.Models;
 
@@ -8,7 +9,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Fi
 /// </summary>
 [MessageId("fireInstancesCommand")]
 [MessageVersion("1.1.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class FireInstancesCommandV1
 {
     public IReadOnlyList<int>? InstanceIds { get; set; }

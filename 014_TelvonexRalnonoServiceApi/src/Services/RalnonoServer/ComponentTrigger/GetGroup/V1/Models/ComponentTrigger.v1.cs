@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
@@ -9,7 +10,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Ge
 /// </summary>
 [MessageId("getGroupRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class GetGroupRequestV1
 {
     public string? ComponentId { get; set; }
@@ -18,7 +19,7 @@ public class GetGroupRequestV1
 
 [MessageId("getGroupResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class GetGroupResponseV1
 {
     

@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
@@ -9,7 +10,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Li
 /// </summary>
 [MessageId("listGroupsRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class ListGroupsRequestV1
 {
     public string? ComponentId { get; set; }
@@ -17,7 +18,7 @@ public class ListGroupsRequestV1
 
 [MessageId("listGroupsResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class ListGroupsResponseV1
 { 
     public ReplyStatusV1? ReplyStatus { get; set; } 

@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.RegisterGroup.V1.Models;
@@ -8,7 +9,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Re
 /// </summary>
 [MessageId("registerGroupRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class RegisterGroupRequestV1
 {
     /// <summary>
@@ -24,7 +25,7 @@ public class RegisterGroupRequestV1
 
 [MessageId("registerGroupResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class RegisterGroupResponseV1
 { 
     public ReplyStatusV1? ReplyStatus { get; set; }

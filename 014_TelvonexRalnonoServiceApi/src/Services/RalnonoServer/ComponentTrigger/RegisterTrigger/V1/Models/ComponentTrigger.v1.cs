@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
@@ -9,7 +10,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Re
 /// </summary>
 [MessageId("registerTriggerRequest")]
 [MessageVersion("1.1.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class RegisterTriggerRequestV1
 {
     /// <summary>
@@ -25,7 +26,7 @@ public class RegisterTriggerRequestV1
 
 [MessageId("registerTriggerResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class RegisterTriggerResponseV1
 { 
     public ReplyStatusV1? ReplyStatus { get; set; }

@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.UnregisterGroup.V1.Models;
@@ -8,7 +9,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Un
 /// </summary>
 [MessageId("unregisterGroupRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UnregisterGroupRequestV1
 {
     /// <summary>
@@ -20,7 +21,7 @@ public class UnregisterGroupRequestV1
 
 [MessageId("unregisterGroupResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UnregisterGroupResponseV1
 { 
     public ReplyStatusV1? ReplyStatus { get; set; }

@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
 namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.UnregisterTrigger.V1.Models;
@@ -8,7 +9,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Un
 /// </summary>
 [MessageId("unregisterTriggerRequest")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UnregisterTriggerRequestV1
 {
     /// <summary>
@@ -21,7 +22,7 @@ public class UnregisterTriggerRequestV1
 
 [MessageId("unregisterTriggerResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UnregisterTriggerResponseV1
 { 
     public ReplyStatusV1? ReplyStatus { get; set; }

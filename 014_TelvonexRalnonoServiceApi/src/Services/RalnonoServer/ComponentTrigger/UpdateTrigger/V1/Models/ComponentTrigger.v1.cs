@@ -1,4 +1,5 @@
 using Telvonex.Ralnono.ServiceApi.AsyncApi.MessageHeader;
+using Telvonex.Ralnono.ServiceApi.Services.Common.Models;
 using Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Common.V1.Models;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
 
@@ -9,7 +10,7 @@ namespace Telvonex.Ralnono.ServiceApi.Services.RalnonoServer.ComponentTrigger.Up
 /// </summary>
 [MessageId("updateTriggerRequest")]
 [MessageVersion("1.1.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UpdateTriggerRequestV1
 {
     public string? ComponentId { get; set; }
@@ -26,7 +27,7 @@ public class UpdateTriggerRequestV1
 
 [MessageId("updateTriggerResponse")]
 [MessageVersion("1.0.0")]
-[HeaderVersion("1.0.0")]
+[HeaderVersion(HeaderVersions.V1Text)]
 public class UpdateTriggerResponseV1
 { 
     /// <summary>
