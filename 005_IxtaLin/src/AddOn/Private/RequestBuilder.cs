@@ -54,8 +54,8 @@ namespace IxtaLin.Addon.Private
             int? generation)
         {
             var idParameter = new IdParameter(id, generation);
-            // Passing 2 matches MajorAndMinor; ToString throws if the version has fewer parts.
-            var installRequest = new UninstallAddonRequest(apiVersion.ToString(2), idParameter);
+            // ToString throws if the version has fewer than MajorAndMinor parts.
+            var installRequest = new UninstallAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
             return CreateStringContent(installRequest);
         }
 
@@ -65,7 +65,7 @@ namespace IxtaLin.Addon.Private
             int? generation)
         {
             var idParameter = new IdParameter(id, generation);
-            var installRequest = new StartAddonRequest(apiVersion.ToString(2), idParameter);
+            var installRequest = new StartAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
             return CreateStringContent(installRequest);
         }
 
@@ -75,7 +75,7 @@ namespace IxtaLin.Addon.Private
             int? generation)
         {
             var idParameter = new IdParameter(id, generation);
-            var installRequest = new StopAddonRequest(apiVersion.ToString(2), idParameter);
+            var installRequest = new StopAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
             return CreateStringContent(installRequest);
         }
 
