@@ -55,8 +55,8 @@ namespace IxtaLin.Addon.Private
         {
             var idParameter = new IdParameter(id, generation);
             // ToString throws if the version has fewer than MajorAndMinor parts.
-            var installRequest = new UninstallAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
-            return CreateStringContent(installRequest);
+            var uninstallRequest = new UninstallAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
+            return CreateStringContent(uninstallRequest);
         }
 
         public StringContent MakeStartAddonsRequestData(
@@ -65,8 +65,8 @@ namespace IxtaLin.Addon.Private
             int? generation)
         {
             var idParameter = new IdParameter(id, generation);
-            var installRequest = new StartAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
-            return CreateStringContent(installRequest);
+            var startRequest = new StartAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
+            return CreateStringContent(startRequest);
         }
 
         public StringContent MakeStopAddonsRequestData(
@@ -75,8 +75,8 @@ namespace IxtaLin.Addon.Private
             int? generation)
         {
             var idParameter = new IdParameter(id, generation);
-            var installRequest = new StopAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
-            return CreateStringContent(installRequest);
+            var stopRequest = new StopAddonRequest(apiVersion.ToString(MajorAndMinor), idParameter);
+            return CreateStringContent(stopRequest);
         }
 
         /// <summary>
