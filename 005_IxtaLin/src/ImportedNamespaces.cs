@@ -1,4 +1,4 @@
-// Namespaces that files of the first commit import and in which no file declares a type:
+// Namespaces that files of this part import and in which no file declares a type:
 // Telvonex.Services (17 clients' interface files), IxtaLin.Common.Asynchronous (ActionTaskClient) and those
 // the DynamicOverlays, Mqtt, RemoteService and OnScreenControls files import.
 // They are declared here, empty, for those imports to resolve.
