@@ -73,7 +73,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
         {
             // The 24 bytes reserve room for the MESSAGE-INTEGRITY attribute added later (4-byte
             // header plus 20-byte HMAC); e.g. 40 attribute bytes give a length field of 64.
-            var messageLength = dataMessage.Length + 24;
+            var messageLength = dataMessage.Length + TurnConstants.MessageIntegrityAttributeLength;
             var stunMsg = ArrayMethods.CombineByteArrays(
                 RequestBuilderMethods.CreateStunHeader(
                     StunRequestMessage.RefreshAllocationRequestMessage,

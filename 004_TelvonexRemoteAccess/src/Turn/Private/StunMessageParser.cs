@@ -39,7 +39,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
             // run past the bytes actually present.
             int messageDataLength = GetMessageDataLength(message);
 
-            var attributesData = ParseAttributeData(message.Skip(20).Take(messageDataLength).ToArray(), messageDataLength);
+            var attributesData = ParseAttributeData(message.Skip(TurnConstants.StunHeaderLength).Take(messageDataLength).ToArray(), messageDataLength);
             // The bytes kept are those the sender's HMAC covered, so VerifyMessageIntegrity can
             // recompute it.
             var requestToBeVerified = ExcludeMessageIntegrityAttribtue(message, attributesData.IndexOfMessageIntegrityAttribute);
@@ -54,7 +54,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
 
             // The offset is relative to the attribute section, hence the 20-byte header is added
             // back.
-            return message.Take(20 + indexOfMsgIntegrityAttribute);
+            return message.Take(TurnConstants.StunHeaderLength + indexOfMsgIntegrityAttribute);
         }
 
         private static AttributesData ParseAttributeData(byte[] messageData, int messageDataLength)

@@ -47,7 +47,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
         {
             // The fixed 20-byte header carries the attribute length, so it must be read first to
             // know how much follows.
-            var stunHeader = await stream.ReadBytesAsync(20, ct);
+            var stunHeader = await stream.ReadBytesAsync(TurnConstants.StunHeaderLength, ct);
 
             var length = GetMessageLength(stunHeader);
             var stunAttributes = await stream.ReadBytesAsync(length, ct);

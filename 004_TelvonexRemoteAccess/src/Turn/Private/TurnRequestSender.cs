@@ -85,7 +85,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
         {
             // Same framing as TurnReader: 20-byte header, then the number of bytes given by its
             // length field.
-            var stunHeader = await stream.ReadBytesAsync(20, ct);
+            var stunHeader = await stream.ReadBytesAsync(TurnConstants.StunHeaderLength, ct);
 
             var length = GetMessageLength(stunHeader);
             var stunAttributes = await stream.ReadBytesAsync(length, ct);

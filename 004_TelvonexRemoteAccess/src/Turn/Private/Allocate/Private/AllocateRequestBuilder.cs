@@ -26,7 +26,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.Allocate.Private {
             var messageBytes = ArrayMethods.CombineByteArrays(new[] {Transport.Attribute, softwareAttribute, authAttributes});
 
             // The extra 24 bytes cover the message integrity attribute appended afterwards.
-            var requestLength = messageBytes.Length + 24;
+            var requestLength = messageBytes.Length + TurnConstants.MessageIntegrityAttributeLength;
 
             var dataMessage = ArrayMethods.CombineByteArrays(
                     RequestBuilderMethods.CreateStunHeader(StunRequestMessage.AllocateRequestMessage, ArrayMethods.GetBytes((ushort)requestLength), transactionId), messageBytes);

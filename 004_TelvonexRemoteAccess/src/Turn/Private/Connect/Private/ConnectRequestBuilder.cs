@@ -14,7 +14,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.Connect.Private {
             var addressAndAuthAttributes = CreateAddressAndAuthAttributes(peerEndPoint, nonce, credentials, realm);
             // The length in the header counts the 24 bytes of the message integrity attribute that
             // is appended afterwards. With 60 bytes of attributes, the header says 84.
-            var messageLength = addressAndAuthAttributes.Length + 24;
+            var messageLength = addressAndAuthAttributes.Length + TurnConstants.MessageIntegrityAttributeLength;
             var messageAttributes = ArrayMethods.CombineByteArrays(
                 RequestBuilderMethods.CreateStunHeader(StunRequestMessage.ConnectRequestMessage, ArrayMethods.GetBytes((ushort)messageLength), transactionId), addressAndAuthAttributes);
             // Integrity is computed over the header and attributes, so they must be complete and

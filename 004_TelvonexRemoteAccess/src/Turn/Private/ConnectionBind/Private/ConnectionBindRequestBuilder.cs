@@ -24,7 +24,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.ConnectionBind.Private {
         private static byte[] CreateMessageIntegrityAttribute(byte[] transactionId, byte[] dataMessage) {
             // The extra 24 bytes are for the message integrity attribute appended later. With 40
             // bytes of attributes, the header length is 64.
-            var requestLength = dataMessage.Length + 24;
+            var requestLength = dataMessage.Length + TurnConstants.MessageIntegrityAttributeLength;
             return ArrayMethods.CombineByteArrays(
                 RequestBuilderMethods.CreateStunHeader(StunRequestMessage.ConnectionBindRequestMessage, ArrayMethods.GetBytes((ushort)requestLength), transactionId), dataMessage);
         }

@@ -19,7 +19,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.CreatePermissions.Private
             // The header length counts the attributes plus the 24-byte integrity attribute
             // appended later, because the integrity hash is computed over a header that already
             // states the final length.
-            var messageLength = addressAndAuth.Length + 24;
+            var messageLength = addressAndAuth.Length + TurnConstants.MessageIntegrityAttributeLength;
             var headerAndAddress = ArrayMethods.CombineByteArrays(
                 RequestBuilderMethods.CreateStunHeader(StunRequestMessage.CreatePermissionRequestMessage,
                     ArrayMethods.GetBytes((ushort)messageLength), transactionId),
