@@ -108,10 +108,10 @@ namespace Telvonex.RemoteAccess.ServerSide.Private {
             Core.Logging.Log.Info($"{relayId}: Connection to {remoteEndPoint}, ({Current} connections) ...");
             using (var targetServerClient = await ConnectAsync(remoteEndPoint, ct)) {
                 Stream targetStream = targetServerClient.GetStream();
-                var t1 = CopyIceClientToTargetServerAsync(relayId, iceStream, targetStream, targetServerClient, connectionPacket, ct);
-                var t2 = CopyTargetServerToIceClientAsync(relayId, targetStream, iceStream, ct);
+                var iceClientToTargetServerTask = CopyIceClientToTargetServerAsync(relayId, iceStream, targetStream, targetServerClient, connectionPacket, ct);
+                var targetServerToIceClientTask = CopyTargetServerToIceClientAsync(relayId, targetStream, iceStream, ct);
 
-                canBeReused = await EndConnectionAsync(relayId, t1, t2, iceStream, targetServerClient, ct);
+                canBeReused = await EndConnectionAsync(relayId, iceClientToTargetServerTask, targetServerToIceClientTask, iceStream, targetServerClient, ct);
             }
             Core.Logging.Log.Info($"{relayId}: End of connection. Relay can be reused: {canBeReused} ({Current} connection)");
 
