@@ -190,8 +190,7 @@ internal class FirmwareService : IFirmwareService {
 	/// </summary>
 	private Uri GetFirmwareUri(IReadOnlyList<string> hardwareIds) {
 		var initialPart = "?page=0&size=" + int.MaxValue + "&sortDirection=ASC&sortField=id";
-		var firmwaresPart = initialPart;
-		var uri = this.baseUrl + firmwaresPart;
+		var uri = this.baseUrl + initialPart;
 
 		uri = hardwareIds.Aggregate(uri, (current, hardwareId) => current + "&hwId=" + hardwareId);
 
