@@ -15,7 +15,7 @@ namespace Telvonex.RemoteAccess.Turn
 		private const int ProtocolFamilyIpV4 = 1;
 
 		internal static readonly byte[] ZeroMessageLength = new byte[2];
-		internal static readonly byte[] IpProtocol = { 0x00, (byte)ProtocolFamilyIpV4 };
+		internal static readonly byte[] IpProtocol = { 0x00, ProtocolFamilyIpV4 };
 		internal static readonly byte[] XorPeerAddressAttribute = { 0x00, 0x12 };
 		internal static readonly byte[] XorPeerAdressMessageLength = { 0x00, 0x08 };
 		internal static readonly byte[] ConnectionIdAttribute = { 0x00, 0x2A };

@@ -127,7 +127,7 @@ namespace Telvonex.RemoteAccess.Connection.Private
                     IDataChannel dataChannel = await dataRelayChannel.TryGetPeerToPeerChannelAsync(serialNumber, stunServer, ct);
                     
                     // The peer stream is wrapped so its traffic is reported as peer-to-peer usage.
-                    dataChannel = new PeerToPeerChannel(new UsageReportStreamWrapper(this.usageReportService, (string)serialNumber, dataChannel.DataStream, ReportType.PeerToPeer));
+                    dataChannel = new PeerToPeerChannel(new UsageReportStreamWrapper(this.usageReportService, serialNumber, dataChannel.DataStream, ReportType.PeerToPeer));
                     var communicationChannelParameters =  new CommunicationChannelParameters(serialNumber, dataChannel);
 
                     // Success is recorded and the relay is closed only once the peer channel
@@ -154,7 +154,7 @@ namespace Telvonex.RemoteAccess.Connection.Private
 
             Log.Info("Uses TURN data channel as communication channel for {0}.", serialNumber);
             // The relay stream is wrapped so its traffic is reported as relay usage.
-            var reportWrapper = new UsageReportStreamWrapper(this.usageReportService, (string)serialNumber, dataRelayChannel.DataStream, ReportType.Relay);
+            var reportWrapper = new UsageReportStreamWrapper(this.usageReportService, serialNumber, dataRelayChannel.DataStream, ReportType.Relay);
 
             // A new relay channel is built over the wrapped stream, taking over the original
             // relay's serial number and control channel.

@@ -68,7 +68,7 @@ namespace Telvonex.RemoteAccess.Connection.Private
 
             // Wraps the stream before the allocation request, so the allocation traffic is
             // included in the usage report as well.
-            controlStream = new UsageReportStreamWrapper(usageReportService,(string)serialNumber,controlStream, ReportType.Control);
+            controlStream = new UsageReportStreamWrapper(usageReportService,serialNumber,controlStream, ReportType.Control);
 
             var controlChannelCredentials = new NetworkCredential(deviceSignalChannelInfo.SignalServerUserName, deviceSignalChannelInfo.SignalServerPassword);
             // The allocation uses the signal server credentials; these credentials are later
@@ -106,7 +106,7 @@ namespace Telvonex.RemoteAccess.Connection.Private
             try
             {
                 webServiceCredentials = await webServiceCredentialsService.GetWebServiceCredentialsAsync();
-                deviceCertificate = await webServiceCredentialsService.GetDeviceCertificateAsync((string)deviceSerialNumber);
+                deviceCertificate = await webServiceCredentialsService.GetDeviceCertificateAsync(deviceSerialNumber);
             }
             catch (RemoteAccessCertificateException)
             {
