@@ -92,7 +92,7 @@ namespace Telvonex.Web.DeviceSignalChannel.Private
             // PEM block as one Base64 string. For example, "AB" becomes "QUI=".
             string base64PublicKey = Convert.ToBase64String(Encoding.UTF8.GetBytes(publicPemKey));
             // The user id is always 1 for this call.
-            return new SignalServerRequest(1, (string)deviceSerialNumber, base64PublicKey);
+            return new SignalServerRequest(1, deviceSerialNumber, base64PublicKey);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Telvonex.Web.Unil.Private
 
             // The signature covers the serial number, and the same value is sent as SerialNumber
             // in the body. Both must come from the same parameters.
-            var clientSignature = signatureBuilder.BuildSignature((string)parameters.SerialNumber, clientCertificate);
+            var clientSignature = signatureBuilder.BuildSignature(parameters.SerialNumber, clientCertificate);
             var request = BuildRequest(parameters, clientSignature, clientCertificate);
 
             var response = await accwsJsonClient.PutAsync<UserRequest, UserResponse>(request, "/1.0/unil/u3a", credentials,
@@ -108,7 +108,7 @@ namespace Telvonex.Web.Unil.Private
             {
                 Password = parameters.Password,
                 Salt = parameters.Salt,
-                SerialNumber = (string)parameters.SerialNumber,
+                SerialNumber = parameters.SerialNumber,
                 DeviceSignature = Convert.ToBase64String(parameters.Signature.ToArray()),
                 ClientPublicKey = CreatePublicKey(cert)
             };
