@@ -5,9 +5,9 @@ using System.Net;
 public static class ResponseStatusConverter
 {
 	/// <summary>
-	/// Despite its name, this is the upper bound: 200 through 299 inclusive all count as Ok.
+	/// The upper bound: 200 through 299 inclusive all count as Ok.
 	/// </summary>
-	private const int OkResponseCodeMinimum = 299;
+	private const int OkResponseCodeMaximum = 299;
 	
 	public static ResponseStatus Convert(HttpStatusCode statusCode)
 	{
@@ -30,6 +30,6 @@ public static class ResponseStatusConverter
 
 	private static bool IsOkResponse(HttpStatusCode statusCode)
 	{
-		return (int) statusCode is >= 200 and <= OkResponseCodeMinimum;
+		return (int) statusCode is >= 200 and <= OkResponseCodeMaximum;
 	}
 }
