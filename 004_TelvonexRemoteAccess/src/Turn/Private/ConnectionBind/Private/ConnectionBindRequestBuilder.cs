@@ -14,14 +14,13 @@ namespace Telvonex.RemoteAccess.Turn.Private.ConnectionBind.Private {
 
             var authAttributes = CreateAuthAttributes(nonce, credentials, realm);
             var messageBytes = ArrayMethods.CombineByteArrays(connectionIdAttributes, authAttributes);
-            // Despite the helper's name, this adds the STUN header. The integrity attribute is
-            // added on the next line.
-            var dataMessage = CreateMessageIntegrityAttribute(transactionId, messageBytes);
+            // This adds the STUN header. The integrity attribute is added on the next line.
+            var dataMessage = CreateConnectionBindStunMessage(transactionId, messageBytes);
             var messageIntegrityAttribute = RequestBuilderMethods.CreateMessageIntegrityAttribute(dataMessage, credentials.UserName, credentials.Password, realm.ToArray());
             return ArrayMethods.CombineByteArrays(dataMessage, messageIntegrityAttribute);
         }
 
-        private static byte[] CreateMessageIntegrityAttribute(byte[] transactionId, byte[] dataMessage) {
+        private static byte[] CreateConnectionBindStunMessage(byte[] transactionId, byte[] dataMessage) {
             // The extra 24 bytes are for the message integrity attribute appended later. With 40
             // bytes of attributes, the header length is 64.
             var requestLength = dataMessage.Length + TurnConstants.MessageIntegrityAttributeLength;
