@@ -252,8 +252,7 @@ namespace Telvonex.RemoteAccess.Connection.Private
             }
             else
             {
-                var messageDebug = "Received response from peer on session: {0} \n {1}";
-                Log.Trace(() => string.Format(System.Globalization.CultureInfo.InvariantCulture, messageDebug, this.sessionId, Encoding.UTF8.GetString(webDataMessage.Message)));
+                Log.Trace(() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "Received response from peer on session: {0} \n {1}", this.sessionId, Encoding.UTF8.GetString(webDataMessage.Message)));
                 if (this.listener != null)
                 {
                     await this.WriteDataMessageAsync(webDataMessage, ct);
