@@ -167,7 +167,7 @@ namespace Telvonex.RemoteAccess.Net
         [NotNull]
         public PeerToPeerResponse ParsePeerToPeerResponse([NotNull] byte[] messageBytes)
         {
-            var ipFamilyInByte = messageBytes.Skip(1).First();
+            var ipFamilyInByte = messageBytes.Skip(FamilyStartIndex).First();
             if (ipFamilyInByte != Ipv4Family)
             {
                 throw new RemoteAccessProtocolException("Did not get expected IP family in peer to peer response. " + ipFamilyInByte);
