@@ -254,7 +254,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 retVal = TerminateKeepingFirstError(retVal);
             }
 
-            if (retVal != 0)
+            if (retVal != NoError)
             {
                 // The native status code is surfaced as a Win32Exception carrying that code.
                 throw new Win32Exception(Convert.ToInt32(retVal));
@@ -410,7 +410,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                 retVal = TerminateKeepingFirstError(retVal);
             }
 
-            if (retVal != 0)
+            if (retVal != NoError)
             {
                 throw new Win32Exception(Convert.ToInt32(retVal));
             }

@@ -364,7 +364,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                     {
                         Marshal.FreeCoTaskMem(allocatedQueryInfo);
                     }
-                } while (retVal == 0);
+                } while (retVal == NOERROR);
             });
             return result.ToArray();
         }
@@ -453,7 +453,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Http
                     {
                         Marshal.FreeCoTaskMem(queryInfoPtr);
                     }
-                } while (retVal == 0);
+                } while (retVal == NOERROR);
             });
             return uris;
         }
