@@ -99,7 +99,7 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters.Cancel
                 // The list is copied under the lock and cancelled outside it, because
                 // SetIsCanceled takes the same lock.
                 referencedItems = this.cancellationItems.Values
-                    .Where(i => i.IsReferenced && (Uri)i.RemoteUri == (Uri)remoteUri)
+                    .Where(i => i.IsReferenced && i.RemoteUri == remoteUri)
                     .ToList();
             }
 
