@@ -201,15 +201,13 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters.Tasks
 
          public override void SetResult(TaskDto taskResult)
          {
-            var taskDto = taskResult;
-
-            if (taskDto.IsCanceled)
+            if (taskResult.IsCanceled)
             {
                Task.Run(() => tcs.TrySetCanceled()).RunningInBackground();
             }
-            else if (taskDto.Exception != null)
+            else if (taskResult.Exception != null)
             {
-               Task.Run(() => tcs.TrySetException(taskDto.Exception)).RunningInBackground();
+               Task.Run(() => tcs.TrySetException(taskResult.Exception)).RunningInBackground();
             }
             else
             {
@@ -217,7 +215,7 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.TypeConverters.Tasks
                T? result;
                try
                {
-                  result = (T?)serializer.RecastObject(typeof(T), taskDto.Result, context);
+                  result = (T?)serializer.RecastObject(typeof(T), taskResult.Result, context);
                }
                catch (Exception e)
                {
