@@ -24,15 +24,14 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
     public TcpServer StartServer(int port = 0)
     {
       // Port 0 lets the operating system choose a free port on all interfaces.
-      return StartServer((IPEndPoint) new IPEndPoint(IPAddress.Any, port));
+      return StartServer(new IPEndPoint(IPAddress.Any, port));
     }
 
     public TcpServer StartServer(IPEndPoint localEndPoint)
     {
       TcpListener tcpListener = new TcpListener(localEndPoint);
       tcpListener.Start();
-      TcpServerImpl tcpServerImpl = new TcpServerImpl(tcpListener);
-      return (TcpServer) tcpServerImpl;
+      return new TcpServerImpl(tcpListener);
     }
 
     public async Task<TcpStream> AcceptConnectionAsync(TcpServer tcpServer, CancellationToken ct)
@@ -61,7 +60,7 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
 
     public Task<TcpStream> ConnectAsync(int port, TimeSpan timeout, CancellationToken ct)
     {
-      return this.ConnectAsync((EndPoint) new IPEndPoint(IPAddress.Loopback, port), timeout, ct);
+      return this.ConnectAsync(new IPEndPoint(IPAddress.Loopback, port), timeout, ct);
     }
 
     public Task<TcpStream> ConnectAsync(EndPoint remoteEndPoint, CancellationToken ct)
@@ -103,12 +102,9 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
         tcs.TrySetCanceledFrom<bool>(ct);
         // Exceeding the timeout faults the task with EndpointNotFoundException, which wraps a
         // TimeoutException.
-        this.timer.TriggerAfter(timout, (Action) (() => TcpService.TrySetTimoutException(tcs, tcpClient, address, port)));
-        TcpClient tcpClient1 = tcpClient;
-        IPAddress address1 = address;
-        int port1 = port;
+        this.timer.TriggerAfter(timout, () => TcpService.TrySetTimoutException(tcs, tcpClient, address, port));
         AsyncCallback callback;
-        callback = (AsyncCallback)(ar =>
+        callback = ar =>
         {
           try
           {
@@ -119,21 +115,21 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
           {
             tcs.TrySetException(ex);
           }
-        });
-        tcpClient1.BeginConnect(address1, port1, callback, (object) null);
-        CancellationTokenRegistration ctr = ct.Register((Action) (() => TcpService.Cancel(tcs, tcpClient)));
+        };
+        tcpClient.BeginConnect(address, port, callback, null);
+        CancellationTokenRegistration ctr = ct.Register(() => TcpService.Cancel(tcs, tcpClient));
         // The cancellation registration is released once the task completes by any path: connect,
         // failure, timeout or cancel. This keeps the token from holding on to the client.
-        tcs.Task.ContinueWith((Action<Task<bool>>) (_ => ctr.Dispose()));
+        tcs.Task.ContinueWith(_ => ctr.Dispose());
       }
       catch (Exception ex)
       {
         // A synchronous failure while starting the connect is returned through the task rather
         // than thrown.
-        Log.Warn("Error {0}", (object) ex);
+        Log.Warn("Error {0}", ex);
         tcs.TrySetException(ex);
       }
-      return (Task) tcs.Task;
+      return tcs.Task;
     }
 
     private static async Task<IPAddress> ResolveHostAsync(string host)
@@ -147,14 +143,14 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
         IPHostEntry hostEntry = await Dns.GetHostEntryAsync(host);
         // Only an IPv4 address is used. A host that resolves to IPv6 addresses alone fails with
         // EndpointNotFoundException.
-        address = ((IEnumerable<IPAddress>) hostEntry.AddressList).FirstOrDefault<IPAddress>((Func<IPAddress, bool>) (ip => ip.AddressFamily == AddressFamily.InterNetwork));
+        address = hostEntry.AddressList.FirstOrDefault(ip => ip.AddressFamily == AddressFamily.InterNetwork);
         if (address == null)
           throw new EndpointNotFoundException("Unable to resolve host name " + host);
         return address;
       }
       catch (SocketException ex)
       {
-        throw new EndpointNotFoundException("Unable to resolve host name " + host, (Exception) ex);
+        throw new EndpointNotFoundException("Unable to resolve host name " + host, ex);
       }
     }
 
@@ -166,15 +162,15 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
       {
         string message = string.Concat(new object[4]
         {
-          (object) "Timeout for ",
-          (object) address,
-          (object) ":",
-          (object) port
+          "Timeout for ",
+          address,
+          ":",
+          port
         });
-        EndpointNotFoundException notFoundException = new EndpointNotFoundException(message, (Exception) new TimeoutException(message));
+        EndpointNotFoundException notFoundException = new EndpointNotFoundException(message, new TimeoutException(message));
         // Only the path that actually faults the task closes the client. If the connect or a
         // cancellation already completed it, the client stays open for its owner.
-        if (tcs.TrySetException((Exception) notFoundException))
+        if (tcs.TrySetException(notFoundException))
           TcpService.Cancel(tcs, tcpClient);
       }
     }
@@ -190,7 +186,7 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
       }
       catch (Exception ex)
       {
-        Log.Warn("Failed to close cancel tcp client {0}", (object) ex.Message);
+        Log.Warn("Failed to close cancel tcp client {0}", ex.Message);
       }
     }
   }
