@@ -192,15 +192,15 @@ internal class WebServerApplicationDiagnostics : IWebServerApplicationDiagnostic
 
     private static void SetActivityStatus(Activity activity, int statusCode)
     {
-        const int statusCodeMax1 = 399;
-        const int statusCodeMax2 = 499;
+        const int clientStatusCodeMax = 399;
+        const int serverStatusCodeMax = 499;
         if (activity.Status == ActivityStatusCode.Unset)
         {
             var activityStatus = ActivityStatusCode.Unset;
 
             var responseBackError = activity.Kind == ActivityKind.Client
-                ? statusCode is < 100 or > statusCodeMax1
-                : statusCode is < 100 or > statusCodeMax2;
+                ? statusCode is < 100 or > clientStatusCodeMax
+                : statusCode is < 100 or > serverStatusCodeMax;
             if (responseBackError)
             {
                 activityStatus = ActivityStatusCode.Error;
