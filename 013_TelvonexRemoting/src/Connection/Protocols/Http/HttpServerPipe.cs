@@ -156,10 +156,9 @@ namespace Telvonex.Remoting.Connection.Protocols.Http
 					isDisposed = true;
 					foreach (var tcs in queuedReaders)
 					{
-						var tcs1 = tcs;
 						// Faulting readers on the thread pool keeps their continuations from
 						// running inside the lock.
-						Task.Run(() => tcs1.TrySetException(new ChannelTerminatedException()));
+						Task.Run(() => tcs.TrySetException(new ChannelTerminatedException()));
 					}
 					queuedReaders.Clear();
 					queuedPackets.Clear();

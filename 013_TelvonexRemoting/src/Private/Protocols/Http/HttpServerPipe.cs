@@ -115,8 +115,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http
 					isDisposed = true;
 					foreach (var queuedReader in queuedReaders)
 					{
-						var tcs = queuedReader;
-						Task.Run(() => tcs.TrySetException(new ChannelTerminatedException()));
+						Task.Run(() => queuedReader.TrySetException(new ChannelTerminatedException()));
 					}
 					queuedReaders.Clear();
 					queuedPackets.Clear();

@@ -147,10 +147,9 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
                     isDisposed = true;
                     foreach (var tcs in queuedReaders)
                     {
-                        var tcs1 = tcs;
                         // Faulting each reader on the thread pool keeps its continuations from
                         // running inside the lock.
-                        Task.Run(() => tcs1.TrySetException(new ChannelTerminatedException()));
+                        Task.Run(() => tcs.TrySetException(new ChannelTerminatedException()));
                     }
                     queuedReaders.Clear();
                     queuedPackets.Clear();
