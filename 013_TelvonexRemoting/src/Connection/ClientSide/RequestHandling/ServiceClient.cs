@@ -108,9 +108,9 @@ namespace Telvonex.Remoting.Connection.ClientSide.RequestHandling
             if (((Task)data).Exception == null)
             {
                 // A plain Task has no inner type, so it falls back to object.
-                Type type2 = TypeEx.TryGetInnerType(type).Or(typeof(object));
-                object taskResult = GetTaskResult(type2, data);
-                byte[] dataBytes = serializer.SerializeToBytes(type2, taskResult, dataContext);
+                Type innerType = TypeEx.TryGetInnerType(type).Or(typeof(object));
+                object taskResult = GetTaskResult(innerType, data);
+                byte[] dataBytes = serializer.SerializeToBytes(innerType, taskResult, dataContext);
                 await connection.WritePacketAsync(dataBytes, ct);
                 return;
             }
