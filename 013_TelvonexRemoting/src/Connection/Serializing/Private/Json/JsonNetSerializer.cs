@@ -173,12 +173,12 @@ namespace Telvonex.Remoting.Connection.Serializing.Private.Json
 					return ToObject(type, jsonArray, context);
 				}
 
-				if (value is string jsonString1 && type != typeof(string))
+				if (value is string stringValue && type != typeof(string))
 				{
 					// Wraps a raw string as a JSON string literal so it can be read as the target
 					// type. Only backslashes are escaped, so a string holding a quote does not
 					// form a valid literal.
-					var deserializable = "\"" + jsonString1.Replace("\\", "\\\\") + "\"";
+					var deserializable = "\"" + stringValue.Replace("\\", "\\\\") + "\"";
 					return DeserializeObject(type, deserializable, context);
 				}
 				// Catches integers that arrive as another numeric type, such as Int64.
