@@ -297,7 +297,7 @@ namespace Telvonex.SystemReport.Private.Adapters
         /// <summary>
         /// The default maxLength equals long.MaxValue, so the whole file is read.
         /// </summary>
-        public async Task<string> ReadFileAsync(string fileName, long maxLength = 9223372036854775807)
+        public async Task<string> ReadFileAsync(string fileName, long maxLength = long.MaxValue)
         {
             Parameter.RequiresNotNullOrWhiteSpace(fileName);
             try
