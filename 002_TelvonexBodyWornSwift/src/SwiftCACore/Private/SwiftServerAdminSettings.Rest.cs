@@ -239,7 +239,7 @@ namespace Telvonex.BodyWorn.Swift.SwiftCACore.Private
             using (var localMachine = GetLocalMachineRoot())
             {
                 var seconds = localMachine.GetInteger(SwiftServerRegistryKeys.ErrorStatusRecheckIntervalKey);
-                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : (TimeSpan?)null;
+                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : null;
             }
         }
 
@@ -251,7 +251,7 @@ namespace Telvonex.BodyWorn.Swift.SwiftCACore.Private
             using (var localMachine = GetLocalMachineRoot())
             {
                 var seconds = localMachine.GetInteger(SwiftServerRegistryKeys.HttpStatusRecheckIntervalKey);
-                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : (TimeSpan?)null;
+                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : null;
             }
         }
 
@@ -263,7 +263,7 @@ namespace Telvonex.BodyWorn.Swift.SwiftCACore.Private
             using (var localMachine = GetLocalMachineRoot())
             {
                 var seconds = localMachine.GetInteger(SwiftServerRegistryKeys.MulticastRequestIntervalKey);
-                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : (TimeSpan?)null;
+                return seconds.HasValue ? TimeSpan.FromSeconds(seconds.Value) : null;
             }
         }
 
