@@ -97,8 +97,7 @@ namespace Telvonex.Aiv.Windows.PdfGenerator
 
         private static string GetCurrentDirectory()
         {
-            string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            return dir;
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         }
     }
 }

@@ -80,11 +80,10 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 }
             }
 
-            var continuationSubjects = subjects;
             // Failed snapshots resolve to an empty array instead of faulting, so WhenAll yields
             // one entry per queued task.
             var snapshots = await Task.WhenAll(snapShotTasks.ToArray());
-            return PutSnapShotsInSubjects(continuationSubjects, snapshots);
+            return PutSnapShotsInSubjects(subjects, snapshots);
         }
 
         public async Task<List<Tuple<BranenorDevice, List<string>>>> GetExposureValuesAsync(
