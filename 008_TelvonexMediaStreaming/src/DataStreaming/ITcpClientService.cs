@@ -1,30 +1,21 @@
+using System.Net;
 using System.Net.Security;
+using System.Threading;
+using System.Threading.Tasks;
 
-namespace Telvonex.MediaStreaming.DataStreaming;
-
-internal interface ITcpClientService<T>
-    where T : IDataChannel
+namespace Telvonex.MediaStreaming.DataStreaming
 {
-    /// <summary>
-    /// Opens a plain TCP channel bound to the given network interface, optionally through a proxy.
-    /// </summary>
-    Task<T> ConnectTcpChannelAsync(
-        Uri uri,
-        string interfaceId,
-        TimeSpan keepConnectionTimeout,
-        CancellationToken ct,
-        string? proxyAddress = null
-    );
+    internal interface ITcpClientService
+    {
+        /// <summary>
+        /// Opens a plain TCP channel; the source address is used only for link-local targets.
+        /// </summary>
+        Task<IExtendedDataChannel> ConnectTcpChannelAsync(string address, ushort port, IPAddress sourceIpAddress, CancellationToken ct);
 
-    /// <summary>
-    /// Opens a TLS channel whose server certificate is judged by the given callback; it takes no
-    /// proxy.
-    /// </summary>
-    Task<T> ConnectSslTcpChannelAsync(
-        Uri uri,
-        string interfaceId,
-        RemoteCertificateValidationCallback remoteCertificateValidationCallback,
-        TimeSpan keepConnectionTimeout,
-        CancellationToken ct
-    );
+        /// <summary>
+        /// Opens an encrypted channel whose server certificate is checked by the required
+        /// validation callback.
+        /// </summary>
+        Task<IExtendedDataChannel> ConnectSslTcpChannelAsync(string address, ushort port, IPAddress sourceIpAddress, RemoteCertificateValidationCallback remoteCertificateValidationCallback, CancellationToken ct);
+    }
 }

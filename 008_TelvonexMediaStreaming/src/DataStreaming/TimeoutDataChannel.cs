@@ -1,238 +1,199 @@
-using System;
-using System.Collections.Generic;
-using System.Threading;
-using System.Threading.Tasks;
-using Telvonex.Core.Logging;
-
 namespace Telvonex.MediaStreaming.DataStreaming
 {
-    internal class TimeoutDataChannel<T> : IExtendedDataChannel where T:IExtendedDataChannel
-    {
-        /// <summary>
-        /// A period of -1 ms is the Timer value that stops it from firing again.
-        /// </summary>
-        private static readonly TimeSpan InfiniteTimeout = TimeSpan.FromMilliseconds(-1);
+	using System;
+	using System.Collections.Generic;
+	using System.Threading;
+	using System.Threading.Tasks;
 
-        private readonly T outputChannel;
-        private readonly TimeSpan timeout;
+	using Telvonex.Core.Logging;
 
-        /// <summary>
-        /// Once a timer cancels one of these sources it stays cancelled, so every later read or
-        /// write on this wrapper is cancelled at once.
-        /// </summary>
-        private readonly CancellationTokenSource readCts;
-        private readonly CancellationTokenSource writeCts;
+	/// <summary>
+	/// Wraps a channel so a single read or write that outlasts the timeout is cancelled. Reads and
+	/// writes have separate timers and token sources, so a stalled read does not cancel writing.
+	/// </summary>
+	internal class TimeoutDataChannel : IExtendedDataChannel
+	{
+		/// <summary>
+		/// Minus one millisecond is the Timer value for "never fire", used both to disarm a timer
+		/// and as a one-shot period.
+		/// </summary>
+		private static readonly TimeSpan InfiniteTimeout = TimeSpan.FromMilliseconds(-1);
 
-        private readonly Timer readTimer;
-        private readonly Timer writeTimer;
+		private readonly IExtendedDataChannel outputChannel;
+		private readonly TimeSpan timeout;
+		private readonly CancellationTokenSource readCts;
+		private readonly CancellationTokenSource writeCts;
+		private readonly Timer readTimer;
+		private readonly Timer writeTimer;
+		private readonly object disposeLock = new object();
+		private bool isDisposed;
 
-        private readonly object disposeLock = new object();
+		public TimeoutDataChannel(IExtendedDataChannel outputChannel, TimeSpan timeout)
+		{
+			this.outputChannel = outputChannel;
+			this.timeout = timeout;
 
-        private bool isDisposed;
+			this.readCts = new CancellationTokenSource();
+			this.writeCts = new CancellationTokenSource();
 
-        private readonly ILog log = Log.Create();
+			// Runs under the dispose lock and checks the flag, so it never cancels a token source
+			// that Dispose has already released.
+			this.readTimer = new Timer(_ =>
+			{
+				lock (this.disposeLock)
+				{
+					if (this.isDisposed)
+					{
+						return;
+					}
 
-        public TimeoutDataChannel(T outputChannel, TimeSpan timeout)
-        {
-            log.Debug("Constructing");
+					Log.Info("Canceling reading because of timeout.");
+					// This cancellation is permanent. Every later read links to an already
+					// cancelled token.
+					this.readCts.Cancel();
+				}
+			});
 
-            this.outputChannel = outputChannel;
-            this.timeout = timeout;
+			this.writeTimer = new Timer(_ =>
+			{
+				lock (this.disposeLock)
+				{
+					if (this.isDisposed)
+					{
+						return;
+					}
 
-            readCts = new CancellationTokenSource();
-            writeCts = new CancellationTokenSource();
+					Log.Info("Canceling writing because of timeout.");
+					this.writeCts.Cancel();
+				}
+			});
+		}
 
-            // Runs on a thread-pool thread; the lock and the disposed check keep it from
-            // cancelling a source that Dispose has already released.
-            readTimer = new Timer(_ =>
-            {
-                lock (disposeLock)
-                {
-                    if (!isDisposed)
-                    {
-                        log.Info("Canceling reading because of timeout.");
-                        readCts.Cancel();
-                    }
-                }
-            });
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
 
-            writeTimer = new Timer(_ =>
-            {
-                lock (disposeLock)
-                {
-                    if (!isDisposed)
-                    {
-                        log.Info("Canceling writing because of timeout.");
-                        writeCts.Cancel();
-                    }
-                }
-            });
-        }
+		public async Task<IEnumerable<byte>> ReadAsync(int numberBytes, CancellationToken ct = default(CancellationToken))
+		{
+			this.ThrowIfDisposed();
+			// The linked token cancels when either the caller's token or the timeout fires.
+			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
+			{
+				// Arms a one-shot timer for this read only. The finally block disarms it,
+				// so the timeout counts per call, not per connection.
+				this.readTimer.Change(this.timeout, InfiniteTimeout);
+				try
+				{
+					var output = await this.outputChannel.ReadAsync(numberBytes, tokenSource.Token);
+					return output;
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
+			}
+		}
 
-        protected T OutputChannel => outputChannel;
+		public async Task WriteAsync(IEnumerable<byte> data, CancellationToken ct = default(CancellationToken))
+		{
+			this.ThrowIfDisposed();
+			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.writeCts.Token))
+			{
+				this.writeTimer.Change(this.timeout, InfiniteTimeout);
+				try
+				{
+					await this.outputChannel.WriteAsync(data, tokenSource.Token);
+				}
+				finally
+				{
+					this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
+			}
+		}
 
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
+		public async Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken ct = default(CancellationToken))
+		{
+			this.ThrowIfDisposed();
+			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
+			{
+				this.readTimer.Change(this.timeout, InfiniteTimeout);
+				try
+				{
+					return await this.outputChannel.ReadAsync(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
+			}
+		}
 
-        public async Task<IEnumerable<byte>> ReadAsync(int numberBytes, CancellationToken ct)
-        {
-            ThrowIfDisposed();
+		public int Read(byte[] buffer, int offset, int count, CancellationToken ct)
+		{
+			this.ThrowIfDisposed();
+			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.readCts.Token))
+			{
+				this.readTimer.Change(this.timeout, InfiniteTimeout);
+				try
+				{
+					return this.outputChannel.Read(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.readTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
+			}
+		}
 
-            using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, readCts.Token))
-            {
-                // Armed for one shot per read; concurrent reads share this timer, so each call
-                // re-arms it for all of them.
-                readTimer.Change(timeout, InfiniteTimeout);
-                try
-                {
-                    return await outputChannel.ReadAsync(numberBytes, combinedCts.Token);
-                }
-                finally
-                {
-                    // Also runs when the inner read throws, so the timer cannot fire later and
-                    // cancel the shared source.
-                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-                }
-            }
-        }
+		public void Write(byte[] buffer, int offset, int count, CancellationToken ct)
+		{
+			this.ThrowIfDisposed();
+			using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(ct, this.writeCts.Token))
+			{
+				this.writeTimer.Change(this.timeout, InfiniteTimeout);
+				try
+				{
+					this.outputChannel.Write(buffer, offset, count, tokenSource.Token);
+				}
+				finally
+				{
+					this.writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
+				}
+			}
+		}
 
-        public Task WriteAsync(IEnumerable<byte> data, CancellationToken ct)
-        {
-            Func<CancellationToken, Task> taskGetter = token => outputChannel.WriteAsync(data, token);
-            return RunWithTimeoutAsync(taskGetter, ct);
-        }
+		protected virtual void Dispose(bool disposing)
+		{
+			// Takes the same lock as the timer callbacks, so a callback either finishes before
+			// disposal or sees the flag and returns.
+			lock (this.disposeLock)
+			{
+				if (this.isDisposed) return;
+				if (disposing)
+				{
+					this.DisposeManagedResources();
+				}
 
-        public async Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken ct)
-        {
-            ThrowIfDisposed();
+				this.isDisposed = true;
+			}
+		}
 
-            using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, readCts.Token))
-            {
-                readTimer.Change(timeout, InfiniteTimeout);
-                try
-                {
-                    return await outputChannel.ReadAsync(buffer, offset, count, combinedCts.Token);
-                }
-                finally
-                {
-                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-                }
-            }
-        }
+		private void DisposeManagedResources()
+		{
+			this.outputChannel.Dispose();
+			this.readCts.Dispose();
+			this.writeCts.Dispose();
+			this.readTimer.Dispose();
+			this.writeTimer.Dispose();
+		}
 
-        public int Read(byte[] buffer, int offset, int count, CancellationToken ct)
-        {
-            ThrowIfDisposed();
-
-            // The blocking read honours the timeout only if the inner channel checks the token it
-            // is given.
-            using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, readCts.Token))
-            {
-                readTimer.Change(timeout, InfiniteTimeout);
-                try
-                {
-                    return outputChannel.Read(buffer, offset, count, combinedCts.Token);
-                }
-                finally
-                {
-                    readTimer.Change(InfiniteTimeout, InfiniteTimeout);
-                }
-            }
-        }
-
-        public void Write(byte[] buffer, int offset, int count, CancellationToken ct)
-        {
-            ThrowIfDisposed();
-
-            using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, writeCts.Token))
-            {
-                writeTimer.Change(timeout, InfiniteTimeout);
-                try
-                {
-                    outputChannel.Write(buffer, offset, count, combinedCts.Token);
-                }
-                finally
-                {
-                    writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
-                }
-            }
-        }
-
-        public override string ToString()
-        {
-            return OutputChannel.ToString();
-        }
-
-        /// <summary>
-        /// Common path for the timed writes; the delegate lets derived classes pass extra arguments
-        /// such as the RTCP flag.
-        /// </summary>
-        protected async Task RunWithTimeoutAsync(Func<CancellationToken, Task> taskProvider, CancellationToken ct)
-        {
-            ThrowIfDisposed();
-
-            // The linked source is disposed when the await completes, so the provider must not
-            // keep the token beyond its task.
-            using (var combinedCts = CancellationTokenSource.CreateLinkedTokenSource(ct, writeCts.Token))
-            {
-                writeTimer.Change(timeout, InfiniteTimeout);
-                try
-                {
-                    await taskProvider(combinedCts.Token);
-                }
-                finally
-                {
-                    writeTimer.Change(InfiniteTimeout, InfiniteTimeout);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Only the first call does any work; a call with disposing false marks the object disposed
-        /// without releasing anything.
-        /// </summary>
-        protected virtual void Dispose(bool disposing)
-        {
-            lock (disposeLock)
-            {
-                if (!isDisposed)
-                {
-                    if (disposing)
-                    {
-                        log.Debug("Disposing");
-
-                        DisposeManagedResources();
-                    }
-
-                    isDisposed = true;
-                }
-            }
-        }
-
-        /// <summary>
-        /// The wrapper owns the inner channel and disposes it together with its own sources and
-        /// timers.
-        /// </summary>
-        private void DisposeManagedResources()
-        {
-            outputChannel.Dispose();
-            readCts.Dispose();
-            writeCts.Dispose();
-            readTimer.Dispose();
-            writeTimer.Dispose();
-        }
-
-        private void ThrowIfDisposed()
-        {
-            // Checked without the lock, so a Dispose running on another thread during a call is
-            // not caught here.
-            if (isDisposed)
-            {
-                throw new ObjectDisposedException(GetType().FullName);
-            }
-        }
-    }
+		private void ThrowIfDisposed()
+		{
+			if (this.isDisposed) {
+				throw new ObjectDisposedException(this.GetType().FullName);
+			}
+		}
+	}
 }
