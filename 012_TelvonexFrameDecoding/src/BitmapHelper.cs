@@ -30,8 +30,8 @@ public static class BitmapHelper
             return null;
  
         // Assumes tightly packed 32-bit rows, e.g. width 1920 gives a stride of 7680 bytes.
-        var bpp = width * 4;
-        var actualBitmap = CreateBitmapFromPointer(width, height, length, buffer, bpp);
+        var stride = width * 4;
+        var actualBitmap = CreateBitmapFromPointer(width, height, length, buffer, stride);
 
         // Set length to 0 since we don't want to read this data again
         hResult = sourceBuffer.SetLength(0);

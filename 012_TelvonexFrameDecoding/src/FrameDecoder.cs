@@ -121,16 +121,15 @@ public class FrameDecoder : IDisposable
     /// </summary>
     public AmMediaType GetMatchingOutputMediaType(Guid desiredMediaSubType)
     {
-        int bitCount;
+        int bytesPerPixel;
         if (desiredMediaSubType == MediaSubtypes.Rgb32)
         {
-            // Despite its name, this holds bytes per pixel, used to compute SizeImage, e.g.
-            // 1920x1080 at 4 gives 8294400.
-            bitCount = 4;
+            // Used to compute SizeImage, e.g. 1920x1080 at 4 bytes per pixel gives 8294400.
+            bytesPerPixel = 4;
         }
         else if (desiredMediaSubType == MediaSubtypes.Rgb24)
         {
-            bitCount = 3;
+            bytesPerPixel = 3;
         }
         else
         {
@@ -160,7 +159,7 @@ public class FrameDecoder : IDisposable
         videoInfo.BitmapInfo.Width = width;
         videoInfo.BitmapInfo.Height = height;
 
-        var frameByteSize = width * height * bitCount;
+        var frameByteSize = width * height * bytesPerPixel;
         videoInfo.BitmapInfo.SizeImage = (uint)frameByteSize;
             
         mediaType.formatPointer = Marshal.AllocCoTaskMem(Marshal.SizeOf<VideoInfoHeader2>());
