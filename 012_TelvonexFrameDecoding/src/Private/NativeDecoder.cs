@@ -137,9 +137,7 @@ namespace Telvonex.FrameDecoding.Private
                 outputDataBuffer[0].buffer = null;
             }
 
-            // The explicit cast is needed because the conditional yields the enum type the interop
-            // signature expects.
-            int hResult = decoderMediaObject.ProcessOutput((DmoProcessOutputs) (shouldUseDiscard ? DmoProcessOutputs.Discard : DmoProcessOutputs.None),
+            int hResult = decoderMediaObject.ProcessOutput(shouldUseDiscard ? DmoProcessOutputs.Discard : DmoProcessOutputs.None,
                                                            outputDataBuffer.Length,
                                                            outputDataBuffer,
                                                            out _);
