@@ -125,9 +125,8 @@ internal class SequenceHeader
                 // decoder_model_present_for_this_op[ i ]
                 if (hasTimingInfo && reader.ReadBit())
                 {
-                    var n = bufferDelayLength;
-                    _ = reader.ReadULong((uint)n); // DecoderModelInfo.DecoderBuffer
-                    _ = reader.ReadULong((uint)n); // DecoderModelInfo.LeadBuffer
+                    _ = reader.ReadULong(bufferDelayLength); // DecoderModelInfo.DecoderBuffer
+                    _ = reader.ReadULong(bufferDelayLength); // DecoderModelInfo.LeadBuffer
                     _ = reader.ReadBit();         // DecoderModelInfo.LowDelayMode
                 }
 
