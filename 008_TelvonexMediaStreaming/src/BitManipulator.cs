@@ -205,7 +205,7 @@ namespace Telvonex.MediaStreaming
         {
             Parameter.RequiresNotNull(source);
             // A length of 0 is allowed and then returns 0.
-            Parameter.Requires(bitLength <= 32, "bitLength {0} is out of valid range 0-32", bitLength);
+            Parameter.Requires(bitLength <= BitsInUInt32, "bitLength {0} is out of valid range 0-32", bitLength);
 
             int totalBitLength = source.Count * 8;
             Parameter.Requires(sourceBitIndex + bitLength <= totalBitLength);

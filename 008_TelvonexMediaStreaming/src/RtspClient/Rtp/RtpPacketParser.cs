@@ -148,7 +148,7 @@ namespace Telvonex.MediaStreaming.RtspClient.Rtp
          var timestamp = BitManipulator.BigEndianToUInt32(data, 4);
          var synchronizationSourceIdentifier = BitManipulator.BigEndianToUInt32(data, 8);
 
-         uint position = 12;
+         uint position = HeaderLength;
 
          Packetization.RtpExtensionHeader extensionHeader = null;
          if (hasExtension)
