@@ -9,7 +9,7 @@ namespace Telvonex.Core.Logging
     public static class LogExtensions
     {
         public static void Warn(this string message, DummyParameter dummy = default, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) =>
-            Log.Warn((object)message, dummy, memberName, sourceFilePath, sourceLineNumber);
+            Log.Warn(message, dummy, memberName, sourceFilePath, sourceLineNumber);
 
         public static void Trace(this string format, object value1, DummyParameter dummy = default, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) =>
             Log.Trace(format, value1, dummy, memberName, sourceFilePath, sourceLineNumber);
