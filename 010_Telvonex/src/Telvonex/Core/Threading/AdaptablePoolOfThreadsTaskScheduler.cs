@@ -78,7 +78,7 @@ namespace Telvonex.Core.Threading
             _poolName = poolName;
         }
 
-        public AdaptablePoolOfThreadsTaskScheduler(string poolName1) : this(10, 1024, poolName1)
+        public AdaptablePoolOfThreadsTaskScheduler(string poolName) : this(10, 1024, poolName)
         {
         }
 
