@@ -180,9 +180,7 @@ namespace Telvonex.Core.Threading
             Parameter.Requires(maxConcurrencyLevel > 0);
             Parameter.RequiresNotNull(loopActionTask);
 
-            var whileRange = CreateWhileRange(condition);
-            Func<object, Task> iterationAction = _ => loopActionTask();
-            return Iterate(whileRange, maxConcurrencyLevel, iterationAction, cancellationToken);
+            return Iterate(CreateWhileRange(condition), maxConcurrencyLevel, _ => loopActionTask(), cancellationToken);
         }
 
         public static Task WhileAsync(Func<bool> condition, int maxConcurrencyLevel, Func<ISequenceControl, Task> loopActionTask, CancellationToken cancellationToken = default(CancellationToken))
@@ -191,9 +189,7 @@ namespace Telvonex.Core.Threading
             Parameter.Requires(maxConcurrencyLevel > 0);
             Parameter.RequiresNotNull(loopActionTask);
 
-            var whileRange = CreateWhileRange(condition);
-            Func<object, ISequenceControl, Task> iterationAction = (_, c) => loopActionTask(c);
-            return Iterate(whileRange, maxConcurrencyLevel, iterationAction, cancellationToken);
+            return Iterate(CreateWhileRange(condition), maxConcurrencyLevel, (_, c) => loopActionTask(c), cancellationToken);
         }
 
 
