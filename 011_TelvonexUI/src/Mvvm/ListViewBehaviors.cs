@@ -296,7 +296,7 @@ namespace Telvonex.UI.Mvvm
                 d.SetValue(PreviousColumnWidthPropertyKey, column.Width);
                 d.SetValue(PreviousHeaderContainerStylePropertyKey, column.HeaderContainerStyle);
                 // update the column
-                column.Width = 0;
+                column.Width = CollapsedColumnWidth;
                 column.HeaderContainerStyle = CollapsedGridViewColumnHeaderStyle;
             }
             // When showing the column:
