@@ -113,11 +113,11 @@ internal static class DataBindingHelper
                 if (child is not FrameworkElement element || element.Name != childName)
                     continue;
 
-                foundChild = (T)child;
+                foundChild = childType;
                 break;
             }
 
-            foundChild = (T)child;
+            foundChild = childType;
             break;
         }
 
