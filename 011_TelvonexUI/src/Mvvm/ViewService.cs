@@ -679,8 +679,7 @@ namespace Telvonex.UI.Mvvm
                 folderBrowserDialogSettings.SelectedPath = folderBrowserDialog.SelectedPath;
                 // Anything other than OK, including Cancel, is reported as false. This method
                 // never returns null.
-                var dialogResult = result == SWF.DialogResult.OK;
-                return dialogResult;
+                return result == SWF.DialogResult.OK;
             });
         }
 
