@@ -130,8 +130,7 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
 
         private static void ParseVopInfo(BitSequenceReader bitSequenceReader)
         {
-            // Named for modulo time base but holds vop_time_increment_resolution.
-            var moduloTimeBase = (ushort)bitSequenceReader.ReadULong(16); // vop_time_increment_resolution
+            var vopTimeIncrementResolution = (ushort)bitSequenceReader.ReadULong(16); // vop_time_increment_resolution
             ReadMarkerBit(bitSequenceReader);
 
             var fixedVopRate = bitSequenceReader.ReadBit();
@@ -139,7 +138,7 @@ namespace Telvonex.MediaStreaming.IsoIec14496.Private
             if (fixedVopRate)
             {
                 // Bit width is the bit length of the resolution minus one, at least 1; e.g. 30 needs 5 bits.
-                for (var number = Math.Max(moduloTimeBase - 1, 1); number > 0; number >>= 1)
+                for (var number = Math.Max(vopTimeIncrementResolution - 1, 1); number > 0; number >>= 1)
                 {
                     fixedVopTimeIncrementNumberOfBits++;
                 }
