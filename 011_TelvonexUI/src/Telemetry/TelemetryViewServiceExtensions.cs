@@ -137,25 +137,25 @@ namespace Telvonex.UI.Telemetry
         }
 
         /// <summary>
-        /// Despite the parameter name, this takes a Window owner, not a view model.
+        /// Takes a Window owner, not a view model.
         /// </summary>
         public static MessageBoxResult ShowMessageBoxWithTelemetry(this IViewService viewService,
-             Window hostViewModel, string messageBoxText, string caption, MessageBoxButton button,
+             Window owner, string messageBoxText, string caption, MessageBoxButton button,
             MessageBoxImage icon, string dialogTelemetryName)
         {
-            var result = viewService.ShowMessageBox(hostViewModel, messageBoxText, caption, button, icon);
+            var result = viewService.ShowMessageBox(owner, messageBoxText, caption, button, icon);
             UserInteractionTelemetry.SendViewTelemetry(result, dialogTelemetryName);
             return result;
         }
 
         /// <summary>
-        /// Window owner with a default result; the parameter is a Window despite its name.
+        /// Window owner with a default result.
         /// </summary>
         public static MessageBoxResult ShowMessageBoxWithTelemetry(this IViewService viewService,
-            Window hostViewModel, string messageBoxText, string caption, MessageBoxButton button,
+            Window owner, string messageBoxText, string caption, MessageBoxButton button,
             MessageBoxImage icon, MessageBoxResult defaultResult, string dialogTelemetryName)
         {
-            var result = viewService.ShowMessageBox(hostViewModel, messageBoxText, caption, button, icon, defaultResult);
+            var result = viewService.ShowMessageBox(owner, messageBoxText, caption, button, icon, defaultResult);
             UserInteractionTelemetry.SendViewTelemetry(result, dialogTelemetryName);
             return result;
         }
