@@ -117,17 +117,17 @@ namespace Telvonex.UI.Mvvm
         }
 
         /// <summary>
-        /// Despite its name, sender is whichever sibling changed visibility; its Parent is used to
+        /// The sender is whichever sibling changed visibility; its Parent is used to
         /// reach the whole item list.
         /// </summary>
         private static void SeparatorSibling_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // the item whose visibility changed
-            var separator = sender as FrameworkElement;
+            var changedItem = sender as FrameworkElement;
             // detach items that are no longer held by an ItemsControl
-            if (separator.Parent is not ItemsControl parent)
+            if (changedItem.Parent is not ItemsControl parent)
             {
-                separator.IsVisibleChanged -= SeparatorSibling_IsVisibleChanged;
+                changedItem.IsVisibleChanged -= SeparatorSibling_IsVisibleChanged;
                 return;
             }
             // our siblings
