@@ -152,8 +152,7 @@ internal static class ChannelAddressUtils
     private static string InjectParameters(string channelAddress,
         IDictionary<string, string> channelAddressParameters)
     {
-        // Despite its name, this builder holds the address being filled in.
-        var channelAddressErrorBuilder = new System.Text.StringBuilder(channelAddress);
+        var channelAddressBuilder = new System.Text.StringBuilder(channelAddress);
 
         foreach (var parameter in channelAddressParameters)
         {
@@ -168,10 +167,10 @@ internal static class ChannelAddressUtils
             var parameterKey = "{" + parameter.Key + "}";
             // Every occurrence of the placeholder is replaced. For "a.{x}" with x = "7" the result
             // is "a.7".
-            channelAddressErrorBuilder = channelAddressErrorBuilder.Replace(parameterKey, parameter.Value);
+            channelAddressBuilder = channelAddressBuilder.Replace(parameterKey, parameter.Value);
         }
 
-        var channelAddressWithParameterValues = channelAddressErrorBuilder.ToString();
+        var channelAddressWithParameterValues = channelAddressBuilder.ToString();
 
         // This final check catches placeholders that were not in the dictionary and any remaining
         // characters that are not allowed.
