@@ -269,20 +269,20 @@ internal static class H264ConfigurationService
 
         if (frameCroppingFlag)
         {
-            var o1 = bitSequenceReader.ReadUnsignedExpGolomb();
-            var o2 = bitSequenceReader.ReadUnsignedExpGolomb();
-            var o3 = bitSequenceReader.ReadUnsignedExpGolomb();
-            var o4 = bitSequenceReader.ReadUnsignedExpGolomb();
+            var croppingLeft = bitSequenceReader.ReadUnsignedExpGolomb();
+            var croppingRight = bitSequenceReader.ReadUnsignedExpGolomb();
+            var croppingTop = bitSequenceReader.ReadUnsignedExpGolomb();
+            var croppingBottom = bitSequenceReader.ReadUnsignedExpGolomb();
             // Offsets are in 2-pixel units for 4:2:0; field-coded streams double the vertical unit
             // to 4.
-            croppingX = 2 * o2 + 2 * o1;
+            croppingX = 2 * croppingRight + 2 * croppingLeft;
             if (frameMbsOnlyFlag)
             {
-                croppingY = 2 * o4 + 2 * o3;
+                croppingY = 2 * croppingBottom + 2 * croppingTop;
             }
             else
             {
-                croppingY = 4 * o4 + 4 * o3;
+                croppingY = 4 * croppingBottom + 4 * croppingTop;
             }
         }
     }
