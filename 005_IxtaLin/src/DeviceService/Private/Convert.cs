@@ -101,22 +101,22 @@ namespace IxtaLin.DeviceService.Private
             // second stream.
             binaryWriter.Write((byte) 0x30);
 
-            using MemoryStream memoryStream2 = new MemoryStream();
-            BinaryWriter binaryWriter2 = new BinaryWriter((Stream)memoryStream2);
+            using MemoryStream bodyStream = new MemoryStream();
+            BinaryWriter bodyWriter = new BinaryWriter(bodyStream);
             // A one-byte zero array encodes version 0 as 02 01 00.
-            EncodeIntegerBigEndian(binaryWriter2, new byte[1]);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.Modulus!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.Exponent!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.D!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.P!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.Q!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.DP!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.DQ!);
-            EncodeIntegerBigEndian(binaryWriter2, rsaParameters.InverseQ!);
-            int length = (int)memoryStream2.Length;
+            EncodeIntegerBigEndian(bodyWriter, new byte[1]);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.Modulus!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.Exponent!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.D!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.P!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.Q!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.DP!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.DQ!);
+            EncodeIntegerBigEndian(bodyWriter, rsaParameters.InverseQ!);
+            int length = (int)bodyStream.Length;
             EncodeLength(binaryWriter, length);
             // GetBuffer can be longer than the data, so only length bytes are copied.
-            binaryWriter.Write(memoryStream2.GetBuffer(), 0, length);
+            binaryWriter.Write(bodyStream.GetBuffer(), 0, length);
 
 
             return memoryStream.ToArray();
