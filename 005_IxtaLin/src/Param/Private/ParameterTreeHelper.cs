@@ -22,9 +22,9 @@ namespace IxtaLin.Param.Private
             {
                 // GroupNode is trusted as the type flag, so a node flagged as a group that is not
                 // a Group throws InvalidCastException.
-                foreach (var child1 in ((Group)node).Children)
+                foreach (var child in ((Group)node).Children)
                 {
-                    Print(child1, indentationLevel + 1);
+                    Print(child, indentationLevel + 1);
                 }
             }
         }

@@ -26,7 +26,7 @@ namespace IxtaLin.VideoOutput.Private
             var dateContainer = textOverlayContainer["DateEnabled"];
             var positionContainer = textOverlayContainer["Position"];
             var textContainer = textOverlayContainer["String"];
-            var textOverlayContainer1 = textOverlayContainer["TextEnabled"];
+            var textEnabledContainer = textOverlayContainer["TextEnabled"];
 
             // Colours and positions the device reports but this code does not know are logged and
             // replaced by a default, not rejected. Malformed booleans, by contrast, throw.
@@ -54,7 +54,7 @@ namespace IxtaLin.VideoOutput.Private
             var dateIsEnabled = dateContainer
                 .ParseElementValue(VideoOutputXmlNames.CurrentValue, ParseBool);
 
-            var textIsEnabled1 = textOverlayContainer1
+            var textIsEnabled = textEnabledContainer
                 .ParseElementValue(VideoOutputXmlNames.CurrentValue, ParseBool);
 
             // The text is passed through as it is, with no trimming or conversion.
@@ -70,7 +70,7 @@ namespace IxtaLin.VideoOutput.Private
                 dateIsEnabled,
                 activePosition,
                 text,
-                textIsEnabled1,
+                textIsEnabled,
                 availableBackgroundColors,
                 availableTextColors,
                 availablePositions);
