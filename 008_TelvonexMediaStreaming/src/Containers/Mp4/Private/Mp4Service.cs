@@ -267,7 +267,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4.Private
             TimeSpan duration,
             HandlerType handlerType,
             string handlerName,
-            GenericMediaHeaderBox mediaHeaderBox,
+            GenericMediaHeaderBox genericMediaHeaderBox,
             TrackHeaderBox trackheader)
         {
             // A single data reference, which sample entries point to through dataReferenceIndex 1.
@@ -278,15 +278,15 @@ namespace Telvonex.MediaStreaming.Containers.Mp4.Private
 
             var mediaInformationBox = new MediaInformationBox(
                 dataInformationBox,
-                sampleTableBox, mediaHeaderBox);
+                sampleTableBox, genericMediaHeaderBox);
 
             // The media header duration uses the media time scale, in the same units as the sample
             // durations in the sample table.
             var durationForTimeScale = (uint)ScaleTime(duration, timeScale);
-            var mediaHeaderBox1 = new MediaHeaderBox(0, 0, timeScale, durationForTimeScale);
+            var mediaHeaderBox = new MediaHeaderBox(0, 0, timeScale, durationForTimeScale);
             var handlerReferenceBox = new HandlerReferenceBox(handlerType, handlerName);
             var mediaBox = new MediaBox(
-                mediaHeaderBox1,
+                mediaHeaderBox,
                 handlerReferenceBox,
                 mediaInformationBox);
 

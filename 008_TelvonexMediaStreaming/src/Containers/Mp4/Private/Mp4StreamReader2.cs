@@ -256,9 +256,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4.Private
                     case BoxType.MovieFragmentType:
                         // Subtracting the header size gives the offset of the moof box's own
                         // start, which is the base that sample offsets in a fragment use.
-                        var position2 = currentInputPosition - fields.FieldsSize;
+                        var movieFragmentPosition = currentInputPosition - fields.FieldsSize;
                         var bytes = DataProvider(remainingBytes).ToByteArraySpan();
-                        movieFragmentBoxInfo = new MovieFragmentBoxInfo(MovieFragmentBox.Deserialize(bytes), position2);
+                        movieFragmentBoxInfo = new MovieFragmentBoxInfo(MovieFragmentBox.Deserialize(bytes), movieFragmentPosition);
                         break;
 
                     default:
