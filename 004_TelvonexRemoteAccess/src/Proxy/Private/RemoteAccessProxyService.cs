@@ -49,7 +49,7 @@ namespace Telvonex.RemoteAccess.Proxy.Private
 
       // Replaces the process-wide default proxy, so every WebRequest in the process is affected by
       // the domain match.
-      System.Net.WebRequest.DefaultWebProxy = (System.Net.IWebProxy)this.remoteWebProxyProvider.Invoke(proxyParameters);
+      System.Net.WebRequest.DefaultWebProxy = this.remoteWebProxyProvider.Invoke(proxyParameters);
       return proxyPort;
     }
   }

@@ -147,10 +147,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                     case BoxType.ChunkOffsetType:
                         // Both the 32-bit and the 64-bit offset boxes go into the same slot. If a
                         // file holds both, the one read last wins.
-                        chunkOffsetBox = (ChunkOffsetBox)ChunkSmallOffsetBox.Deserialize(theRestOfTheBoxDataSize, dataProvider);
+                        chunkOffsetBox = ChunkSmallOffsetBox.Deserialize(theRestOfTheBoxDataSize, dataProvider);
                         break;
                     case BoxType.ChunkLargeOffsetType:
-                        chunkOffsetBox = (ChunkOffsetBox)ChunkLargeOffsetBox.Deserialize(theRestOfTheBoxDataSize, dataProvider);
+                        chunkOffsetBox = ChunkLargeOffsetBox.Deserialize(theRestOfTheBoxDataSize, dataProvider);
                         break;
                     case BoxType.SyncSampleType:
                         syncSampleBox = SyncSampleBox.Deserialize(theRestOfTheBoxDataSize, dataProvider);

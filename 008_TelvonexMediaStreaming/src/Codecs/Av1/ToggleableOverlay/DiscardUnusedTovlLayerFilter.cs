@@ -168,7 +168,7 @@ namespace Telvonex.MediaStreaming.Codecs.Av1.ToggleableOverlay
                     mediaItem.PreRoll,
                     mediaItem.StartTime,
                     new DataSpan(
-                        obus.SelectMany(e => (IEnumerable<byte>)e.Serialize())
+                        obus.SelectMany(e => e.Serialize())
                             .ToList()));
                 Output.Write(newMediaFrame);
             }
