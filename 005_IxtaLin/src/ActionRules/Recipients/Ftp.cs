@@ -76,8 +76,7 @@ namespace IxtaLin.ActionRules.Recipients
 			}
 			private set
 			{
-				string value2 = (value ? "1" : "0");
-				base.Parameters.Set("passive", value2);
+				base.Parameters.Set("passive", value ? "1" : "0");
 			}
 		}
 		public bool IsTemporary
@@ -88,8 +87,7 @@ namespace IxtaLin.ActionRules.Recipients
 			}
 			private set
 			{
-				string value2 = (value ? "1" : "0");
-				base.Parameters.Set("temporary", value2);
+				base.Parameters.Set("temporary", value ? "1" : "0");
 			}
 		}
 		public override string TemplateId => "com.telvonex.recipient.ftp";

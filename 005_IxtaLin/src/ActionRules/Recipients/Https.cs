@@ -99,8 +99,7 @@ namespace IxtaLin.ActionRules.Recipients
 			}
 			private set
 			{
-				string value2 = (value ? "1" : "0");
-				base.Parameters.Set("accept_self_signed", value2);
+				base.Parameters.Set("accept_self_signed", value ? "1" : "0");
 			}
 		}
 		public override string TemplateId => "com.telvonex.recipient.https";
