@@ -37,7 +37,7 @@ namespace Telvonex.Tests.DependencyInjection.Fixtures
     }
 
     public interface ISlow { }
-    public class Slow : ISlow { public Slow() => Thread.Sleep(300); }
+    public class Slow : ISlow { public Slow() => Thread.Sleep(2000); }
 
     public interface IDependent { IShared Shared { get; } }
     public class Dependent : IDependent
