@@ -23,7 +23,7 @@ public class RecordingEngineTests
         var engine = container.Resolve<IRecordingEngine>();
 
         Assert.True(await engine.StartAsync("s1", Streamers(container, config), Converter.ToStorerList(config.TestData.StorageSettings), new RecordingEngineSettings()));
-        await Task.Delay(TimeSpan.FromSeconds(3));
+        await Task.Delay(TimeSpan.FromSeconds(5));
         var test = container.Resolve<IAivReportFormatService>().ConvertXmlRecordings(await engine.StopAsync());
 
         Assert.False(await engine.IsRunningAsync());
