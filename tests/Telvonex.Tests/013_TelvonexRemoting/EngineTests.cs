@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -166,6 +167,17 @@ namespace Telvonex.Tests.Remoting
 
             using var client = new TcpClient();
             Assert.ThrowsAny<SocketException>(() => client.Connect(relay.LocalEndPoint));
+        }
+
+        [Fact]
+        public void RelayListensOnLoopbackOnly()
+        {
+            var lanAddress = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                .Select(a => a.Address).First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+            using var relay = TypeResolver.Resolve<IRelayService>().StartRelay(0, new IPEndPoint(IPAddress.Loopback, 17027));
+
+            using var client = new TcpClient();
+            Assert.ThrowsAny<SocketException>(() => client.Connect(lanAddress, relay.LocalEndPoint.Port));
         }
 
         [Fact]

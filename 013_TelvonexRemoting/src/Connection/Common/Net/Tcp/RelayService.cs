@@ -29,7 +29,7 @@ namespace Telvonex.Remoting.Connection.Common.Net.Tcp
         {
             AutoResetEvent relayDone = new AutoResetEvent(false);
 
-            TcpServer tcpServer = tcpService.StartServer(sourcePort);
+            TcpServer tcpServer = tcpService.StartServer(new IPEndPoint(IPAddress.Loopback, sourcePort));
             sourcePort = tcpServer.LocalEndPoint.Port;
             var relayImpl = new RelayImpl(tcpService, sourcePort, relayDone);
             // The event is set however the accept loop ends, which lets Dispose wait for the

@@ -24,7 +24,7 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
         public Relay StartRelay(int sourcePort, IPEndPoint targetEndpoint)
         {
             var relayDone = new AutoResetEvent(false);
-            var tcpServer = tcpService.StartServer(sourcePort);
+            var tcpServer = tcpService.StartServer(new IPEndPoint(IPAddress.Loopback, sourcePort));
             var relay = new RelayImpl(tcpService, tcpServer.LocalEndPoint.Port, relayDone);
 
             // Whether the accept loop ends normally or by cancellation, signal relayDone so
