@@ -71,6 +71,21 @@ namespace Telvonex.Tests.Remoting
         }
 
         [Fact]
+        public void SessionKeyEncryptsARepeatedMessageDifferentlyEachTime()
+        {
+            var security = TypeResolver.Resolve<ISecurityService>();
+            var sessionKey = security.CreateSessionKey();
+            var message = Encoding.UTF8.GetBytes("call AddAsync(2, 3)");
+
+            var first = security.Encrypt(message, sessionKey);
+            var second = security.Encrypt(message, sessionKey);
+
+            Assert.NotEqual(first, second);
+            Assert.Equal(message, security.Decrypt(first, sessionKey));
+            Assert.Equal(message, security.Decrypt(second, sessionKey));
+        }
+
+        [Fact]
         public async Task FramedTcpPipeCarriesSmallAndFragmentedPacketsAndReportsTheEnd()
         {
             var tcp = TypeResolver.Resolve<ITcpService>();

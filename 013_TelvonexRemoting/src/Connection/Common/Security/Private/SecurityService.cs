@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -145,7 +146,9 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
         public byte[] Encrypt(byte[] dataToEncrypt, SessionKey sessionKey)
         {
             var key = (SessionKeyImpl)sessionKey;
-            return aesService.Encrypt(dataToEncrypt, key.Key, key.Nonce);
+            // Each message gets a fresh IV, sent in front of it; a fixed one would encrypt equal messages alike.
+            var iv = GenerateRandomNumber(NonceSize);
+            return iv.Concat(aesService.Encrypt(dataToEncrypt, key.Key, iv)).ToArray();
         }
 
         public byte[] Encrypt(byte[] dataToEncrypt, PublicKey publicKey)
@@ -156,7 +159,7 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
         public byte[] Decrypt(byte[] dataToDecrypt, SessionKey sessionKey)
         {
             var key = (SessionKeyImpl)sessionKey;
-            return aesService.Decrypt(dataToDecrypt, key.Key, key.Nonce);
+            return aesService.Decrypt(dataToDecrypt.Skip(NonceSize).ToArray(), key.Key, dataToDecrypt.Take(NonceSize).ToArray());
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using Telvonex.Remoting.Common;
 using System;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Telvonex.Remoting.Private.Common.Security.Private
@@ -113,7 +114,9 @@ namespace Telvonex.Remoting.Private.Common.Security.Private
         public byte[] Encrypt(byte[] dataToEncrypt, SessionKey sessionKey)
         {
             var impl = (SessionKeyImpl)sessionKey;
-            return aesService.Encrypt(dataToEncrypt, impl.Key, impl.Nonce);
+            // Each message gets a fresh IV, sent in front of it; a fixed one would encrypt equal messages alike.
+            var iv = GenerateRandomNumber(NonceSize);
+            return iv.Concat(aesService.Encrypt(dataToEncrypt, impl.Key, iv)).ToArray();
         }
 
         public byte[] Encrypt(byte[] dataToEncrypt, PublicKey publicKey)
@@ -127,7 +130,7 @@ namespace Telvonex.Remoting.Private.Common.Security.Private
         public byte[] Decrypt(byte[] dataToDecrypt, SessionKey sessionKey)
         {
             var impl = (SessionKeyImpl)sessionKey;
-            return aesService.Decrypt(dataToDecrypt, impl.Key, impl.Nonce);
+            return aesService.Decrypt(dataToDecrypt.Skip(NonceSize).ToArray(), impl.Key, dataToDecrypt.Take(NonceSize).ToArray());
         }
 
         /// <summary>
