@@ -50,7 +50,7 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
             {
                 rsa.PersistKeyInCsp = false;
                 rsa.FromXmlString(publicKey.ToXmlString());
-                return rsa.Encrypt(dataToEncrypt, false);
+                return rsa.Encrypt(dataToEncrypt, true);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Telvonex.Remoting.Connection.Common.Security.Private
             {
                 rsa.PersistKeyInCsp = false;
                 rsa.FromXmlString(privateKey.ToXmlString());
-                return rsa.Decrypt(dataToDecrypt, false);
+                return rsa.Decrypt(dataToDecrypt, true);
             }
         }
 
