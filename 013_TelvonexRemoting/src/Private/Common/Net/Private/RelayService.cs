@@ -70,6 +70,9 @@ namespace Telvonex.Remoting.Private.Common.Net.Private
 
             protected override void Dispose(bool disposing)
             {
+                // Close and Dispose both land here; a second call finds the token source already gone.
+                if (!IsRunning)
+                    return;
                 IsRunning = false;
 
                 // Opening a connection to our own port wakes the accept loop blocked in
