@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net;
 using Telvonex.MediaStreaming;
 using Telvonex.MediaStreaming.Containers.Matroska;
@@ -71,6 +72,45 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         writer.Stop();
 
         Assert.Equal(video.Count, ReadVideoFrames(file.ToArray()).Count);
+    }
+
+    [Fact]
+    public void An_mp4_whose_audio_samples_share_one_size_reads_back()
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        var source = Path.GetTempFileName();
+        var remuxed = source + ".mp4";
+        try
+        {
+            using (var file = File.Create(source))
+            {
+                var writer = new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+                writer.Start();
+                writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
+                    .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
+                foreach (var frame in recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video))
+                {
+                    writer.Write(frame);
+                    writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
+                }
+
+                writer.Stop();
+            }
+
+            // Debian's ffmpeg writes a sample size box with one default size when all samples are the same size.
+            using (var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-v error -y -i {source} -c copy -write_btrt 0 {remuxed}") { UseShellExecute = false })!)
+            {
+                ffmpeg.WaitForExit();
+                Assert.Equal(0, ffmpeg.ExitCode);
+            }
+
+            Assert.Equal(recorded.Frames.Count(f => f.MajorFormat == MajorFormat.Video), ReadVideoFrames(File.ReadAllBytes(remuxed)).Count);
+        }
+        finally
+        {
+            File.Delete(source);
+            File.Delete(remuxed);
+        }
     }
 
     internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>

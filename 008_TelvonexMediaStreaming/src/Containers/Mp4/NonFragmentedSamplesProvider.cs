@@ -19,9 +19,8 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 			mediaDataSpan = mediaDataBoxInfo.MediaDataSpan;
 
 			sampleSizeBox = sampleTableBox.SampleSizeBox;
-			// The sample count comes from the entry list in the size box, even when a default
-			// sample size is set.
-			sampleCount = sampleTableBox.SampleSizeBox.EntrySizes.Count;
+			// The sample count comes from the size box, also when a default sample size is set.
+			sampleCount = (int)sampleTableBox.SampleSizeBox.SampleCount;
 			syncSampleBox = sampleTableBox.SyncSampleBox;
 
 			timeToSampleBox = sampleTableBox.TimeToSampleBox;

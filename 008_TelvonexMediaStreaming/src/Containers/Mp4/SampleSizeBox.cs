@@ -44,6 +44,11 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
         /// </summary>
         public IReadOnlyList<uint> EntrySizes { get; }
 
+        /// <summary>
+        /// Gets the SampleCount, also when a nonzero default size leaves EntrySizes null.
+        /// </summary>
+        public uint SampleCount => this.EntrySizes != null ? (uint)this.EntrySizes.Count : this.sampleCount;
+
         /// <inheritdoc />
         public override void Serialize(ByteSequenceWriter target)
         {

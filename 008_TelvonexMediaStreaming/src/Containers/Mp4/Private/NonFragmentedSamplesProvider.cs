@@ -34,7 +34,7 @@ internal class NonFragmentedSamplesProvider
         mediaDataSpan = mediaDataBoxInfo.MediaDataSpan;
 
         sampleSizeBox = sampleTableBox.SampleSizeBox;
-        sampleCount = sampleTableBox.SampleSizeBox.EntrySizes.Count;
+        sampleCount = (int)sampleTableBox.SampleSizeBox.SampleCount;
         syncSampleBox = sampleTableBox.SyncSampleBox;
         timeToSampleBox = sampleTableBox.TimeToSampleBox;
         chunkOffsets = sampleTableBox.ChunkOffsetBox.ChunkOffsetValues;

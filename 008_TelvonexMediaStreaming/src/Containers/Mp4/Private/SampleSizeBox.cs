@@ -27,6 +27,7 @@ internal class SampleSizeBox : FullBox
     public override BoxType Type => BoxType.SampleSizeType;
     public uint DefaultSampleSize { get; }
     public IReadOnlyList<uint> EntrySizes { get; }
+    public uint SampleCount => EntrySizes != null ? (uint)EntrySizes.Count : _sampleCount;
     private uint _sampleCount;
 
     public override void Serialize(ByteSequenceWriter target)
