@@ -23,7 +23,6 @@ internal static class FourCCConverter
                 return DirectShowMediaSubtype.Dx50;
             case FourCC.Mjpg:
                 return DirectShowMediaSubtype.Mjpg;
-            // FourCC.AV01 maps here, but FourCCService.GetVideoEncoding has no case for it.
             case FourCC.AV01:
                 return DirectShowMediaSubtype.Av1;
             default:

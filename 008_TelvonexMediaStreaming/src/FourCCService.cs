@@ -11,8 +11,7 @@ internal static class FourCCService
 
     /// <summary>
     /// Returns the first entry in list order that encodes H264, or H264 when the list is null or
-    /// has no match. Any listed code without an encoding case throws, including AV01 when it is
-    /// reached first.
+    /// has no match. Any listed code without an encoding case throws when it is reached first.
     /// </summary>
     public static FourCC GetH264FourCC(IReadOnlyList<FourCC> fourCCs)
     {
@@ -40,6 +39,8 @@ internal static class FourCCService
                 return VideoEncoding.Mpeg4;
             case FourCC.Mjpg:
                 return VideoEncoding.Mjpeg;
+            case FourCC.AV01:
+                return VideoEncoding.Av1;
             default:
                 throw Asserter.FailException("Unsupported FourCC: {0}", fourCC);
         }

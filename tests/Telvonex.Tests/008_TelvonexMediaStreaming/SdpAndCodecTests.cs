@@ -117,6 +117,15 @@ public class SdpAndCodecTests
     }
 
     [Fact]
+    public void A_target_fourcc_list_with_av1_first_still_gives_the_listed_h264_and_h265_codes()
+    {
+        var fourCCs = new[] { FourCC.AV01, FourCC.Avc1, FourCC.Hvc1 };
+
+        Assert.Equal(FourCC.Avc1, FourCCService.GetH264FourCC(fourCCs));
+        Assert.Equal(FourCC.Hvc1, FourCCService.GetH265FourCC(fourCCs));
+    }
+
+    [Fact]
     public void Digest_challenge_is_answered_with_the_rfc_2617_response()
     {
         var service = TypeResolver.Resolve<IAuthenticationService>();
