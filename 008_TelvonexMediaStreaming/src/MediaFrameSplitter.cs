@@ -227,10 +227,10 @@ namespace Telvonex.MediaStreaming
 
                 CancellationToken innerToken = linkedTokenSource.Token;
 
-                await this.initializationFramesAvailable.WaitAsync(innerToken);
-
                 try
                 {
+                    await this.initializationFramesAvailable.WaitAsync(innerToken);
+
                     using (innerToken.Register(() => this.HandleOutputCancellation(splitterOutput)))
                     {
                         await this.splitterOutputService.RunAsync(

@@ -48,6 +48,24 @@ public class MediaFrameSplitterTests
     }
 
     [Fact]
+    public async Task An_output_cancelled_before_the_first_frame_is_removed_and_the_buffer_still_overflows_cleanly()
+    {
+        using var splitter = new MediaFrameSplitter(numberOfFramesLimit: 5);
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        splitter.Start();
+        using var cts = new CancellationTokenSource();
+        var attached = splitter.AttachOutputAsync(new FrameCollector(), null, cts.Token);
+        cts.Cancel();
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => attached);
+
+        splitter.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.CreateMjpegVideoType(new Resolution(160, 120))));
+        for (var i = 0; i < 10; i++)
+        {
+            splitter.Write(Video(i == 0, i * 40));
+        }
+    }
+
+    [Fact]
     public void The_frame_buffer_scans_back_to_its_oldest_frame_without_wrapping()
     {
         var buffer = new Telvonex.MediaStreaming.Private.FrameBuffer();
