@@ -78,11 +78,11 @@ namespace Telvonex.MediaStreaming
                 this.eventUsageCounter[manualResetEvent] -= 1;
 
                 isUnused = this.eventUsageCounter[manualResetEvent] == 0;
-            }
 
-            if (isUnused)
-            {
-                manualResetEvent.Reset();
+                if (isUnused)
+                {
+                    manualResetEvent.Reset();
+                }
             }
 
             return waitStatus;

@@ -90,11 +90,11 @@ namespace Telvonex.MediaStreaming.Private
 				// starting already set.
 				eventUsageCounter[eventForWait]--;
 				shouldResetEventForWait = eventUsageCounter[eventForWait] == 0;
-			}
 
-			if (shouldResetEventForWait)
-			{
-				eventForWait.Reset();
+				if (shouldResetEventForWait)
+				{
+					eventForWait.Reset();
+				}
 			}
 
 			return result;
