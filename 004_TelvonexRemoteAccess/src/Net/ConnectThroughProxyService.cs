@@ -70,14 +70,17 @@ namespace Telvonex.RemoteAccess.Net
         {
             var readHeader = new StringBuilder();
             // Reads one byte at a time so the loop stops exactly at the end of the header and does
-            // not consume data that follows it. The number of bytes read is ignored, so a read
-            // that returns 0 at end of stream appends a stale byte and loops again.
+            // not consume data that follows it. A read that returns 0 means the proxy closed the
+            // connection before the end of the header.
             var responseBuffer = new byte[1];
             try
             {
                 do
                 {
-                    await proxystream.ReadAsync(responseBuffer, 0, responseBuffer.Length, ct);
+                    if (await proxystream.ReadAsync(responseBuffer, 0, responseBuffer.Length, ct) == 0)
+                    {
+                        throw new RemoteAccessProxyException("Could not read connect response from proxy");
+                    }
                     readHeader.Append(Encoding.ASCII.GetString(responseBuffer));
                 }
                 while (!ReachedEndOfHeader(readHeader.ToString()));

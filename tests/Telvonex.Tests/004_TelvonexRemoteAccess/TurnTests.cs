@@ -1,6 +1,9 @@
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Telvonex.RemoteAccess;
 using Telvonex.RemoteAccess.Lookup;
+using Telvonex.RemoteAccess.Net;
 using Telvonex.RemoteAccess.Turn;
 using Telvonex.RemoteAccess.Turn.Net;
 using Xunit;
@@ -76,6 +79,32 @@ namespace Telvonex.Tests.RemoteAccess
             finally
             {
                 WebRequest.DefaultWebProxy = previous;
+            }
+        }
+
+        [Fact]
+        public async Task AProxyThatClosesBeforeTheEndOfItsHeaderFailsTheConnection()
+        {
+            var previous = WebRequest.DefaultWebProxy;
+            var proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            WebRequest.DefaultWebProxy = new EveryHostProxy($"http://localhost:{((IPEndPoint)proxy.LocalEndpoint).Port}");
+            try
+            {
+                using var container = RemoteAccessHost.CreateContainer();
+                var connecting = container.Resolve<Func<IReusableSocketTcpClient>>()().ConnectAsync(RemoteAccessHost.Turn, default);
+                using (var connection = await proxy.AcceptTcpClientAsync())
+                {
+                    await connection.GetStream().ReadAsync(new byte[1024]);
+                    await connection.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.0 200 Connection established\r\n"));
+                }
+
+                await Assert.ThrowsAsync<RemoteAccessProxyException>(() => connecting.WaitAsync(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = previous;
+                proxy.Stop();
             }
         }
     }
