@@ -45,6 +45,44 @@ namespace Telvonex.Tests.RemoteAccess
         }
 
         [Fact]
+        public async Task ARefreshRejectedForAStaleNonceIsRetriedWithTheServersNewNonce()
+        {
+            // A stand-in TURN server: a refresh that does not carry its current nonce gets 401 with that nonce and the realm.
+            var fresh = Encoding.ASCII.GetBytes("fresh-nonce1");
+            var realm = Encoding.ASCII.GetBytes("telvonex.test");
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            using var container = RemoteAccessHost.CreateContainer();
+            var client = container.Resolve<Func<IReusableSocketTcpClient>>()();
+            await client.ConnectAsync((IPEndPoint)server.LocalEndpoint, default);
+            using var connection = await server.AcceptTcpClientAsync();
+            server.Stop();
+            _ = Task.Run(async () =>
+            {
+                var stream = connection.GetStream();
+                for (var request = new byte[20]; await stream.ReadAtLeastAsync(request, 20, false) == 20;)
+                {
+                    var body = new byte[(request[2] << 8) | request[3]];
+                    await stream.ReadExactlyAsync(body);
+                    var accepted = body.AsSpan().IndexOf(fresh) >= 0;
+                    var attributes = accepted
+                        ? StunAttribute(0x000D, new byte[] { 0, 0, 2, 88 })
+                        : StunAttribute(0x0009, [0, 0, 4, 1, .. Encoding.ASCII.GetBytes("Unauthorized")]).Concat(StunAttribute(0x0015, fresh)).Concat(StunAttribute(0x0014, realm)).ToArray();
+                    byte[] header = [0x01, (byte)(accepted ? 0x04 : 0x14), (byte)(attributes.Length >> 8), (byte)attributes.Length, .. request[4..20]];
+                    await stream.WriteAsync(header.Concat(attributes).ToArray());
+                }
+            });
+
+            var stale = new AllocationResult(Encoding.ASCII.GetBytes("stale-nonce1"), realm, RemoteAccessHost.Turn);
+            await container.Resolve<ITurnService>().RefreshAllocationAsync(client.GetStream(), stale, RemoteAccessHost.TurnCredential, default)
+                .WaitAsync(TimeSpan.FromSeconds(10));
+            client.Close();
+        }
+
+        private static byte[] StunAttribute(ushort type, byte[] value) =>
+            [(byte)(type >> 8), (byte)type, (byte)(value.Length >> 8), (byte)value.Length, .. value, .. new byte[(4 - value.Length % 4) % 4]];
+
+        [Fact]
         public async Task StunBindingGivesTheMappedAddress()
         {
             using var container = RemoteAccessHost.CreateContainer();

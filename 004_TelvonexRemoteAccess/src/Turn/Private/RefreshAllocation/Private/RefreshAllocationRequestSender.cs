@@ -99,7 +99,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.RefreshAllocation.Private
             IReadOnlyList<byte> nonce, IReadOnlyList<byte> realm)
         {
             var refreshRequest = refreshAllocationRequestBuilder.CreateDeleteAllocationRequest(transactionId,
-                refreshAllocationRequest);
+                new RefreshAllocationRequest(refreshAllocationRequest.ControlStream, new AllocationResult(nonce, realm, refreshAllocationRequest.AllocationResult.IpEndPoint), refreshAllocationRequest.Credentials));
 
             var turnRequest = new TurnRequest(refreshAllocationRequest.ControlStream, refreshRequest, transactionId,
                 nonce, realm, refreshAllocationRequest.Credentials);
@@ -111,7 +111,7 @@ namespace Telvonex.RemoteAccess.Turn.Private.RefreshAllocation.Private
             IReadOnlyList<byte> nonce, IReadOnlyList<byte> realm)
         {
             var refreshRequest = refreshAllocationRequestBuilder.CreateAllocationRefreshRequest(transactionId,
-                refreshAllocationRequest);
+                new RefreshAllocationRequest(refreshAllocationRequest.ControlStream, new AllocationResult(nonce, realm, refreshAllocationRequest.AllocationResult.IpEndPoint), refreshAllocationRequest.Credentials));
 
             var turnRequest = new TurnRequest(refreshAllocationRequest.ControlStream, refreshRequest, transactionId,
                 nonce, realm, refreshAllocationRequest.Credentials);
