@@ -12,6 +12,7 @@ namespace Telvonex.RemoteAccess.Turn
 	internal static class TurnErrorHandler
 	{
 		private const int UnauthorizedErrorCode = 401;
+		private const int StaleNonceErrorCode = 438;
 
 		internal static void HandleErrors(TurnProtocolMessage turnResponse)
 		{
@@ -26,7 +27,7 @@ namespace Telvonex.RemoteAccess.Turn
 
 		private static void ParseErrors(TurnProtocolMessage turnResponse, 	System.Collections.Generic.IReadOnlyList<StunError> errors)
 		{
-			var unauthorized = errors.FirstOrDefault(x => x.ErrorCode == UnauthorizedErrorCode);
+			var unauthorized = errors.FirstOrDefault(x => x.ErrorCode == UnauthorizedErrorCode || x.ErrorCode == StaleNonceErrorCode);
 			if (unauthorized != null)
 			{
 				var nonce = turnResponse.Attributes.FirstOrDefault(x => x.AttributeType == StunAttributeType.Nonce);

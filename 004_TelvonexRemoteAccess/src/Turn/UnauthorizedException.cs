@@ -8,7 +8,7 @@ namespace Telvonex.RemoteAccess.Turn
 {
 	////////////////////////////////////////////////////////////////////////
 	/// <summary>
-	/// Exception provoked from a Unauthorized error message from the turn server
+	/// Exception provoked from a Unauthorized or Stale Nonce error message from the turn server
 	/// </summary>
 	////////////////////////////////////////////////////////////////////////
 	[Obfuscation(Exclude = true)]

@@ -44,10 +44,12 @@ namespace Telvonex.Tests.RemoteAccess
             client.Close();
         }
 
-        [Fact]
-        public async Task ARefreshRejectedForAStaleNonceIsRetriedWithTheServersNewNonce()
+        [Theory]
+        [InlineData(1)] // 401 Unauthorized
+        [InlineData(38)] // 438 Stale Nonce, as coturn answers a nonce past its lifetime (--stale-nonce)
+        public async Task ARefreshRejectedForAStaleNonceIsRetriedWithTheServersNewNonce(byte errorNumber)
         {
-            // A stand-in TURN server: a refresh that does not carry its current nonce gets 401 with that nonce and the realm.
+            // A stand-in TURN server: a refresh that does not carry its current nonce gets 4xx with that nonce and the realm.
             var fresh = Encoding.ASCII.GetBytes("fresh-nonce1");
             var realm = Encoding.ASCII.GetBytes("telvonex.test");
             var server = new TcpListener(IPAddress.Loopback, 0);
@@ -67,7 +69,7 @@ namespace Telvonex.Tests.RemoteAccess
                     var accepted = body.AsSpan().IndexOf(fresh) >= 0;
                     var attributes = accepted
                         ? StunAttribute(0x000D, new byte[] { 0, 0, 2, 88 })
-                        : StunAttribute(0x0009, [0, 0, 4, 1, .. Encoding.ASCII.GetBytes("Unauthorized")]).Concat(StunAttribute(0x0015, fresh)).Concat(StunAttribute(0x0014, realm)).ToArray();
+                        : StunAttribute(0x0009, [0, 0, 4, errorNumber, .. Encoding.ASCII.GetBytes("Unauthorized")]).Concat(StunAttribute(0x0015, fresh)).Concat(StunAttribute(0x0014, realm)).ToArray();
                     byte[] header = [0x01, (byte)(accepted ? 0x04 : 0x14), (byte)(attributes.Length >> 8), (byte)attributes.Length, .. request[4..20]];
                     await stream.WriteAsync(header.Concat(attributes).ToArray());
                 }

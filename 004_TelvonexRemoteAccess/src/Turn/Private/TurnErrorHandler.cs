@@ -9,6 +9,7 @@ namespace Telvonex.RemoteAccess.Turn.Private
         #region Fields
 
         private const int UnauthorizedErrorCode = 401;
+        private const int StaleNonceErrorCode = 438;
 
         #endregion
 
@@ -31,9 +32,9 @@ namespace Telvonex.RemoteAccess.Turn.Private
 
         private static void ParseErrors(TurnResponse turnResponse, IReadOnlyList<StunError> errors)
         {
-            // A 401 takes priority over any other error attribute, whatever its position in the
-            // list.
-            StunError unauthotizedError = errors.FirstOrDefault(x => x.ErrorCode == UnauthorizedErrorCode);
+            // A 401 or a 438 (stale nonce) takes priority over any other error attribute, whatever
+            // its position in the list.
+            StunError unauthotizedError = errors.FirstOrDefault(x => x.ErrorCode == UnauthorizedErrorCode || x.ErrorCode == StaleNonceErrorCode);
 
             if (unauthotizedError != null)
             {
