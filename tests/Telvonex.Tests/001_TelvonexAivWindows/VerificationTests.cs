@@ -1,6 +1,12 @@
+using System.Collections.Specialized;
+using System.Net;
 using System.Text.Json;
 using System.Xml.Serialization;
+using global::IxtaLin;
+using global::IxtaLin.Param;
+using global::IxtaLin.Param.ParameterDefinitions;
 using Telvonex.Aiv.Windows.Facades;
+using Telvonex.Aiv.Windows.Logic;
 using Telvonex.Aiv.Windows.Logic.Private;
 using Telvonex.Stubs.Camera;
 using Xunit;
@@ -40,6 +46,19 @@ public class VerificationTests
 
         Assert.Equal("42", camera.State.Parameters.Get(ExposureValue));
         Assert.False(File.Exists(AivBackupService.BackupFilePath));
+    }
+
+    [Fact]
+    public async Task The_basic_retry_of_a_device_without_digest_keeps_https()
+    {
+        var paramClient = new DigestRefusingParamClient();
+        var service = new AivBranenorService(null, paramClient);
+        var device = new BranenorDevice("127.0.0.1", 443, new NetworkCredential("root", "pass"), BranenorSecurityMode.HttpsDigest);
+
+        await service.GetExposureValuesAsync(new[] { device }, CancellationToken.None);
+        await service.SetExposureAsync(new[] { Tuple.Create(device, new List<string> { "0" }) }, CancellationToken.None);
+
+        Assert.Equal(new[] { BranenorSecurityMode.HttpsDigest, BranenorSecurityMode.HttpsBasic, BranenorSecurityMode.HttpsDigest, BranenorSecurityMode.HttpsBasic }, paramClient.Modes);
     }
 
     [Fact]
@@ -167,6 +186,35 @@ public class VerificationTests
 
         Assert.Equal(1, exitCode);
         Assert.False(File.Exists(Path.Combine(output, "aiv_report.xml")));
+    }
+
+    /// <summary>
+    /// A device that refuses every digest call as digest not supported and answers the others
+    /// with no parameters; it keeps the security mode of each call.
+    /// </summary>
+    private sealed class DigestRefusingParamClient : IParamClient
+    {
+        public List<BranenorSecurityMode> Modes { get; } = new();
+
+        public Task<NameValueCollection> GetParametersAsync(BranenorDevice device, UserGroup userGroup, IList<string> parameters, CancellationToken ct, TimeSpan? httpTimeout = null) => Answer(device);
+
+        public Task SetParametersAsync(BranenorDevice device, UserGroup userGroup, NameValueCollection parameters, CancellationToken ct) => Answer(device);
+
+        public Task<NameValueCollection> GetAllParametersAsync(BranenorDevice device, UserGroup userGroup, CancellationToken ct) => throw new NotSupportedException();
+
+        public Task TrySetParametersAsync(BranenorDevice device, UserGroup userGroup, NameValueCollection parameters, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+
+        public Task<string> AddParametersAsync(BranenorDevice device, UserGroup userGroup, string parentGroup, string parameterTemplate, NameValueCollection parameters, CancellationToken ct) => throw new NotSupportedException();
+
+        public Task RemoveParametersAsync(BranenorDevice device, UserGroup userGroup, IList<string> parameters, CancellationToken ct) => throw new NotSupportedException();
+
+        public Task<ParameterTree> GetParameterDefinitionsAsync(BranenorDevice device, UserGroup userGroup, string filter, CancellationToken ct) => throw new NotSupportedException();
+
+        private Task<NameValueCollection> Answer(BranenorDevice device)
+        {
+            Modes.Add(device.SecurityMode);
+            return device.SecurityMode.IsDigest() ? Task.FromException<NameValueCollection>(new DigestNotSupportedException()) : Task.FromResult(new NameValueCollection());
+        }
     }
 
     private static async Task WaitUntilAsync(Func<bool> condition)

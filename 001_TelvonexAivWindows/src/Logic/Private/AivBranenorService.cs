@@ -260,9 +260,10 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             }
             catch (DigestNotSupportedException)
             {
-                // Retries once over plain HTTP; errors from this retry are not caught here.
+                // Retries once with Basic over the device's own transport, so HTTPS stays HTTPS;
+                // errors from this retry are not caught here.
                 return await paramClient.GetParametersAsync(
-                    new BranenorDevice(device.Address, device.Port, device.Credentials, BranenorSecurityMode.HttpBasic, device.NetworkInterfaceId, null),
+                    new BranenorDevice(device.Address, device.Port, device.Credentials, device.SecurityMode.ToBasic(), device.NetworkInterfaceId, null),
                     UserGroup.Operator,
                     parameters,
                     ct,
@@ -295,7 +296,7 @@ namespace Telvonex.Aiv.Windows.Logic.Private
                 }
                 catch (DigestNotSupportedException)
                 {
-                    await paramClient.SetParametersAsync(new BranenorDevice(branenorDevice.Address, branenorDevice.Port, branenorDevice.Credentials, BranenorSecurityMode.HttpBasic, branenorDevice.NetworkInterfaceId, null), userGroup, settingValues, ct);
+                    await paramClient.SetParametersAsync(new BranenorDevice(branenorDevice.Address, branenorDevice.Port, branenorDevice.Credentials, branenorDevice.SecurityMode.ToBasic(), branenorDevice.NetworkInterfaceId, null), userGroup, settingValues, ct);
                 }
             }
             catch (NoContactException)
