@@ -49,6 +49,18 @@ public class VerificationTests
     }
 
     [Fact]
+    public async Task A_wrong_password_on_a_digest_device_offering_basic_reads_no_exposure_and_does_not_fault()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        using var container = global::Telvonex.Aiv.Windows.Aiv.BuildContainer();
+        var device = new BranenorDevice("127.0.0.1", camera.Port, new NetworkCredential("root", "wrong"), BranenorSecurityMode.HttpDigest);
+
+        var values = await container.Resolve<IAivBranenorService>().GetExposureValuesAsync(new[] { device }, CancellationToken.None);
+
+        Assert.Null(Assert.Single(values).Item2);
+    }
+
+    [Fact]
     public async Task The_basic_retry_of_a_device_without_digest_keeps_https()
     {
         var paramClient = new DigestRefusingParamClient();

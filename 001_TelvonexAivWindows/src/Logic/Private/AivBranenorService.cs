@@ -261,13 +261,15 @@ namespace Telvonex.Aiv.Windows.Logic.Private
             catch (DigestNotSupportedException)
             {
                 // Retries once with Basic over the device's own transport, so HTTPS stays HTTPS;
-                // errors from this retry are not caught here.
+                // a failed retry gives null like any other failure.
                 return await paramClient.GetParametersAsync(
                     new BranenorDevice(device.Address, device.Port, device.Credentials, device.SecurityMode.ToBasic(), device.NetworkInterfaceId, null),
                     UserGroup.Operator,
                     parameters,
                     ct,
-                    null);
+                    null)
+                    .Catch()
+                    .Exception<BranenorException>(e => (NameValueCollection)null);
             }
             catch (BranenorException e)
             {
