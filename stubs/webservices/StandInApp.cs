@@ -396,7 +396,7 @@ public class State
     public int LastSoapSiteId { get; set; }
     public Dictionary<(long Site, string Serial), JsonObject> NonCameraDevices { get; } = new();
     public Dictionary<string, string> AcapVersions { get; } = new();
-    public Dictionary<string, (string User, int Bytes)> RmrSessions { get; } = new();
+    public Dictionary<string, (string User, long Bytes)> RmrSessions { get; } = new();
     public string Salt { get; } = Convert.ToBase64String(RandomNumberGenerator.GetBytes(16));
     public Dictionary<(long Site, string Serial), string> Certificates { get; } = new();
     public Dictionary<string, SoapSite> SoapSites { get; } = new();

@@ -2,12 +2,12 @@ namespace Telvonex.Web.Rmr
 {
     /// <summary>
     /// ToRmrResponse builds this public copy of RalnonoRemoteAccessSessionResponse. Most constructor
-    /// parameters are int, so a swapped argument still compiles and silently moves a value into the
-    /// wrong property.
+    /// parameters are int or long, so a swapped argument still compiles and silently moves a value
+    /// into the wrong property.
     /// </summary>
     public class RmrResponse
     {
-        public RmrResponse(int totalRelayBytes, int overageLimit, int warningLimit, int totalRelayBytesStreamed, int relayBytesLeftToStream, int relayBytesOverage, int relayOverageBytesLeftToStream, string streamProfile, int reportInterval, string error, string subscription, bool allowRelayTraffic, bool allowRelayOverage, string subscriptionAddress)
+        public RmrResponse(long totalRelayBytes, int overageLimit, int warningLimit, long totalRelayBytesStreamed, long relayBytesLeftToStream, long relayBytesOverage, long relayOverageBytesLeftToStream, string streamProfile, int reportInterval, string error, string subscription, bool allowRelayTraffic, bool allowRelayOverage, string subscriptionAddress)
         {
             this.TotalRelayBytes = totalRelayBytes;
             this.OverageLimit = overageLimit;
@@ -25,19 +25,19 @@ namespace Telvonex.Web.Rmr
             this.SubscriptionAddress = subscriptionAddress;
         }
 
-        public int TotalRelayBytes { get; }
+        public long TotalRelayBytes { get; }
 
         public int OverageLimit { get; }
 
         public int WarningLimit { get; }
 
-        public int TotalRelayBytesStreamed { get; }
+        public long TotalRelayBytesStreamed { get; }
 
-        public int RelayBytesLeftToStream { get; }
+        public long RelayBytesLeftToStream { get; }
 
-        public int RelayBytesOverage { get; }
+        public long RelayBytesOverage { get; }
 
-        public int RelayOverageBytesLeftToStream { get; }
+        public long RelayOverageBytesLeftToStream { get; }
 
         public string StreamProfile { get; }
 

@@ -194,5 +194,20 @@ namespace Telvonex.Tests.Web
             Assert.Equal(1500, status.TotalRelayBytesStreamed);
             Assert.False(status.AllowRelayTraffic);
         }
+
+        [Fact]
+        public async Task RmrStatusReadsARelayByteCountAboveTwoGigabytes()
+        {
+            using var container = WebStandIn.CreateContainer();
+            var credentials = await WebStandIn.SignInAsync(container, "rmr-" + Guid.NewGuid().ToString("N"));
+            var rmr = container.Resolve<IRmrService>();
+
+            await rmr.ReportAsync(new RmrReport("session-1", "B8A44F000007", 3600, "TCP", 1500000000), credentials, default);
+            await rmr.ReportAsync(new RmrReport("session-1", "B8A44F000007", 3600, "TCP", 1500000000), credentials, default);
+            var status = await rmr.GetRmrStatusAsync(credentials, default);
+
+            Assert.Equal(3000000000L, status.TotalRelayBytesStreamed);
+            Assert.Equal(3000000000L, status.RelayBytesOverage);
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Telvonex.Web.Rmr.Private
         /// There is no JsonConstructor here. Because each property carries JsonProperty, Newtonsoft
         /// can also set values through the private setters.
         /// </summary>
-        public RalnonoRemoteAccessSessionResponse(int totalRelayBytes, int overageLimit, int warningLimit, int totalRelayBytesStreamed, int relayBytesLeftToStream, int relayBytesOverage, int relayOverageBytesLeftToStream, string streamProfile, int reportInterval, string error, string subscription, bool allowRelayTraffic, bool allowRelayOverage, string subscriptionText)
+        public RalnonoRemoteAccessSessionResponse(long totalRelayBytes, int overageLimit, int warningLimit, long totalRelayBytesStreamed, long relayBytesLeftToStream, long relayBytesOverage, long relayOverageBytesLeftToStream, string streamProfile, int reportInterval, string error, string subscription, bool allowRelayTraffic, bool allowRelayOverage, string subscriptionText)
         {
             this.TotalRelayBytes = totalRelayBytes;
             this.OverageLimit = overageLimit;
@@ -32,11 +32,11 @@ namespace Telvonex.Web.Rmr.Private
 
         /// <summary>
         /// A field missing from the JSON leaves its default: 0 for counts, null for strings, false
-        /// for the Allow flags. A byte count above int.MaxValue (2147483647) cannot be read into
-        /// these int properties.
+        /// for the Allow flags. The byte counts are long, as a relay allowance passes
+        /// int.MaxValue (2147483647) bytes.
         /// </summary>
         [JsonProperty(PropertyName = "totalRelayBytes")]
-        public int TotalRelayBytes { get; private set; }
+        public long TotalRelayBytes { get; private set; }
 
         [JsonProperty(PropertyName = "overageLimit")]
         public int OverageLimit { get; private set; }
@@ -45,16 +45,16 @@ namespace Telvonex.Web.Rmr.Private
         public int WarningLimit { get; private set; }
 
         [JsonProperty(PropertyName = "totalRelayBytesStreamed")]
-        public int TotalRelayBytesStreamed { get; private set; }
+        public long TotalRelayBytesStreamed { get; private set; }
 
         [JsonProperty(PropertyName = "relayBytesLeftToStream")]
-        public int RelayBytesLeftToStream { get; private set; }
+        public long RelayBytesLeftToStream { get; private set; }
 
         [JsonProperty(PropertyName = "relayBytesOverage")]
-        public int RelayBytesOverage { get; private set; }
+        public long RelayBytesOverage { get; private set; }
 
         [JsonProperty(PropertyName = "relayOverageBytesLeftToStream")]
-        public int RelayOverageBytesLeftToStream { get; private set; }
+        public long RelayOverageBytesLeftToStream { get; private set; }
 
         [JsonProperty(PropertyName = "streamProfile")]
         public string StreamProfile { get; private set; }
