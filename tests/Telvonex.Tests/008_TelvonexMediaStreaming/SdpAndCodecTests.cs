@@ -89,6 +89,24 @@ public class SdpAndCodecTests
     }
 
     [Fact]
+    public void H265_sequence_parameter_set_with_inter_predicted_reference_picture_sets_is_parsed()
+    {
+        // The SPS above with three short-term reference picture sets: the second is predicted from the first, the third from the second.
+        var parameterSets = new DataSpan[]
+        {
+            Convert.FromHexString("40010c01ffff01600000030090000003000003003c959809"),
+            Convert.FromHexString("42010101600000030090000003000003003ca00a080b9f796566924c88bfff780b4040000003004000000302980325138007a10001e84880"),
+            Convert.FromHexString("4401c172b46240"),
+        };
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+
+        var information = mediaTypes.TryGetVideoInformation(mediaTypes.CreateMediaTypeFrame(mediaTypes.CreateH265VideoType(parameterSets, 10)));
+
+        Assert.Equal(VideoEncoding.H265, information!.VideoEncoding);
+        Assert.Equal(new Resolution(320, 180), information.Resolution);
+    }
+
+    [Fact]
     public void Mpeg4_part2_video_object_layer_with_a_fixed_vop_rate_gives_the_resolution()
     {
         // The configuration of a 320x176 Xvid stream at 16 fps: a fixed VOP rate with a time increment resolution of 16.
