@@ -52,12 +52,16 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         Assert.All(writtenOffsets.Zip(readOffsets), pair => Assert.InRange(pair.Second, pair.First - 1, pair.First + 1));
     }
 
-    [Fact]
-    public void A_playback_mp4_with_audio_stopped_right_after_a_sync_point_keeps_the_fragment_before_it()
+    [Theory]
+    [InlineData("plain")]
+    [InlineData("fragmented")]
+    public void A_playback_mp4_with_audio_stopped_right_after_a_sync_point_keeps_the_fragment_before_it(string writerKind)
     {
         var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
         using var file = new MemoryStream();
-        var writer = new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+        IWriteFilter<MediaFrame> writer = writerKind == "plain"
+            ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
+            : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
         var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
         video = video.Take(video.FindLastIndex(f => f.IsSyncPoint) + 1).ToList();
         writer.Start();

@@ -108,6 +108,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                 // A failure here is logged so the output is still stopped.
                 decodeOrderBuffer.Flush();
                 WriteAvailableFrames();
+                WriteCompleteFragmentBufferIfTimeStampsAvailable(waitForAudioFrame: false);
                 // The open buffer is written without next frame times, so its last sample
                 // durations come from the timestamp provider's defaults.
                 WriteBufferedFrames(currentFragmentBuffer);
@@ -367,7 +368,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             WriteBox(mediaDataBox);
         }
 
-        private void WriteCompleteFragmentBufferIfTimeStampsAvailable()
+        private void WriteCompleteFragmentBufferIfTimeStampsAvailable(bool waitForAudioFrame = true)
         {
             if (completedFragmentBuffer is null)
             {
@@ -379,9 +380,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             {
                 // Audio frames in the new fragment supply the end time for the last audio sample
                 // of the completed fragment. Without one, writing waits for a later frame so the
-                // last audio duration can be exact.
+                // last audio duration can be exact, unless the fragment must be written now; then
+                // that duration is the default.
                 lastAudioFrame = currentFragmentBuffer.FirstOrDefault(frameAndDts => frameAndDts.mediaFrame.MajorFormat == MajorFormat.Audio).mediaFrame;
-                if (lastAudioFrame == null)
+                if (lastAudioFrame == null && waitForAudioFrame)
                 {
                     return;
                 }
