@@ -117,6 +117,34 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         }
     }
 
+    [Theory]
+    [InlineData("plain")]
+    [InlineData("fragmented")]
+    public void A_playback_mp4_whose_aac_track_gets_no_frames_keeps_every_fragment(string writerKind)
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        using var file = new MemoryStream();
+        IWriteFilter<MediaFrame> writer = writerKind == "plain"
+            ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
+            : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+        var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
+        writer.Start();
+        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
+            .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
+        foreach (var frame in video)
+        {
+            writer.Write(frame);
+        }
+
+        writer.Stop();
+
+        // With no audio every fragment holds only a video track run: its sample count follows the box type, version and flags.
+        var mp4 = file.ToArray();
+        var samples = Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
+            .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
+        Assert.Equal(video.Count, samples);
+    }
+
     internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>
         ReadVideoFrames(new Mp4StreamReader2 { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mp4)) } });
 

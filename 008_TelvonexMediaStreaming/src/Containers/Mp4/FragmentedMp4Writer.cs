@@ -276,7 +276,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             if (IsVideoSyncPoint(mediaFrame) && GetCurrentFragmentFrameCount(MajorFormat.Video) >= minimumNumberFramesPerFragment)
             {
                 // Only one completed fragment is held; it is written and cleared in the call just
-                // below unless it is still waiting for an audio frame.
+                // below unless it is still waiting for an audio frame. One still waiting from the
+                // cut before is written first, so it is not replaced.
+                WriteCompleteFragmentBufferIfTimeStampsAvailable(waitForAudioFrame: false);
                 completedFragmentBuffer = currentFragmentBuffer;
                 currentFragmentBuffer = new List<(MediaFrame mediaFrame, DateTime dts)>((int)minimumNumberFramesPerFragment) { (mediaFrame, dts) };
             }

@@ -275,6 +275,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             // begins with a sync point, except possibly the first.
             if (IsVideoSyncPoint(mediaFrame) && this.GetCurrentFragmentFrameCount(MajorFormat.Video) >= this.minimumNumberFramesPerFragment)
             {
+                // A completed fragment still waiting for an audio frame is written first, so it
+                // is not replaced.
+                this.WriteCompleteFragmentBufferIfTimeStampsAvailable(waitForAudioFrame: false);
                 this.completedFragmentBuffer = this.currentFragmentBuffer;
                 // The sync frame opens the new current buffer. Its timestamp also serves as the
                 // end time for the completed fragment.
@@ -377,7 +380,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
             this.WriteBox(mediaDataBox);
         }
 
-        private void WriteCompleteFragmentBufferIfTimeStampsAvailable()
+        private void WriteCompleteFragmentBufferIfTimeStampsAvailable(bool waitForAudioFrame = true)
         {
             if (this.completedFragmentBuffer == null)
             {
@@ -388,11 +391,12 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
             if (this.useAudio)
             {
-                // With audio on, writing waits until the new fragment also holds an audio frame.
-                // Its start time ends the last audio sample of the completed fragment.
+                // With audio on, writing waits until the new fragment also holds an audio frame,
+                // unless the fragment must be written now. Its start time ends the last audio
+                // sample of the completed fragment.
                 firstAudioFrame = this.currentFragmentBuffer.FirstOrDefault(frame => frame.MajorFormat == MajorFormat.Audio);
 
-                if (firstAudioFrame == null)
+                if (firstAudioFrame == null && waitForAudioFrame)
                 {
                     return;
                 }
