@@ -145,6 +145,34 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         Assert.Equal(video.Count, samples);
     }
 
+    [Fact]
+    public void A_fragmented_mp4_whose_sound_track_extends_entry_comes_first_gives_the_video_frame_rate()
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        using var file = new MemoryStream();
+        var writer = new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+        writer.Start();
+        var mediaTypeFrame = recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType);
+        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(mediaTypeFrame).Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
+        foreach (var frame in recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video))
+        {
+            writer.Write(frame);
+            writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
+        }
+
+        writer.Stop();
+        // Swap the two 32-byte trex boxes, so the sound track's entry (default sample duration 0) comes first.
+        var mp4 = file.ToArray();
+        var trex = mp4.AsSpan().IndexOf("trex"u8) - 4;
+        var videoTrex = mp4[trex..(trex + 32)];
+        mp4.AsSpan(trex + 32, 32).CopyTo(mp4.AsSpan(trex));
+        videoTrex.CopyTo(mp4.AsSpan(trex + 32));
+        var reader = new Mp4StreamReader2 { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mp4)) } };
+        reader.Start();
+
+        Assert.Equal(mediaTypes.TryGetVideoInformation(mediaTypeFrame)!.FrameRate ?? 30, mediaTypes.TryGetVideoInformation(reader.Read())!.FrameRate!.Value, 3);
+    }
+
     internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>
         ReadVideoFrames(new Mp4StreamReader2 { Input = new DataSpanReader { Input = new StreamReadFilter(new MemoryStream(mp4)) } });
 

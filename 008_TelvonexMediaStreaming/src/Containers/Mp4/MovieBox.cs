@@ -173,11 +173,10 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
         private static double? GetDefaultFrameRate(TrackBox videoTrackBox, MovieExtendsBox movieExtendsBox)
         {
-            // The first track extends box is used whatever track it belongs to, not necessarily
-            // the video track.
+            // The video track's own track extends box gives the default sample duration.
             uint? trackExtendsBoxDefaultSampleDuration = movieExtendsBox
                 ?.TrackExtendsBoxes
-                .FirstOrDefault()
+                .FirstOrDefault(box => box.TrackId == videoTrackBox.TrackHeaderBox.TrackId)
                 ?.DefaultSampleDuration;
             // The frame rate is the media timescale divided by the default sample duration. For
             // example, 90000 / 3000 = 30 fps, and 30000 / 1001 ≈ 29.97 fps.

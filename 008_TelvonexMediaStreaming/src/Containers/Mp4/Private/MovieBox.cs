@@ -222,9 +222,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4.Private {
 
         private static double? GetDefaultFrameRate(TrackBox videoTrackBox, MovieExtendsBox movieExtendsBox)
         {
-            // Only the first track extends entry is used, whatever track it belongs to. A zero
-            // duration yields no frame rate instead of dividing by zero.
-            uint? defaultSampleDuration = movieExtendsBox?.TrackExtendsBoxes.FirstOrDefault()?.DefaultSampleDuration;
+            // Only the video track's own track extends entry is used. A zero duration yields no
+            // frame rate instead of dividing by zero.
+            uint? defaultSampleDuration = movieExtendsBox?.TrackExtendsBoxes.FirstOrDefault(box => box.TrackId == videoTrackBox.TrackHeaderBox.TrackId)?.DefaultSampleDuration;
             if (defaultSampleDuration.HasValue && defaultSampleDuration != 0)
             {
                 // Example: timescale 90000 and default duration 3000 give 30.0 frames per second.
