@@ -5,6 +5,7 @@ namespace IxtaLin.OnScreenControls
     using System.ComponentModel;
     using System.Globalization;
     using System.Net;
+    using Newtonsoft.Json;
 
     /// <summary>
     /// Base for all parameter kinds: GetParameterValue gives the raw text, GetJsonParameterValue a
@@ -29,11 +30,12 @@ namespace IxtaLin.OnScreenControls
         public JsonVariableFormat JsonVariableFormat { get; set; }
 
         /// <summary>
-        /// Escapes backslashes and quotes so the text can stand inside a JSON string; null stays null.
+        /// Escapes the text as Newtonsoft.Json writes a string, without its surrounding quotes, so it
+        /// can stand inside a JSON string; null stays null.
         /// </summary>
         protected static string EscapeJsonString(string text)
         {
-            return text?.Replace("\\", "\\\\").Replace("\"", "\\\"");
+            return text == null ? null : JsonConvert.ToString(text)[1..^1];
         }
 
         /// <summary>

@@ -27,5 +27,16 @@ namespace Telvonex.Tests.IxtaLin.Features
             wiper.Parameters.Clear();
             await Assert.ThrowsAsync<BranenorException>(() => client.TriggerOnScreenControlAsync(device, wiper, CancellationToken.None));
         }
+
+        [Fact]
+        public void A_string_parameter_with_quotes_backslashes_and_line_breaks_stays_one_json_value()
+        {
+            const string text = "Gate \"3\"\tC:\\in\nline 2";
+            var parameter = new StringParameter { JsonKey = "text", SelectedValue = text };
+
+            using var json = System.Text.Json.JsonDocument.Parse("{" + parameter.GetJsonParameterValue() + "}");
+
+            Assert.Equal(text, json.RootElement.GetProperty("text").GetString());
+        }
     }
 }
