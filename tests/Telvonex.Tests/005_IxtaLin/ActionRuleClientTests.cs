@@ -6,6 +6,7 @@ using global::IxtaLin.ActionRules.Actions;
 using global::IxtaLin.ActionRules.Actions.V1;
 using global::IxtaLin.ActionRules.Actions.V2;
 using global::IxtaLin.ActionRules.Events;
+using global::IxtaLin.ActionRules.Recipients;
 using global::IxtaLin.ActionRules.Schedules;
 using global::IxtaLin.DependencyInjection;
 using global::IxtaLin.DeviceService;
@@ -70,6 +71,15 @@ namespace Telvonex.Tests.IxtaLin
             var action = Assert.IsType<ToggleIOUnlimited>(listed.Action);
             Assert.Equal(2, action.Port);
             Assert.DoesNotContain(Soap(camera).ActionConfigurations.Values.Single().Descendants(), e => (string)e.Attribute("Name") == "duration");
+        }
+
+        [Fact]
+        public void A_send_action_takes_the_template_of_its_recipient_protocol()
+        {
+            var recipients = new Recipient[] { new Ftp("192.0.2.10", 21, "user", "pass", "clips"), new Smtp("ops@example.com"), new NetworkShare("clips", "share-1") };
+
+            Assert.Equal(new[] { "com.telvonex.action.send_videoclip.ftp", "com.telvonex.action.send_videoclip.smtp", "com.telvonex.action.send_videoclip.networkshare" },
+                recipients.Select(SendVideoClip.TemplateId));
         }
 
         [Fact]

@@ -217,10 +217,20 @@ namespace IxtaLin.ActionRules.Actions.V1
         /// <returns>Template id.</returns>
         public static string TemplateId(Recipient recipient)
         {
-            // Any protocol other than Http, including Ftp and Smtp, gets the https template.
-            return recipient.ProtocolType == ProtocolType.Http ? 
-                "com.telvonex.action.send_videoclip.http" : 
-                "com.telvonex.action.send_videoclip.https";
+            // Any protocol other than Http, Ftp, Smtp or NetworkShare gets the https template.
+            switch (recipient.ProtocolType)
+            {
+                case ProtocolType.Http:
+                    return "com.telvonex.action.send_videoclip.http";
+                case ProtocolType.Ftp:
+                    return "com.telvonex.action.send_videoclip.ftp";
+                case ProtocolType.Smtp:
+                    return "com.telvonex.action.send_videoclip.smtp";
+                case ProtocolType.NetworkShare:
+                    return "com.telvonex.action.send_videoclip.networkshare";
+                default:
+                    return "com.telvonex.action.send_videoclip.https";
+            }
         }
     }
 }
