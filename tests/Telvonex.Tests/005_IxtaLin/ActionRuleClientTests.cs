@@ -80,6 +80,7 @@ namespace Telvonex.Tests.IxtaLin
 
             Assert.Equal(new[] { "com.telvonex.action.send_videoclip.ftp", "com.telvonex.action.send_videoclip.smtp", "com.telvonex.action.send_videoclip.networkshare" },
                 recipients.Select(SendVideoClip.TemplateId));
+            Assert.Equal("com.telvonex.action.send_images.networkshare", SendImages.TemplateId(recipients[2]));
         }
 
         [Fact]

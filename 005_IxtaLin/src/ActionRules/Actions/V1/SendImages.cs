@@ -300,8 +300,8 @@ namespace IxtaLin.ActionRules.Actions.V1
         /// <returns>Template id.</returns>
         public static string TemplateId(Recipient recipient)
         {
-            // Any protocol other than Http, Https or Ftp falls through to the SMTP template,
-            // including values added to ProtocolType later.
+            // Any protocol other than Http, Https, Ftp or NetworkShare falls through to the SMTP
+            // template, including values added to ProtocolType later.
             switch (recipient.ProtocolType)
             {
                 case ProtocolType.Http:
@@ -310,6 +310,8 @@ namespace IxtaLin.ActionRules.Actions.V1
                     return "com.telvonex.action.send_images.https";
                 case ProtocolType.Ftp:
                     return "com.telvonex.action.send_images.ftp";
+                case ProtocolType.NetworkShare:
+                    return "com.telvonex.action.send_images.networkshare";
                 default:
                     return "com.telvonex.action.send_images.smtp";
             }
