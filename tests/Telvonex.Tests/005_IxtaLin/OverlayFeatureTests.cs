@@ -63,6 +63,14 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
+        public void A_dynamic_overlay_error_reply_reads_its_code_and_message()
+        {
+            var error = Newtonsoft.Json.JsonConvert.DeserializeObject<global::IxtaLin.DynamicOverlays.Responses.Error>("{\"code\":302,\"message\":\"Invalid identity\"}");
+
+            Assert.Equal("302 Invalid identity", $"{error.Code} {error.Message}");
+        }
+
+        [Fact]
         public async Task Reads_the_audio_mixer_plugins()
         {
             await using var camera = await CameraFixture.StartAsync();

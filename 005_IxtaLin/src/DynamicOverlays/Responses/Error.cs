@@ -1,16 +1,24 @@
 using Newtonsoft.Json;
 
+using System;
+
 namespace IxtaLin.DynamicOverlays.Responses
 {
     /// <summary>
-    /// Error payload shape, kept as declared.
+    /// Error payload, read through the constructor because both properties are get-only.
     /// </summary>
     internal class Error
     {
+        public Error(Int32 code, String message)
+        {
+            Code = code;
+            Message = message;
+        }
+
         [JsonProperty("code")]
-        public Overlays Code { get; }
+        public Int32 Code { get; }
 
         [JsonProperty("message")]
-        public Overlays Message { get; }
+        public String Message { get; }
     }
 }
