@@ -2,7 +2,8 @@
 // over the recordings of StorageCgi: the export's time span (clipped to the recording), its video (as
 // Matroska, made by Debian's ffmpeg from its test pattern at 640x480 for the span's length), an
 // estimated size at 2 Mbit/s, and export jobs to the external disk that finish at once. Errors: 110
-// recording not found, 140 start after stop, 20 unknown job.
+// recording not found, 140 start after stop, 20 unknown job, and the external export's ErrorCode
+// (ExternalExportError, e.g. a full disk) that starts no job.
 using System.Diagnostics;
 using System.Globalization;
 using System.Xml.Linq;
@@ -17,6 +18,7 @@ public static class ExportCgi
     {
         public readonly HashSet<int> Jobs = new();
         public int NextJob = 1;
+        public string ExternalExportError = "ERROR_NONE";
     }
 
     public static void Map(WebApplication app) => app.MapGet("/telvonex-cgi/record/export/{call}.cgi", Handle);
@@ -68,9 +70,11 @@ public static class ExportCgi
             case "exporttoexternal":
                 lock (export)
                 {
+                    if (export.ExternalExportError != "ERROR_NONE")
+                        return Reply(new XElement("ExportToExternalSuccess", new XElement("ExportToExternal", new XAttribute("ErrorCode", export.ExternalExportError))));
                     int job = export.NextJob++;
                     export.Jobs.Add(job);
-                    return Reply(new XElement("ExportToExternalSuccess", new XElement("ExportToExternal", new XAttribute("JobId", job))));
+                    return Reply(new XElement("ExportToExternalSuccess", new XElement("ExportToExternal", new XAttribute("ErrorCode", "ERROR_NONE"), new XAttribute("JobId", job))));
                 }
 
             default:

@@ -22,8 +22,11 @@ namespace IxtaLin.ExportRecording.Private
                     throw ExceptionHelper.GetProtocolException(
                         "Invalid response. No job id was returned. Got the response {0}.", response);
 
-                // A missing JobId attribute is left to the helper. The error part is always null,
-                // so device error codes in the response are not checked here.
+                // An ErrorCode other than ERROR_NONE means the device started no job; its code is
+                // returned as the error's message. A missing JobId attribute is left to the helper.
+                if (ParserHelper.TryGetAttributeValue(element, XmlNames.ErrorCode, out string errorCode) && errorCode != "ERROR_NONE")
+                    return new ExportCgiResult<string>(null, new ExportError(ExportErrorCode.ErrorWhileProcessing, errorCode));
+
                 return new ExportCgiResult<string>(
                     ParserHelper.GetAttributeValue(element, XmlNames.JobId), null);
             }

@@ -1,4 +1,5 @@
 using global::IxtaLin.ExportRecording;
+using Telvonex.Stubs.Camera;
 using Xunit;
 
 namespace Telvonex.Tests.IxtaLin.Features
@@ -45,11 +46,16 @@ namespace Telvonex.Tests.IxtaLin.Features
         {
             await using var camera = await CameraFixture.StartAsync();
             using var container = CameraFixture.Container();
+            var client = container.Resolve<IExportRecordingClient>();
+            camera.Server.State.Feature<ExportCgi.State>().ExternalExportError = "ERROR_DISK_FULL";
 
-            var result = await container.Resolve<IExportRecordingClient>().GetExportRecordingPropertiesAsync(camera.Device(),
+            var result = await client.GetExportRecordingPropertiesAsync(camera.Device(),
                 new ExportRecordingOptions("missing", "SD_DISK", ExportFormat.Matroska, DateTime.UtcNow, null), CancellationToken.None);
+            var external = await client.ExportRecordingToExternalDiskAsync(camera.Device(),
+                new ExportRecordingOptions(Recording, "SD_DISK", ExportFormat.Matroska, new DateTime(2026, 11, 30, 8, 0, 0, DateTimeKind.Utc), null), CancellationToken.None);
 
             Assert.Equal(ExportErrorCode.RecordingNotFound, result.Error.Code);
+            Assert.Equal((ExportErrorCode.ErrorWhileProcessing, "ERROR_DISK_FULL"), (external.Error.Code, external.Error.Message));
         }
     }
 }
