@@ -22,6 +22,7 @@ public static class StorageCgi
         public string Id, Name, FileSystem = "ext4", RequiredFileSystem = "none", Status = "OK", Passphrase;
         public bool Mounted = true;
         public int CleanupMaxAge = 7;
+        public long TotalSize = 31166976, FreeSize = 28000000;
     }
 
     public sealed class State
@@ -126,7 +127,7 @@ public static class StorageCgi
         lock (storage)
         {
             return Xml(new XElement("root", new XElement("disks", storage.Disks.Select(d => new XElement("disk",
-                new XAttribute("diskid", d.Id), new XAttribute("name", d.Name), new XAttribute("totalsize", 31166976), new XAttribute("freesize", 28000000),
+                new XAttribute("diskid", d.Id), new XAttribute("name", d.Name), new XAttribute("totalsize", d.TotalSize), new XAttribute("freesize", d.FreeSize),
                 new XAttribute("cleanuplevel", 90), new XAttribute("cleanupmaxage", d.CleanupMaxAge), new XAttribute("cleanuppolicy", "fifo"),
                 new XAttribute("status", d.Mounted ? d.Status : "disconnected"), new XAttribute("full", "no"), new XAttribute("locked", "no"),
                 new XAttribute("readonly", "no"), new XAttribute("filesystem", d.FileSystem), new XAttribute("group", "S0"),

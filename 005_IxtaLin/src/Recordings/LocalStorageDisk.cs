@@ -15,12 +15,12 @@ namespace IxtaLin.Recordings
         /// <summary>
         /// Total size of the disk. Expressed in kilobytes.
         /// </summary>
-        public int TotalSize { get; set; }
+        public long TotalSize { get; set; }
 
         /// <summary>
         /// Free size of the disk. Expressed in kilobytes.
         /// </summary>
-        public int FreeSize { get; set; }
+        public long FreeSize { get; set; }
 
         /// <summary>
         /// Connection status of the disk.

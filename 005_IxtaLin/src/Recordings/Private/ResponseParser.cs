@@ -124,12 +124,12 @@ namespace IxtaLin.Recordings.Private
                     try
                     {
                         // TotalSize and FreeSize fall back to 0 when absent, non-numeric or beyond
-                        // int range, e.g. "3000000000" gives 0.
+                        // long range.
                         LocalStorageDisk diskObj = new LocalStorageDisk
                         {
                             Id = disk.Attribute("diskid")?.Value,
-                            TotalSize = int.TryParse(disk.Attribute("totalsize")?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int totalSize) ? totalSize : 0,
-                            FreeSize = int.TryParse(disk.Attribute("freesize")?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int freeSize) ? freeSize : 0,
+                            TotalSize = long.TryParse(disk.Attribute("totalsize")?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long totalSize) ? totalSize : 0,
+                            FreeSize = long.TryParse(disk.Attribute("freesize")?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long freeSize) ? freeSize : 0,
                             Status = ParseLocalDiskConnectionStatus(disk.Attribute("status")?.Value),
                             IsDiskFull = ParseYes(disk.Attribute("full")?.Value),
                             IsLocked = ParseYes(disk.Attribute("locked")?.Value),

@@ -48,6 +48,8 @@ namespace Telvonex.Tests.IxtaLin.Features
             using var container = CameraFixture.Container();
             var client = container.Resolve<IRecordingClient>();
             var device = camera.Device();
+            var sdDisk = camera.Server.State.Feature<StorageCgi.State>().Disks.Single();
+            (sdDisk.TotalSize, sdDisk.FreeSize) = (3_900_000_000, 2_500_000_000);
 
             var active = (await client.ListActiveRecordingsAsync(device, CancellationToken.None)).Single();
             var eventIds = await client.ListAllEventIdsAsync(device, "SD_DISK", CancellationToken.None);
@@ -63,6 +65,8 @@ namespace Telvonex.Tests.IxtaLin.Features
             Assert.NotNull(stopped.StopTime);
             Assert.Equal("20261130_080000_C3D4_ACCC8E000001", Assert.Single(left).BranenorRecordingId);
             Assert.Equal(("SD_DISK", LocalDiskConnectionStatus.Ok, "S0"), (disk.Id, disk.Status, disk.Group));
+            Assert.Equal(3_900_000_000L, disk.TotalSize);
+            Assert.Equal(2_500_000_000L, disk.FreeSize);
             await Assert.ThrowsAsync<BranenorProtocolException>(() => client.StopLocalStorageRecordingAsync(device, "no-such-recording", CancellationToken.None));
         }
 
