@@ -56,7 +56,7 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
             // A nonzero default size means every sample has that size.
             BigEndianSerializer.Serialize(this.DefaultSampleSize, target);
-            BigEndianSerializer.Serialize(this.EntrySizes != null ? (uint)this.EntrySizes.Count : this.sampleCount, target);
+            BigEndianSerializer.Serialize(this.SampleCount, target);
 
             foreach (var entrySize in this.EntrySizes ?? new uint[0])
             {

@@ -34,7 +34,7 @@ internal class SampleSizeBox : FullBox
     {
         base.Serialize(target);
         BigEndianSerializer.Serialize(DefaultSampleSize, target);
-        BigEndianSerializer.Serialize(EntrySizes != null ? (uint)EntrySizes.Count : _sampleCount, target);
+        BigEndianSerializer.Serialize(SampleCount, target);
         foreach (var entrySize in EntrySizes ?? new List<uint>())
         {
             BigEndianSerializer.Serialize(entrySize, target);
