@@ -57,49 +57,20 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
     [InlineData("fragmented")]
     public void A_playback_mp4_with_audio_stopped_right_after_a_sync_point_keeps_the_fragment_before_it(string writerKind)
     {
-        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
-        using var file = new MemoryStream();
-        IWriteFilter<MediaFrame> writer = writerKind == "plain"
-            ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
-            : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
         var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
         video = video.Take(video.FindLastIndex(f => f.IsSyncPoint) + 1).ToList();
-        writer.Start();
-        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
-            .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
-        foreach (var frame in video)
-        {
-            writer.Write(frame);
-            writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
-        }
 
-        writer.Stop();
-
-        Assert.Equal(video.Count, ReadVideoFrames(file.ToArray()).Count);
+        Assert.Equal(video.Count, ReadVideoFrames(WriteMp4WithAacTrack(writerKind, video)).Count);
     }
 
     [Fact]
     public void An_mp4_whose_audio_samples_share_one_size_reads_back()
     {
-        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
         var source = Path.GetTempFileName();
         var remuxed = source + ".mp4";
         try
         {
-            using (var file = File.Create(source))
-            {
-                var writer = new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
-                writer.Start();
-                writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
-                    .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
-                foreach (var frame in recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video))
-                {
-                    writer.Write(frame);
-                    writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
-                }
-
-                writer.Stop();
-            }
+            File.WriteAllBytes(source, WriteMp4WithAacTrack("plain", recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video)));
 
             // Debian's ffmpeg writes a sample size box with one default size when all samples are the same size.
             using (var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-v error -y -i {source} -c copy -write_btrt 0 {remuxed}") { UseShellExecute = false })!)
@@ -122,24 +93,10 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
     [InlineData("fragmented")]
     public void A_playback_mp4_whose_aac_track_gets_no_frames_keeps_every_fragment(string writerKind)
     {
-        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
-        using var file = new MemoryStream();
-        IWriteFilter<MediaFrame> writer = writerKind == "plain"
-            ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
-            : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
         var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
-        writer.Start();
-        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
-            .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
-        foreach (var frame in video)
-        {
-            writer.Write(frame);
-        }
-
-        writer.Stop();
 
         // With no audio every fragment holds only a video track run: its sample count follows the box type, version and flags.
-        var mp4 = file.ToArray();
+        var mp4 = WriteMp4WithAacTrack(writerKind, video, withAudioFrames: false);
         var samples = Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
             .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
         Assert.Equal(video.Count, samples);
@@ -149,20 +106,9 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
     public void A_fragmented_mp4_whose_sound_track_extends_entry_comes_first_gives_the_video_frame_rate()
     {
         var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
-        using var file = new MemoryStream();
-        var writer = new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
-        writer.Start();
         var mediaTypeFrame = recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType);
-        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(mediaTypeFrame).Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
-        foreach (var frame in recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video))
-        {
-            writer.Write(frame);
-            writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
-        }
-
-        writer.Stop();
         // Swap the two 32-byte trex boxes, so the sound track's entry (default sample duration 0) comes first.
-        var mp4 = file.ToArray();
+        var mp4 = WriteMp4WithAacTrack("fragmented", recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video));
         var trex = mp4.AsSpan().IndexOf("trex"u8) - 4;
         var videoTrex = mp4[trex..(trex + 32)];
         mp4.AsSpan(trex + 32, 32).CopyTo(mp4.AsSpan(trex));
@@ -171,6 +117,34 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         reader.Start();
 
         Assert.Equal(mediaTypes.TryGetVideoInformation(mediaTypeFrame)!.FrameRate ?? 30, mediaTypes.TryGetVideoInformation(reader.Read())!.FrameRate!.Value, 3);
+    }
+
+    /// <summary>
+    /// Writes the video frames through a plain or fragmented playback MP4 writer told of an AAC track
+    /// beside the recorded video; each video frame is followed by a two-byte audio frame at its time,
+    /// unless withAudioFrames is false.
+    /// </summary>
+    private byte[] WriteMp4WithAacTrack(string writerKind, IEnumerable<MediaFrame> video, bool withAudioFrames = true)
+    {
+        var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
+        using var file = new MemoryStream();
+        IWriteFilter<MediaFrame> writer = writerKind == "plain"
+            ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
+            : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
+        writer.Start();
+        writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
+            .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
+        foreach (var frame in video)
+        {
+            writer.Write(frame);
+            if (withAudioFrames)
+            {
+                writer.Write(new MediaFrame(MajorFormat.Audio, true, false, frame.StartTime, new byte[] { 0x21, 0x10 }));
+            }
+        }
+
+        writer.Stop();
+        return file.ToArray();
     }
 
     internal static IReadOnlyList<MediaFrame> ReadVideoFrames(byte[] mp4) =>
