@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using Telvonex.RemoteAccess;
@@ -93,6 +94,17 @@ namespace Telvonex.Tests.RemoteAccess
 
             Assert.Equal(IPAddress.Loopback, address.MappedEndPoint.Address);
             Assert.Equal(address.LocalIpEndPoint.Port, address.MappedEndPoint.Port);
+        }
+
+        [Fact]
+        public async Task AStunLookupClosesItsConnectionToTheServer()
+        {
+            using var container = RemoteAccessHost.CreateContainer();
+
+            var address = await container.Resolve<IStunLookupService>().GetMappedAddressAsync(RemoteAccessHost.Turn, default);
+
+            Assert.DoesNotContain(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections(), c =>
+                c.LocalEndPoint.Port == address.LocalIpEndPoint.Port && c.RemoteEndPoint.Port == RemoteAccessHost.Turn.Port && c.State == TcpState.Established);
         }
 
         [Fact]

@@ -42,25 +42,31 @@ namespace Telvonex.RemoteAccess.Lookup.Private
         {
             Parameter.RequiresNotNull(stunServerIp);
 
-            // The local endpoint is read once the connection is made, so the result pairs the
-            // local and mapped addresses of the same connection.
-            var stunserver = await GetStunServerClientAsync(stunServerIp, ct);
-            // The same transaction id goes into the request header and the TurnRequest, so the
-            // sender can match the response to this request.
-            var transactionId = RequestBuilderMethods.CreateTransactionId();
-            var request = CreateStunBindingRequest(transactionId);
-            var turnRequest = new TurnRequest(stunserver.Stream, request, transactionId);
-            var response = await turnRequestSender.SendTurnRequestAsync(turnRequest, ct);
-            var mappedAddress = stunBindingResponseParser.ParseStunBindingResponse(response);
+            // Each lookup takes a new client from the provider and closes it when the lookup ends.
+            var stunLookupClient = controlConnectionTcpClientProvider();
+            try
+            {
+                // The local endpoint is read once the connection is made, so the result pairs the
+                // local and mapped addresses of the same connection.
+                var stunserver = await GetStunServerClientAsync(stunLookupClient, stunServerIp, ct);
+                // The same transaction id goes into the request header and the TurnRequest, so the
+                // sender can match the response to this request.
+                var transactionId = RequestBuilderMethods.CreateTransactionId();
+                var request = CreateStunBindingRequest(transactionId);
+                var turnRequest = new TurnRequest(stunserver.Stream, request, transactionId);
+                var response = await turnRequestSender.SendTurnRequestAsync(turnRequest, ct);
+                var mappedAddress = stunBindingResponseParser.ParseStunBindingResponse(response);
 
-            return new PublicAddressData(stunserver.LocalIpEndPoint, mappedAddress);
+                return new PublicAddressData(stunserver.LocalIpEndPoint, mappedAddress);
+            }
+            finally
+            {
+                stunLookupClient.Close();
+            }
         }
 
-        private async Task<StunServerConnectionData> GetStunServerClientAsync(IPEndPoint server, CancellationToken ct)
+        private async Task<StunServerConnectionData> GetStunServerClientAsync(IReusableSocketTcpClient stunLookupClient, IPEndPoint server, CancellationToken ct)
         {
-            // Each lookup takes a new client from the provider, and this method does not close it.
-            var stunLookupClient = controlConnectionTcpClientProvider();
-
             try
             {
                 await stunLookupClient.ConnectAsync(server, ct);
