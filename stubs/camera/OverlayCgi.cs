@@ -1,7 +1,8 @@
 // Camera stand-in: transform-table.cgi (lens transform tables), dynamicoverlay.cgi (text overlays
-// added, listed and removed), audiomixer.cgi (audio plugins), multideviceproperties (the devices
-// behind this address), the fallback recording watchdog (local/ralnono_watchdog/ping.cgi) and
-// aca.json (the camera assistant's version), answered from OverlayState.
+// added, listed and removed), audiomixer.cgi (audio plugins, or an error with AudioMixerError's
+// code when it is set), multideviceproperties (the devices behind this address), the fallback
+// recording watchdog (local/ralnono_watchdog/ping.cgi) and aca.json (the camera assistant's version),
+// answered from OverlayState.
 using System.Globalization;
 using System.Text.Json.Nodes;
 using System.Xml.Linq;
@@ -20,6 +21,7 @@ public sealed class OverlayState
     public Dictionary<int, JsonObject> TextOverlays = new();
     public int NextOverlayId = 1;
     public List<string> AudioPlugins = new() { "equalizer", "compressor" };
+    public int AudioMixerError;
     public List<(string Type, string Mac, string[] Addresses)> Devices = new() { ("camera", "AC:CC:8E:00:00:01", new[] { "127.0.0.1" }), ("speaker", "AC:CC:8E:00:00:02", new[] { "127.0.0.2" }) };
     public bool WatchdogInstalled = true;
     public int LastPingTimeout;
@@ -38,6 +40,12 @@ public static class OverlayCgi
             if (request.Method != "getPluginsSettings")
             {
                 await request.ErrorAsync(context, 2102, "Method not supported");
+                return;
+            }
+
+            if (state.Feature<OverlayState>().AudioMixerError != 0)
+            {
+                await request.ErrorAsync(context, state.Feature<OverlayState>().AudioMixerError, "Internal error");
                 return;
             }
 

@@ -82,6 +82,18 @@ namespace Telvonex.Tests.IxtaLin
         }
 
         [Fact]
+        public async Task An_audio_mixer_error_reply_fails_instead_of_listing_no_plugins()
+        {
+            await using var camera = await CameraFixture.StartAsync();
+            using var container = BuildContainer();
+            Overlay(camera).AudioMixerError = 8000;
+
+            var error = await Assert.ThrowsAnyAsync<BranenorException>(() => container.Resolve<IAudioMixerApiClient>().GetAvailablePluginsAsync(camera.Device(), CancellationToken.None));
+
+            Assert.Contains("8000", error.Message);
+        }
+
+        [Fact]
         public async Task Reads_the_devices_behind_the_address()
         {
             await using var camera = await CameraFixture.StartAsync();

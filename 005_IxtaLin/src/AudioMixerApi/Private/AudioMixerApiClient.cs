@@ -1,5 +1,6 @@
 namespace IxtaLin.AudioMixerApi.Private
 {
+    using System.Globalization;
     using System.Threading;
     using System.Threading.Tasks;
     using Telvonex.Core.Contracts;
@@ -49,8 +50,6 @@ namespace IxtaLin.AudioMixerApi.Private
             const string apiVersion = "1.0";
             const string method = "getPluginsSettings";
 
-            // Unlike the device information client, no error check is made here; the error field
-            // is never inspected.
             var response = await this.jsonCgiClient.PostOperationAsync<GetPluginsSettingsData>(
                     device,
                     cgiPath,
@@ -58,6 +57,16 @@ namespace IxtaLin.AudioMixerApi.Private
                     method,
                     ct)
                 .ConfigureAwait(false);
+
+            // A device error is turned into an exception, so it is not read as an empty plugin list.
+            if (response.HasError)
+            {
+                throw new BranenorException(string.Format(
+                    CultureInfo.InvariantCulture,
+                    "Failed to get the audio mixer plugins due to error: {0}, Code: {1}",
+                    response.Error.Message,
+                    response.Error.Code));
+            }
 
             // Response data may be null; the parser turns that into an empty plugin list.
             return this.responseParser.ParseGetPluginSettingsData(response.Data);
