@@ -290,6 +290,19 @@ namespace Telvonex.Tests.Remoting
         }
 
         [Fact]
+        public async Task AspNetLoggerScopeBegunInAChildFlowStaysOutOfTheParentFlow()
+        {
+            var logger = new AspNetLogger("test", Microsoft.Extensions.Logging.LogLevel.Information);
+            var formatWithScope = typeof(AspNetLogger).GetMethod("FormatWithScope", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            using (logger.BeginScope("parent"))
+            {
+                await Task.Run(() => logger.BeginScope("child"));
+
+                Assert.Equal("[parent] m", formatWithScope.Invoke(null, new object[] { "m" }));
+            }
+        }
+
+        [Fact]
         public async Task NtlmTokenIsRefusedWithItsOwnExceptionAndKerberosIsLeftAlone()
         {
             var ntlm = "Negotiate " + Convert.ToBase64String(Encoding.ASCII.GetBytes("NTLMSSP\0\u0001\0\0\0"));

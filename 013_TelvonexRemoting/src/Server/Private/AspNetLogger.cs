@@ -1,3 +1,4 @@
+using System.Collections.Immutable;
 using Telvonex.Core.Logging;
 using Microsoft.Extensions.Logging;
 
@@ -7,9 +8,10 @@ namespace Telvonex.Remoting.Server.Private
    {
       /// <summary>
       /// AsyncLocal gives each async flow its own scope stack. Values set in a child flow do not
-      /// reach the parent.
+      /// reach the parent; the stack is immutable, so a child flow that inherits it cannot change
+      /// it for its parent or its siblings.
       /// </summary>
-      private static readonly AsyncLocal<Stack<string>?> ScopeStack = new();
+      private static readonly AsyncLocal<ImmutableStack<string>?> ScopeStack = new();
 
       private readonly ILog logger;
       private readonly LogLevel minimumLogLevel;
@@ -22,10 +24,8 @@ namespace Telvonex.Remoting.Server.Private
 
       public IDisposable BeginScope<TState>(TState state) where TState : notnull
       {
-         // Created lazily on the first scope in a flow.
-         ScopeStack.Value ??= new Stack<string>();
          // Scopes are kept as text, which assumes state.ToString() is not null.
-         ScopeStack.Value.Push(state.ToString()!);
+         ScopeStack.Value = (ScopeStack.Value ?? ImmutableStack<string>.Empty).Push(state.ToString()!);
          return new ScopeDisposable();
       }
 
@@ -92,7 +92,7 @@ namespace Telvonex.Remoting.Server.Private
       private static string FormatWithScope(string message)
       {
          var scopes = ScopeStack.Value;
-         if (scopes == null || scopes.Count == 0) { return message; }
+         if (scopes == null || scopes.IsEmpty) { return message; }
          // Stack enumeration runs newest first, so scopes A then B print as "[B => A] msg".
          return $"[{string.Join(" => ", scopes)}] {message}";
       }
@@ -107,7 +107,7 @@ namespace Telvonex.Remoting.Server.Private
             if (disposed) { return; }
             disposed = true;
             // Pops whatever is on top, so nested scopes must be disposed in reverse order.
-            ScopeStack.Value?.TryPop(out _);
+            if (ScopeStack.Value is { IsEmpty: false } scopes) { ScopeStack.Value = scopes.Pop(); }
          }
       }
    }
