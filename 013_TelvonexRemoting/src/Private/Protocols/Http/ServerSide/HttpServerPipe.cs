@@ -193,9 +193,6 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
         private Task<byte[]> ReadDataAsync(CancellationToken ct)
         {
             var readerTcs = new TaskCompletionSource<byte[]>();
-            // Cancelling the token completes this task; ReceivedData then skips it as already
-            // completed.
-            readerTcs.TrySetCanceledFrom(ct);
             byte[] packet = null;
             lock (syncRoot)
             {
@@ -207,9 +204,7 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
 
                 // A packet that arrived before any reader is handed over at once; otherwise this
                 // reader waits for ReceivedData.
-                if (readerTcs.Task.IsCompleted)
-                    return readerTcs.Task;
-                if (queuedPackets.Any())
+                if (queuedPackets.Any() && !ct.IsCancellationRequested)
                     packet = queuedPackets.Dequeue();
                 else
                     queuedReaders.Enqueue(readerTcs);
@@ -217,6 +212,10 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
 
             if (packet != null)
                 readerTcs.TrySetResult(packet);
+
+            // Cancelling the token completes this task; ReceivedData then skips it as already
+            // completed. Registered after a dequeued packet is set, so a cancel cannot lose it.
+            readerTcs.TrySetCanceledFrom(ct);
 
             return readerTcs.Task;
         }
