@@ -130,11 +130,11 @@ namespace Telvonex.Remoting.Private.Protocols.Http.ServerSide
         {
             var httpResponse = httpContext.Response;
             SetResponseType(httpResponse);
-            using (var responseData = httpResponse.OutputStream)
-            {
-                var request = CreateWebRequest(httpContext, requestData, responseData);
-                await webRequestReceiver.ReceiveAsync(request, ct);
-            }
+            // The output stream stays open: disposing the response in ProcessRequestAsync closes it
+            // after the status code is set.
+            var responseData = httpResponse.OutputStream;
+            var request = CreateWebRequest(httpContext, requestData, responseData);
+            await webRequestReceiver.ReceiveAsync(request, ct);
         }
 
 
