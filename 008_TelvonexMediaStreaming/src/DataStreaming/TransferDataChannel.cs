@@ -64,7 +64,6 @@ public class TransferDataChannel : IExtendedDataChannel
         log.Trace(nameof(Read));
         ThrowIfDisposed();
         ct.ThrowIfCancellationRequested();
-        await Task.Factory.StartNew(ThrowIfEnded, ct);
 
         IEnumerable<byte>? result = null;
         while (result is null)
@@ -74,11 +73,17 @@ public class TransferDataChannel : IExtendedDataChannel
             // wait for more data
             await dataAvailableEvent.WaitAsync(ct);
 
-            // After EndChannel wakes waiters this throws, even if buffered bytes remain unread.
-            ThrowIfEnded();
+            // Read before the buffer, so all bytes written before EndChannel are seen.
+            var isEndReceived = isEnded.Value;
 
             // Waits until at least numberBytes are buffered; a smaller amount is never returned.
             result = TryReadBufferedData(numberBytes);
+
+            // After EndChannel the buffered bytes are still read; this throws once they fall short.
+            if (result is null && isEndReceived)
+            {
+                ThrowIfEnded();
+            }
         }
 
         return result;
@@ -91,11 +96,6 @@ public class TransferDataChannel : IExtendedDataChannel
         Telvonex.Core.Contracts.Parameter.Requires(count > 0);
 
         ct.ThrowIfCancellationRequested();
-        // This overload reports an ended channel as 0 bytes instead of throwing.
-        if (isEnded.Value)
-        {
-            return 0;
-        }
 
         int? result = null;
         while (result is null)
@@ -105,14 +105,18 @@ public class TransferDataChannel : IExtendedDataChannel
             // wait for more data
             await dataAvailableEvent.WaitAsync(ct);
 
-            if (isEnded.Value)
-            {
-                // END was received, so return 0
-                return 0;
-            }
+            // Read before the buffer, so all bytes written before EndChannel are seen.
+            var isEndReceived = isEnded.Value;
 
             // Returns as soon as any byte is available, up to count, like Stream.Read.
             result = TryReadBufferedData(buffer, offset, count);
+
+            if (result is null && isEndReceived)
+            {
+                // END was received and the buffer is drained, so return 0; this overload reports
+                // an ended channel as 0 bytes instead of throwing.
+                return 0;
+            }
         }
 
         return result.Value;
@@ -125,10 +129,6 @@ public class TransferDataChannel : IExtendedDataChannel
         Telvonex.Core.Contracts.Parameter.Requires(count > 0);
 
         ct.ThrowIfCancellationRequested();
-        if (isEnded.Value)
-        {
-            return 0;
-        }
 
         // Blocks the calling thread until data arrives or the channel ends.
         var result = ReadAsync(buffer, offset, count, ct).GetAwaiter().GetResult();
