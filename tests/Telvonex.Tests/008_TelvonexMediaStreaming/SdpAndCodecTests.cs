@@ -3,6 +3,7 @@ using Telvonex.MediaStreaming.Codecs.Av1.Obu;
 using Telvonex.MediaStreaming.Protocols.HttpAuthentication;
 using Telvonex.MediaStreaming.Protocols.Sdp;
 using Telvonex.MediaStreaming.RtspClient.Rtp;
+using Telvonex.MediaStreaming.RtspClient.Rtp.Packetization;
 using Xunit;
 
 namespace Telvonex.Tests.MediaStreaming;
@@ -132,6 +133,23 @@ public class SdpAndCodecTests
         var information = ObjectProvider.GetTelvonexMediaTypeService().GetVideoInformation(videoType);
         Assert.Equal(VideoEncoding.Av1, information.VideoEncoding);
         Assert.Equal(new Resolution(320, 180), information.Resolution);
+    }
+
+    [Fact]
+    public void H264_aggregation_packet_with_the_marker_gives_one_frame_with_all_its_slices()
+    {
+        var collector = new FrameCollector();
+        var depacketizer = new H264RtpDepacketizer(new RtpTimeConverter(90000, 0, DateTime.UnixEpoch), new TimeAdjuster(DateTimeKind.Utc),
+            H264VideoRtpPacketizationMode.NonInterleavedMode, NalUnitPrefixFormat.FourByteStartCode) { Output = collector };
+        depacketizer.Start();
+
+        // STAP-A carrying two IDR slices of one picture, with the marker set.
+        var payload = Convert.FromHexString("180003650102" + "0003650304");
+        depacketizer.Write(new RtpPacket(2, false, false, 0, true, 96, 1, 0, 1, DateTime.UtcNow, null, payload));
+
+        var frame = Assert.Single(collector.Frames);
+        Assert.Equal(Convert.FromHexString("00000001650102" + "00000001650304"), frame.GetData());
+        Assert.True(frame.IsSyncPoint);
     }
 
     [Fact]

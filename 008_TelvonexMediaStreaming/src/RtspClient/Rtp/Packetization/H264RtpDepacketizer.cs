@@ -176,11 +176,11 @@ namespace Telvonex.MediaStreaming.RtspClient.Rtp.Packetization
                 H264NalUnitType nalUnitType = H264NalUnitUtility.GetNalUnitTypeFromNalUnitHeader(nalUnit[0U]);
 
                 this.UpdateCurrentAccessUnitInformation(nalUnitType);
-                // The marker check runs after each aggregated unit. If the marker is set, a frame
-                // can be emitted partway through the packet, and any later units would start the
-                // next frame.
-                this.WriteFrameIfComplete(rtpPacket);
             }
+
+            // The marker check runs once all aggregated units are collected, since they belong to
+            // the same access unit.
+            this.WriteFrameIfComplete(rtpPacket);
         }
 
         private void DepacketizeFragmentedNalUnit(RtpPacket rtpPacket, byte nalUnitNri)
