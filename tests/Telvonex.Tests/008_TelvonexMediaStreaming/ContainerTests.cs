@@ -102,6 +102,20 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
         Assert.Equal(video.Count, samples);
     }
 
+    [Theory]
+    [InlineData("plain")]
+    [InlineData("fragmented")]
+    public void A_playback_mp4_whose_aac_track_follows_a_media_type_without_audio_keeps_the_audio_frames(string writerKind)
+    {
+        var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
+
+        // Each video frame has one audio frame, so the track runs hold twice as many samples as there are video frames.
+        var mp4 = WriteMp4WithAacTrack(writerKind, video, videoOnlyMediaTypeFirst: true);
+        var samples = Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
+            .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
+        Assert.Equal(2 * video.Count, samples);
+    }
+
     [Fact]
     public void A_fragmented_mp4_whose_sound_track_extends_entry_comes_first_gives_the_video_frame_rate()
     {
@@ -122,9 +136,10 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
     /// <summary>
     /// Writes the video frames through a plain or fragmented playback MP4 writer told of an AAC track
     /// beside the recorded video; each video frame is followed by a two-byte audio frame at its time,
-    /// unless withAudioFrames is false.
+    /// unless withAudioFrames is false. With videoOnlyMediaTypeFirst the recorded media type, without
+    /// audio, comes before the one with the AAC track.
     /// </summary>
-    private byte[] WriteMp4WithAacTrack(string writerKind, IEnumerable<MediaFrame> video, bool withAudioFrames = true)
+    private byte[] WriteMp4WithAacTrack(string writerKind, IEnumerable<MediaFrame> video, bool withAudioFrames = true, bool videoOnlyMediaTypeFirst = false)
     {
         var mediaTypes = ObjectProvider.GetTelvonexMediaTypeService();
         using var file = new MemoryStream();
@@ -132,6 +147,11 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
             ? new Mp4Writer(isLiveStream: false) { Output = new StreamOutput(file) }
             : new FragmentedMp4Writer(isLiveStream: false) { Output = new StreamOutput(file) };
         writer.Start();
+        if (videoOnlyMediaTypeFirst)
+        {
+            writer.Write(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType));
+        }
+
         writer.Write(mediaTypes.CreateMediaTypeFrame(mediaTypes.GetMediaTypes(recorded.Frames.First(f => f.MajorFormat == MajorFormat.MediaType))
             .Append(mediaTypes.CreateAacAudioType(1, 32000, 16000)).ToArray()));
         foreach (var frame in video)

@@ -241,6 +241,9 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
                     useAudio = false;
                     return null;
                 }
+
+                // An AAC track after a media type without usable audio takes audio frames again.
+                useAudio = true;
             }
 
             return audioInformation;

@@ -233,14 +233,18 @@ namespace Telvonex.MediaStreaming.Containers.Mp4
 
             if (audioInformation == null)
             {
-                // Once useAudio is cleared, audio frames are dropped in Write until Start sets it
-                // again.
+                // Once useAudio is cleared, audio frames are dropped in Write until a media type
+                // with AAC audio or Start sets it again.
                 this.useAudio = false;
             }
             else if (audioInformation.AudioEncoding != AudioEncoding.Aac)
             {
                 this.log.Warn($"Audio encoding {audioInformation.AudioEncoding} is not supported by this implementation and will be ignored.");
                 this.useAudio = false;
+            }
+            else
+            {
+                this.useAudio = true;
             }
 
             return audioInformation;
