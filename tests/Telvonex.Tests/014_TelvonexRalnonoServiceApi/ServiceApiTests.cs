@@ -46,6 +46,30 @@ public class ServiceApiTests(NatsFixture fixture)
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
+    public async Task MessageReachesSubscriberAfterSubscribeTokenIsCancelled(bool legacy)
+    {
+        var factory = fixture.Server.CreateClientFactory(legacy);
+        await using var owner = factory.CreateOwnerClient("tests-owner", "subscribe-token");
+        await using var user = factory.CreateUserClient("tests-user", "subscribe-token");
+        var handler = new PositionHandler();
+        using var subscribeCts = new CancellationTokenSource(Timeout);
+        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler, subscribeCts.Token);
+        subscribeCts.Cancel();
+
+        var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
+        using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+        while (!handler.Received.Task.IsCompleted && !cts.IsCancellationRequested)
+        {
+            await publisher.PublishAsync(new PositionEventV1 { Latitude = 55.6, Longitude = 12.5 }, cts.Token);
+            await Task.WhenAny(handler.Received.Task, Task.Delay(200));
+        }
+
+        Assert.True(handler.Received.Task.IsCompletedSuccessfully);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
     public async Task RequestIsAnswered(bool legacy)
     {
         var factory = fixture.Server.CreateClientFactory(legacy);

@@ -501,8 +501,9 @@ internal sealed class NatsChannelConnection : IChannelConnection
             natsSubscription = await resiliencePipeline.ExecuteAsync(async cancellationToken =>
             {
                 // Subscribes on the raw internal address; no parameter values are injected here.
-                return await connection!.SubscribeCoreAsync<byte[]>(channelAddress.InternalValue,
-                                                                    cancellationToken: cancellationToken);
+                // No token is handed over: the client ends the subscription when that token is
+                // cancelled, and the caller's token covers only subscribing.
+                return await connection!.SubscribeCoreAsync<byte[]>(channelAddress.InternalValue);
             }, ct);
         }
         catch (Exception ex)
@@ -514,7 +515,7 @@ internal sealed class NatsChannelConnection : IChannelConnection
         return new NatsConnectionSubscription(loggerFactory.CreateLogger<NatsConnectionSubscription>(),
                                               channelAddress,
                                               natsSubscription, messageHandlerRegistry, applicationInstanceId,
-                                              messageHandlerService, subscriptionInfoProvider, ct);
+                                              messageHandlerService, subscriptionInfoProvider, CancellationToken.None);
     }
 
     private async Task ConnectToNatsBrokerAsync(CancellationToken ct)

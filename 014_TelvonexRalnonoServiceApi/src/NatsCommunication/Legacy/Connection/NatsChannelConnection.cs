@@ -503,9 +503,9 @@ internal sealed class NatsChannelConnection : IChannelConnection, IAsyncDisposab
                 {
                     try
                     {
-                        // The token captured at subscribe time is passed to the handling of every
-                        // later message on this subscription.
-                        await TryHandleMessageAsync(channelAddress, args.Message, messageHandlerRegistry, ct);
+                        // The subscribe call's token covers only subscribing, so later messages are
+                        // handled without it.
+                        await TryHandleMessageAsync(channelAddress, args.Message, messageHandlerRegistry, CancellationToken.None);
                     }
                     catch (Exception caughtException)
                     {
