@@ -98,7 +98,7 @@ internal sealed class NatsServer
     /// <summary>
     /// The library's services as a host registers them, on the legacy (NATS.Client) or the v2 stack (NATS.Client.Core).
     /// </summary>
-    public IClientFactory CreateClientFactory(bool legacy)
+    public IClientFactory CreateClientFactory(bool legacy, Action<IServiceCollection> configure = null)
     {
         DevelopmentFeatures.GetUseLegacyNatsCommunicationLibraryDelegate = () => legacy;
         var services = new ServiceCollection();
@@ -107,6 +107,7 @@ internal sealed class NatsServer
         services.AddSingleton<IConnectionSettingsProvider>(new ConnectionSettings(Port));
         services.AddSingleton<INatsConnectionSettingsProvider>(new ConnectionSettings(Port));
         services.AddRalnonoServiceApi();
+        configure?.Invoke(services);
         return services.BuildServiceProvider().GetRequiredService<IClientFactory>();
     }
 

@@ -1,9 +1,13 @@
 using Xunit;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Polly.Retry;
+using Telvonex.Ralnono.ServiceApi.AsyncApi;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Client;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.Exceptions;
 using Telvonex.Ralnono.ServiceApi.AsyncApi.RetrialHandling;
+using Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Connection;
+using Telvonex.Ralnono.ServiceApi.NatsCommunication.Legacy.Connection.Status;
 using Telvonex.Ralnono.ServiceApi.NatsCommunication.Resilience;
 using Telvonex.Ralnono.ServiceApi.Services.BodyWornLiveReceiver.Position.V1;
 using Telvonex.Ralnono.ServiceApi.Services.Common.Models.ReplyStatus.V1;
@@ -65,6 +69,22 @@ public class ServiceApiTests(NatsFixture fixture)
         }
 
         Assert.True(handler.Received.Task.IsCompletedSuccessfully);
+    }
+
+    [Fact]
+    public async Task LegacyConnectionIsClosedWhenDrainingThrowsOnDispose()
+    {
+        var listener = new ClosedListener();
+        var factory = fixture.Server.CreateClientFactory(true, services => services
+            .AddSingleton<Func<ApplicationInstanceId, IConnectionDrainer>>(_ => _ => new ThrowingDrainer())
+            .AddSingleton<INatsClientConnectionEventListener>(listener));
+        var user = factory.CreateUserClient("tests-user", "drain");
+        using var cts = new CancellationTokenSource(Timeout);
+        await user.GetPublisher<IPositionChannel, PositionEventV1>().PublishAsync(new PositionEventV1(), cts.Token);
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => user.DisposeAsync().AsTask());
+
+        Assert.Same(listener.Closed.Task, await Task.WhenAny(listener.Closed.Task, Task.Delay(TimeSpan.FromSeconds(5))));
     }
 
     [Theory]
@@ -166,6 +186,24 @@ public class ServiceApiTests(NatsFixture fixture)
         }
 
         public void OnSubscriptionError(Exception exception) => Received.TrySetException(exception);
+    }
+
+    private sealed class ThrowingDrainer : IConnectionDrainer
+    {
+        public Task<bool> DrainAsync(NATS.Client.IConnection connection, TimeSpan timeout) => throw new InvalidOperationException("drain failed");
+    }
+
+    private sealed class ClosedListener : INatsClientConnectionEventListener
+    {
+        public TaskCompletionSource Closed { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        public void OnConnectionEvent(ConnectionEvent connectionEvent, string clientId, ConnectionState connectionState)
+        {
+            if (connectionEvent == ConnectionEvent.ConnectionClosed)
+            {
+                Closed.TrySetResult();
+            }
+        }
     }
 
     private sealed class RecordingEventsHandler : IRequestHandler<IRecordingEventsChannel, GetRecordingEventsRequestV1, GetRecordingEventsReplyV1>

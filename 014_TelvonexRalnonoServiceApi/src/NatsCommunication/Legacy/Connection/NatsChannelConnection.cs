@@ -180,21 +180,26 @@ internal sealed class NatsChannelConnection : IChannelConnection, IAsyncDisposab
 
         try
         {
-            // Drain server connection to ensure all buffered messages are published and handled before closing the connection.
-            await connectionDrainer.DrainAsync(connection, ConnectionDrainTimeoutTimeSpan);
-
-            connectionOptionsProvider.NewClientCertificate -= OnNewClientCertificate;
-
-            // Cancelling here releases a reconnect delay that is currently sleeping, so it does
-            // not hold up shutdown.
-            reconnectWaitCancellationTokenSource.Cancel();
-
-            if (connection != null)
+            try
             {
-                connection.Dispose();
-                // The handlers stay attached while Dispose runs, so events raised during closing
-                // still reach logging and listeners.
-                RemoveOptionsEventHandlers(connection.Opts);
+                // Drain server connection to ensure all buffered messages are published and handled before closing the connection.
+                await connectionDrainer.DrainAsync(connection, ConnectionDrainTimeoutTimeSpan);
+            }
+            finally
+            {
+                connectionOptionsProvider.NewClientCertificate -= OnNewClientCertificate;
+
+                // Cancelling here releases a reconnect delay that is currently sleeping, so it does
+                // not hold up shutdown.
+                reconnectWaitCancellationTokenSource.Cancel();
+
+                if (connection != null)
+                {
+                    connection.Dispose();
+                    // The handlers stay attached while Dispose runs, so events raised during closing
+                    // still reach logging and listeners.
+                    RemoveOptionsEventHandlers(connection.Opts);
+                }
             }
         }
         finally
