@@ -14,7 +14,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>A version defined by <see cref="MessageTypeVersionAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If the message type is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeVersionAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeVersionAttribute" /> has not been defined.</exception>
     SemVer GetMessageVersion<TMessage>();
 
     /// <summary>
@@ -22,7 +22,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>A version defined by <see cref="MessageTypeVersionAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If <paramref name="messageType" /> is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeVersionAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeVersionAttribute" /> has not been defined.</exception>
     SemVer GetMessageVersion(Type messageType);
 
     /// <summary>
@@ -36,7 +36,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>An id defined by <see cref="MessageTypeIdAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If the message type is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeIdAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeIdAttribute" /> has not been defined.</exception>
     MessageId GetMessageId<TMessage>();
 
     /// <summary>
@@ -44,7 +44,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>An id defined by <see cref="MessageTypeIdAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If <paramref name="messageType" /> is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeIdAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeIdAttribute" /> has not been defined.</exception>
     MessageId GetMessageId(Type messageType);
 
     /// <summary>
@@ -58,7 +58,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>A version defined by <see cref="MessageTypeHeaderVersionAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If the message type is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeHeaderVersionAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeHeaderVersionAttribute" /> has not been defined.</exception>
     SemVer GetHeaderVersion<TMessage>();
 
     /// <summary>
@@ -67,7 +67,7 @@ internal interface IMessageTypeAttributeService
     /// </summary>
     /// <returns>A version defined by <see cref="MessageTypeHeaderVersionAttribute" />.</returns>
     /// <exception cref="InvalidMessageTypeException">If <paramref name="messageType" /> is not valid.</exception>
-    /// <exception cref="MissingMessageTypeAttributeException"><see cref="MessageTypeHeaderVersionAttribute" /> has not been defined.</exception>
+    /// <exception cref="NotSupportedException"><see cref="MessageTypeHeaderVersionAttribute" /> has not been defined.</exception>
     SemVer GetHeaderVersion(Type messageType);
 
 
