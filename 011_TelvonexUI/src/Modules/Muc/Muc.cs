@@ -176,8 +176,8 @@ namespace Telvonex.UI.Modules.Muc
                 // input is kept, the property still counts as edited, and it will be written back
                 // by UpdateItems.
                 predicate.Value = conversion((TConversion) value);
-                propertyChanged(predicate.TargetPropertyName);
                 predicate.IsInvalid = false;
+                propertyChanged(predicate.TargetPropertyName);
             }
             catch
             {
