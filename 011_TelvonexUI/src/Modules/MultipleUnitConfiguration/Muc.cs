@@ -192,11 +192,10 @@ namespace Telvonex.UI.Modules.MultipleUnitConfiguration
 
       try
       {
-        // Value is set before notifying, so listeners read the converted value. IsInvalid is
-        // cleared only after the notification returns.
+        // Value is set and IsInvalid cleared before notifying, so listeners read the converted value.
         itemProperty.Value = conversion((TConversion)value);
-        propertyChanged(itemProperty.TargetPropertyName);
         itemProperty.IsInvalid = false;
+        propertyChanged(itemProperty.TargetPropertyName);
       }
       catch (Exception e) when (e.IsNotFatal())
       {
