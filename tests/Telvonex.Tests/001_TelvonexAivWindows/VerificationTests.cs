@@ -93,6 +93,24 @@ public class VerificationTests
     }
 
     [Fact]
+    public async Task A_device_left_out_of_the_low_light_test_leaves_the_stream_of_another_device_on_its_host_in()
+    {
+        await using var camera1 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        await using var camera2 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        camera2.State.Parameters.Set("root.ImageSource.NbrOfSources", "0");
+        var config = Request(camera1, camera2);
+        config.TestData.DeviceSettings[1].IpAddress = "127.0.0.1";
+        config.TestData.TestConfiguration.RemoveAll(t => t.Type != TestType.Night);
+        var (request, output) = WriteRequest(config);
+
+        await global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { request, output }, CancellationToken.None);
+
+        var xml = File.ReadAllText(Path.Combine(output, "aiv_report.xml"));
+        Assert.Matches("<tns:Subject id=\"STANDIN0002:1\" type=\"Stream\">\\s*<tns:Error errorCode=\"212\"", xml);
+        Assert.DoesNotMatch("<tns:Subject id=\"STANDIN0001:1\" type=\"Stream\">\\s*<tns:Error errorCode=\"212\"", xml);
+    }
+
+    [Fact]
     public async Task A_stand_in_stopped_during_the_run_gives_a_stream_that_did_not_pass()
     {
         await using var camera1 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });

@@ -109,8 +109,8 @@ namespace Telvonex.Aiv.Windows.Facades.Private
                 // Some devices may have lost network connectivity
                 var settingsChanged = await branenorService.SetExposureAsync(temporaryExposureValues, ct);
                 LogExcludedDevices(settingsChanged);
-                // Only streams whose URL contains the address of a device being changed are kept,
-                // minus those of devices listed in settingsChanged.
+                // Only streams whose URL holds the address and port of a device being changed are
+                // kept, minus those of devices listed in settingsChanged.
                 var currentStreamers = GetCurrentStreamers(temporaryExposureValues, settingsChanged);
                 // Only devices whose result is FailedToSetParameters are reported as errors; other
                 // excluded devices are only logged.
@@ -169,16 +169,16 @@ namespace Telvonex.Aiv.Windows.Facades.Private
 
         /// <summary>
         /// The result is a lazy query that is enumerated again for every streamer, and it matches
-        /// addresses by substring, case-insensitively.
+        /// a stream to a device by the host and port of its URL, the host case-insensitively.
         /// </summary>
         private IReadOnlyList<Streamer> GetStreamersWithErrors(List<Tuple<BranenorDevice, LowLightSettingsResult>> excludedDevices)
         {
-            var deviceAddress = excludedDevices
+            var devices = excludedDevices
                 .Where(device => device.Item2 == LowLightSettingsResult.FailedToSetParameters)
-                .Select(device => device.Item1.Address);
+                .Select(device => device.Item1);
 
             return streamers
-                .Where(stream => deviceAddress.Any(address => stream.Url.ToString().Contains(address, StringComparison.OrdinalIgnoreCase)))
+                .Where(stream => devices.Any(device => IsStreamOf(stream, device)))
                 .ToArray();
         }
 
@@ -256,20 +256,26 @@ namespace Telvonex.Aiv.Windows.Facades.Private
             List<Tuple<BranenorDevice, LowLightSettingsResult>> excludingList)
         {
             var currentStreamers = new List<Streamer>();
-            // This is a cross join of devices and streamers matched by URL substring, so one
-            // stream can be added more than once if several device addresses occur in its URL.
+            // This is a cross join of devices and streamers matched by the host and port of the
+            // URL, so a stream is added once for each device listed with its host and port.
             currentStreamers.AddRange(temporaryExposureValues
                 .SelectMany(deviceTuple => streamers, (deviceTuple, s) => new { deviceTuple, s })
-                .Where(a => a.s.Url.ToString().Contains(a.deviceTuple.Item1.Address, StringComparison.OrdinalIgnoreCase))
+                .Where(a => IsStreamOf(a.s, a.deviceTuple.Item1))
                 .Select(a => a.s));
 
             foreach (var deviceTuple in excludingList)
             {
-                currentStreamers.RemoveAll(x => x.Url.ToString().Contains(deviceTuple.Item1.Address, StringComparison.OrdinalIgnoreCase));
+                currentStreamers.RemoveAll(x => IsStreamOf(x, deviceTuple.Item1));
             }
 
             return currentStreamers;
         }
+
+        /// <summary>
+        /// A stream's URL is built from its device's address and port.
+        /// </summary>
+        private static bool IsStreamOf(Streamer stream, BranenorDevice device)
+            => string.Equals(stream.Url.Host, device.Address, StringComparison.OrdinalIgnoreCase) && stream.Url.Port == device.Port;
 
         private static List<Tuple<BranenorDevice, List<string>>> CreateTemporaryExposureValues(List<Tuple<BranenorDevice, List<string>>> previousExposureValues)
         {
