@@ -111,6 +111,23 @@ public class VerificationTests
     }
 
     [Fact]
+    public async Task A_storage_that_cannot_be_written_gives_a_low_light_test_that_did_not_pass()
+    {
+        await using var camera = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });
+        var config = Request(camera);
+        var file = Path.Combine(config.TestData.StorageSettings[0].Directory, "file");
+        File.WriteAllText(file, "");
+        config.TestData.StorageSettings[0].Directory = Path.Combine(file, "storage");
+        config.TestData.TestConfiguration.RemoveAll(t => t.Type != TestType.Night);
+        var (request, output) = WriteRequest(config);
+
+        var exitCode = await global::Telvonex.Aiv.Windows.Aiv.RunAsync(new[] { request, output }, CancellationToken.None);
+
+        Assert.Equal(1, exitCode);
+        Assert.Matches("type=\"LowLight\"[^>]* result=\"NotPassed\"", File.ReadAllText(Path.Combine(output, "aiv_report.xml")));
+    }
+
+    [Fact]
     public async Task A_stand_in_stopped_during_the_run_gives_a_stream_that_did_not_pass()
     {
         await using var camera1 = await CameraServer.StartAsync(new CameraOptions { Port = 0, User = "root", Password = "pass" });

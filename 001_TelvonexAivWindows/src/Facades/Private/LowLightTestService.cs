@@ -350,13 +350,13 @@ namespace Telvonex.Aiv.Windows.Facades.Private
             {
                 if (subject.Error?.Length > 0)
                 {
-                    // Find can return null when no streamer has this Id, and the log line then
-                    // dereferences it.
+                    // Find returns null when no streamer has this Id, as for a storage subject,
+                    // and the log line then shows no URL.
                     var stream = streamers.Find(x => x.Id == subject.Id);
                     // FirstOrDefault cannot return null here because Length > 0 has already been
                     // checked; a null Description is logged as an empty string.
                     var errorDescription = subject.Error?.FirstOrDefault().Description ?? "";
-                    Log.Warn($"Telvonex Installation Verifier encountered an issue with the stream: {stream.Url}, recording engine returned error: \"{errorDescription}\"");
+                    Log.Warn($"Telvonex Installation Verifier encountered an issue with the stream: {stream?.Url}, recording engine returned error: \"{errorDescription}\"");
                 }
             }
         }
