@@ -95,11 +95,9 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
     {
         var video = recorded.Frames.Where(f => f.MajorFormat == MajorFormat.Video).ToList();
 
-        // With no audio every fragment holds only a video track run: its sample count follows the box type, version and flags.
+        // With no audio every fragment holds only a video track run.
         var mp4 = WriteMp4WithAacTrack(writerKind, video, withAudioFrames: false);
-        var samples = Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
-            .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
-        Assert.Equal(video.Count, samples);
+        Assert.Equal(video.Count, CountTrackRunSamples(mp4));
     }
 
     [Theory]
@@ -111,9 +109,7 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
 
         // Each video frame has one audio frame, so the track runs hold twice as many samples as there are video frames.
         var mp4 = WriteMp4WithAacTrack(writerKind, video, videoOnlyMediaTypeFirst: true);
-        var samples = Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
-            .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
-        Assert.Equal(2 * video.Count, samples);
+        Assert.Equal(2 * video.Count, CountTrackRunSamples(mp4));
     }
 
     [Fact]
@@ -132,6 +128,13 @@ public class ContainerTests : IClassFixture<ContainerTests.RecordedFrames>
 
         Assert.Equal(mediaTypes.TryGetVideoInformation(mediaTypeFrame)!.FrameRate ?? 30, mediaTypes.TryGetVideoInformation(reader.Read())!.FrameRate!.Value, 3);
     }
+
+    /// <summary>
+    /// The samples of all track runs in the file: each trun's sample count follows its box type, version and flags.
+    /// </summary>
+    private static int CountTrackRunSamples(byte[] mp4) =>
+        Enumerable.Range(0, mp4.Length - 12).Where(i => mp4.AsSpan(i, 4).SequenceEqual("trun"u8))
+            .Sum(i => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(mp4.AsSpan(i + 8)));
 
     /// <summary>
     /// Writes the video frames through a plain or fragmented playback MP4 writer told of an AAC track
