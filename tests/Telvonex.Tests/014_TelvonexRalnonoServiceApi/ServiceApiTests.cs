@@ -21,17 +21,25 @@ public class ServiceApiTests(NatsFixture fixture)
     private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
 
     [Theory]
-    [InlineData(false, false)]
-    [InlineData(true, false)]
+    [InlineData(false, false, false)]
+    [InlineData(true, false, false)]
     // The first message that arrives ends in the handler's own OperationCanceledException; a later one is still handled.
-    [InlineData(false, true)]
-    public async Task PublishedMessageReachesSubscriber(bool legacy, bool handlerCancelsFirst)
+    [InlineData(false, true, false)]
+    // The token of the subscribe call covers subscribing only: cancelling it afterwards leaves the subscription handling messages.
+    [InlineData(false, false, true)]
+    [InlineData(true, false, true)]
+    public async Task PublishedMessageReachesSubscriber(bool legacy, bool handlerCancelsFirst, bool subscribeTokenCancelledAfterwards)
     {
         var factory = fixture.Server.CreateClientFactory(legacy);
         await using var owner = factory.CreateOwnerClient("tests-owner", "publish");
         await using var user = factory.CreateUserClient("tests-user", "publish");
         var handler = new PositionHandler { CancelFirst = handlerCancelsFirst };
-        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler);
+        using var subscribeCts = new CancellationTokenSource();
+        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler, subscribeCts.Token);
+        if (subscribeTokenCancelledAfterwards)
+        {
+            subscribeCts.Cancel();
+        }
 
         var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
         using var cts = new CancellationTokenSource(Timeout);
@@ -45,30 +53,6 @@ public class ServiceApiTests(NatsFixture fixture)
         var received = await handler.Received.Task;
         Assert.Equal(55.6, received.Latitude);
         Assert.Equal(12.5, received.Longitude);
-    }
-
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public async Task MessageReachesSubscriberAfterSubscribeTokenIsCancelled(bool legacy)
-    {
-        var factory = fixture.Server.CreateClientFactory(legacy);
-        await using var owner = factory.CreateOwnerClient("tests-owner", "subscribe-token");
-        await using var user = factory.CreateUserClient("tests-user", "subscribe-token");
-        var handler = new PositionHandler();
-        using var subscribeCts = new CancellationTokenSource(Timeout);
-        await using var subscription = await owner.GetSubscriber<IPositionChannel>().SubscribeAsync(handler, subscribeCts.Token);
-        subscribeCts.Cancel();
-
-        var publisher = user.GetPublisher<IPositionChannel, PositionEventV1>();
-        using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-        while (!handler.Received.Task.IsCompleted && !cts.IsCancellationRequested)
-        {
-            await publisher.PublishAsync(new PositionEventV1 { Latitude = 55.6, Longitude = 12.5 }, cts.Token);
-            await Task.WhenAny(handler.Received.Task, Task.Delay(200));
-        }
-
-        Assert.True(handler.Received.Task.IsCompletedSuccessfully);
     }
 
     [Fact]
