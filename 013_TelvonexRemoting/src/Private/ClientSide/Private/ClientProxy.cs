@@ -72,7 +72,7 @@ namespace Telvonex.Remoting.Private.ClientSide.Private
         {
             try
             {
-                var call = methodCallerService.Value.CallAsync<T>(methodCall, remoteUri, ct: ct);
+                var call = methodCallerService.Value.CallAsync<T>(methodCall, remoteUri, null, ct);
                 if (methodCall.IsAsync)
                     return call;
 
